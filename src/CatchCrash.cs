@@ -1,0 +1,9 @@
+using UnityEngine;
+using GameHall;
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class CatchCrash : MonoBehaviour {
+
+}
