@@ -96,8 +96,19 @@ public class ButtonEvent : MonoBehaviour
 	{
 		_playTweenFinish = callBack;
 	}
-	public void SetPlayTweenFinishCallBackWithObj(VoidDelegatePressFinish finishpressCallBack){
+	public ButtonEvent SetPlayTweenFinishCallBackWithObj(VoidDelegatePressFinish finishpressCallBack){
 		_playTweenFinishPress = finishpressCallBack;
+		return this;
+	}
+
+	/// <summary>
+	/// A plain ButtonEvent plays the tweens of its own object, so only the trigger applies here;
+	/// EffectButtonEvent plays its press tween on target and its breathing colour on huXiTarget.
+	/// </summary>
+	public virtual ButtonEvent SetTarget(GameObject target, GameObject huXiTarget = null, Trigger pressTrigger = Trigger.OnPressTrue)
+	{
+		trigger = pressTrigger;
+		return this;
 	}
 
 	/// <summary>

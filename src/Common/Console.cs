@@ -526,9 +526,9 @@ namespace Common
                 }
                 else
                 {
-                    // Walks every pipe from P0 to P4 in enum order, which assumes the pipe values
+                    // Walks every pipe from P0 to Singles in enum order, which assumes the pipe values
                     // are continuous.
-                    for (DownloadManager.Pipe pipe = DownloadManager.Pipe.P0; pipe <= DownloadManager.Pipe.P4; pipe++)
+                    for (DownloadManager.Pipe pipe = DownloadManager.Pipe.P0; pipe <= DownloadManager.Pipe.Singles; pipe++)
                     {
                         foreach (IDownloader downloader in DownloadManager.instance.GetDownloadingItems(pipe))
                         {

@@ -1,4 +1,3 @@
-using com.dp.dwzdemo.controller;
 using DdzBar;
 using GameHall;
 using PeldaVio.Comm;

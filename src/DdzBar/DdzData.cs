@@ -170,7 +170,7 @@ namespace DdzBar
         private int _nsite;
         private float _duttime;
         private bool _isactive;
-        public TimeInfo(int site, float dut, bool isshow)
+        public TimeInfo(int site, float dut = -1, bool isshow = false)
         {
             _nsite = site;
             _duttime = dut;

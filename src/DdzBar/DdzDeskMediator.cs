@@ -3,10 +3,8 @@ using System.Collections;
 using GameHall;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
-using Easy;
 using System.Collections.Generic;
 using PeldaVio.Comm;
-using OgreMsg;
 
 
 namespace DdzBar

@@ -4,7 +4,7 @@ using UnityEngine;
 using GameHall;
 using PeldaVio.Comm;
 using PeldaVio.GameHall;
-using XUI.ConstDefine;
+using GameClient = PeldaVio.GameHall.GameClient;
 
 namespace DdzBar
 {
@@ -194,7 +194,7 @@ namespace DdzBar
 			try{
 				GameRoom cur=GameClient.GetCurGameRoom();
 				if(cur!=null){
-					if(cur.room_Type==(int)GameRoomLevelType.CHAMPION_ROOM)
+					if(cur.room_Type==(int)GameRoomType.Championship)
 					{
 						// Removing the handler before adding it keeps one handler even if InitView
 						// runs again on the same head object.
@@ -261,7 +261,7 @@ namespace DdzBar
 		public void UpdateMyChampinShipInfo(){
 			GameRoom cur=GameClient.GetCurGameRoom();
 			if(cur!=null){
-				if(cur.room_Type==(int)GameRoomLevelType.CHAMPION_ROOM)
+				if(cur.room_Type==(int)GameRoomType.Championship)
 				{
 					MatchRoom currMatchRoom=XDataMessage.m_GameClient.curMatchRoom;
 					if(currMatchRoom==null){
@@ -337,7 +337,7 @@ namespace DdzBar
 		public void UpdateZuodian(GameRoom groom)
 		{
 			if(groom!=null){
-				if(groom.room_Type==(int)GameRoomLevelType.CHAMPION_ROOM)
+				if(groom.room_Type==(int)GameRoomType.Championship)
 				{
 					foreach(Transform tran in _chair)
 					{

@@ -3,15 +3,13 @@ using PureMVC.Patterns;
 using GameHall;
 using System.Collections.Generic;
 using StrDictionary = System.Collections.Generic.Dictionary<string, string>;
-using PeldaVio.GameHall.Event;
 using UnityEngine;
 using System.Text;
 using PeldaVio.GameHall;
+using GameClient = PeldaVio.GameHall.GameClient;
 using PureMVC.Interfaces;
-using DataStructs;
 using PeldaVio;
 using PeldaVio.Comm;
-using PeldaVio.ExtralToolScripts;
 
 namespace DdzBar
 {

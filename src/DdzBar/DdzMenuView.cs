@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using GameHall;
-using Maths;
 using System.Collections.Generic;
 using Common;
 using PeldaVio.Comm;

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using PureMVC.Interfaces;
 using PeldaVio;
 using PeldaVio.GameHall;
-using Mogo.Util;
-using JMiniClient;
 
 namespace GameHall
 {

@@ -1,7 +1,5 @@
-using Facade;
 using PeldaVio.Comm;
 using UnityEngine;
-using Utility.Config;
 using PureMVC.Patterns;
 
 namespace GameHall

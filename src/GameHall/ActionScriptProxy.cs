@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Facade;
 using PeldaVio.Comm;
 using UnityEngine;
-using Utility.Config;
 using PureMVC.Patterns;
 
 namespace GameHall

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using Facade;
 using PeldaVio.Comm;
 using PureMVC.Patterns;
 using UnityEngine;

@@ -4,7 +4,6 @@ using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using PeldaVio.Comm;
 using LitJson;
-using Util.Collections;
 namespace GameHall
 {
 	/// <summary>

@@ -4,14 +4,10 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using com.dp.mahjong.pbmessage;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
-using Game;
 using PeldaVio.GameHall;
 using PeldaVio.Comm;
-using PeldaVio.GameHall.TablesMng;
-using PeldaVio.GameObjManage.DelayDestory;
 
 
 namespace GameHall

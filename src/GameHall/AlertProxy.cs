@@ -5,7 +5,6 @@ using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using PeldaVio.Comm;
 using PeldaVio.GameHall;
-using PeldaVio.Comm.UIJoin;
 namespace GameHall
 {
     /// <summary>

@@ -4,10 +4,7 @@ using UnityEngine;
 using System.Collections;
 using PureMVC.Interfaces;
 using PeldaVio.Comm;
-using PeldaVio.Client;
-using jzd_client;
 using PureMVC.Patterns;
-using Utils;
 
 namespace GameHall
 {

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using PeldaVio.GameHall;
+using GameClient = PeldaVio.GameHall.GameClient;
 using PeldaVio;
 using PeldaVio.Comm;
-using PlatformSupport.Collections.ObjectModel;
 using System.Collections;
-using Util;
 
 namespace GameHall
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JEngine.Core;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using PureMVC.Core;
 using PeldaVio.HhMjClient;
 using PeldaVio.GameHall;
 

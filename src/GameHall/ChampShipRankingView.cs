@@ -1,6 +1,5 @@
 using PeldaVio.Comm;
 using PeldaVio.GameHall;
-using JinHuaBar.Game;
 using UnityEngine;
 namespace GameHall
 {

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using PeldaVio;
 using PeldaVio.GameHall;
-using Util;
 using PeldaVio.Comm;
 
 namespace GameHall

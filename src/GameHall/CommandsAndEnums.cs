@@ -226,6 +226,7 @@ namespace GameHall
         // 以下是斗地主
         Computer, //游戏机器人
         Games,    //锦标赛
+        KD,
     }
 
     /// <summary>

@@ -1,5 +1,3 @@
-using PeldaVio.LANREVIA.UI;
-using PeldaVio.Comm.Protocol;
 using System;
 using System.Collections.Generic;
 

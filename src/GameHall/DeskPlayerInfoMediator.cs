@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using PeldaVio.Comm.Protocol;
-using PeldaVio.LANREVIA.UI;
 
 namespace GameHall
 {

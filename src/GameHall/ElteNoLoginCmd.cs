@@ -1,5 +1,6 @@
 using PeldaVio.Comm;
 using PeldaVio.GameHall;
+using GameClient = PeldaVio.GameHall.GameClient;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using System.Collections.Generic;

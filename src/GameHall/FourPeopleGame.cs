@@ -3,7 +3,6 @@ using System;
 using GameHall;
 using Common;
 using PeldaVio.GameHall;
-using Meldavio4DpHelp;
 using PeldaVio.Comm;
 
 namespace GameHall

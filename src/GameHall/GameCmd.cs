@@ -1,9 +1,7 @@
 using System;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using GameHall.Mgr;
 using UnityEngine;
-using GameHall.Room.Championship;
 using Common;
 
 namespace GameHall

@@ -14,6 +14,7 @@ namespace GameHall
     {
         Nomal,
         BroadCast,
+        OutTime,
     }
 
     public enum PersonSex

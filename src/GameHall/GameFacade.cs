@@ -1,8 +1,5 @@
 using PureMVC.Patterns;
-using GameHall.Common;
 using UnityEngine;
-using ddz_client;
-using jzd_client;
 
 namespace GameHall
 {
@@ -13,6 +10,23 @@ namespace GameHall
 	/// </summary>
 	public class GameFacade : Facade
 	{
+		public const string LOAD_SUFFIX = "load";
+		public const string SHOW_SUFFIX = "show";
+		public const string HIDE_SUFFIX = "hide";
+		public const string SET_SUFFIX = "set";
+		public const string PLAY_SUFFIX = "play";
+		public const string CLEAR_SUFFIX = "clear";
+		public const string UPDATE_METHOD_SUFFIX = "update";
+		public const string STOP_METHOD_SUFFIX = "stop";
+		public const string AUTO_METHOD_SUFFIX = "automatic play";
+		public const string RESTITUTION_SUFFIX = "restitution";
+		public const string BOUNCE_SUFFIX = "BouncePage";
+		public const string INFO_SUFFIX = " info";
+		public const string NUM_SUFFIX = " num";
+		public const string CARD_SUFFIX = " card";
+		public const string DESTORY = "destroy";
+		public const string GAMECONTINUENOTE = Commands.JINHUABARGAMECONTINUE;
+
 		// Constructors
 		static GameFacade()
 		{

@@ -2,6 +2,7 @@ using GameHall;
 using Common;
 using PeldaVio.Comm;
 using PeldaVio.GameHall;
+using GameClient = PeldaVio.GameHall.GameClient;
 using UnityEngine;
 using System.Collections;
 using System.Linq;

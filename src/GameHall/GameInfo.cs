@@ -1,5 +1,4 @@
 using PeldaVio.GameHall;
-using Mj;
 
 namespace GameHall
 {

@@ -178,7 +178,7 @@ namespace GameHall
             _panelExit.gameObject.SetActive(true);
             _topleft.gameObject.SetActive(true);
             UpdateMatchButton();
-            if (PeldaVio.Comm.GameClient.GetCurGameRoom() != null && PeldaVio.Comm.GameClient.GetCurGameRoom().IsMatchRoom() && PeldaVio.Comm.GameClient.GetCurGameRoom().room_Type == (int)GameRoomType.CM)
+            if (PeldaVio.Comm.GameClient.GetCurGameRoom() != null && PeldaVio.Comm.GameClient.GetCurGameRoom().IsMatchRoom() && PeldaVio.Comm.GameClient.GetCurGameRoom().room_Type == (int)GameRoomType.Championship)
             {
                 // The championship info is refreshed by a recurring UpdateInfo call tied to the
                 // top-left object, using an interval of 60.
@@ -578,7 +578,7 @@ namespace GameHall
             if (PeldaVio.Comm.GameClient.GetCurGameRoom() == null ||  _view == null) { return; }
             if (PeldaVio.Comm.GameClient.GetCurGameRoom().IsMatchRoom())
             {
-                if (PeldaVio.Comm.GameClient.GetCurGameRoom().room_Type == (int)GameRoomType.CM)
+                if (PeldaVio.Comm.GameClient.GetCurGameRoom().room_Type == (int)GameRoomType.Championship)
                 {
                     ShowChampionship();
                 }

@@ -7,7 +7,6 @@ using Common;
 using GameHall;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using GameHall.Mgr;
 using LitJson;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Common;
 using GameHall;
 using PureMVC.Interfaces;
 using PeldaVio.Comm;
-using GameHall.Mgr;
 
 namespace GameHall
 {

@@ -3,9 +3,6 @@ using PureMVC.Patterns;
 using PureMVC.Interfaces;
 using PeldaVio.GameHall;
 using PeldaVio.Comm;
-using GameHall.Mgr;
-using GameHall.Channel;
-using GameHall.Room.Championship;
 using Common;
 
 namespace GameHall

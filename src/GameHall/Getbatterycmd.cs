@@ -4,7 +4,6 @@ using PeldaVio.GameHall;
 using Common;
 using GameHall;
 using PeldaVio.Comm;
-using GameHall.Mgr;
 
 namespace GameHall
 {

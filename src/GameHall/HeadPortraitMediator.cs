@@ -1,5 +1,4 @@
 using PeldaVio.GameHall;
-using PeldaVio.GameInterface;
 using PureMVC.Patterns;
 using System;
 using System.Collections.Generic;

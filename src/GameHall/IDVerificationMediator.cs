@@ -4,7 +4,6 @@ using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using UnityEngine;
 using System.Collections.Generic;
-using Net;
 
 namespace GameHall
 {

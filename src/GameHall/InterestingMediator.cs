@@ -25,6 +25,8 @@ namespace GameHall
         public const string BOUNCEPAGE = NAME + "BouncePage";
 
         public const string SET_RENDER_QUEUE = NAME + "set render queue";
+        public const string LOADNOTE = "load";
+        public const string DESTROYMEDIATOR = "Destroy";
         private InterestingProxy _mproxy;
         private static Dictionary<string, int> md;
 

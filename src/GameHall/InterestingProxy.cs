@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using PeldaVio.GameHall;
+using GameClient = PeldaVio.GameHall.GameClient;
 using PeldaVio.Comm;
 using PureMVC.Patterns;
-using Ralretec.Game.Commond;
 using UnityEngine;
 using GameHall;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 using GameHall;
 using Common;
 using PeldaVio.GameHall;
-using Meldavio4DpHelp;
+using GameClient = PeldaVio.GameHall.GameClient;
 using PeldaVio.Comm;
 
 namespace GameHall

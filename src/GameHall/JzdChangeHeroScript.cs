@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using PeldaVio.Comm;
-using WellaNor;
 using UnityEngine;
 using GameHall;
-using Msg = PeldaVio.MsgSender;
 
 
 namespace GameHall

@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Text;
-using PeldaVio.RDCenter;
 using System.Security.Cryptography;
 using PeldaVio.GameHall;
 using PeldaVio.Comm;
-using HHMJ.MessageCenter;
 /// <summary>
 /// 大厅界面
 /// </summary>

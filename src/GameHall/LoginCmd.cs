@@ -1,6 +1,5 @@
 using PeldaVio.Comm;
 using PeldaVio.GameHall;
-using PeldaVio.Root;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 

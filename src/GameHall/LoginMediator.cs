@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using PureMVC.Interfaces;
 using UnityEngine;
-using PeldaVio.Asset;
 using PeldaVio.GameHall;
-using com.test.demo;
 
 namespace GameHall
 {
@@ -339,7 +337,7 @@ namespace GameHall
             AlertProxy temAlertProxy = GameFacade.Instance.RetrieveProxy(AlertProxy.NAME) as AlertProxy;
             temAlertProxy.ClearQuenevent();
             //清空提示框
-            SendNotification(AlertMediator.EXIT_ALLALERT);
+            SendNotification(AlertMediator.EXITALLALERT);
 
             SendNotification(LoadingMediator.DESTROY);
             ClientMessageEvent.InitComplete = true;

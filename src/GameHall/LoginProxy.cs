@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using PeldaVio.Comm;
 using PeldaVio.GameHall;
-using PeldaVio.Tools;
 using PureMVC.Patterns;
 using UnityEngine;
 

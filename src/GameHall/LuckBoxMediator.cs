@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using i18n;
 
 namespace GameHall
 {
@@ -31,6 +30,14 @@ public class LuckBoxMediator : MediatorBase
     public const string UPDATEHUAFEIPROGRESS = "LuckBoxMediatorupdatehuafeiprogress";
     public const string SETDUIHUAFEIPOPACTIVE = "LuckBoxMediatorsetduihuafeipopactive";
     public const string SETBTNDUIHUANHUAFEIALPHA = "LuckBoxMediatorsetbtnduihuanhuafeialpha";
+    public const string LOADNOTE = "load";
+    public const string DESTROYMEDIATOR = "destroy";
+    public const string UPDATEBUTTON = "update button";
+    public const string BOX_ENABLE = "btnboxenable";
+    public const string DUIHUAN_HUAFEI_ENABLE = "btnduihuanhuafeialpha";
+    public const string DUIHUANHUAFEI_SETACTIVE = "duihuanhuafeiactive";
+    public const string DUIHUAFEIPOP = "setduihuafeipopactive";
+    public const string PRESSBOX_INFO = "pressbox";
    
     public LuckBoxMediator() : base("LuckBoxMediator")
     {

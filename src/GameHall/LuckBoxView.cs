@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using i18n;
 
 namespace GameHall
 {

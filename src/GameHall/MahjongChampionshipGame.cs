@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Common;
 using PeldaVio.Comm;
 using PeldaVio.GameHall;
+using GameClient = PeldaVio.GameHall.GameClient;
 using UnityEngine;
 
 namespace GameHall

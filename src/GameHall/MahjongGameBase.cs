@@ -313,7 +313,7 @@ namespace GameHall {
 		/// </summary>
 		public override void WaitPeople() {
 			PeldaVio.GameHall.TableMessageEvent.InitSceneComplete = true;
-			SendNotification(NetNotification.RESOURCELOADCOPLETE);
+			SendNotification(Commands.RESOURCELOADCOMPLETE);
 			if (_gproxy.IsGameing) {
 				_gproxy.IsGameFinish = false;
 				return;
@@ -1383,7 +1383,7 @@ namespace GameHall {
 		/// </summary>
 		private bool IsGuoGang() {
 			foreach (var downCard in _pProxy.PlayerModels[PlayerSite.MySite].DownCards) {
-				if (downCard.Type == ShowCardType.PONG || downCard.Type == ShowCardType.ZA) {
+				if (downCard.Type == ShowCardType.PENG || downCard.Type == ShowCardType.ZA) {
 					if (downCard.Cards[0].Equals(_pProxy.PlayerModels[PlayerSite.MySite].CurCardID)) {
 						return true;
 					}
@@ -1398,7 +1398,7 @@ namespace GameHall {
 		/// </summary>
 		protected void PlayEventSound(PlayerSite site, string act) {
 			int sexInt = _pProxy.Players[site].userSex;
-			PersonSex sex = (sexInt == 1) ? PersonSex.MAN : PersonSex.WOMAN;
+			PersonSex sex = (sexInt == 1) ? PersonSex.Man : PersonSex.Women;
 			int number = _pProxy.GetSoundNumber(site);
 			switch (act) {
 				case "9":
@@ -1505,7 +1505,7 @@ namespace GameHall {
 			}
 
 			int sexInt = _pProxy.Players[site].userSex;
-			PersonSex sex = (sexInt == 1) ? PersonSex.MAN : PersonSex.WOMAN;
+			PersonSex sex = (sexInt == 1) ? PersonSex.Man : PersonSex.Women;
 			PlayEventSound(site, split[1]);
 			List<int> sendCmd = new List<int>();
 
@@ -1604,7 +1604,7 @@ namespace GameHall {
 					if (split[1].Equals("2") || split[1].Equals("3") || split[1].Equals("7") || split[1].Equals("8")) {
 						for (int i = 0; i < _pProxy.PlayerModels[site].DownCards.Count; i++) {
 							ShowCardInfo info = _pProxy.PlayerModels[site].DownCards[i];
-							if (info.Type == ShowCardType.PONG || info.Type == ShowCardType.ZA) {
+							if (info.Type == ShowCardType.PENG || info.Type == ShowCardType.ZA) {
 								if (info.Cards[0].Equals(split[2])) {
 									info.Destory();
 									//改相应的牌
@@ -1856,7 +1856,7 @@ namespace GameHall {
 			CoroutineManager.Instance.Stop();
 
 			PeldaVio.GameHall.XDataMessage.m_GameClient.LogoutGameRoom();
-			SendNotification(NetNotification.DESTROY_GAME_RES);
+			SendNotification(Commands.DESTORYGAMERERERESOURCE);
 
 			UILoading.Instance.Hide(UILoadingBtn.EXIT_GAME_TABLE);
 			UIMask.Instance.UnLock(UILoadingBtn.EXIT_GAME_TABLE);

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using PeldaVio.GameHall;
 using PeldaVio.HhMjClient;
-using JEngine.Core;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using PureMVC.Core;
 
 namespace GameHall{
     /// <summary>

@@ -1,4 +1,3 @@
-using Mahjong.Internal;
 using System;
 using System.Collections.Generic;
 namespace GameHall

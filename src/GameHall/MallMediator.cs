@@ -1,13 +1,9 @@
 using UnityEngine;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using Telnefen.Code.Logic;
-using Telnefen.Core.Framework;
 using System.Collections.Generic;
-using GLib.Utils;
 using System;
 using System.Collections;
-using GLib.Loader;
 using GameHall;
 
 namespace GameHall

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using UnityEngine;
-using Proto;
 using LitJson;
 
 namespace GameHall

@@ -2,14 +2,7 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using System.Collections;
-using Config;
 using LitJson;
-using zxing;
-using zxing.common;
-using zxing.oned;
-using proto;
-using GameDefine;
-using qxmobile.protobuf;
 
 namespace GameHall
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using PureMVC.Patterns;
 
 using PeldaVio.Comm;
-using PeldaVio.Component;
 using PeldaVio.GameHall;
 
 namespace GameHall

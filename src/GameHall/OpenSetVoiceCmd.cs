@@ -1,4 +1,3 @@
-using PeldaVio.Root;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 

@@ -1,4 +1,3 @@
-using PeldaVio.Common;
 using PeldaVio.GameHall;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;

@@ -1,9 +1,6 @@
 using UnityEngine;
-using Kernel.Utility;
 using PeldaVio.Comm;
 using System.Collections.Generic;
-using Kernel;
-using Google.ProtocolBuffers.Collections;
 
 
 namespace GameHall
@@ -60,7 +57,7 @@ namespace GameHall
             
             // Only Money and Crab awards show an icon and an amount. Any other type hides both
             // icons and blanks the text.
-            if (type == AwardType.Money)
+            if (type == AwardType.Bean)
             {
                 _view.transform.Find("gift/icon_gold").gameObject.SetActive(true);
                 _view.transform.Find("gift/icon_px").gameObject.SetActive(false);
@@ -119,7 +116,7 @@ namespace GameHall
                 //设置奖励
                 UILabel _Award = trans.Find("Label_gift").GetComponent<UILabel>();
 
-                if (type == AwardType.Money)
+                if (type == AwardType.Bean)
                 {
                     trans.Find("icon_gold").gameObject.SetActive(true);
                     trans.Find("icon_px").gameObject.SetActive(false);

@@ -3,15 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using LibFish;
 using PeldaVio.Comm;
 using PeldaVio.GameHall;
-using HallHandler;
-using HutongGames.PlayMaker;
 using UnityEngine;
 using LitJson;
-using ConfigManager;
 using System.Threading;
+using ConfigLib = GameHall.ConfigManager.ConfigLib;
 
 namespace GameHall
 {
@@ -116,7 +113,7 @@ namespace GameHall
         #region Data
         private PlayerProxy _playerproxy;
         public List<GameRoom> gameroomlist = new List<GameRoom>();
-        public List<GameRoomType> gameroomtypelist = new List<GameRoomType>();
+        public List<RoomTypeItem> gameroomtypelist = new List<RoomTypeItem>();
         public string room_type = string.Empty;
         public string suite_count = string.Empty;
         public string gameid = string.Empty;
@@ -159,7 +156,7 @@ namespace GameHall
             _normalthreeroomlist.Clear();
             gameroomlist = new List<GameRoom>();
             _panel = new Dictionary<string, Transform>();
-            gameroomtypelist = new List<GameRoomType>();
+            gameroomtypelist = new List<RoomTypeItem>();
             RoomPanel = _view.transform;
 
             GamePanel = RoomPanel.Find("RoomPanel/GamePage");

@@ -2,14 +2,7 @@ using UnityEngine;
 using System.Collections;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
-using dp2.common;
 using System.Collections.Generic;
-using Util;
-using Config;
-using dp2.common.property;
-using com.maple.game.mjlogin;
-using dp2.common.ciphertext;
-using Yim;
 using System.Text.RegularExpressions;
 
 namespace GameHall

@@ -5,7 +5,6 @@ using PeldaVio.GameHall;
 using UnityEngine;
 using PeldaVio.Comm;
 using PureMVC.Patterns;
-using GameFrame;
 using GameHall;
 
 namespace GameHall

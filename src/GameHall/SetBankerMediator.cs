@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using PeldaVio.Comm;
-using Kernel.Utility;
 using PureMVC.Interfaces;
 using UnityEngine;
 

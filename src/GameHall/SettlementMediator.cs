@@ -1,6 +1,4 @@
 using GameHall;
-using GameMessage;
-using PeldaVio.Model;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -229,7 +227,7 @@ namespace GameHall
             UILoading.Instance.Show("back lobby");
             // The mask locks input for up to 30 seconds so the lobby transition cannot be
             // interrupted by repeated taps.
-            UIMask.Instance.Lock("back lobby", 30.0f);
+            UIMask.Instance.Lock("back lobby", 30);
 
             SendNotification("back lobby");
             PeldaVio.GameHall.XDataMessage.tblMessageEvent.BackToHall();

@@ -137,7 +137,7 @@ namespace GameHall
                 List<string> dataList = new List<string>();
                 // The first field tells the server where the share came from. The game path sends
                 // the share type first instead.
-                dataList.Add(((int)SHAREORIGIN.AWARD).ToString());
+                dataList.Add(((int)Shareobjective.GetAwardShare).ToString());
                 dataList.Add(shareGoodsId);
                 SupportConnect.SendToSupportServer(DataCommand.MALL_SHARE_AWARD, dataList, OnGetMallShareAward);
                 UIMask.Instance.Lock(NAME, 99);
@@ -148,7 +148,7 @@ namespace GameHall
         private void GetChampShipGameShareAward()//1 分享奖励
         {
             List<string> dataList = new List<string>();
-            dataList.Add(((int)SHAREORIGIN.CHAMPIONSHIP_INFO).ToString());
+            dataList.Add(((int)Shareobjective.ChampGameShare).ToString());
             dataList.Add(matchid);
             SupportConnect.SendToSupportServer(DataCommand.MALL_SHARE_AWARD, dataList, OnGetChampGameShareAward);
         }

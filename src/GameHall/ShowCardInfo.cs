@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JEngine.Core;
 using PeldaVio.GameHall;
 using PeldaVio.Comm;
 

@@ -520,7 +520,7 @@ namespace GameHall
     public class StoreLoadingUi
     {
         bool _isShowloading;
-        public StoreLoadingUi(bool isshow, string name, int depth)
+        public StoreLoadingUi(bool isshow, string name, int depth = 30)
         {
             this._isShowloading = isshow;
             this._lockName = name;

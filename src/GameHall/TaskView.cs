@@ -2,6 +2,7 @@ using System.Timers;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using PeldaVio.Comm;
 
 namespace GameHall
 {

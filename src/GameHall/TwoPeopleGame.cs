@@ -1,3 +1,4 @@
+using PeldaVio.Comm;
 using System;
 using System.Collections.Generic;
 using Common;
@@ -243,7 +244,7 @@ namespace GameHall
             if (seadId == 1)
             { mSex = PersonSex.Man; }
             else
-            { mSex = PersonSex.Woman; }
+            { mSex = PersonSex.Women; }
 
             PlayEventSound(site, playCon[1]);
 
@@ -268,8 +269,7 @@ namespace GameHall
                     }
                 }
             }
-            var ting_promptList = PeldaVio.HhMjClient.TingPromptList;
-            bool ishupromptList = ting_promptList.GetHuPromptList() != null;
+            bool ishupromptList = PeldaVio.HhMjClient.TingPromptList.GetHuPromptList() != null;
             #region 进行牌操作牌信息
             #region 自己出牌数据
             // Code "0" is a plain discard. It becomes the tracked last card for later claims and
@@ -378,7 +378,7 @@ namespace GameHall
                         for (int i = 0; i < _pProxy.PlayerModels[site].DownCards.Count; i++)
                         {
                             ShowCardInfo scard = _pProxy.PlayerModels[site].DownCards[i];
-                            if (scard.Type == ShowCardType.Pi || scard.Type == ShowCardType.ZA)
+                            if (scard.Type == ShowCardType.PENG || scard.Type == ShowCardType.ZA)
                             {
                                 if (scard.Cards[0].Equals(playCon[2]))
                                 {

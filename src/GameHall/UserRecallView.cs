@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using LitJson;
 using System.Threading;
-using NativeClient;
 using PeldaVio.GameHall;
 
 namespace GameHall

@@ -63,7 +63,7 @@ namespace GameHall
                 _enable  = enable;
                 _valid = true;
                 isDestory = false;
-                _nguiDownloader = DownloadManager.instance.NewNguiDownload(DownloadManager.Pipe.P0, _name, nm, _version, ThreadPriority.Normal);
+                _nguiDownloader = DownloadManager.instance.NewNguiDownload(DownloadManager.Pipe.P0, _name, nm, _version, ThreadPriority.Normal, null);
                 _downloader = _nguiDownloader;
                 StartDownload();
             }

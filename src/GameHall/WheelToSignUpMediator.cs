@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameMessage;
-using ProtoBuf;
 
 namespace GameHall
 {

@@ -1,8 +1,6 @@
-using GameMessage;
 using PeldaVio.Comm;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using ProtoBuf;
 
 
 namespace GameHall

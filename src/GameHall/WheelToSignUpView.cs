@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using PureMVC.Interfaces;
 using PeldaVio.GameHall;
 using PeldaVio.Comm;
-using Mogo.Util;
 
 namespace GameHall
 {

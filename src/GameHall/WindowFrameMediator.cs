@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using PureMVC.Interfaces;
 using PeldaVio.GameHall;
-using PeldaVio.Data.Migrations;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System;
 using PeldaVio.Comm;
 using System.Diagnostics;
 using System.Text;
-using PeldaVio.Data.Models;
 using System.IO;
 
 namespace GameHall

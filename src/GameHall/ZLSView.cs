@@ -1,5 +1,4 @@
 using System;
-using Config;
 
 namespace GameHall
 {	
@@ -580,7 +579,7 @@ namespace GameHall
 			GameProxy gp = GameFacade.Instance.RetrieveProxy("GameProxy") as GameProxy;
 
 			//凯撒和落地赛
-			if(gp.GameType == GameType.MatchDecided)
+			if(gp.GameType == (int)GameRoomType.KD)
 			{
 				_settlement.Find("bg_kld").gameObject.SetActive(false);
 				_settlement.Find("bg_px").gameObject.SetActive(false);
@@ -608,7 +607,7 @@ namespace GameHall
 				_settlement.Find("bg_hf").gameObject.SetActive(false);
 
 				AwardType awardType = (AwardType)_info.cur_game_room.match_award_type;
-				if(awardType == AwardType.Value)
+				if(awardType == AwardType.Bean)
 				{
 					var val = _info.last_win_money[0].ToString("N0");
 					jldLabel.text = "+" + val;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using PureMVC.Core;
 
 namespace JinHuaBar
 {

@@ -1098,7 +1098,7 @@ namespace JinHuaBar
             ViewComponent.SetMingPai();
         }
 
-        public void RecoveryPoker(int seat, int state, int[] pokerDatas)
+        public void RecoveryPoker(int seat, int state, int[] pokerDatas = null)
         {
             ViewComponent.RecoveryPoker(seat, state, pokerDatas);
         }

@@ -1,9 +1,9 @@
 using UnityEngine;
 using PeldaVio.GameHall;
+using GameClient = PeldaVio.GameHall.GameClient;
 using PeldaVio.Comm;
 using System.Collections.Generic;
 using GameHall;
-using GameHall.HallModule;
 
 namespace JinHuaBar
 {

@@ -58,21 +58,21 @@ namespace JinHuaBar
 		private void LoadLuckBox(bool flag){
 			luckBoxMediator = GameFacade.Instance.RetrieveMediator("LuckBoxMediator") as LuckBoxMediator;
 			luckBoxMediator.loadFinishWithName += LoadLuckBoxCallBack;
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.LOADNOTE);
+			this.SendNotification(LuckBoxMediator.LOAD);
 		}
 
 		private void LoadLuckBoxCallBack(string name){
 			luckBoxMediator.loadFinishWithName -= LoadLuckBoxCallBack;
 			interestingMediator = GameFacade.Instance.RetrieveMediator("InterestingMediator") as InterestingMediator;
 			interestingMediator.loadFinishWithName += LoadInterestingCallBack;
-			this.SendNotification(InterestingMediator.NAME+InterestingMediator.LOADNOTE);
+			this.SendNotification(InterestingMediator.LOAD);
 		}
 
 		private void LoadInterestingCallBack(string name){
 			interestingMediator.loadFinishWithName -= LoadInterestingCallBack;
 			bubbleMediator = GameFacade.Instance.RetrieveMediator("BubbleMediator") as BubbleMediator;
 			bubbleMediator.loadFinishWithName += LoadUI;
-			this.SendNotification(BubbleMediator.NAME+BubbleMediator.LOADNOTE);
+			this.SendNotification("BubbleMediatorload");
 		}
 
 		private void LoadUI(string name)
@@ -80,7 +80,7 @@ namespace JinHuaBar
 			bubbleMediator.loadFinishWithName -= LoadUI;
 			deskMediator = GameFacade.Instance.RetrieveMediator(JinHuaBarDeskMediator.NAME) as JinHuaBarDeskMediator;
 			deskMediator.loadFinishWithName += loadDeskCallBack;
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.LOADNOTE);
+			this.SendNotification(JinHuaBarDeskMediator.LOAD);
 			this.SendNotification("open funny view");
 			if(loadingMediator.ViewComponent != null){
 				loadingMediator.ViewComponent.SetProgressValue(0.8f);
@@ -95,11 +95,11 @@ namespace JinHuaBar
 			if(iRoom == null){
 				return;
 			}
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.SENDINITROOM_INFO, iRoom);
+			this.SendNotification(JinHuaBarDeskMediator.SETROOMINFO, iRoom);
 			
 			gameMenuMediator = GameFacade.Instance.RetrieveMediator(JinHuaBarGameMenuMediator.NAME) as JinHuaBarGameMenuMediator;
 			gameMenuMediator.loadFinishWithName += loadGameMenuCallBack;
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.LOADNOTE);
+			this.SendNotification(JinHuaBarGameMenuMediator.LOAD);
 			if(loadingMediator.ViewComponent != null){
 				loadingMediator.ViewComponent.SetProgressValue(0.9f);
 			}
@@ -109,7 +109,7 @@ namespace JinHuaBar
 			gameMenuMediator.loadFinishWithName -= loadGameMenuCallBack;
 			gameUiMediator = GameFacade.Instance.RetrieveMediator(JinHuaBarGameUiMediator.NAME) as JinHuaBarGameUiMediator;
 			gameUiMediator.loadFinishWithName += loadGameUiCallBack;
-			this.SendNotification(JinHuaBarGameUiMediator.NAME+JinHuaBarGameUiMediator.LOADNOTE);
+			this.SendNotification(JinHuaBarGameUiMediator.LOAD);
 			if(loadingMediator.ViewComponent != null){
 				loadingMediator.ViewComponent.SetProgressValue(1f);
 			}
@@ -120,10 +120,10 @@ namespace JinHuaBar
 			// The scene transform is set before the server requests go out. CleatTable() and
 			// several alerts check Main.instance.scene before acting.
 			Main.instance.scene = gameUiMediator.GetViewTransform();
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.SERVERREQUEST);
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SERVERREQUEST);
-			this.SendNotification(JinHuaBarGameUiMediator.NAME+JinHuaBarGameUiMediator.SERVERREQUEST);
-			this.SendNotification(BubbleMediator.NAME+BubbleMediator.SERVERREQUEST);
+			this.SendNotification(JinHuaBarDeskMediator.SHOW);
+			this.SendNotification(JinHuaBarGameMenuMediator.SHOW);
+			this.SendNotification(JinHuaBarGameUiMediator.SHOW);
+			this.SendNotification("BubbleMediatorshow");
 			// These flags are raised only after every view has loaded and requested its data.
 			PeldaVio.GameHall.TableMessageEvent.InitSceneComplete = true;
 			PeldaVio.GameHall.TableMessageEvent.InitTableComplete = true;
@@ -142,13 +142,13 @@ namespace JinHuaBar
 			// the queueing state come back on each fresh entry.
 			if(!gameStateProxy.IsFirstLoginroom){
 				gameStateProxy.IsFirstLoginroom = true;
-				this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.SHOWSELFPERSON);
-				this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWWAITPLAYERTIP, GameTableEnum.InTableTip);
+				this.SendNotification(JinHuaBarDeskMediator.SHOWSELFPERSON);
+				this.SendNotification(JinHuaBarGameMenuMediator.SHOWWAITPLAYERTIP, GameTableEnum.InTableTip);
 				this.SetPaiDuiState(true);
 			}
 			UILoading.Instance.Hide("JinHuaBarDeskMediatorshow");
 			UIMask.Instance.UnLock("JinHuaBarDeskMediatorshow");
-			this.SendNotification(SettingMediator.RESOURCELOADCOMPLETE);
+			this.SendNotification(Commands.RESOURCELOADCOMPLETE);
 		}
 
 		public override void Init(){}
@@ -169,7 +169,7 @@ namespace JinHuaBar
         #region AbstractServerInterface
 
         public override void DaGuoDi(string cmd) {
-			this.SendNotification(JinHuaBarGameUiMediator.NAME+JinHuaBarGameUiMediator.DAGUODI);
+			this.SendNotification(JinHuaBarGameUiMediator.DAGUODI);
         }
 
         public override void CardShape(string cmd) {
@@ -197,8 +197,8 @@ namespace JinHuaBar
 				}
 			}
 				
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.SHOWCARD);
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDEQUICKOPEATOR);
+			this.SendNotification(JinHuaBarDeskMediator.SHOWCARD);
+			this.SendNotification(JinHuaBarGameMenuMediator.HIDEQUICKOPEATOR);
 			// Packet layout, for seatCount 5: indexes 0 to 2 are the dealer seat, the base stake
 			// and the current-round cap. Indexes 3 to 7 are each seat's first amount and indexes 8
 			// to 12 its second. Each seat's chip total is the sum of its two amounts, so cmds must
@@ -225,17 +225,17 @@ namespace JinHuaBar
 			else if(sysType == 2)
 				settlementOfAccountsProxy.EndState = JinHuaBarSettlementOfAccountsProxy.SettlementState.SystemAndPing;
 
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.SETTLEMENT);
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDEQUICKOPEATOR);
+			this.SendNotification(JinHuaBarDeskMediator.SETTLEMENT);
+			this.SendNotification(JinHuaBarGameMenuMediator.HIDEQUICKOPEATOR);
 			this.HideStartGameButton();
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNBOXENABLE,false);
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,false);
+			this.SendNotification(LuckBoxMediator.SETBTNBOXENABLE,false);
+			this.SendNotification(LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,false);
         }
 
 		private void HideStartGameButton(){
 			JinHuaBarPlayerGameStateProxy gameStateProxy =Facade.RetrieveProxy(JinHuaBarPlayerGameStateProxy.NAME) as JinHuaBarPlayerGameStateProxy;
 			if(gameStateProxy.IsSelfBetterFold){
-				this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDESTARTGAME);
+				this.SendNotification(JinHuaBarGameMenuMediator.HIDESTARTGAME);
 			}
 		}
         //[nst]通知刷新界面中的玩家信息。
@@ -246,16 +246,16 @@ namespace JinHuaBar
 			// If a game was in progress, this first nst only clears the flag, and the waiting tip
 			// is skipped.
 			if(!gameStateProxy.IsGameing){
-				this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWWAITPLAYERTIP, GameTableEnum.WaitPlayerStartTip);
+				this.SendNotification(JinHuaBarGameMenuMediator.SHOWWAITPLAYERTIP, GameTableEnum.WaitPlayerStartTip);
 			}else{
 				gameStateProxy.IsGameing = false;
 			}
 			JinHuaBarSoundPlay.PlayBackgroundSound();
 			gameStateProxy.IsDealerCard = false;
 			this.SendNotification(GameFacade.GAMECONTINUENOTE, true);
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWTOGGLEEXIT);
+			this.SendNotification(JinHuaBarGameMenuMediator.SHOWTOGGLEEXIT);
 			//刷新座位信息
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.SHOWPERSON);
+			this.SendNotification(JinHuaBarDeskMediator.SHOWPERSON);
         }
 
         public override void WaitPeople() {
@@ -264,28 +264,28 @@ namespace JinHuaBar
 
         //[fpk]用于显示发牌，以及显示当前庄家所在位置
         public override void DealCards(string cmd) {
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SHOW);
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNBOXENABLE, true);
+			this.SendNotification(LuckBoxMediator.SHOW);
+			this.SendNotification(LuckBoxMediator.SETBTNBOXENABLE, true);
 			this.SendNotification("openluckybox",LuckyType.Update);
 
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWQUYUBUTTON);
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETDUIHUANHUAFEIACTIVE, true);
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.UPDATEHUAFEIPROGRESS);
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,true);
+			this.SendNotification(JinHuaBarGameMenuMediator.SHOWQUYUBUTTON);
+			this.SendNotification(LuckBoxMediator.SETDUIHUANHUAFEIACTIVE, true);
+			this.SendNotification(LuckBoxMediator.UPDATEHUAFEIPROGRESS);
+			this.SendNotification(LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,true);
 			// The phone-credit popup is shown only on the first deal in the life of this object,
 			// and is hidden again after 3 seconds.
 			if(!this.isFirstexchangeTelephoneFare){
 				this.isFirstexchangeTelephoneFare = true;
-				this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.DUIHUAFEIPOP,true);
+				this.SendNotification(LuckBoxMediator.SETDUIHUAFEIPOPACTIVE,true);
 				Main.instance.StartCoroutine(this.DelayHideDuiHuan());
 			}
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDEWAITPLAYERTIP);
+			this.SendNotification(JinHuaBarGameMenuMediator.HIDEWAITPLAYERTIP);
 			DelayDealCards(cmd);
         }
 
 		private IEnumerator DelayHideDuiHuan(){
 			yield return new WaitForSeconds(3f);
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.DUIHUAFEIPOP, false);
+			this.SendNotification(LuckBoxMediator.SETDUIHUAFEIPOPACTIVE, false);
 		}
 
 		private void DelayDealCards(string cmd){
@@ -299,7 +299,7 @@ namespace JinHuaBar
 			gameStateProxy.CurrentWheelCapCount = cap;//当前轮封盘
 			gameStateProxy.CurrentWheelCount = 1;//当前轮数
 			gameStateProxy.GuoDiCount = guoDiCount;
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.BANKPOSITION, dealerSeat);//当前庄家所在位置
+			this.SendNotification(JinHuaBarDeskMediator.BANKPOSITION, dealerSeat);//当前庄家所在位置
 			int curSeatPeople = 0;
 			
 			// The array is sized cmds.Length-3, but only the first seatCount entries are filled.
@@ -329,8 +329,8 @@ namespace JinHuaBar
 			}
 			gameStateProxy.BottomPool = pool;//底池的钱
 
-			this.SendNotification(JinHuaBarGameUiMediator.NAME+JinHuaBarGameUiMediator.UPDATARUI);
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.DEALCARD, money);//发牌
+			this.SendNotification(JinHuaBarGameUiMediator.REFRESHGAMEUI);
+			this.SendNotification(JinHuaBarDeskMediator.DEALCARD, money);//发牌
 		}
 
 		//[tbl]更新座位下注信息和自己的金额
@@ -373,9 +373,9 @@ namespace JinHuaBar
 				JinHuaBarDeskMediator deskMediator = Facade.RetrieveMediator(JinHuaBarDeskMediator.NAME) as JinHuaBarDeskMediator;
 				deskMediator.RecoveryChip();
 				if(pokerWheelCapCount == 0){
-					this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.REFRESHPREBETPOTMONEY);
+					this.SendNotification(JinHuaBarDeskMediator.REFRESHPREBETPOTMONEY);
 				}else{
-					this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.REFRESHPREBETMONEY, new int[]{pokerWheelCount,pokerWheelCapCount});
+					this.SendNotification(JinHuaBarDeskMediator.REFRESHPREBETMONEY, new int[]{pokerWheelCount,pokerWheelCapCount});
 				}
 				// The recovery mask is lifted one second later, not right away, so the rebuilt
 				// chips are in place before input is allowed.
@@ -385,8 +385,8 @@ namespace JinHuaBar
 			// Money and UI refreshes are skipped until cards have been dealt or a recovery has set
 			// IsDealerCard.
 			if(gameStateProxy.IsDealerCard){
-				this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.REFRESHTABLEMONEY);//刷新桌面玩家金钱信息
-				this.SendNotification(JinHuaBarGameUiMediator.NAME+JinHuaBarGameUiMediator.UPDATARUI);//刷新游戏中的信息
+				this.SendNotification(JinHuaBarDeskMediator.REFRESHTABLEMONEY);//刷新桌面玩家金钱信息
+				this.SendNotification(JinHuaBarGameUiMediator.REFRESHGAMEUI);//刷新游戏中的信息
 			}
         }
 
@@ -437,7 +437,7 @@ namespace JinHuaBar
                 }
 
 			}
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.USERTALK, userTalkData);
+			this.SendNotification(JinHuaBarGameMenuMediator.USERTALK, userTalkData);
 		
         }
 
@@ -464,7 +464,7 @@ namespace JinHuaBar
 					//玩家主动退出  (服务器说 有的时候是服务器自己告诉客户端退出桌子的)
 					//IsWaiting == false 服务器通知你退出
 					this.CleatTable(false);
-					this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWWAITPLAYERTIP, GameTableEnum.MatchTableTip);
+					this.SendNotification(JinHuaBarGameMenuMediator.SHOWWAITPLAYERTIP, GameTableEnum.MatchTableTip);
 					//进入排队系列
 					this.SetPaiDuiState(true);
 				}else{
@@ -484,10 +484,10 @@ namespace JinHuaBar
 			// Looking at cards ('1') does not end the turn, so the operation buttons stay up for
 			// that action only.
 			if(op1 != '1'){
-				this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDEOPEATORBUTTON);
+				this.SendNotification(JinHuaBarGameMenuMediator.HIDEOPEATORBUTTON);
 			}	
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.HIDEOPEATORUI);
-			this.SendNotification(BubbleMediator.NAME+BubbleMediator.HIDE_TIP);
+			this.SendNotification(JinHuaBarDeskMediator.HIDEOPEATORUI);
+			this.SendNotification("BubbleMediatorhide disconnection tip");
 		}
 		
 		private void SetPaiDuiState(bool state){
@@ -505,11 +505,11 @@ namespace JinHuaBar
             int chipCount = Convert.ToInt32(data[2]);
 			JinHuaBarPlayerGameStateProxy gameStateProxy =Facade.RetrieveProxy(JinHuaBarPlayerGameStateProxy.NAME) as JinHuaBarPlayerGameStateProxy;
 			gameStateProxy.SetState(seat,operatorType);
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.STOPTIMER);
+			this.SendNotification(JinHuaBarDeskMediator.STOPTIMER);
 			switch(operatorType){
 				case 0:
 				case 1:
-					this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.BET,new int[]{seat,chipCount});
+					this.SendNotification(JinHuaBarDeskMediator.BET,new int[]{seat,chipCount});
 					break;
 				case 2:
 					if(seat == 0){
@@ -519,8 +519,8 @@ namespace JinHuaBar
                         bool isFoldKaiPai = foldKaiPai == 0 ? true : false;
 
                         gameStateProxy.IsSelfFold = isFoldKaiPai;
-                        this.SendNotification(JinHuaBarGameMenuMediator.NAME + JinHuaBarGameMenuMediator.SETFOLDSTATE, isFoldKaiPai);
-						this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDEQUICKOPEATOR);
+                        this.SendNotification(JinHuaBarGameMenuMediator.SETFOLDSTATE, isFoldKaiPai);
+						this.SendNotification(JinHuaBarGameMenuMediator.HIDEQUICKOPEATOR);
 					}
 
 					// This counts seats still in the hand: state 0 or more and not folded. Seats
@@ -535,10 +535,10 @@ namespace JinHuaBar
 					}
 					if(playPeopleCount == 1){
 						//当只有一个人没弃牌的时候 自己的快开要隐藏
-						this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDEQUICKOPEATOR);
+						this.SendNotification(JinHuaBarGameMenuMediator.HIDEQUICKOPEATOR);
 					}
 
-					this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.FLOD,seat);//玩家弃牌
+					this.SendNotification(JinHuaBarDeskMediator.FLOD,seat);//玩家弃牌
 					break;
 
 			}
@@ -570,7 +570,7 @@ namespace JinHuaBar
 				// the look animation can finish.
 				PeldaVio.GameHall.TableMessageEvent.SetMessageDelayTime(1.5f);
 			}
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.Look_CARD, msgDataArray);
+			this.SendNotification(JinHuaBarDeskMediator.LOOKCARD, msgDataArray);
 		}
 		
 		private void BetterCard(string msg){
@@ -594,7 +594,7 @@ namespace JinHuaBar
 				gameStateProxy.IsSelfBetterFold = true;
 			}
 			
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.BetterCARD, msgDataArray);
+			this.SendNotification(JinHuaBarDeskMediator.BETTERCARDANIMATION, msgDataArray);
 		}
 		
 		private void KaiCard(string msg){
@@ -625,7 +625,7 @@ namespace JinHuaBar
 				}
 			}
 
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.GUZHUYIZHI,msgDataArray);
+			this.SendNotification(JinHuaBarDeskMediator.GUZHUYIZHI,msgDataArray);
 			
 		}
         //[snt]牌局开始时，发牌前发送该命令用于设置玩家所在的座位及显示专属玩家头像及等级
@@ -645,7 +645,7 @@ namespace JinHuaBar
 
 		//[rts]恢复游戏, 断线重连后不在一个牌局中
 		public override void Restitution(string cmd) {
-			this.SendNotification(BubbleMediator.NAME+BubbleMediator.HIDE_TIP);
+			this.SendNotification("BubbleMediatorhide disconnection tip");
 			// The first character is a prefix and is dropped. The rest is ';'-separated: 0 dealer
 			// seat, 1 current seat, 2 total rounds, 3 base stake, 4 cap, 5 own open cards, then
 			// one state per seat from index 6.
@@ -659,7 +659,7 @@ namespace JinHuaBar
 			}
 			this.SendNotification("openluckybox",LuckyType.Open);
 			
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDEWAITPLAYERTIP);
+			this.SendNotification(JinHuaBarGameMenuMediator.HIDEWAITPLAYERTIP);
 			UILoading.Instance.Show("recoverygame");
             UILoading.Instance.ShowLodingLable(TextManager.Instance.GetByID("230005"));
 			UIMask.Instance.Lock("recoverygame", MASKDEPTH);
@@ -672,7 +672,7 @@ namespace JinHuaBar
             int cap = Convert.ToInt32(datas[4]);//当前封顶
 			gameStateProxy.GuoDiCount = guoDiCount;
 			gameStateProxy.CurrentWheelCapCount = cap;
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.BANKPOSITION, dealerSeat);
+			this.SendNotification(JinHuaBarDeskMediator.BANKPOSITION, dealerSeat);
 			
 			string[] openCardData = datas[5].Split(',');
 			int[] oOpenCardData = null;
@@ -701,24 +701,24 @@ namespace JinHuaBar
 					gameStateProxy.SetState(seat, 5);
 					if(seat == 0){
                         //断线重连显示快开按钮
-                        this.SendNotification(JinHuaBarGameMenuMediator.NAME + JinHuaBarGameMenuMediator.SHOWQUICKOPEATOR);
+                        this.SendNotification(JinHuaBarGameMenuMediator.SHOWQUICKOPEATOR);
 					}
 				}else if(state == 1){
 					gameStateProxy.SetState(seat, 5);
 					if(seat == 0){
 					    gameStateProxy.IsMingPai = true;
-						this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWENABLELOOKCARD);
-						this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWFOLD);
+						this.SendNotification(JinHuaBarGameMenuMediator.SHOWENABLELOOKCARD);
+						this.SendNotification(JinHuaBarGameMenuMediator.SHOWFOLD);
 					}
 				}else if(state == 2){
 					if(seat == 0){
-						this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWSTARTGAME);
-						this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWBUTTONEXIT);
+						this.SendNotification(JinHuaBarGameMenuMediator.SHOWSTARTGAME);
+						this.SendNotification(JinHuaBarGameMenuMediator.SHOWBUTTONEXIT);
 					}
 					gameStateProxy.SetState(seat, state);
 				}
 				if(seat == 0 && state != 2){
-					this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWTOGGLEEXIT);
+					this.SendNotification(JinHuaBarGameMenuMediator.SHOWTOGGLEEXIT);
 				}
                 
 				
@@ -763,7 +763,7 @@ namespace JinHuaBar
 			if(cType == '0'){
 				string[] juBaoData = subString.Split(',');
 				if(juBaoData.Length > 2){
-					this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.JUBAOOPEN, juBaoData);
+					this.SendNotification(JinHuaBarGameMenuMediator.JUBAOPEN, juBaoData);
 				}
 			}else if(cType == '8'){
 				string[] pokerData = subString.Split(',');
@@ -776,9 +776,9 @@ namespace JinHuaBar
 						JinHuaBarSettlementOfAccountsProxy settlementOfAccountsProxy =Facade.RetrieveProxy(JinHuaBarSettlementOfAccountsProxy.NAME) as JinHuaBarSettlementOfAccountsProxy;
 						settlementOfAccountsProxy.JuBaoPenCardCount = jinBaoCount;
 					}else{
-						this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNBOXENABLE, false);
-						this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,false);
-						this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.PLAYJUBAOOPEN, jinBaoCount);
+						this.SendNotification(LuckBoxMediator.SETBTNBOXENABLE, false);
+						this.SendNotification(LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,false);
+						this.SendNotification(JinHuaBarDeskMediator.PLAYJUBAOPEN, jinBaoCount);
 						Main.instance.StartCoroutine(this.DelaySetLuckBoxEnable());
 					}
 					
@@ -789,8 +789,8 @@ namespace JinHuaBar
 
 		private IEnumerator DelaySetLuckBoxEnable(){
 			yield return new WaitForSeconds(3f);
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNBOXENABLE, true);
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,true);
+			this.SendNotification(LuckBoxMediator.SETBTNBOXENABLE, true);
+			this.SendNotification(LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,true);
 		}
         #endregion
 
@@ -834,18 +834,18 @@ namespace JinHuaBar
 			}
 			gameStateProxy.IsEmptyTable = true;
 			this.SendNotification(GameFacade.GAMECONTINUENOTE, true);
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDEWAITPLAYERTIP);
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDEQUYUBUTTON);
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWBOTTOMBG);
-			this.SendNotification(BubbleMediator.NAME+BubbleMediator.HIDE_TIP);
+			this.SendNotification(JinHuaBarGameMenuMediator.HIDEWAITPLAYERTIP);
+			this.SendNotification(JinHuaBarGameMenuMediator.HIDEQUYUBUTTON);
+			this.SendNotification(JinHuaBarGameMenuMediator.SHOWBOTTOMBG);
+			this.SendNotification("BubbleMediatorhide disconnection tip");
 			if(showOpeatorBtn){
-				this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.UPDATEBUTTON, true);
-				this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNBOXENABLE,true);
+				this.SendNotification(LuckBoxMediator.UPDATE_BUTTOTN, true);
+				this.SendNotification(LuckBoxMediator.SETBTNBOXENABLE,true);
 				
-				this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETDUIHUANHUAFEIACTIVE,true);
-				this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,true);
-				this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWBUTTONEXIT);
-				this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWSTARTGAME);
+				this.SendNotification(LuckBoxMediator.SETDUIHUANHUAFEIACTIVE,true);
+				this.SendNotification(LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,true);
+				this.SendNotification(JinHuaBarGameMenuMediator.SHOWBUTTONEXIT);
+				this.SendNotification(JinHuaBarGameMenuMediator.SHOWSTARTGAME);
 			}
 			
 			
@@ -871,20 +871,20 @@ namespace JinHuaBar
 			GameRoom iRoom = GameClient.GetCurGameRoom();
 			//6自动坐下失败，重新选桌
 			if(err_code == 6){
-				GameFacade.Instance.SendNotification(AutoSeatsMediator.EMPTYTABLE);
+				GameFacade.Instance.SendNotification(Commands.EMPTYTABLE);
 			}
 			if(err_code == 4 || err_code == 0 || err_code == 3){
 				// The leading 0 is the local seat, followed by the table id.
 				string outContent = 0+","+(tableid);
-				GameFacade.Instance.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.SELFMONEY, outContent);
+				GameFacade.Instance.SendNotification(JinHuaBarDeskMediator.REFRESHSELFMONEY, outContent);
 				//自动坐下 告诉玩家 您的金额已经改变。
 				if(Main.instance.scene)
-				GameFacade.Instance.SendNotification(AlertMediator.DEALAUTOTWEENALERT, new AlertTweenInfo(err_msg, 2f, MsgType.Nomal));
+				GameFacade.Instance.SendNotification(Commands.DEALAUTOTWEENALERT, new AlertTweenInfo(err_msg, 2f, MsgType.Nomal));
 			}
 			//7 8表示带入桌子达到上下限
 			if(err_code == 7 || err_code == 8){
 				if(Main.instance.scene){
-					GameFacade.Instance.SendNotification(AlertMediator.DEALAUTOTWEENALERT, new AlertTweenInfo(err_msg, 2f, MsgType.Nomal));
+					GameFacade.Instance.SendNotification(Commands.DEALAUTOTWEENALERT, new AlertTweenInfo(err_msg, 2f, MsgType.Nomal));
 				}
 			}
         }
@@ -907,7 +907,7 @@ namespace JinHuaBar
 			case 4:
 				//断网提示一下
 				if(Main.instance.scene)
-					GameFacade.Instance.SendNotification(AlertMediator.DEALAUTOTWEENALERT, new AlertTweenInfo(TextManager.Instance.GetByID("230004"), 2f, MsgType.Nomal));
+					GameFacade.Instance.SendNotification(Commands.DEALAUTOTWEENALERT, new AlertTweenInfo(TextManager.Instance.GetByID("230004"), 2f, MsgType.Nomal));
 				break;
 			}
 		}
@@ -916,14 +916,14 @@ namespace JinHuaBar
 			switch(state){
 				case "1":
 					//延迟没有收到消息
-                    GameFacade.Instance.SendNotification(AlertMediator.DEALAUTOTWEENALERT, new AlertTweenInfo(TextManager.Instance.GetByID("230004"), 2f, MsgType.Nomal));
+                    GameFacade.Instance.SendNotification(Commands.DEALAUTOTWEENALERT, new AlertTweenInfo(TextManager.Instance.GetByID("230004"), 2f, MsgType.Nomal));
 					break;
 				case "0":
 					//延迟显示正常
 					break;
 				case "2":
 					//延迟显示排队
-					this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWWAITPLAYERTIP, GameTableEnum.MatchTableTip);
+					this.SendNotification(JinHuaBarGameMenuMediator.SHOWWAITPLAYERTIP, GameTableEnum.MatchTableTip);
 					break;
 			}
 		}
@@ -934,13 +934,13 @@ namespace JinHuaBar
         }
         //[gst]牌局中断清除当前牌局中的数据
         public override void ExitGameTable() {
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWSTARTGAME);
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SHOWBUTTONEXIT);
+			this.SendNotification(JinHuaBarGameMenuMediator.SHOWSTARTGAME);
+			this.SendNotification(JinHuaBarGameMenuMediator.SHOWBUTTONEXIT);
 			CleatTable();
         }
         //[gpd]大厅退出回调
         public override void BackLobby() {
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.HIDEWAITPLAYERTIP);
+			this.SendNotification(JinHuaBarGameMenuMediator.HIDEWAITPLAYERTIP);
 			this.DelayBackLobby();
 			
         }
@@ -954,7 +954,7 @@ namespace JinHuaBar
 			PeldaVio.GameHall.ClientMessageEvent.InitMessage();
 			PeldaVio.GameHall.TableMessageEvent.InitMessage();
 			PeldaVio.GameHall.XDataMessage.m_GameClient.LogoutGameRoom();
-			this.SendNotification(GameProxy.DESTORYGAMERESOURCE);
+			this.SendNotification(Commands.DESTORYGAMERERERESOURCE);
 		}
 
 		public override void BackLoginUnLoad(){
@@ -965,7 +965,7 @@ namespace JinHuaBar
 			PeldaVio.GameHall.TableMessageEvent.InitSceneComplete = false;
 			CloseMask();
 			this.SendNotification(AlertMediator.HIDEAUTOTWEENALERT);
-			this.SendNotification(JinHuaBarGameUiMediator.NAME+JinHuaBarGameUiMediator.STOPTIMENOTE);
+			this.SendNotification(JinHuaBarGameUiMediator.STOPTIME);
 
 			// IsFirstLoginroom is reset so the next room entry shows the seat and waiting tip
 			// again.
@@ -975,12 +975,12 @@ namespace JinHuaBar
 			GameProxy gameProxy =Facade.RetrieveProxy(GameProxy.NAME) as GameProxy;
 			gameProxy.IsWaiting = false;
 
-			this.SendNotification(BubbleMediator.NAME+BubbleMediator.DESTROY);
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.DESTROY);
-			this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.DESTROY);
-			this.SendNotification(JinHuaBarGameUiMediator.NAME+JinHuaBarGameUiMediator.DESTROY);
-			this.SendNotification(InterestingMediator.NAME+InterestingMediator.DESTROYMEDIATOR);
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.DESTROYMEDIATOR);
+			this.SendNotification("BubbleMediatordestroy");
+			this.SendNotification(JinHuaBarDeskMediator.DESTROY);
+			this.SendNotification(JinHuaBarGameMenuMediator.DESTROY);
+			this.SendNotification(JinHuaBarGameUiMediator.DESTROY);
+			this.SendNotification(InterestingMediator.DESTROY);
+			this.SendNotification(LuckBoxMediator.DESTROY);
 			this.SendNotification("openluckybox",LuckyType.Destory);
 			this.SendNotification(AlertMediator.HIDEGETCRABEFFECT);
 			
@@ -1007,11 +1007,11 @@ namespace JinHuaBar
 				return;
 			}else if(gameStateProxy.IsSettlementOfAccount){
 				gameStateProxy.IsSettlementOfAccount = false;
-				this.SendNotification(JinHuaBarGameMenuMediator.NAME+JinHuaBarGameMenuMediator.SENDNEXTEXITSTATE);
+				this.SendNotification(JinHuaBarGameMenuMediator.SENDNEXTEXITSTATE);
 				PeldaVio.GameHall.GameClient.SetCanStartNextPart();
 			}
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNBOXENABLE, true);
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,true);
+			this.SendNotification(LuckBoxMediator.SETBTNBOXENABLE, true);
+			this.SendNotification(LuckBoxMediator.SETBTNDUIHUANHUAFEIALPHA,true);
         }
 
 
@@ -1021,8 +1021,8 @@ namespace JinHuaBar
 
         public override void LuckBoxAwardCallBack() {
 			LuckBoxProxy luckBoxProxy =Facade.RetrieveProxy(LuckBoxProxy.NAME) as LuckBoxProxy;
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.PLAYCRABUIANIMATION, new int[]{luckBoxProxy.AwardType,luckBoxProxy.FinalAward});	
-			this.SendNotification(LuckBoxMediator.NAME+LuckBoxMediator.UPDATEHUAFEIPROGRESS);
+			this.SendNotification(JinHuaBarDeskMediator.PLAYCRABUIANIMATION, new int[]{luckBoxProxy.AwardType,luckBoxProxy.FinalAward});	
+			this.SendNotification(LuckBoxMediator.UPDATEHUAFEIPROGRESS);
         }
 
         public override void InterestingTranslate(string id) {
@@ -1030,7 +1030,7 @@ namespace JinHuaBar
 			SoundInfo info = new SoundInfo();
 			info.seat = 0;
 			info.soundId = id;
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.RECEIVEINTERESTINGID, info);
+			this.SendNotification(JinHuaBarDeskMediator.RECEIVEINTERESTINGID, info);
         }
 
         public override void InterestingPlay(string msg) {
@@ -1041,7 +1041,7 @@ namespace JinHuaBar
 			SoundInfo info = new SoundInfo();
 			info.seat = seat;
 			info.soundId = id;
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.RECEIVEINTERESTINGID, info);
+			this.SendNotification(JinHuaBarDeskMediator.RECEIVEINTERESTINGID, info);
         }
 
         public override void DisConnect() {
@@ -1049,7 +1049,7 @@ namespace JinHuaBar
 			UIMask.Instance.Lock("newwork", MASKDEPTH);
 			UILoading.Instance.ShowLodingLable(TextManager.Instance.GetByID("230003"));
 
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.STOPTIMER);
+			this.SendNotification(JinHuaBarDeskMediator.STOPTIMER);
 		}
         //gameend用于显示结算消息。
         //改命令现在用之前的win来替换
@@ -1076,7 +1076,7 @@ namespace JinHuaBar
 
 
 		public override void UpdatePlayTime(float time){
-			this.SendNotification(JinHuaBarDeskMediator.NAME+JinHuaBarDeskMediator.REFRESHTIMER, Convert.ToInt32(time));
+			this.SendNotification(JinHuaBarDeskMediator.REFRESHTIMER, Convert.ToInt32(time));
 		}
 
 		public override void UpdateAndroidBattery(string value){
@@ -1086,7 +1086,7 @@ namespace JinHuaBar
             if ((Time.time - preTime) > 15)
             {
                 preTime = Time.time;
-                this.SendNotification(JinHuaBarGameUiMediator.NAME + JinHuaBarGameUiMediator.SHOWBATTERY, value);
+                this.SendNotification(JinHuaBarGameUiMediator.SHOWBATTERY, value);
             }
 			
 

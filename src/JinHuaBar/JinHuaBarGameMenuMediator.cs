@@ -7,8 +7,6 @@ using Common;
 using GameHall;
 using PeldaVio.Comm;
 using PureMVC.Interfaces;
-using UnitBulder;
-using UnitDefine;
 using UnityEngine;
 
 #endregion

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using GameHall;
-using GameInit;
 using LitJson;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PureMVC.Patterns;
-using PureMVC.Core;
 using PureMVC.Interfaces;
 using System.Collections.Generic;
 using PeldaVio.GameHall;

@@ -90,7 +90,7 @@ namespace JinHuaBar
         /// <param name="txt"></param>
         /// <param name="mMinWidth"></param>
         /// <param name="mMaxWidth"></param>
-        public static void SetLabelByWidth(UILabel ulabel, string txt, int mMinWidth, int mMaxWidth, bool isShowSymbol)
+        public static void SetLabelByWidth(UILabel ulabel, string txt, int mMinWidth, int mMaxWidth, bool isShowSymbol = true)
         {
             // Text narrower than mMaxWidth is kept whole. Otherwise it is rebuilt one character at
             // a time while staying below mMinWidth, and "..." is added when isShowSymbol is true.

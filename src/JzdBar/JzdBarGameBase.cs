@@ -8,7 +8,6 @@ using PeldaVio.Comm;
 using PeldaVio.GameHall;
 using PureMVC.Patterns;
 using UnityEngine;
-using Main=PeldaVio.Main;
 
 namespace JzdBar
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using PureMVC.Interfaces;
 using PeldaVio.Comm;
 using DdzBar;
-using Msg = PeldaVio.MsgSender;
 
 namespace JzdBar
 {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using PureMVC.Interfaces;
-using WellaNor;
 using System;
 using System.Collections;
 using PeldaVio.Comm;
-using Msg = PeldaVio.MsgSender;
 using DdzBar;
 
 

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using PeldaVio.Comm;
 using PeldaVio.GameHall;
+using GameClient = PeldaVio.GameHall.GameClient;
 using DdzBar;
 
 namespace JzdBar

@@ -2,7 +2,6 @@ using UnityEngine;
 using PureMVC.Interfaces;
 using DdzBar;
 using PeldaVio.Comm;
-using Msg = PeldaVio.MsgSender;
 
 namespace JzdBar
 {

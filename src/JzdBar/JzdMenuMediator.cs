@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 
 using PeldaVio.GameHall;
+using GameClient = PeldaVio.GameHall.GameClient;
 using PeldaVio.Comm; 
 using GameHall;
 using DdzBar;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using GameHall;
 using UnityEngine;
 using PureMVC.Interfaces;
-using TableGame;
-using Toast;
 using DdzBar;
 
 namespace JzdBar

@@ -403,7 +403,7 @@ namespace Showhand
         private IEnumerator DelayPlayJuBaoPen(int count, float delayTime)
         {
             yield return new WaitForSeconds(delayTime);
-            SendNotification(AlertMediator.PlayGetCrabEffect, new Award(count, AwardKinds.crab, false));
+            SendNotification(AlertMediator.PLAYGETCRABEFFECT, new Award(count, AwardKinds.crab, false));
             Main.instance.StartCoroutine(DelayPlayCrabUiAnimation(count, 1));
             SendNotification(LuckBoxMediator.UPDATEHUAFEIPROGRESS);
 

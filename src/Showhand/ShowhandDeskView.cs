@@ -7,8 +7,10 @@ using GameHall;
 using System.Collections.Generic;
 
 using JinHuaBar;
+using PlayerState = JinHuaBar.PlayerState;
 
 using PeldaVio.GameHall;
+using GameClient = PeldaVio.GameHall.GameClient;
 
 
 

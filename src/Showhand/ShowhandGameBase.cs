@@ -1,5 +1,4 @@
 using Common;
-using DCFrameWork;
 using GameHall;
 using PeldaVio;
 using System.Collections;

@@ -7,7 +7,6 @@ using PureMVC.Interfaces;
 using Common;
 using PeldaVio;
 using GameHall;
-using GameHall.UserSocket;
 
 using JinHuaBar;
 using Showhand;

@@ -5,9 +5,6 @@ using System.Text;
 using PeldaVio.Comm;
 using UnityEngine;
 using System.Security.Cryptography;
-using com.google.zxing;
-using com.google.zxing.common;
-using com.google.zxing.qrcode;
 using GameHall;
 
 namespace PeldaVio.GameHall

@@ -1,0 +1,475 @@
+// Engine stand-in (not Unity): textures, materials, meshes, clips, text assets, asset bundles, Resources and async operations.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, Default = 7 }
+
+    public class Texture : Object
+    {
+        internal int w, h;
+        public virtual int width { get { return w; } set { w = value; } }
+        public virtual int height { get { return h; } set { h = value; } }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
+        public int anisoLevel { get; set; } = 1;
+        public float mipMapBias { get; set; }
+        public Vector2 texelSize { get { return new Vector2(w == 0 ? 0 : 1f / w, h == 0 ? 0 : 1f / h); } }
+    }
+
+    public sealed class Texture2D : Texture
+    {
+        Color32[] pixels;
+        byte[] image;
+        public TextureFormat format { get; private set; }
+        public int mipmapCount { get { return 1; } }
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
+
+        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.Fill(Color.white); return t; } }
+        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.Fill(Color.clear); return t; } }
+
+        Color32[] Pixels
+        {
+            get
+            {
+                if (pixels == null || pixels.Length != w * h)
+                {
+                    pixels = new Color32[w * h];
+                    if (image != null) Decode();
+                }
+                return pixels;
+            }
+        }
+        void Fill(Color c) { var p = Pixels; Color32 c32 = c; for (int i = 0; i < p.Length; i++) p[i] = c32; }
+
+        public Color GetPixel(int x, int y) { x = Mathf.Clamp(x, 0, w - 1); y = Mathf.Clamp(y, 0, h - 1); return Pixels[y * w + x]; }
+        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * w), (int)(v * h)); }
+        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) Pixels[y * w + x] = color; }
+        public Color[] GetPixels() { return Pixels.Select(c => (Color)c).ToArray(); }
+        public Color[] GetPixels(int x, int y, int bw, int bh)
+        {
+            var r = new Color[bw * bh];
+            for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) r[j * bw + i] = GetPixel(x + i, y + j);
+            return r;
+        }
+        public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
+        public void SetPixels(Color[] colors) { SetPixels(0, 0, w, h, colors); }
+        public void SetPixels(int x, int y, int bw, int bh, Color[] colors)
+        {
+            for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) if (j * bw + i < colors.Length) SetPixel(x + i, y + j, colors[j * bw + i]);
+        }
+        public void SetPixels32(Color32[] colors) { for (int i = 0; i < Math.Min(colors.Length, Pixels.Length); i++) pixels[i] = colors[i]; }
+        public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+        {
+            var black = new Color(0, 0, 0, 1);
+            for (int j = 0; j < (int)source.height; j++) for (int i = 0; i < (int)source.width; i++) SetPixel(destX + i, destY + j, black);
+        }
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+        public bool Resize(int width, int height) { w = width; h = height; pixels = null; image = null; return true; }
+        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
+        public void Compress(bool highQuality) { }
+
+        public bool LoadImage(byte[] data) { return LoadImage(data, false); }
+        public bool LoadImage(byte[] data, bool markNonReadable)
+        {
+            int iw, ih;
+            if (data == null || !ImageSize(data, out iw, out ih)) { w = 8; h = 8; pixels = null; image = null; return false; }
+            w = iw; h = ih; pixels = null; image = data;
+            return true;
+        }
+        public void LoadRawTextureData(byte[] data) { }
+        public byte[] GetRawTextureData() { var p = Pixels; var b = new byte[p.Length * 4]; for (int i = 0; i < p.Length; i++) { b[i * 4] = p[i].r; b[i * 4 + 1] = p[i].g; b[i * 4 + 2] = p[i].b; b[i * 4 + 3] = p[i].a; } return b; }
+
+        public byte[] EncodeToPNG() { return Encode(w, h, Pixels, ImageFormat.Png); }
+        public byte[] EncodeToJPG() { return EncodeToJPG(75); }
+        public byte[] EncodeToJPG(int quality) { return Encode(w, h, Pixels, ImageFormat.Jpeg); }
+
+        // Width and height from a PNG IHDR or a JPEG SOF marker.
+        internal static bool ImageSize(byte[] d, out int width, out int height)
+        {
+            width = height = 0;
+            if (d.Length > 24 && d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G')
+            {
+                width = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
+                height = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
+                return width > 0 && height > 0;
+            }
+            if (d.Length > 4 && d[0] == 0xFF && d[1] == 0xD8)
+            {
+                int i = 2;
+                while (i + 9 < d.Length)
+                {
+                    if (d[i] != 0xFF) { i++; continue; }
+                    byte m = d[i + 1];
+                    if (m == 0xFF) { i++; continue; }
+                    if (m == 0xD8 || m == 0x01 || (m >= 0xD0 && m <= 0xD7)) { i += 2; continue; }
+                    int len = (d[i + 2] << 8) | d[i + 3];
+                    if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
+                    {
+                        height = (d[i + 5] << 8) | d[i + 6];
+                        width = (d[i + 7] << 8) | d[i + 8];
+                        return width > 0 && height > 0;
+                    }
+                    i += 2 + len;
+                }
+            }
+            return false;
+        }
+
+        void Decode()
+        {
+            try
+            {
+                using (var ms = new MemoryStream(image))
+                using (var bmp = new Bitmap(ms))
+                {
+                    var bits = bmp.LockBits(new System.Drawing.Rectangle(0, 0, w, h), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+                    var raw = new byte[w * h * 4];
+                    for (int y = 0; y < h; y++) Marshal.Copy(bits.Scan0 + y * bits.Stride, raw, y * w * 4, w * 4);
+                    bmp.UnlockBits(bits);
+                    for (int y = 0; y < h; y++)
+                        for (int x = 0; x < w; x++)
+                        {
+                            int s = ((h - 1 - y) * w + x) * 4;
+                            pixels[y * w + x] = new Color32(raw[s + 2], raw[s + 1], raw[s], raw[s + 3]);
+                        }
+                }
+            }
+            catch (Exception e) { Debug.LogWarning("Texture2D: cannot decode image: " + e.Message); }
+        }
+
+        // Rows are stored bottom-up as in Unity; null pixels give a blank (transparent) image.
+        internal static byte[] Encode(int width, int height, Color32[] px, ImageFormat fmt)
+        {
+            width = Math.Max(1, width); height = Math.Max(1, height);
+            using (var bmp = new Bitmap(width, height, PixelFormat.Format32bppArgb))
+            {
+                if (px != null)
+                {
+                    var raw = new byte[width * height * 4];
+                    for (int y = 0; y < height; y++)
+                        for (int x = 0; x < width; x++)
+                        {
+                            int i = y * width + x;
+                            if (i >= px.Length) continue;
+                            int d = ((height - 1 - y) * width + x) * 4;
+                            raw[d] = px[i].b; raw[d + 1] = px[i].g; raw[d + 2] = px[i].r; raw[d + 3] = px[i].a;
+                        }
+                    var bits = bmp.LockBits(new System.Drawing.Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+                    for (int y = 0; y < height; y++) Marshal.Copy(raw, y * width * 4, bits.Scan0 + y * bits.Stride, width * 4);
+                    bmp.UnlockBits(bits);
+                }
+                using (var ms = new MemoryStream())
+                {
+                    if (fmt == ImageFormat.Jpeg)
+                        using (var rgb = new Bitmap(width, height, PixelFormat.Format24bppRgb))
+                        {
+                            using (var g = Graphics.FromImage(rgb)) { g.Clear(System.Drawing.Color.White); g.DrawImage(bmp, 0, 0, width, height); }
+                            rgb.Save(ms, fmt);
+                        }
+                    else bmp.Save(ms, fmt);
+                    return ms.ToArray();
+                }
+            }
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active { get; set; }
+        public RenderTexture(int width, int height, int depth) { w = width; h = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public int antiAliasing { get; set; } = 1;
+        public bool Create() { return true; }
+        public void Release() { }
+        public bool IsCreated() { return true; }
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
+        public static void ReleaseTemporary(RenderTexture temp) { }
+    }
+
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
+        static readonly Dictionary<string, int> s_ids = new Dictionary<string, int>();
+        public static Shader Find(string name)
+        {
+            Shader s;
+            if (!s_shaders.TryGetValue(name, out s)) s_shaders[name] = s = new Shader { name = name };
+            return s;
+        }
+        public static int PropertyToID(string name) { int id; if (!s_ids.TryGetValue(name, out id)) s_ids[name] = id = s_ids.Count + 1; return id; }
+        public int renderQueue { get { return 2000; } }
+        public bool isSupported { get { return true; } }
+    }
+
+    public class Material : Object
+    {
+        Dictionary<string, object> props = new Dictionary<string, object>();
+        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; renderQueue = -1; }
+        public Material(Material source) { CopyPropertiesFromMaterial(source); shader = source.shader; name = source.name; renderQueue = source.renderQueue; }
+        public Material(string contents) { shader = Shader.Find("Standard"); }
+        internal override void AfterClone() { props = new Dictionary<string, object>(props); }
+
+        public Shader shader { get; set; }
+        public int renderQueue { get; set; }
+        public string[] shaderKeywords { get; set; } = new string[0];
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+        public int passCount { get { return 1; } }
+
+        T Get<T>(string key, T def) { object v; return props.TryGetValue(key, out v) && v is T ? (T)v : def; }
+        public bool HasProperty(string name) { return true; }
+        public Color GetColor(string name) { return Get(name, Color.white); }
+        public void SetColor(string name, Color c) { props[name] = c; }
+        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
+        public void SetTexture(string name, Texture t) { props[name] = t; }
+        public float GetFloat(string name) { return Get(name, 0f); }
+        public void SetFloat(string name, float v) { props[name] = v; }
+        public int GetInt(string name) { return (int)GetFloat(name); }
+        public void SetInt(string name, int v) { SetFloat(name, v); }
+        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
+        public void SetVector(string name, Vector4 v) { props[name] = v; }
+        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST_O", Vector2.zero); }
+        public void SetTextureOffset(string name, Vector2 v) { props[name + "_ST_O"] = v; }
+        public Vector2 GetTextureScale(string name) { return Get(name + "_ST_S", Vector2.one); }
+        public void SetTextureScale(string name, Vector2 v) { props[name + "_ST_S"] = v; }
+        public void EnableKeyword(string k) { }
+        public void DisableKeyword(string k) { }
+        public bool SetPass(int pass) { return true; }
+        public void CopyPropertiesFromMaterial(Material mat) { props = new Dictionary<string, object>(mat.props); }
+    }
+
+    public sealed class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Vector2[] uv2 { get; set; } = new Vector2[0];
+        public Vector3[] normals { get; set; } = new Vector3[0];
+        public Vector4[] tangents { get; set; } = new Vector4[0];
+        public Color[] colors { get; set; } = new Color[0];
+        public Color32[] colors32 { get; set; } = new Color32[0];
+        public Bounds bounds { get; set; }
+        public int vertexCount { get { return vertices.Length; } }
+        public int subMeshCount { get; set; } = 1;
+        public void Clear() { Clear(true); }
+        public void Clear(bool keepVertexLayout) { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; colors = new Color[0]; colors32 = new Color32[0]; }
+        public void RecalculateBounds()
+        {
+            if (vertices.Length == 0) { bounds = new Bounds(); return; }
+            var b = new Bounds(vertices[0], Vector3.zero);
+            foreach (var v in vertices) b.Encapsulate(v);
+            bounds = b;
+        }
+        public void RecalculateNormals() { normals = vertices.Select(v => Vector3.back).ToArray(); }
+        public void MarkDynamic() { }
+        public int[] GetTriangles(int submesh) { return triangles; }
+        public void SetTriangles(int[] t, int submesh) { triangles = t; }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(byte[] bytes, string name) { data = bytes ?? new byte[0]; this.name = name; }
+        public string text { get { return WWW.DecodeText(data); } }
+        public byte[] bytes { get { return data; } }
+        public override string ToString() { return text; }
+    }
+
+    public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21, XMA = 22, VAG = 23, AUDIOQUEUE = 24 }
+    public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
+
+    public sealed class AudioClip : Object
+    {
+        public float length { get { return 0f; } }
+        public int samples { get { return 0; } }
+        public int channels { get { return 1; } }
+        public int frequency { get { return 44100; } }
+        public bool isReadyToPlay { get { return true; } }
+        public AudioDataLoadState loadState { get { return AudioDataLoadState.Loaded; } }
+        public bool LoadAudioData() { return true; }
+        public bool UnloadAudioData() { return true; }
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip { name = name }; }
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        public float length { get; set; }
+        public float frameRate { get; set; } = 60f;
+        public WrapMode wrapMode { get; set; }
+        public bool legacy { get; set; } = true;
+        public void SampleAnimation(GameObject go, float time) { }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+    }
+
+    internal static class Blank
+    {
+        // A blank stand-in asset of the asked type; text assets carry the given bytes.
+        public static Object Make(Type type, string name, byte[] bytes)
+        {
+            if (type == typeof(GameObject)) return GameObject.CreateAsset(name);
+            if (typeof(Component).IsAssignableFrom(type)) return GameObject.CreateAsset(name).GetComponent(type);
+            if (type == typeof(TextAsset)) return new TextAsset(bytes, name);
+            if (type == typeof(Texture2D) || type == typeof(Texture))
+            {
+                var t = new Texture2D(2, 2) { name = name };
+                if (bytes != null) t.LoadImage(bytes);
+                return t;
+            }
+            if (type == typeof(Material)) return new Material(Shader.Find("Standard")) { name = name };
+            if (type == typeof(Shader)) return Shader.Find(name);
+            if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null
+                && type != typeof(Object) && type != typeof(AssetBundle))
+            {
+                var o = (Object)Activator.CreateInstance(type);
+                o.name = name;
+                return o;
+            }
+            return null;
+        }
+    }
+
+    public class AssetBundle : Object
+    {
+        readonly byte[] data;
+        readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        AssetBundle(byte[] bytes, string name) { data = bytes ?? new byte[0]; this.name = name; }
+
+        internal static AssetBundle FromBytes(byte[] bytes, string name) { return new AssetBundle(bytes, name); }
+        public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle(binary, "bundle"); }
+        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary); }
+        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest(LoadFromMemory(binary)); }
+        public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return LoadFromMemoryAsync(binary); }
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
+            return new AssetBundle(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path));
+        }
+        public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest(LoadFromFile(path)); }
+
+        // Text (UTF-8 without NUL bytes) makes a text bundle; anything else holds a blank placeholder object.
+        bool IsText { get { return data.Length > 0 && Array.IndexOf(data, (byte)0) < 0 && !StartsWith("UnityFS") && !StartsWith("UnityWeb") && !StartsWith("UnityRaw"); } }
+        bool StartsWith(string s) { return data.Length >= s.Length && Encoding.ASCII.GetString(data, 0, s.Length) == s; }
+        Type DefaultType { get { return IsText ? typeof(TextAsset) : typeof(GameObject); } }
+
+        public Object mainAsset { get { return LoadAsset(name, DefaultType); } }
+        public bool isStreamedSceneAssetBundle { get { return false; } }
+        public bool Contains(string name) { return true; }
+        public string[] GetAllAssetNames() { return new[] { name }; }
+
+        public Object LoadAsset(string name) { return LoadAsset(name, DefaultType); }
+        public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
+        public Object LoadAsset(string name, Type type)
+        {
+            if (destroyed) return null;
+            if (type == null || type == typeof(Object)) type = DefaultType;
+            var key = type.FullName + "|" + name;
+            Object o;
+            if (!loaded.TryGetValue(key, out o) || o == null) loaded[key] = o = Blank.Make(type, name, data);
+            return o;
+        }
+        public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest(LoadAsset(name)); }
+        public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest(LoadAsset(name, type)); }
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest(LoadAsset(name, typeof(T))); }
+        public Object[] LoadAllAssets() { return LoadAllAssets(DefaultType); }
+        public Object[] LoadAllAssets(Type type) { var o = LoadAsset(name, type); return o == null ? new Object[0] : new[] { o }; }
+        public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets(typeof(T)).Cast<T>().ToArray(); }
+        public AssetBundleRequest LoadAllAssetsAsync() { return new AssetBundleRequest(mainAsset) { all = LoadAllAssets() }; }
+        public Object Load(string name) { return LoadAsset(name); }
+        public Object Load(string name, Type type) { return LoadAsset(name, type); }
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects) foreach (var o in loaded.Values) DestroyImmediate(o);
+            loaded.Clear();
+            destroyed = true;
+        }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get { return true; } }
+        public float progress { get { return 1f; } }
+        public int priority { get; set; }
+        public bool allowSceneActivation { get; set; } = true;
+    }
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        readonly AssetBundle bundle;
+        internal AssetBundleCreateRequest(AssetBundle b) { bundle = b; }
+        public AssetBundle assetBundle { get { return bundle; } }
+    }
+    public class AssetBundleRequest : AsyncOperation
+    {
+        readonly Object a;
+        internal Object[] all;
+        internal AssetBundleRequest(Object asset) { a = asset; }
+        public Object asset { get { return a; } }
+        public Object[] allAssets { get { return all ?? (a == null ? new Object[0] : new[] { a }); } }
+    }
+    public class ResourceRequest : AsyncOperation
+    {
+        readonly Object a;
+        internal ResourceRequest(Object asset) { a = asset; }
+        public Object asset { get { return a; } }
+    }
+
+    public static class Resources
+    {
+        internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static readonly string[] s_textExt = { ".txt", ".bytes", ".json", ".xml", ".csv" };
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            var type = systemTypeInstance ?? typeof(Object);
+            var file = s_textExt.Select(e => Path.Combine(Application.dataPath, "Resources", path + e)).FirstOrDefault(File.Exists);
+            if (type == typeof(Object)) type = file != null ? typeof(TextAsset) : typeof(GameObject);
+            var key = type.FullName + "|" + path;
+            Object o;
+            if (cache.TryGetValue(key, out o) && o != null) return o;
+            string last = path.Substring(path.LastIndexOf('/') + 1);
+            if (type == typeof(TextAsset)) o = file == null ? null : new TextAsset(File.ReadAllBytes(file), last);
+            else o = Blank.Make(type, last, null);
+            if (o != null) cache[key] = o;
+            return o;
+        }
+        public static ResourceRequest LoadAsync(string path) { return new ResourceRequest(Load(path)); }
+        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load(path, typeof(T))); }
+        public static Object[] LoadAll(string path) { return new Object[0]; }
+        public static Object[] LoadAll(string path, Type type) { return new Object[0]; }
+        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+        public static void UnloadAsset(Object assetToUnload) { }
+    }
+}
