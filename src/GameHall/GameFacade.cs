@@ -1,4 +1,5 @@
 using PureMVC.Patterns;
+using Common;
 using UnityEngine;
 
 namespace GameHall

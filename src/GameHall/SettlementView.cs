@@ -1332,8 +1332,8 @@ namespace GameHall {
 				GameObject t = NGUITools.AddChild(grid.gameObject, item);
 				UILabel labelName = t.transform.Find("Label_name").GetComponent<UILabel>();
 				labelName.text = key;
-				UILabel labelFan = t.transform.Find("Label_fan").GetComponent<UILabel>();
-				labelFan.text = gProxy.Fans[key] + "番";
+				UILabel labelItemFan = t.transform.Find("Label_fan").GetComponent<UILabel>();
+				labelItemFan.text = gProxy.Fans[key] + "番";
 				int fan = Convert.ToInt32(gProxy.Fans[key]);
 				t.SetActive(true);
 
@@ -1364,8 +1364,8 @@ namespace GameHall {
 			UILabel labelLavel = _panelShare.transform.Find("logo/Label").GetComponent<UILabel>();
 			type = (GameRoomType)gRoom.room_Type;
 			MatchInfo matchInfo = GameClient.GetCurMatchInfo();
-			UILabel labelShareFan = _panelShare.Find("Label_fan").GetComponent<UILabel>();
-			labelShareFan.text = matchInfo.champion_windata[0] + "番";
+			UILabel labelFan = _panelShare.Find("Label_fan").GetComponent<UILabel>();
+			labelFan.text = matchInfo.champion_windata[0] + "番";
 			UILabel labelAlert = _panelShare.Find("Label_alert").GetComponent<UILabel>();
 			UILabel labelDownTitle = _panelShare.Find("bg_down/Label_title").GetComponent<UILabel>();
 			UILabel labelDown = _panelShare.Find("bg_down/Label").GetComponent<UILabel>();

@@ -72,7 +72,7 @@ namespace JinHuaBar
 			interestingMediator.loadFinishWithName -= LoadInterestingCallBack;
 			bubbleMediator = GameFacade.Instance.RetrieveMediator("BubbleMediator") as BubbleMediator;
 			bubbleMediator.loadFinishWithName += LoadUI;
-			this.SendNotification("BubbleMediatorload");
+			this.SendNotification(BubbleMediator.LOAD);
 		}
 
 		private void LoadUI(string name)
@@ -123,7 +123,7 @@ namespace JinHuaBar
 			this.SendNotification(JinHuaBarDeskMediator.SHOW);
 			this.SendNotification(JinHuaBarGameMenuMediator.SHOW);
 			this.SendNotification(JinHuaBarGameUiMediator.SHOW);
-			this.SendNotification("BubbleMediatorshow");
+			this.SendNotification(BubbleMediator.SHOW);
 			// These flags are raised only after every view has loaded and requested its data.
 			PeldaVio.GameHall.TableMessageEvent.InitSceneComplete = true;
 			PeldaVio.GameHall.TableMessageEvent.InitTableComplete = true;
@@ -487,7 +487,7 @@ namespace JinHuaBar
 				this.SendNotification(JinHuaBarGameMenuMediator.HIDEOPEATORBUTTON);
 			}	
 			this.SendNotification(JinHuaBarDeskMediator.HIDEOPEATORUI);
-			this.SendNotification("BubbleMediatorhide disconnection tip");
+			this.SendNotification(BubbleMediator.HIDE_DISCONNECTION_TIP);
 		}
 		
 		private void SetPaiDuiState(bool state){
@@ -645,7 +645,7 @@ namespace JinHuaBar
 
 		//[rts]恢复游戏, 断线重连后不在一个牌局中
 		public override void Restitution(string cmd) {
-			this.SendNotification("BubbleMediatorhide disconnection tip");
+			this.SendNotification(BubbleMediator.HIDE_DISCONNECTION_TIP);
 			// The first character is a prefix and is dropped. The rest is ';'-separated: 0 dealer
 			// seat, 1 current seat, 2 total rounds, 3 base stake, 4 cap, 5 own open cards, then
 			// one state per seat from index 6.
@@ -837,7 +837,7 @@ namespace JinHuaBar
 			this.SendNotification(JinHuaBarGameMenuMediator.HIDEWAITPLAYERTIP);
 			this.SendNotification(JinHuaBarGameMenuMediator.HIDEQUYUBUTTON);
 			this.SendNotification(JinHuaBarGameMenuMediator.SHOWBOTTOMBG);
-			this.SendNotification("BubbleMediatorhide disconnection tip");
+			this.SendNotification(BubbleMediator.HIDE_DISCONNECTION_TIP);
 			if(showOpeatorBtn){
 				this.SendNotification(LuckBoxMediator.UPDATE_BUTTOTN, true);
 				this.SendNotification(LuckBoxMediator.SETBTNBOXENABLE,true);
@@ -975,7 +975,7 @@ namespace JinHuaBar
 			GameProxy gameProxy =Facade.RetrieveProxy(GameProxy.NAME) as GameProxy;
 			gameProxy.IsWaiting = false;
 
-			this.SendNotification("BubbleMediatordestroy");
+			this.SendNotification(BubbleMediator.NAME+BubbleMediator.DESTROY);
 			this.SendNotification(JinHuaBarDeskMediator.DESTROY);
 			this.SendNotification(JinHuaBarGameMenuMediator.DESTROY);
 			this.SendNotification(JinHuaBarGameUiMediator.DESTROY);

@@ -38,8 +38,6 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.Fill(Color.white); return t; } }
-        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.Fill(Color.clear); return t; } }
 
         Color32[] Pixels
         {
@@ -53,10 +51,8 @@ namespace UnityEngine
                 return pixels;
             }
         }
-        void Fill(Color c) { var p = Pixels; Color32 c32 = c; for (int i = 0; i < p.Length; i++) p[i] = c32; }
 
         public Color GetPixel(int x, int y) { x = Mathf.Clamp(x, 0, w - 1); y = Mathf.Clamp(y, 0, h - 1); return Pixels[y * w + x]; }
-        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * w), (int)(v * h)); }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) Pixels[y * w + x] = color; }
         public Color[] GetPixels() { return Pixels.Select(c => (Color)c).ToArray(); }
         public Color[] GetPixels(int x, int y, int bw, int bh)
@@ -65,13 +61,11 @@ namespace UnityEngine
             for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) r[j * bw + i] = GetPixel(x + i, y + j);
             return r;
         }
-        public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
         public void SetPixels(Color[] colors) { SetPixels(0, 0, w, h, colors); }
         public void SetPixels(int x, int y, int bw, int bh, Color[] colors)
         {
             for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) if (j * bw + i < colors.Length) SetPixel(x + i, y + j, colors[j * bw + i]);
         }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < Math.Min(colors.Length, Pixels.Length); i++) pixels[i] = colors[i]; }
         public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
         {
@@ -81,9 +75,6 @@ namespace UnityEngine
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public bool Resize(int width, int height) { w = width; h = height; pixels = null; image = null; return true; }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
-        public void Compress(bool highQuality) { }
 
         public bool LoadImage(byte[] data) { return LoadImage(data, false); }
         public bool LoadImage(byte[] data, bool markNonReadable)
@@ -93,8 +84,6 @@ namespace UnityEngine
             w = iw; h = ih; pixels = null; image = data;
             return true;
         }
-        public void LoadRawTextureData(byte[] data) { }
-        public byte[] GetRawTextureData() { var p = Pixels; var b = new byte[p.Length * 4]; for (int i = 0; i < p.Length; i++) { b[i * 4] = p[i].r; b[i * 4 + 1] = p[i].g; b[i * 4 + 2] = p[i].b; b[i * 4 + 3] = p[i].a; } return b; }
 
         public byte[] EncodeToPNG() { return Encode(w, h, Pixels, ImageFormat.Png); }
         public byte[] EncodeToJPG() { return EncodeToJPG(75); }
@@ -200,22 +189,17 @@ namespace UnityEngine
         public int antiAliasing { get; set; } = 1;
         public bool Create() { return true; }
         public void Release() { }
-        public bool IsCreated() { return true; }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public class Shader : Object
     {
         static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
-        static readonly Dictionary<string, int> s_ids = new Dictionary<string, int>();
         public static Shader Find(string name)
         {
             Shader s;
             if (!s_shaders.TryGetValue(name, out s)) s_shaders[name] = s = new Shader { name = name };
             return s;
         }
-        public static int PropertyToID(string name) { int id; if (!s_ids.TryGetValue(name, out id)) s_ids[name] = id = s_ids.Count + 1; return id; }
         public int renderQueue { get { return 2000; } }
         public bool isSupported { get { return true; } }
     }
@@ -224,18 +208,14 @@ namespace UnityEngine
     {
         Dictionary<string, object> props = new Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; renderQueue = -1; }
-        public Material(Material source) { CopyPropertiesFromMaterial(source); shader = source.shader; name = source.name; renderQueue = source.renderQueue; }
+        public Material(Material source) { props = new Dictionary<string, object>(source.props); shader = source.shader; name = source.name; renderQueue = source.renderQueue; }
         public Material(string contents) { shader = Shader.Find("Standard"); }
         internal override void AfterClone() { props = new Dictionary<string, object>(props); }
 
         public Shader shader { get; set; }
         public int renderQueue { get; set; }
-        public string[] shaderKeywords { get; set; } = new string[0];
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-        public int passCount { get { return 1; } }
 
         T Get<T>(string key, T def) { object v; return props.TryGetValue(key, out v) && v is T ? (T)v : def; }
         public bool HasProperty(string name) { return true; }
@@ -245,46 +225,15 @@ namespace UnityEngine
         public void SetTexture(string name, Texture t) { props[name] = t; }
         public float GetFloat(string name) { return Get(name, 0f); }
         public void SetFloat(string name, float v) { props[name] = v; }
-        public int GetInt(string name) { return (int)GetFloat(name); }
-        public void SetInt(string name, int v) { SetFloat(name, v); }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-        public void SetVector(string name, Vector4 v) { props[name] = v; }
-        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST_O", Vector2.zero); }
-        public void SetTextureOffset(string name, Vector2 v) { props[name + "_ST_O"] = v; }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST_S", Vector2.one); }
-        public void SetTextureScale(string name, Vector2 v) { props[name + "_ST_S"] = v; }
-        public void EnableKeyword(string k) { }
-        public void DisableKeyword(string k) { }
-        public bool SetPass(int pass) { return true; }
-        public void CopyPropertiesFromMaterial(Material mat) { props = new Dictionary<string, object>(mat.props); }
     }
 
     public sealed class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Vector2[] uv2 { get; set; } = new Vector2[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector4[] tangents { get; set; } = new Vector4[0];
         public Color[] colors { get; set; } = new Color[0];
-        public Color32[] colors32 { get; set; } = new Color32[0];
-        public Bounds bounds { get; set; }
         public int vertexCount { get { return vertices.Length; } }
-        public int subMeshCount { get; set; } = 1;
-        public void Clear() { Clear(true); }
-        public void Clear(bool keepVertexLayout) { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; colors = new Color[0]; colors32 = new Color32[0]; }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(); return; }
-            var b = new Bounds(vertices[0], Vector3.zero);
-            foreach (var v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void RecalculateNormals() { normals = vertices.Select(v => Vector3.back).ToArray(); }
-        public void MarkDynamic() { }
-        public int[] GetTriangles(int submesh) { return triangles; }
-        public void SetTriangles(int[] t, int submesh) { triangles = t; }
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; }
     }
 
     public class TextAsset : Object
@@ -320,13 +269,10 @@ namespace UnityEngine
         public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; } = true;
-        public void SampleAnimation(GameObject go, float time) { }
     }
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 
     internal static class Blank
@@ -364,17 +310,12 @@ namespace UnityEngine
 
         internal static AssetBundle FromBytes(byte[] bytes, string name) { return new AssetBundle(bytes, name); }
         public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle(binary, "bundle"); }
-        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary); }
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest(LoadFromMemory(binary)); }
-        public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return LoadFromMemoryAsync(binary); }
         public static AssetBundle LoadFromFile(string path)
         {
             if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
             return new AssetBundle(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path));
         }
-        public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest(LoadFromFile(path)); }
 
         // Text (UTF-8 without NUL bytes) makes a text bundle; anything else holds a blank placeholder object.
         bool IsText { get { return data.Length > 0 && Array.IndexOf(data, (byte)0) < 0 && !StartsWith("UnityFS") && !StartsWith("UnityWeb") && !StartsWith("UnityRaw"); } }
@@ -382,9 +323,6 @@ namespace UnityEngine
         Type DefaultType { get { return IsText ? typeof(TextAsset) : typeof(GameObject); } }
 
         public Object mainAsset { get { return LoadAsset(name, DefaultType); } }
-        public bool isStreamedSceneAssetBundle { get { return false; } }
-        public bool Contains(string name) { return true; }
-        public string[] GetAllAssetNames() { return new[] { name }; }
 
         public Object LoadAsset(string name) { return LoadAsset(name, DefaultType); }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
@@ -403,9 +341,6 @@ namespace UnityEngine
         public Object[] LoadAllAssets() { return LoadAllAssets(DefaultType); }
         public Object[] LoadAllAssets(Type type) { var o = LoadAsset(name, type); return o == null ? new Object[0] : new[] { o }; }
         public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets(typeof(T)).Cast<T>().ToArray(); }
-        public AssetBundleRequest LoadAllAssetsAsync() { return new AssetBundleRequest(mainAsset) { all = LoadAllAssets() }; }
-        public Object Load(string name) { return LoadAsset(name); }
-        public Object Load(string name, Type type) { return LoadAsset(name, type); }
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects) foreach (var o in loaded.Values) DestroyImmediate(o);
@@ -430,15 +365,7 @@ namespace UnityEngine
     public class AssetBundleRequest : AsyncOperation
     {
         readonly Object a;
-        internal Object[] all;
         internal AssetBundleRequest(Object asset) { a = asset; }
-        public Object asset { get { return a; } }
-        public Object[] allAssets { get { return all ?? (a == null ? new Object[0] : new[] { a }); } }
-    }
-    public class ResourceRequest : AsyncOperation
-    {
-        readonly Object a;
-        internal ResourceRequest(Object asset) { a = asset; }
         public Object asset { get { return a; } }
     }
 
@@ -463,12 +390,6 @@ namespace UnityEngine
             if (o != null) cache[key] = o;
             return o;
         }
-        public static ResourceRequest LoadAsync(string path) { return new ResourceRequest(Load(path)); }
-        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load(path, typeof(T))); }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
-        public static Object[] LoadAll(string path, Type type) { return new Object[0]; }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
         public static void UnloadAsset(Object assetToUnload) { }
     }

@@ -38,9 +38,7 @@ namespace UnityEngine
         public bool functionKey { get { return (modifiers & EventModifiers.FunctionKey) != 0; } }
         public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
         public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseMove || type == EventType.MouseDrag; } }
-        public EventType GetTypeForControl(int controlID) { return type; }
         public void Use() { type = EventType.Used; }
-        public static Event KeyboardEvent(string key) { KeyCode k; Enum.TryParse(key, true, out k); return new Event { type = EventType.KeyDown, keyCode = k }; }
     }
 
     public class RectOffset
@@ -96,7 +94,6 @@ namespace UnityEngine
         static GUIStyleState Copy(GUIStyleState s) { return new GUIStyleState { textColor = s.textColor, background = s.background }; }
         static RectOffset CopyOffset(RectOffset o) { return new RectOffset(o.left, o.right, o.top, o.bottom); }
         public static GUIStyle none { get { return new GUIStyle(); } }
-        public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
 
         public string name { get; set; } = "";
         public Font font { get; set; }
@@ -142,7 +139,6 @@ namespace UnityEngine
             if (!wordWrap || width <= 0 || s.x <= width) return s.y;
             return (float)Math.Ceiling(s.x / width) * lineHeight + padding.vertical;
         }
-        public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth) { minWidth = maxWidth = CalcSize(content).x; }
         public override string ToString() { return "GUIStyle '" + name + "'"; }
     }
 
@@ -193,23 +189,9 @@ namespace UnityEngine
         public GUIStyle scrollView { get; set; } = S("scrollview");
         public GUIStyle[] customStyles { get; set; } = new GUIStyle[0];
         public GUISettings settings { get; } = new GUISettings();
-        IEnumerable<GUIStyle> All { get { return new[] { box, label, textField, textArea, button, toggle, window, horizontalSlider, horizontalSliderThumb, verticalSlider, verticalSliderThumb, horizontalScrollbar, horizontalScrollbarThumb, verticalScrollbar, verticalScrollbarThumb, scrollView }.Concat(customStyles ?? new GUIStyle[0]); } }
-        public GUIStyle FindStyle(string styleName) { return All.FirstOrDefault(s => s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)); }
-        public GUIStyle GetStyle(string styleName) { return FindStyle(styleName) ?? new GUIStyle { name = styleName }; }
     }
 
-    public static class GUIUtility
-    {
-        public static string systemCopyBuffer { get; set; } = "";
-        public static int hotControl { get; set; }
-        public static int keyboardControl { get; set; }
-        public static int GetControlID(FocusType focus) { return 0; }
-        public static int GetControlID(int hint, FocusType focus) { return 0; }
-        public static Vector2 GUIToScreenPoint(Vector2 p) { return p; }
-        public static Vector2 ScreenToGUIPoint(Vector2 p) { return p; }
-        public static void ExitGUI() { }
-    }
-    public enum FocusType { Native = 0, Keyboard = 1, Passive = 2 }
+    public static class GUIUtility { public static string systemCopyBuffer { get; set; } = ""; }
 
     public class TextEditor
     {
@@ -233,24 +215,12 @@ namespace UnityEngine
         public void OnFocus() { SelectAll(); }
         public void OnLostFocus() { }
         public void SelectAll() { cursorIndex = 0; selectIndex = text.Length; }
-        public void SelectNone() { selectIndex = cursorIndex; }
         public void Copy() { if (hasSelection) GUIUtility.systemCopyBuffer = SelectedText; }
-        public void Cut() { Copy(); Delete(); }
-        public bool Paste() { var p = GUIUtility.systemCopyBuffer ?? ""; Delete(); text = text.Insert(cursorIndex, p); cursorIndex = selectIndex = cursorIndex + p.Length; return p.Length > 0; }
-        public bool Delete()
-        {
-            if (!hasSelection) return false;
-            int a = Math.Min(cursorIndex, selectIndex), b = Math.Max(cursorIndex, selectIndex);
-            text = text.Remove(a, Math.Min(b, text.Length) - a);
-            cursorIndex = selectIndex = a;
-            return true;
-        }
     }
 
     public static class GUI
     {
         static GUISkin s_skin;
-        public delegate void WindowFunction(int id);
         public static GUISkin skin { get { return s_skin ?? (s_skin = new GUISkin()); } set { s_skin = value; } }
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
@@ -259,7 +229,6 @@ namespace UnityEngine
         public static bool changed { get; set; }
         public static int depth { get; set; }
         public static string tooltip { get; set; } = "";
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
         static string T(GUIContent c) { return c == null ? "" : c.text; }
 
@@ -280,30 +249,15 @@ namespace UnityEngine
         public static bool Button(Rect position, string text, GUIStyle style) { return false; }
         public static bool Button(Rect position, Texture image, GUIStyle style) { return false; }
         public static bool Button(Rect position, GUIContent content, GUIStyle style) { return false; }
-        public static bool RepeatButton(Rect position, string text) { return false; }
-        public static bool RepeatButton(Rect position, string text, GUIStyle style) { return false; }
         public static string TextField(Rect position, string text) { return EngineLoop.TakeTextField(text); }
         public static string TextField(Rect position, string text, int maxLength) { return Clip(EngineLoop.TakeTextField(text), maxLength); }
         public static string TextField(Rect position, string text, GUIStyle style) { return EngineLoop.TakeTextField(text); }
         public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return Clip(EngineLoop.TakeTextField(text), maxLength); }
-        public static string PasswordField(Rect position, string password, char maskChar) { return EngineLoop.TakeTextField(password); }
-        public static string PasswordField(Rect position, string password, char maskChar, int maxLength) { return Clip(EngineLoop.TakeTextField(password), maxLength); }
-        public static string TextArea(Rect position, string text) { return EngineLoop.TakeTextField(text); }
-        public static string TextArea(Rect position, string text, int maxLength) { return Clip(EngineLoop.TakeTextField(text), maxLength); }
-        public static string TextArea(Rect position, string text, GUIStyle style) { return EngineLoop.TakeTextField(text); }
         static string Clip(string s, int max) { return s != null && max > 0 && s.Length > max ? s.Substring(0, max) : s; }
         public static bool Toggle(Rect position, bool value, string text) { return value; }
         public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return value; }
         public static bool Toggle(Rect position, bool value, GUIContent content) { return value; }
         public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style) { return value; }
-        public static int Toolbar(Rect position, int selected, string[] texts) { return selected; }
-        public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return selected; }
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) { return value; }
-        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return value; }
-        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue, GUIStyle slider, GUIStyle thumb) { return value; }
-        public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue) { return value; }
-        public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue) { return value; }
         public static void DrawTexture(Rect position, Texture image) { }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
@@ -320,95 +274,9 @@ namespace UnityEngine
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return scrollPosition; }
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return scrollPosition; }
         public static void EndScrollView() { }
-        public static void EndScrollView(bool handleScrollWheel) { }
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return RunWindow(id, clientRect, func); }
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return RunWindow(id, clientRect, func); }
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content) { return RunWindow(id, clientRect, func); }
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content, GUIStyle style) { return RunWindow(id, clientRect, func); }
-        public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, string text) { return RunWindow(id, clientRect, func); }
-        static Rect RunWindow(int id, Rect r, WindowFunction func) { if (func != null) func(id); return r; }
         public static void DragWindow() { }
         public static void DragWindow(Rect position) { }
-        public static void FocusWindow(int windowID) { }
-        public static void BringWindowToFront(int windowID) { }
-        public static void BringWindowToBack(int windowID) { }
-        public static void SetNextControlName(string name) { }
-        public static string GetNameOfFocusedControl() { return ""; }
-        public static void FocusControl(string name) { }
-        public static void UnfocusWindow() { }
+        public static void EndScrollView(bool handleScrollWheel) { }
     }
 
-    public sealed class GUILayoutOption { internal GUILayoutOption() { } }
-
-    public static class GUILayout
-    {
-        static readonly GUILayoutOption O = new GUILayoutOption();
-        public static GUILayoutOption Width(float width) { return O; }
-        public static GUILayoutOption Height(float height) { return O; }
-        public static GUILayoutOption MinWidth(float w) { return O; }
-        public static GUILayoutOption MaxWidth(float w) { return O; }
-        public static GUILayoutOption MinHeight(float h) { return O; }
-        public static GUILayoutOption MaxHeight(float h) { return O; }
-        public static GUILayoutOption ExpandWidth(bool expand) { return O; }
-        public static GUILayoutOption ExpandHeight(bool expand) { return O; }
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Label(Texture image, params GUILayoutOption[] options) { }
-        public static void Label(GUIContent content, params GUILayoutOption[] options) { }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void Box(string text, params GUILayoutOption[] options) { }
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static bool Button(Texture image, params GUILayoutOption[] options) { return false; }
-        public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
-        public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return false; }
-        public static bool RepeatButton(string text, params GUILayoutOption[] options) { return false; }
-        public static string TextField(string text, params GUILayoutOption[] options) { return EngineLoop.TakeTextField(text); }
-        public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return EngineLoop.TakeTextField(text); }
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return EngineLoop.TakeTextField(text); }
-        public static string TextArea(string text, params GUILayoutOption[] options) { return EngineLoop.TakeTextField(text); }
-        public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) { return EngineLoop.TakeTextField(text); }
-        public static string PasswordField(string password, char maskChar, params GUILayoutOption[] options) { return EngineLoop.TakeTextField(password); }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
-        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return value; }
-        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) { return selected; }
-        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return selected; }
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
-        public static float VerticalSlider(float value, float topValue, float bottomValue, params GUILayoutOption[] options) { return value; }
-        public static void Space(float pixels) { }
-        public static void FlexibleSpace() { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static void BeginArea(Rect screenRect) { }
-        public static void BeginArea(Rect screenRect, string text) { }
-        public static void BeginArea(Rect screenRect, GUIStyle style) { }
-        public static void EndArea() { }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) { return scrollPosition; }
-        public static void EndScrollView() { }
-        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { if (func != null) func(id); return screenRect; }
-        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, GUIStyle style, params GUILayoutOption[] options) { if (func != null) func(id); return screenRect; }
-    }
-
-    public struct Matrix4x4
-    {
-        public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
-        public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 }; } }
-        public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-        public static Matrix4x4 Scale(Vector3 s) { return new Matrix4x4 { m00 = s.x, m11 = s.y, m22 = s.z, m33 = 1 }; }
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            var x = q * new Vector3(s.x, 0, 0); var y = q * new Vector3(0, s.y, 0); var z = q * new Vector3(0, 0, s.z);
-            return new Matrix4x4 { m00 = x.x, m10 = x.y, m20 = x.z, m01 = y.x, m11 = y.y, m21 = y.z, m02 = z.x, m12 = z.y, m22 = z.z, m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1 };
-        }
-        public Vector3 MultiplyPoint(Vector3 v) { return MultiplyPoint3x4(v); }
-        public Vector3 MultiplyPoint3x4(Vector3 v) { return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z + m03, m10 * v.x + m11 * v.y + m12 * v.z + m13, m20 * v.x + m21 * v.y + m22 * v.z + m23); }
-        public Vector3 MultiplyVector(Vector3 v) { return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z); }
-    }
 }

@@ -10,33 +10,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> p;
-        public WaitUntil(Func<bool> predicate) { p = predicate; }
-        public override bool keepWaiting { get { return !p(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> p;
-        public WaitWhile(Func<bool> predicate) { p = predicate; }
-        public override bool keepWaiting { get { return p(); } }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
@@ -254,7 +227,7 @@ namespace UnityEngine
                 catch (Exception e) { Debug.LogException(e); co.done = true; return; }
                 if (!moved) { co.stack.Pop(); continue; }
                 var y = top.Current;
-                if (y is IEnumerator && !(y is CustomYieldInstruction)) { co.stack.Push((IEnumerator)y); continue; }
+                if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
                 co.wait = y;
                 co.waitFrame = Time.frameCount;
                 var w = y as WaitForSeconds;
@@ -272,7 +245,6 @@ namespace UnityEngine
             if (y is WWW) return ((WWW)y).isDone;
             if (y is AsyncOperation) return ((AsyncOperation)y).isDone;
             if (y is Coroutine) return ((Coroutine)y).done;
-            if (y is CustomYieldInstruction) return !((CustomYieldInstruction)y).keepWaiting;
             return true;
         }
 

@@ -79,7 +79,6 @@ namespace UnityEngine
         WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20, WP8Player = 21, PS4 = 25, XboxOne = 27
     }
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
     public static class Application
     {
@@ -115,17 +114,19 @@ namespace UnityEngine
         public static string companyName { get { return "DefaultCompany"; } }
         public static string identifier { get { return "com.DefaultCompany.GameHall"; } }
         public static string bundleIdentifier { get { return identifier; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.ChineseSimplified; } }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         public static void RegisterLogCallback(LogCallback handler) { logMessageReceived = handler; }
+        [ThreadStatic] static bool s_raising;
         internal static void Raise(object message, string stack, LogType type)
         {
             var h = logMessageReceived;
-            if (h == null) return;
+            if (h == null || s_raising) return;
+            s_raising = true;
             try { h(message == null ? "Null" : message.ToString(), stack, type); } catch { }
+            finally { s_raising = false; }
         }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
@@ -167,8 +168,6 @@ namespace UnityEngine
         public static void SetResolution(int width, int height, bool fullscreen) { s_w = width; s_h = height; fullScreen = fullscreen; }
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class PlayerPrefs
     {
@@ -236,8 +235,6 @@ namespace UnityEngine
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
-    public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
-
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier
@@ -250,7 +247,6 @@ namespace UnityEngine
         }
         public static string deviceName { get { return Environment.MachineName; } }
         public static string deviceModel { get { return "PC"; } }
-        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static string processorType { get { return "x86_64"; } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
@@ -280,15 +276,6 @@ namespace UnityEngine
         public static int pixelLightCount { get; set; } = 1;
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position, deltaPosition;
-        public TouchPhase phase;
-        public int tapCount;
-    }
-    public enum IMECompositionMode { Auto = 0, On = 1, Off = 2 }
 
     public static class Input
     {
@@ -296,8 +283,6 @@ namespace UnityEngine
         static KeyCode s_down = KeyCode.None, s_up = KeyCode.None;
         public static Vector3 mousePosition { get; internal set; }
         public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool simulateMouseWithTouches { get; set; } = true;
@@ -306,9 +291,6 @@ namespace UnityEngine
         public static bool anyKey { get { return s_down != KeyCode.None; } }
         public static bool anyKeyDown { get { return s_down != KeyCode.None; } }
         public static string inputString { get { return ""; } }
-        public static string compositionString { get { return ""; } }
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static Vector2 compositionCursorPos { get; set; }
         public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
 
         internal static void Press(KeyCode k) { s_queued.Enqueue(k); }

@@ -157,8 +157,6 @@ namespace UnityEngine
         public string url { get { return m_url; } }
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : m_progress; } }
-        public float uploadProgress { get { return done ? 1f : 0f; } }
-        public int bytesDownloaded { get { return done ? m_bytes.Length : 0; } }
         public string error { get { lock (this) return m_error; } }
         public byte[] bytes { get { lock (this) return done ? m_bytes : new byte[0]; } }
         public int size { get { return bytes.Length; } }
@@ -166,7 +164,6 @@ namespace UnityEngine
         public Dictionary<string, string> responseHeaders { get { return m_headers; } }
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
         public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
-        public Texture2D textureNonReadable { get { return texture; } }
         public AssetBundle assetBundle
         {
             get
@@ -175,11 +172,9 @@ namespace UnityEngine
                 return m_bundle;
             }
         }
-        public AudioClip audioClip { get { return GetAudioClip(false); } }
         public AudioClip GetAudioClip(bool threeD) { return new AudioClip { name = m_url }; }
         public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(threeD); }
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) { return GetAudioClip(threeD); }
-        public AudioClip GetAudioClipCompressed() { return GetAudioClip(false); }
         public void LoadImageIntoTexture(Texture2D tex) { if (done && tex != null) tex.LoadImage(bytes); }
         public void Dispose() { disposed = true; try { if (request != null && !done) request.Abort(); } catch { } }
 

@@ -109,6 +109,7 @@ namespace PeldaVio.Comm
         public int userSex;
         public int head_img;
         public int money;
+        public int[] game_info = new int[1];
 
         public int getCurMoney()
         {
