@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace GameHall
 {
-    public abstract class AbstractDownloadableResources
+    public abstract class AbstractDownloadableResources : UnityEngine.Object
     {
         protected int _id;
         protected string _name;

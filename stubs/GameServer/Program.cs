@@ -1,0 +1,292 @@
+// Game-server stand-in (not the game's server): the program, its listeners on 127.0.0.1, the wire
+// format of stubs/PeldaVio/Comm (4-byte big-endian length + UTF-8 text frames; "Method^argc^flags^args"
+// messages) and the rooms, read from the shipped config (config_list.txt, game_list, each game's room
+// table) or, when it is missing, from a small list of its own.
+// Run: GameServer.exe [loginPort] [supportPort] [configDir]; one line a request goes to stdout.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace GameServer
+{
+    public static class Program
+    {
+        /// <summary>Held while anything touches accounts, rooms or tables.</summary>
+        public static readonly object Sync = new object();
+        public static readonly Random Rnd = new Random();
+
+        public static void Main(string[] args)
+        {
+            int login = args.Length > 0 ? int.Parse(args[0]) : 8587;
+            int support = args.Length > 1 ? int.Parse(args[1]) : 9200;
+            Rooms.Load(args.Length > 2 ? args[2] : FindConfig());
+            Listen(login, c => new Session(c).Run());
+            Listen(support, Support.Serve);
+            Log("login server on 127.0.0.1:" + login + ", support server on 127.0.0.1:" + support + ", " + Rooms.All.Count + " rooms");
+            while (true)
+            {
+                Thread.Sleep(100);
+                lock (Sync)
+                {
+                    foreach (Table t in Table.All.ToArray())
+                        t.Tick();
+                }
+            }
+        }
+
+        static void Listen(int port, Action<TcpClient> serve)
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, port);
+            l.Start();
+            Thread t = new Thread(() =>
+            {
+                while (true)
+                {
+                    TcpClient c = l.AcceptTcpClient();
+                    Thread h = new Thread(() =>
+                    {
+                        try { serve(c); }
+                        catch (Exception e) { Log("connection failed: " + e.Message); }
+                        finally { c.Close(); }
+                    });
+                    h.IsBackground = true;
+                    h.Start();
+                }
+            });
+            t.IsBackground = true;
+            t.Start();
+        }
+
+        static string FindConfig()
+        {
+            for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
+            {
+                string p = Path.Combine(d.FullName, "data/streamingassets/WindowsEncryption/config");
+                if (File.Exists(Path.Combine(p, "config_list.txt")))
+                    return p;
+            }
+            return null;
+        }
+
+        public static void Log(string line)
+        {
+            lock (Console.Out)
+                Console.WriteLine(DateTime.Now.ToString("HH:mm:ss ") + line);
+        }
+
+        /// <summary>"Method^argc^flags^args": ints get flag '0', everything else '1'.</summary>
+        public static string Msg(string method, params object[] args)
+        {
+            StringBuilder sb = new StringBuilder(method).Append('^').Append(args.Length).Append('^');
+            foreach (object a in args)
+                sb.Append(a is int ? '0' : '1');
+            foreach (object a in args)
+                sb.Append('^').Append(a == null ? string.Empty : a.ToString().Replace('^', ' '));
+            return sb.ToString();
+        }
+
+        /// <summary>The arguments of a general message (all as text).</summary>
+        public static string[] Args(string msg)
+        {
+            string[] f = msg.Split('^');
+            int n;
+            if (f.Length < 2 || !int.TryParse(f[1], out n))
+                return new string[0];
+            string[] a = new string[n];
+            for (int i = 0; i < n; i++)
+                a[i] = 3 + i < f.Length ? f[3 + i] : string.Empty;
+            return a;
+        }
+
+        public static void WriteFrame(Stream s, string text)
+        {
+            byte[] body = Encoding.UTF8.GetBytes(text);
+            byte[] buf = new byte[4 + body.Length];
+            buf[0] = (byte)(body.Length >> 24);
+            buf[1] = (byte)(body.Length >> 16);
+            buf[2] = (byte)(body.Length >> 8);
+            buf[3] = (byte)body.Length;
+            Buffer.BlockCopy(body, 0, buf, 4, body.Length);
+            s.Write(buf, 0, buf.Length);
+            s.Flush();
+        }
+
+        /// <summary>The next frame, or null at the end of the stream.</summary>
+        public static string ReadFrame(Stream s)
+        {
+            byte[] head = ReadAll(s, 4);
+            if (head == null)
+                return null;
+            int len = (head[0] << 24) | (head[1] << 16) | (head[2] << 8) | head[3];
+            if (len < 0 || len > 1 << 24)
+                throw new IOException("bad frame length");
+            byte[] body = ReadAll(s, len);
+            return body == null ? null : Encoding.UTF8.GetString(body);
+        }
+
+        static byte[] ReadAll(Stream s, int n)
+        {
+            byte[] buf = new byte[n];
+            for (int got = 0; got < n;)
+            {
+                int r = s.Read(buf, got, n - got);
+                if (r <= 0)
+                    return null;
+                got += r;
+            }
+            return buf;
+        }
+
+        public static string Md5(string text)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+                return string.Concat(md5.ComputeHash(Encoding.ASCII.GetBytes(text ?? string.Empty)).Select(b => b.ToString("x2")));
+        }
+
+        public static string Now()
+        {
+            return DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+        }
+    }
+
+    /// <summary>A room as the client's GameRoom holds it; index is its place in its game's list.</summary>
+    public class Room
+    {
+        public string gameid;
+        public int room_id;
+        public string room_name;
+        public int room_Type;
+        public int site_count;
+        public int base_score;
+        public int room_grade;
+        public int index;
+        public int user_count;
+        public int max_lose_win;
+        public int match_join_cost;
+        public int match_award_max;
+        public int match_init_score;
+        public int match_award_type;
+        public string match_award_desc = string.Empty;
+        public bool IsShow = true;
+
+        /// <summary>Least purse money that a seat needs.</summary>
+        public int MinMoney { get { return base_score * 10; } }
+
+        public bool IsMatch { get { return room_Type == 2 || room_Type == 4; } }
+    }
+
+    public static class Rooms
+    {
+        public static readonly List<Room> All = new List<Room>();
+        public static readonly string[] Games = { "hhmj", "ermj", "zjh", "sh", "ddz", "jzd" };
+
+        static readonly Dictionary<string, string> kinds = new Dictionary<string, string>
+        {
+            { "GameId_Type_Mahjong", "hhmj" }, { "mahjong", "hhmj" }, { "majiang", "hhmj" }, { "HHMJ", "hhmj" }, { "DP8_ClientGame", "hhmj" },
+            { "GameId_Type_TwoPeople", "ermj" }, { "ERFEN", "ermj" },
+            { "GameId_Type_JinHua", "zjh" }, { "ZJH_ClientGame", "zjh" },
+            { "GameId_Type_Ddz", "ddz" }, { "DDZ_ClientGame", "ddz" }, { "HZ_DDZ", "ddz" },
+            { "GameId_Type_Showhand", "sh" }, { "SH_ClientGame", "sh" },
+            { "GameId_Type_Jzd", "jzd" }, { "JZD_ClientGame", "jzd" }, { "HZ_JZD", "jzd" },
+        };
+
+        public static Room Find(string gameid, int id)
+        {
+            return All.Find(r => r.gameid == gameid && r.room_id == id);
+        }
+
+        public static void Load(string dir)
+        {
+            if (dir != null)
+            {
+                try { LoadConfig(dir); }
+                catch (Exception e) { Program.Log("config not read: " + e.Message); }
+            }
+            foreach (string g in Games)
+            {
+                if (!All.Exists(r => r.gameid == g))
+                    AddDefault(g);
+            }
+        }
+
+        static void LoadConfig(string dir)
+        {
+            string baseDir = Path.GetDirectoryName(Path.GetFullPath(dir));
+            Dictionary<string, string> paths = new Dictionary<string, string>();
+            foreach (string line in Lines(File.ReadAllText(Path.Combine(dir, "config_list.txt"))))
+            {
+                string[] f = line.Split(',');
+                if (f.Length > 1)
+                    paths[f[0].Trim()] = f[1].Trim();
+            }
+            Func<string, string> read = id =>
+            {
+                string p;
+                if (!paths.TryGetValue(id, out p))
+                    return null;
+                string full = Path.Combine(baseDir, p.TrimStart('/'));
+                if (!File.Exists(full))
+                    full = Path.Combine(dir, Path.GetFileName(p));
+                return File.Exists(full) ? File.ReadAllText(full) : null;
+            };
+            string games = read("100000007");
+            if (games == null)
+                return;
+            foreach (string line in Lines(games))
+            {
+                string[] f = line.Split(',');
+                string gameid;
+                if (f.Length < 6)
+                    continue;
+                if (!kinds.TryGetValue(f[0].Trim(), out gameid))
+                    gameid = Array.IndexOf(Games, f[0].Trim().ToLowerInvariant()) >= 0 ? f[0].Trim().ToLowerInvariant() : null;
+                string text = gameid == null ? null : read(f[5].Trim());
+                if (text != null && !All.Exists(r => r.gameid == gameid))
+                    Parse(text, gameid);
+            }
+        }
+
+        /// <summary>The room lines of a config text, as GameRoomList.InitRoomList reads them.</summary>
+        static void Parse(string text, string gameid)
+        {
+            int index = 0;
+            foreach (string raw in Lines(text))
+            {
+                string line = raw.Trim();
+                string[] f = line.Split(',');
+                int id;
+                if (line.StartsWith("#") || f.Length < 4 || !int.TryParse(f[0], out id))
+                    continue;
+                Func<int, int> num = i => { int v; return i < f.Length && int.TryParse(f[i], out v) ? v : 0; };
+                All.Add(new Room
+                {
+                    gameid = gameid, room_id = id, room_name = f[1], room_Type = num(2), site_count = num(3), base_score = num(4),
+                    room_grade = num(5), max_lose_win = num(6), match_join_cost = num(7), match_award_max = num(8),
+                    match_init_score = num(9), match_award_type = num(10), match_award_desc = f.Length > 11 ? f[11] : string.Empty,
+                    index = index++,
+                });
+            }
+        }
+
+        static void AddDefault(string gameid)
+        {
+            int sites = gameid == "hhmj" ? 4 : gameid == "ermj" ? 2 : gameid == "ddz" || gameid == "jzd" ? 3 : 5;
+            string[] names = { "Beginner", "Middle", "Master" };
+            for (int i = 0; i < 3; i++)
+            {
+                int b = i == 0 ? 10 : i == 1 ? 100 : 1000;
+                All.Add(new Room { gameid = gameid, room_id = i + 1, room_name = names[i], site_count = sites, base_score = b, room_grade = i, max_lose_win = b * 100, index = i });
+            }
+        }
+
+        static IEnumerable<string> Lines(string text)
+        {
+            return text.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Trim().Length > 0);
+        }
+    }
+}
