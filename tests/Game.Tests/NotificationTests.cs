@@ -1,6 +1,4 @@
-using System.Collections.Generic;
-using PureMVC.Interfaces;
-using PureMVC.Patterns;
+using GameHall;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,34 +7,16 @@ namespace Game.Tests
 {
     public class NotificationTests
     {
-        static readonly List<string> ran = new List<string>();
-
-        class First : SimpleCommand
-        {
-            public override void Execute(INotification n) { ran.Add("first:" + n.Body); }
-        }
-
-        class Second : SimpleCommand
-        {
-            public override void Execute(INotification n) { ran.Add("second:" + n.Body); }
-        }
-
-        class Both : MacroCommand
-        {
-            protected override void InitializeMacroCommand()
-            {
-                AddSubCommand(typeof(First));
-                AddSubCommand(typeof(Second));
-            }
-        }
-
         [Fact]
-        public void MacroCommandRunsItsSubCommandsInOrder()
+        public void SavePlayerInformationIsKeptForTheNextLogin()
         {
-            ran.Clear();
-            Facade.Instance.RegisterCommand("test both", typeof(Both));
-            Facade.Instance.SendNotification("test both", 7);
-            Assert.Equal(new[] { "first:7", "second:7" }, ran);
+            Env.Init();
+            GameFacade.Instance.SendNotification("save player information", new Account("alice", "secret", "md5"));
+            string name = "", pwd = "", md5 = "";
+            int remember = 0;
+            AccountProxy proxy = (AccountProxy)GameFacade.Instance.RetrieveProxy(AccountProxy.NAME);
+            Assert.True(proxy.GetPlayerInfo(ref name, ref pwd, ref md5, ref remember));
+            Assert.Equal(new[] { "alice", "secret", "md5" }, new[] { name, pwd, md5 });
         }
     }
 }
