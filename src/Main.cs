@@ -257,6 +257,12 @@ public class Main : MonoBehaviour
 
     public Texture2D Texture2dQrCode(string content)
     {
-        return QrCode.Encode(content);
+        ZXing.Common.BitMatrix matrix = new ZXing.QrCode.QRCodeWriter().encode(content, ZXing.BarcodeFormat.QR_CODE, 256, 256);
+        Texture2D tex = new Texture2D(matrix.Width, matrix.Height);
+        for (int y = 0; y < matrix.Height; y++)
+            for (int x = 0; x < matrix.Width; x++)
+                tex.SetPixel(x, matrix.Height - 1 - y, matrix[x, y] ? Color.black : Color.white);
+        tex.Apply();
+        return tex;
     }
 }

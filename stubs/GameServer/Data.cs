@@ -44,6 +44,9 @@ namespace GameServer
         public readonly List<string> CrabLog = new List<string>();
         public readonly List<string> Recalled = new List<string>();
         public readonly List<string[]> Addresses = new List<string[]>();
+        /// <summary>Prizes won: goods id, title, time, match name.</summary>
+        public readonly List<string[]> Prizes = new List<string[]>();
+        public readonly List<string> Feedback = new List<string>();
         public readonly Dictionary<string, int> Tickets = new Dictionary<string, int>();
         public readonly bool[] RecallGot = new bool[4];
         public Session Online;
@@ -66,7 +69,9 @@ namespace GameServer
             a.Tasks.Add(new TaskState { Id = 1, Type = 3, Title = "Play 3 hands", Max = 3, Reward = 500 });
             a.Tasks.Add(new TaskState { Id = 2, Type = 4, Title = "Win a hand", Max = 1, Reward = 10, Crabs = true });
             a.Tasks.Add(new TaskState { Id = 3, Type = 2, Title = "Recharge once", Max = 1, Reward = 1000 });
-            foreach (Room r in Rooms.All.Where(r => r.IsMatch).Take(2))
+            a.Prizes.Add(new[] { "101", "Phone credit 10", Program.Now(), "Registration gift" });
+            a.Prizes.Add(new[] { "102", "Bean card 50000", Program.Now(), "Registration gift" });
+            foreach (Room r in Rooms.All.Where(r => r.IsMatch()).Take(2))
                 a.Tickets[r.gameid + "," + r.room_id] = 1;
             All.Add(a);
             Program.Log("account " + a.Id + " " + name + " created");
@@ -100,7 +105,7 @@ namespace GameServer
 
         public bool AlmsDue(Room r)
         {
-            return Money < r.MinMoney && (AlmsDay != DateTime.Today || AlmsTimes < 3);
+            return Money < r.MinMoney() && (AlmsDay != DateTime.Today || AlmsTimes < 3);
         }
 
         /// <summary>The "user" and "MyTableInfo" state of the account.</summary>

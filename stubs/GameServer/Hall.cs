@@ -195,10 +195,10 @@ namespace GameServer
                 Call("On_MessageBox", LoginRoomFail, 0, "Room", "There is no such room.", "0", "-");
                 return;
             }
-            if (User.Money < r.MinMoney && !r.IsMatch)
+            if (User.Money < r.MinMoney() && !r.IsMatch())
             {
                 SendUser();
-                Call("On_MessageBox", LoginRoomFail, 0, "Room", "This room needs " + r.MinMoney + " beans.", "2", r.index.ToString());
+                Call("On_MessageBox", LoginRoomFail, 0, "Room", "This room needs " + r.MinMoney() + " beans.", "2", r.index.ToString());
                 return;
             }
             Room = r;
@@ -208,7 +208,7 @@ namespace GameServer
                 { "room", r }, { "table", null }, { "client", new Dictionary<string, object> { { "isreconn_game", 0 }, { "onebase_score", r.base_score } } },
             });
             Call("On_LoginOk");
-            if (r.IsMatch && kind != 0 && kind != 5)
+            if (r.IsMatch() && kind != 0 && kind != 5)
                 MatchSignUp(kind);
         }
 
@@ -230,7 +230,7 @@ namespace GameServer
             }
             if (Table != null)
                 Table.Leave(this);
-            if (User.Money < Room.MinMoney && !Room.IsMatch)
+            if (User.Money < Room.MinMoney() && !Room.IsMatch())
             {
                 Call("On_Table_MoneyInput_Re", 0, 1, "Too few beans for this room.");
                 return;
@@ -240,7 +240,7 @@ namespace GameServer
 
         void AlmsMoney()
         {
-            Room r = Room ?? Rooms.All.OrderBy(x => x.MinMoney).First();
+            Room r = Room ?? Rooms.All.OrderBy(x => x.MinMoney()).First();
             Call("On_GetAlmsMoney", User.AlmsDue(r) ? 2 : 0, 0, User.AlmsDue(r) ? 2000 : 0);
         }
 
@@ -260,7 +260,7 @@ namespace GameServer
 
         void MatchSignUp(int mode)
         {
-            if (Room == null || !Room.IsMatch)
+            if (Room == null || !Room.IsMatch())
             {
                 Call("On_MatchSignUp_Re", 0, mode, "This room has no match.");
                 return;

@@ -175,9 +175,9 @@ namespace GameServer
         public bool IsShow = true;
 
         /// <summary>Least purse money that a seat needs.</summary>
-        public int MinMoney { get { return base_score * 10; } }
+        public int MinMoney() { return base_score * 10; }
 
-        public bool IsMatch { get { return room_Type == 2 || room_Type == 4; } }
+        public bool IsMatch() { return room_Type == 2 || room_Type == 4; }
     }
 
     public static class Rooms
