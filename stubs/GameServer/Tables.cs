@@ -431,7 +431,7 @@ namespace GameServer
             string options = string.Concat(Enumerable.Range(bid + 1, 3 - bid));
             Send("H0" + turn + (turn == 0 ? options : string.Empty) + ",15");
             if (Seats[turn].Bot)
-                After(1.2, () => DoBid(BotBid(hands[turn])));
+                After(0.9, () => DoBid(BotBid(hands[turn])));
         }
 
         int BotBid(List<int> hand)
@@ -487,7 +487,7 @@ namespace GameServer
             bool cannot = !lead && Poker.Suggest(hands[turn], last, jzd) == null;
             Send("J" + ((lead ? 1 : 0) + (cannot ? 5 : 0)) + turn + "15");
             if (Seats[turn].Bot)
-                After(1.2, BotPlay);
+                After(0.9, BotPlay);
             else
                 After(60, () => PlayCards(turn == 0 ? Poker.Suggest(hands[0], last, jzd) : null));
         }

@@ -98,6 +98,8 @@ namespace UnityPlayer
                 {
                     var go = Find(Word(rest, out rest));
                     if (go == null) return true;
+                    go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                    go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                     go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                     Console.WriteLine("clicked " + PathOf(go));
                     return true;
@@ -112,7 +114,9 @@ namespace UnityPlayer
                         Console.WriteLine("type: no UIInput on " + PathOf(go));
                         return true;
                     }
+                    UICamera.selectedObject = go;
                     inputs[0].value = rest;
+                    UICamera.selectedObject = null;
                     Console.WriteLine("typed into " + PathOf(go) + ": " + rest);
                     return true;
                 }

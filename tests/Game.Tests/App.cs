@@ -1,0 +1,88 @@
+using System;
+using System.Threading;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// Starts the program once, as the player does (the start object with Main), and drives it with
+    /// the player's commands: find, click, type, frames.
+    static class App
+    {
+        static bool started;
+
+        public static void Start()
+        {
+            Env.Init();
+            if (started) return;
+            started = true;
+            new GameObject("Main").AddComponent<Main>();
+            Assert(() => Find("Main/login/Panel_win/btn_login") != null, "the login view loads");
+        }
+
+        public static GameObject Find(string path)
+        {
+            string[] names = path.Split('/');
+            foreach (GameObject root in EngineLoop.Roots)
+            {
+                if (root.name != names[0] || !root.activeInHierarchy) continue;
+                GameObject found = Descend(root.transform, names, 1);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        static GameObject Descend(Transform t, string[] names, int i)
+        {
+            if (i == names.Length) return t.gameObject;
+            for (int c = 0; c < t.childCount; c++)
+            {
+                Transform child = t.GetChild(c);
+                if (child.name != names[i] || !child.gameObject.activeInHierarchy) continue;
+                GameObject found = Descend(child, names, i + 1);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        public static void Click(string path)
+        {
+            GameObject go = Get(path);
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Env.Frames(2);
+        }
+
+        public static void Type(string path, string text)
+        {
+            GameObject go = Get(path);
+            UICamera.selectedObject = go;
+            go.GetComponent<UIInput>().value = text;
+            UICamera.selectedObject = null;
+        }
+
+        public static string Label(string path)
+        {
+            return Get(path).GetComponent<UILabel>().text;
+        }
+
+        static GameObject Get(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null) throw new InvalidOperationException("no active object at " + path);
+            return go;
+        }
+
+        /// Runs frames (with the time that sockets need) until the condition holds; fails after 10 s.
+        public static void Assert(Func<bool> condition, string what)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!condition())
+            {
+                if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("timed out waiting until " + what);
+                EngineLoop.Frame(1f / 30f);
+                Thread.Sleep(5);
+            }
+        }
+    }
+}
