@@ -50,6 +50,7 @@ public class Main : MonoBehaviour
     void Start()
     {
         GameFacade.Instance.Startup();
+        GameFacade.Instance.SendNotification(WindowframeMediator.SHOW);
     }
 
     void Update()

@@ -309,7 +309,7 @@ namespace Common
         {
             if (IsEnabled(DisplayMask.CONSOLE))
             {
-                
+                _consoleRect = GUI.Window(0, _consoleRect, ShowConsole, string.Empty);
             }
         }
 

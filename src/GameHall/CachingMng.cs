@@ -145,7 +145,7 @@ namespace GameHall
                 newUrl = url.Replace(Entry.getFileServer, Entry.getCachePath);
             }
 
-            if (url.StartsWith("file:///"))
+            else if (url.StartsWith("file:///"))
             {
                 newUrl = url.Replace("file:///", string.Empty);
             }

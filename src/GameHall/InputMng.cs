@@ -255,6 +255,7 @@ namespace GameHall
         /// </summary>
         private void Menu()
         {
+            Common.Console.instance.enable = !Common.Console.instance.enable;
         }
     }
 }

@@ -26,6 +26,7 @@ namespace GameHall
 				SendNotification ("LoadingMediatordestroy");
 			}
 			// Sets init complete, which StartupCommand set to false before loading.
+			SendNotification (AlertMediator.LOAD);
 			PeldaVio.GameHall.ClientMessageEvent.InitComplete = true;
 			
 		}

@@ -247,7 +247,7 @@ namespace GameServer
         /// <summary>Grants the card that the last lucky-card message showed.</summary>
         void LuckCardOk()
         {
-            LuckCard c = LuckCard.Cards.Find(x => x.item_id == User.LuckCardShown);
+            LuckCard c = LuckCards.Cards.Find(x => x.item_id == User.LuckCardShown);
             if (c == null)
                 return;
             if (c.item_type == 0)
@@ -301,13 +301,16 @@ namespace GameServer
 
     public class LuckCard
     {
+        public int item_id, item_type, item_value;
+    }
+
+    public static class LuckCards
+    {
         public static readonly List<LuckCard> Cards = new List<LuckCard>
         {
             new LuckCard { item_id = 1, item_type = 0, item_value = 500 },
             new LuckCard { item_id = 2, item_type = 1, item_value = 5 },
             new LuckCard { item_id = 3, item_type = 0, item_value = 2000 },
         };
-
-        public int item_id, item_type, item_value;
     }
 }

@@ -34,7 +34,10 @@ namespace GameServer
                 lock (Sync)
                 {
                     foreach (Table t in Table.All.ToArray())
-                        t.Tick();
+                    {
+                        try { t.Tick(); }
+                        catch (Exception e) { Log("table " + t.Id + " failed: " + e); }
+                    }
                 }
             }
         }

@@ -212,9 +212,9 @@ namespace GameServer
             Method("On_Flush_TableUserMoney", Id);
             if (u.Games % 3 == 0)
             {
-                LuckCard c = LuckCard.Cards[Program.Rnd.Next(LuckCard.Cards.Count)];
+                LuckCard c = LuckCards.Cards[Program.Rnd.Next(LuckCards.Cards.Count)];
                 u.LuckCardShown = c.item_id;
-                Human.State(new Dictionary<string, object> { { "LuckCard", LuckCard.Cards } });
+                Human.State(new Dictionary<string, object> { { "LuckCard", LuckCards.Cards } });
                 Human.Call("On_MessageBox", Session.ShowLuckyCard, 0, "-", c.item_id.ToString(), "0", "-");
             }
             if (Human.MatchMode != 0)

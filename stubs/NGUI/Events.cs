@@ -80,9 +80,8 @@ public class UIEventListener : MonoBehaviour
 
 	public static UIEventListener Get(GameObject go)
 	{
-		UIEventListener listener = go.GetComponent<UIEventListener>();
-		if (listener == null) listener = go.AddComponent<UIEventListener>();
-		return listener;
+		UIEventListener[] listeners = go.GetComponents<UIEventListener>();
+		return listeners.Length > 0 ? listeners[0] : go.AddComponent<UIEventListener>();
 	}
 }
 

@@ -119,13 +119,24 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) { return AddComponent(type, false); }
+
+        /// A layout component (one that a placeholder gets on GetComponent, as if its prefab held it)
+        /// goes before the components that code added, so that messages reach it first, as in Unity.
+        Component AddComponent(Type type, bool layout)
         {
             if (destroyed) return null;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (r != null && GetComponentRaw(r) == null && !r.IsAbstract) AddComponent(r);
             var c = AddComponentInternal(type);
+            if (layout)
+            {
+                comps.Remove(c);
+                int at = comps.FindIndex(x => !x.layout && !(x is Transform));
+                comps.Insert(at < 0 ? comps.Count : at, c);
+                c.layout = true;
+            }
             if (c is MonoBehaviour || c is Behaviour) EngineLoop.Register(c);
             if (activeInHierarchy) EngineLoop.Awaken(c);
             return c;
@@ -161,7 +172,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             var c = GetComponentRaw(type);
-            if (c == null && placeholder && !destroyed && AutoAddable(type)) c = AddComponent(type);
+            if (c == null && placeholder && !destroyed && AutoAddable(type)) c = AddComponent(type, true);
             return c;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -186,7 +197,7 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             foreach (var g in Tree(includeInactive)) { var c = g.GetComponentRaw(type); if (c != null) return c; }
-            if (placeholder && !destroyed && AutoAddable(type)) return AddComponent(type);
+            if (placeholder && !destroyed && AutoAddable(type)) return AddComponent(type, true);
             return null;
         }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
@@ -239,7 +250,7 @@ namespace UnityEngine
     {
         [ThreadStatic] internal static GameObject s_constructing;
         internal GameObject go;
-        internal bool awoken, started, enabledCalled;
+        internal bool awoken, started, enabledCalled, layout;
 
         public Component() { go = s_constructing; }
 

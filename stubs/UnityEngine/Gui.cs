@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): IMGUI (GUI, GUILayout, styles, skin, Event, TextEditor) that draws nothing; TextField takes text fed by EngineLoop.
+// Engine stand-in (not Unity): IMGUI (GUI, GUILayout, styles, skin, Event, TextEditor) that draws nothing; TextField takes text fed by EngineLoop; Window runs its function at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -274,6 +274,8 @@ namespace UnityEngine
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return scrollPosition; }
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return scrollPosition; }
         public static void EndScrollView() { }
+        public delegate void WindowFunction(int id);
+        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { func(id); return clientRect; }
         public static void DragWindow() { }
         public static void DragWindow(Rect position) { }
         public static void EndScrollView(bool handleScrollWheel) { }
