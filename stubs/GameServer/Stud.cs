@@ -75,11 +75,8 @@ namespace GameServer
             {
                 inHand[i] = true;
                 bet[i] = Room.base_score;
-                cards[i] = deck.Skip(i * 5).Take(showhand ? 2 : 3).ToList();
+                cards[i] = deck.Skip(i * 5).Take(showhand ? 5 : 3).ToList();
             }
-            deck.RemoveRange(0, N * 5);
-            for (int i = 0; i < N; i++)
-                cards[i].AddRange(deck.Skip(i * 3).Take(3));
             stake = Room.base_score;
             circle = 1;
             first = true;

@@ -1,0 +1,47 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using GameHall;
+
+namespace Game.Tests
+{
+    /// The game-server stand-in, started once on free loopback ports; the client is pointed at it
+    /// as the shipped config points it at the usual ports.
+    static class Server
+    {
+        static Process process;
+
+        public static void Start()
+        {
+            App.Start();
+            if (process != null) return;
+            int login = FreePort(), support = FreePort();
+            string exe = Path.Combine(Env.Root, "stubs/GameServer/bin/Debug/net48/GameServer.exe");
+            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + login + " " + support)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { process.Kill(); } catch { } };
+            string line;
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains("login server on")) { }
+            new System.Threading.Thread(() => { while (process.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+            AssetsManager.Instance.SvrConfig[100100003].url = login.ToString();
+            AssetsManager.Instance.SvrConfig[100100005].url = support.ToString();
+            AssetsManager.Instance.SvrConfig[100100006].url = "1";
+            Entry.instance.ConfigInit();
+            GameFacade.Instance.SendNotification("login");
+        }
+
+        static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+    }
+}
