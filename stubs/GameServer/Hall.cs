@@ -99,7 +99,7 @@ namespace GameServer
             }
             string method = frame.Split('^')[0];
             string[] a = Program.Args(frame);
-            Program.Log((User != null ? User.Name : "?") + " " + frame.Replace(a.Length > 2 && method == "LoginHall" ? "^" + a[2] + "^" : "\0", "^***^"));
+            Program.Log((User != null ? User.Name : "?") + " " + (method == "LoginHall" ? "LoginHall type " + a[0] + " name " + a[1] : frame));
             if (method != "LoginHall" && User == null)
                 return;
             switch (method)

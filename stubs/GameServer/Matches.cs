@@ -52,7 +52,7 @@ namespace GameServer
 
         static readonly List<int> signed = new List<int>();
 
-        /// <summary>Two championships of each game, starting every half hour; the next one is open.</summary>
+        /// <summary>Two championships of each game: one running this half hour, the next one open.</summary>
         static List<Dictionary<string, object>> List(Session s)
         {
             long now = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
@@ -64,13 +64,13 @@ namespace GameServer
                 {
                     int id = (g == "ddz" ? 100 : 200) + k;
                     long start = slot + 1800 * k;
-                    bool running = now >= start && now < start + 1200;
+                    bool running = now >= start && now < start + 1800;
                     int key = s.User.Id * 1000 + id;
                     l.Add(new Dictionary<string, object>
                     {
                         { "match_id", id }, { "match_name", g.ToUpper() + " championship " + (k + 1) }, { "gameid", g },
-                        { "match_start_time", new DateTime(1970, 1, 1).AddSeconds(start).ToLocalTime().ToString("HH:mm") },
-                        { "start_time", start }, { "signup_start_time", start - 3600 }, { "part_start_time", start }, { "match_time_long", 1200 },
+                        { "match_start_time", new DateTime(1970, 1, 1).AddSeconds(start).ToLocalTime().ToString("yyyy-MM-dd HH:mm") },
+                        { "start_time", start }, { "signup_start_time", start - 3600 }, { "part_start_time", start }, { "match_time_long", 1800 },
                         { "match_state", running ? 2 : now < start ? 0 : 9 }, { "user_mstate", signed.Contains(key) ? (running ? 10 : 2) : 0 },
                         { "can_show_award_ranking", true }, { "award_desc", "First place: 50000 beans" }, { "bm_state", signed.Contains(key) ? 1 : 0 },
                         { "bm_type", 0 }, { "bm_value", 1000 }, { "bm_user_count", 12 + k },
@@ -99,7 +99,7 @@ namespace GameServer
                     s.Call("On_ChampMatchView", id);
                     break;
                 case "ChampMatchSignUp":
-                    int err = m == null || (int)m["match_state"] > 2 ? 2 : signed.Contains(key) ? 3 : s.User.Money < 1000 ? 1 : 0;
+                    int err = m == null || (int)m["match_state"] > 2 ? 1 : signed.Contains(key) ? 3 : s.User.Money < 1000 ? 10 : 0;
                     if (err == 0)
                     {
                         s.User.Money -= 1000;
@@ -107,7 +107,7 @@ namespace GameServer
                         s.SendUser();
                     }
                     s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
-                    s.Call("On_ChampMatchSignUp", id, err, err == 1 ? 1000 : 0);
+                    s.Call("On_ChampMatchSignUp", id, err, err == 10 ? 1000 : 0);
                     break;
                 case "ChampMatchQuit":
                     bool quit = signed.Remove(key) && m != null && (int)m["match_state"] == 0;

@@ -285,6 +285,11 @@ namespace GameServer
                 int b = i == 0 ? 10 : i == 1 ? 100 : 1000;
                 All.Add(new Room { gameid = gameid, room_id = i + 1, room_name = names[i], site_count = sites, base_score = b, room_grade = i, max_lose_win = b * 100, index = i });
             }
+            All.Add(new Room
+            {
+                gameid = gameid, room_id = 4, room_name = "Match", room_Type = 2, site_count = sites, base_score = 10, index = 3,
+                match_join_cost = 1000, match_award_max = 5000, match_init_score = 1000, match_award_desc = "5000 beans",
+            });
         }
 
         static IEnumerable<string> Lines(string text)

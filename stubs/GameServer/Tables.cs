@@ -51,12 +51,17 @@ namespace GameServer
             t.Seats = new Seat[n];
             t.Seats[0] = new Seat { Site = 0, UserId = s.User.Id, Name = s.User.Name, Money = s.User.Money, Head = s.User.Head, Sex = s.User.Sex };
             for (int i = 1; i < n; i++)
-                t.Seats[i] = new Seat { Site = i, UserId = 900 + Program.Rnd.Next(100), Name = botNames[Program.Rnd.Next(botNames.Length)] + i, Money = room.MinMoney() * 20 + 10000, Head = Program.Rnd.Next(1, 9), Sex = i % 2, Bot = true };
+                t.Seats[i] = NewBot(i, room);
             All.Add(t);
             Program.Log(s.User.Name + " sits at table " + t.Id + " (" + room.gameid + " room " + room.room_id + ", " + n + " sites)");
             t.SendTable();
             t.Method("On_Flush_TableUserInfo", t.Id);
             return t;
+        }
+
+        static Seat NewBot(int site, Room room)
+        {
+            return new Seat { Site = site, UserId = 900 + Program.Rnd.Next(100), Name = botNames[Program.Rnd.Next(botNames.Length)] + site, Money = room.MinMoney() * 20 + 10000, Head = Program.Rnd.Next(1, 9), Sex = site % 2, Bot = true };
         }
 
         protected virtual int DefaultSites { get { return 3; } }
@@ -140,6 +145,14 @@ namespace GameServer
             else if (c == 'B' && v.StartsWith("2"))
             {
                 int.TryParse(v.Substring(1), out endAction);
+            }
+            else if (c == 'Y' && !Playing)
+            {
+                for (int i = 1; i < Seats.Length; i++)
+                    Seats[i] = NewBot(i, Room);
+                Program.Log(s.User.Name + " changes table " + Id);
+                SendTable();
+                Method("On_Flush_TableUserInfo", Id);
             }
             else if (c != 'B' && c != 'C' && c != 'F' && Playing)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 namespace Game.Tests
@@ -26,9 +27,9 @@ namespace Game.Tests
 
         static string FindRoot()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (dir != null && !File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-            return dir;
+            foreach (AssemblyMetadataAttribute a in typeof(Env).Assembly.GetCustomAttributes(typeof(AssemblyMetadataAttribute), false))
+                if (a.Key == "RepoRoot") return a.Value;
+            return null;
         }
     }
 }

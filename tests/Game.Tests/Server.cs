@@ -18,7 +18,7 @@ namespace Game.Tests
             App.Start();
             if (process != null) return;
             int login = FreePort(), support = FreePort();
-            string exe = Path.Combine(Env.Root, "stubs/GameServer/bin/Debug/net48/GameServer.exe");
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe");
             process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + login + " " + support)
             {
                 UseShellExecute = false,
