@@ -1,7 +1,9 @@
 // Start component (written anew from its callers, not the original): the object the scene starts with.
 // It keeps Main.instance, raises the frame and GUI events that the code subscribes to, and starts GameFacade.
 using System;
+using System.Collections;
 using System.IO;
+using System.Net;
 using UnityEngine;
 using GameHall;
 
@@ -41,6 +43,11 @@ public class Main : MonoBehaviour
         instance = this;
         common = new GameObject("Common");
         common.transform.parent = transform;
+        // The scene's holders of the landlord games' desk and settlement scripts.
+        GameObject world = new GameObject("GameWorld");
+        world.transform.parent = transform;
+        new GameObject("DdzDesk").transform.parent = world.transform;
+        new GameObject("DdzSettlement").transform.parent = world.transform;
         deaufltAlert = Instantiate(Resources.Load<GameObject>("Prefabs/DeaufltAlert")) as GameObject;
         deaufltAlert.name = "DeaufltAlert";
         deaufltAlert.transform.parent = transform;
@@ -176,10 +183,12 @@ public class Main : MonoBehaviour
         return false;
     }
 
-    // WeChat and QQ are phone apps: none of them is installed on this machine.
+    // WeChat and QQ are phone apps. Their sign-in is played by the sign-in stand-in (stubs/SignIn) when
+    // the shipped config names it (svr_config 100100030): the host asks it for what the app would hand
+    // back, and WeChat's web API host, fixed in OpenWxLoginCmd, is sent to it. Sharing and paying stay off.
     public bool IsInstallWechat()
     {
-        return false;
+        return SignInUrl() != null;
     }
 
     public bool IsSuportSendToWechat()
@@ -194,7 +203,45 @@ public class Main : MonoBehaviour
 
     public bool IsSuportQQlogin()
     {
-        return false;
+        return SignInUrl() != null;
+    }
+
+    public void WechatAuth()
+    {
+        StartCoroutine(SignIn("wechat", "wechatlogin"));
+    }
+
+    public void QQAuth()
+    {
+        StartCoroutine(SignIn("qq", "use tecent qq to login"));
+    }
+
+    /// <summary>
+    /// As the app would: hands its answer ("-" when there is none) to the code and releases what the
+    /// account screen locked while it waited.
+    /// </summary>
+    private IEnumerator SignIn(string app, string notification)
+    {
+        WebRequest.RegisterPrefix("https://api.weixin.qq.com/", new SignInHost());
+        WWW www = new WWW(SignInUrl() + "/" + app + "/authorize");
+        yield return www;
+        UIMask.Instance.UnLock("AccountMediatorTecent");
+        UILoading.Instance.Hide("AccountMediatorTecent");
+        GameFacade.Instance.SendNotification(notification, www.error == null && www.text.Length > 0 ? www.text : "-");
+    }
+
+    private static string SignInUrl()
+    {
+        AssetsManager.SvrConfigData data;
+        return AssetsManager.Instance.SvrConfig.TryGetValue(100100030, out data) ? data.url.TrimEnd('/') : null;
+    }
+
+    private class SignInHost : IWebRequestCreate
+    {
+        public WebRequest Create(Uri uri)
+        {
+            return WebRequest.Create(SignInUrl() + uri.PathAndQuery);
+        }
     }
 
     public void OpenPageUrl(string url)

@@ -536,6 +536,7 @@ namespace GameHall
     {
         public override void Execute(INotification notification)
         {
+            Main.instance.WechatAuth();
         }
     }
     /** 调用手机短信给好友

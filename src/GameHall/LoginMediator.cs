@@ -61,6 +61,7 @@ namespace GameHall
                 ViewComponent.exit += new Action<bool>(ExitApp);
                 ViewComponent.onClickFastLogin += new Action(OnClickFastLogin);
                 ViewComponent.getPwd += new Action(GetClick);
+                ViewComponent.back += new Action(BackClick);
                 ViewComponent.login += new Action<string, string, bool>(OnLogin);
                 ViewComponent.onRegist += new Action<RegisterBody>(OnRegist);
                 ViewComponent.loadFinish += new Action(LoadFinish);
@@ -87,6 +88,7 @@ namespace GameHall
             ViewComponent.exit -= new Action<bool>(ExitApp);
             ViewComponent.onClickFastLogin -= new Action(OnClickFastLogin);
             ViewComponent.getPwd -= new Action(GetClick);
+            ViewComponent.back -= new Action(BackClick);
             ViewComponent.login -= new Action<string, string, bool>(OnLogin);
             ViewComponent.onRegist -= new Action<RegisterBody>(OnRegist);
             ViewComponent.onCheckName -= new Action<string>(OnCheckName);
@@ -318,7 +320,7 @@ namespace GameHall
         private void BackClick()
         {
             ExitApp(true);
-            SendNotification(SHOW);
+            SendNotification(AccountMediator.SHOW);
         }
 
         private void GetClick()

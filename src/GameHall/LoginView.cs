@@ -16,6 +16,7 @@ namespace GameHall
 		UIInput _loginName;
 		UIInput _loginPwd;
 		public Action getPwd;
+		public Action back;
 		public Action<bool> exit;
 		public Action<string, string, bool> login;
 		private Dictionary<string, Account> _accounts;
@@ -70,6 +71,7 @@ namespace GameHall
 
 			UIEventListener.Get(_win.Find("btn_getpwd").gameObject).onClick += GetClick;
             UIEventListener.Get(_phone.Find("login/btn_getpwd").gameObject).onClick += GetClick;
+            UIEventListener.Get(_panel.Find("btn_return").gameObject).onClick += ReturnClick;
 
 
             GameObject btn_login = _win.Find("btn_login").gameObject;
@@ -509,6 +511,11 @@ namespace GameHall
 		private void GetClick(GameObject go)
 		{
 			if(getPwd != null) getPwd();
+		}
+
+		private void ReturnClick(GameObject go)
+		{
+			if(back != null) back();
 		}
 
 		

@@ -15,6 +15,7 @@ namespace GameHall
             StoreProxy proxy = Facade.RetrieveProxy("StoreProxy") as StoreProxy;
             // The body must be a page number or its string form, since int.Parse throws otherwise.
             int pagenum = int.Parse(notification.Body.ToString());
+            proxy.InitLib();
             proxy.OPenStore(pagenum, new Action(this.CallBacK));
         }
 

@@ -11,11 +11,9 @@ namespace GameHall
         {
         }
 
-        /// <summary>
-        /// Does nothing when executed.
-        /// </summary>
         public override void Execute(INotification notification)
         {
+            Main.instance.QQAuth();
         }
     }
 }

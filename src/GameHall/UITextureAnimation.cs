@@ -1,14 +1,15 @@
 // Project's own (missing from the first commit), written from its callers JinHuaBarDeskView,
 // PersonAnimation and ShowhandDeskView: a frame animation of the UITexture on this object, showing
 // the textures of mSpriteNames in turn at mFPS frames a second, once or in a loop (mLoop), resizing
-// the widget to each frame when mSnap is set. Reset starts it again from the first frame.
+// the widget to each frame when mSnap is set. Reset starts it again from the first frame. Until its
+// frames are set it holds one blank frame, as a placeholder prefab's animation does.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UITextureAnimation : MonoBehaviour
 {
 	public int mFPS = 30;
-	public List<Texture> mSpriteNames = new List<Texture>();
+	public List<Texture> mSpriteNames = new List<Texture> { null };
 	public bool mLoop = true;
 	public bool mSnap = true;
 

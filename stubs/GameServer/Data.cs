@@ -29,12 +29,13 @@ namespace GameServer
 
         public int Id;
         public string Name, Password = string.Empty, Machine, OpenId;
-        public int Head = 1, Sex = 1, Level = 1;
+        /// <summary>Head image ids are those of the shipped head portrait table; the eighth digit is the sex.</summary>
+        public int Head = 11000111, Sex = 1, Level = 1;
         /// <summary>Purse beans (the game money), crabs, and what the safe box holds.</summary>
         public int Money = 20000, Crabs = 50, Coin, BankMoney, BankCrabs;
         public string BankPassword = string.Empty;
         public string Phone = string.Empty, RealName = string.Empty, IdCard = string.Empty, Address = "-";
-        public bool CanRename = true, ShareGot, NoviceGot, RecallBackGot;
+        public bool CanRename = true, ShareGot, NoviceGot, RecallBackGot, PhoneRewarded;
         /// <summary>A code "sent" (printed) for a phone, and what it is for.</summary>
         public string Code, CodePhone;
         public int Games, Wins, AlmsTimes, LuckCardShown;
@@ -47,6 +48,10 @@ namespace GameServer
         /// <summary>Prizes won: goods id, title, time, match name.</summary>
         public readonly List<string[]> Prizes = new List<string[]>();
         public readonly List<string> Feedback = new List<string>();
+        /// <summary>Mall orders, as the order list shows them (see Mall.cs).</summary>
+        public readonly List<string> MallOrders = new List<string>();
+        /// <summary>Recharge orders, refused: number, time, channel, price, beans, state 0.</summary>
+        public readonly List<string> Orders = new List<string>();
         public readonly Dictionary<string, int> Tickets = new Dictionary<string, int>();
         public readonly bool[] RecallGot = new bool[4];
         public Session Online;
@@ -69,6 +74,7 @@ namespace GameServer
             a.Tasks.Add(new TaskState { Id = 1, Type = 3, Title = "Play 3 hands", Max = 3, Reward = 500 });
             a.Tasks.Add(new TaskState { Id = 2, Type = 4, Title = "Win a hand", Max = 1, Reward = 10, Crabs = true });
             a.Tasks.Add(new TaskState { Id = 3, Type = 2, Title = "Recharge once", Max = 1, Reward = 1000 });
+            a.Tasks.Add(new TaskState { Id = 4, Type = 3, Title = "Open an account", Max = 1, Value = 1, State = 3, Reward = 200 });
             a.Prizes.Add(new[] { "101", "Phone credit 10", Program.Now(), "Registration gift" });
             a.Prizes.Add(new[] { "102", "Bean card 50000", Program.Now(), "Registration gift" });
             foreach (Room r in Rooms.All.Where(r => r.IsMatch()).Take(2))
@@ -95,6 +101,8 @@ namespace GameServer
             Games++;
             if (won)
                 Wins++;
+            if (Games % 5 == 0)
+                AddCrabs(10, "Luck box");
             foreach (TaskState t in Tasks.Where(t => t.State == 0 && (t.Type == 3 || t.Type == 4 && won)))
             {
                 t.Value = Math.Min(t.Max, t.Value + 1);
@@ -103,9 +111,11 @@ namespace GameServer
             }
         }
 
+        /// <summary>Relief money is for a purse that no room of the game admits, three times a day.</summary>
         public bool AlmsDue(Room r)
         {
-            return Money < r.MinMoney() && (AlmsDay != DateTime.Today || AlmsTimes < 3);
+            int least = Rooms.All.Where(x => x.gameid == r.gameid && !x.IsMatch()).Select(x => x.MinMoney()).DefaultIfEmpty(r.MinMoney()).Min();
+            return Money < least && (AlmsDay != DateTime.Today || AlmsTimes < 3);
         }
 
         /// <summary>The "user" and "MyTableInfo" state of the account.</summary>
@@ -146,6 +156,7 @@ namespace GameServer
                 { "task_id", t.Id }, { "task_title", t.Title + (t.Crabs ? " (" + t.Reward + " crabs)" : " (" + t.Reward + " beans)") },
                 { "task_type", t.Type }, { "task_state", t.State }, { "cur_value", t.Value }, { "max_value", t.Max },
                 { "gameid", Online != null && Online.Room != null ? Online.Room.gameid : "ddz" }, { "room_id", 1 }, { "task_icon_id", t.Id },
+                { "ex_time", (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalMinutes + 1 },
             }).ToArray();
         }
 
@@ -154,7 +165,7 @@ namespace GameServer
         {
             return new Dictionary<string, object>
             {
-                { "wh_type", 0 }, { "award_type", 1 }, { "cur_value", Games % 5 }, { "gamecount", 5 },
+                { "wh_type", 0 }, { "award_type", 0 }, { "cur_value", Games % 5 }, { "gamecount", 5 },
                 { "final_award", Games > 0 && Games % 5 == 0 ? 10 : 0 },
             };
         }

@@ -22,6 +22,8 @@ namespace GameServer
         public Table Table;
         /// <summary>Wheel match of the room: sign-up mode while signed up, hands played, score.</summary>
         public int MatchMode, MatchHands, MatchScore;
+        /// <summary>The wheel match was paid with a ticket (else with its fee).</summary>
+        public bool MatchTicket;
 
         public Session(TcpClient c)
         {
@@ -37,7 +39,10 @@ namespace GameServer
                 while ((frame = Program.ReadFrame(stream)) != null)
                 {
                     lock (Program.Sync)
-                        Handle(frame);
+                    {
+                        try { Handle(frame); }
+                        catch (Exception e) { Program.Log("message failed: " + frame + " " + e); }
+                    }
                 }
             }
             catch (IOException)
@@ -95,6 +100,8 @@ namespace GameServer
                 Program.Log((User != null ? User.Name : "?") + " table " + frame);
                 if (bar > 0 && Table != null)
                     Table.Action(this, frame.Substring(bar + 1));
+                else if (bar > 0 && Room != null && !Room.IsMatch() && frame.Substring(bar + 1).StartsWith("Y"))
+                    SiteDown();
                 return;
             }
             string method = frame.Split('^')[0];
@@ -113,7 +120,7 @@ namespace GameServer
                 case "GetAlmsMoney": AlmsMoney(); break;
                 case "GetLuckCardOk": LuckCardOk(); break;
                 case "MatchSignUp": MatchSignUp(Int(a, 0)); break;
-                case "MatchPaidui": SiteDown(); break;
+                case "MatchPaidui": Matches.Queue(this); break;
                 case "MatchQuit": case "MatchGiveUp": MatchQuit(method); break;
                 case "ChampMatchList": case "ChampMatchView": case "ChampMatchSignUp": case "ChampMatchQuit":
                 case "ChampMatchGiveUp": case "ChampMatchLogin": case "ChampMatchCmd":
@@ -130,7 +137,7 @@ namespace GameServer
 
         /// <summary>
         /// login_type 0: name and password; 1: the guest account of the machine code; 3 (QQ) and 4
-        /// (WeChat): the one stand-in sign-in account.
+        /// (WeChat): the account of the sign-in's openid, first named by its nickname.
         /// </summary>
         void LoginHall(string[] a)
         {
@@ -157,13 +164,13 @@ namespace GameServer
                     acc.Machine = machine;
                 }
             }
-            else if (type == 3 || type == 4)
+            else if ((type == 3 || type == 4) && a.Length > 3 && a[3].Length > 0)
             {
-                acc = Account.All.Find(x => x.OpenId == "signin");
+                acc = Account.All.Find(x => x.OpenId == a[3]);
                 if (acc == null)
                 {
-                    acc = Account.Create("SignInPlayer", Program.Rnd.Next(100000, 999999).ToString());
-                    acc.OpenId = "signin";
+                    acc = Account.Create(name.Length > 1 && Account.Find(name) == null ? name : "SignIn" + (Account.All.Count + 1), Program.Rnd.Next(100000, 999999).ToString());
+                    acc.OpenId = a[3];
                 }
             }
             else
@@ -207,7 +214,10 @@ namespace GameServer
             {
                 { "room", r }, { "table", null }, { "client", new Dictionary<string, object> { { "isreconn_game", 0 }, { "onebase_score", r.base_score } } },
             });
-            Call("On_LoginOk");
+            if (r.room_Type == 4)
+                Matches.Champ(this, "ChampMatchList", new string[0]);
+            else
+                Call("On_LoginOk");
             if (r.IsMatch() && kind != 0 && kind != 5)
                 MatchSignUp(kind);
         }
@@ -221,7 +231,7 @@ namespace GameServer
             MatchMode = 0;
         }
 
-        void SiteDown()
+        public void SiteDown()
         {
             if (Room == null)
             {
@@ -250,10 +260,12 @@ namespace GameServer
             LuckCard c = LuckCards.Cards.Find(x => x.item_id == User.LuckCardShown);
             if (c == null)
                 return;
-            if (c.item_type == 0)
+            if (c.item_type == 1)
                 User.Money += c.item_value;
-            else
+            else if (c.item_type == 2)
                 User.AddCrabs(c.item_value, "Lucky card");
+            else
+                User.Prizes.Add(new[] { "101", "Phone credit " + c.item_value, Program.Now(), "Lucky card" });
             User.LuckCardShown = 0;
             SendUser();
         }
@@ -268,7 +280,8 @@ namespace GameServer
             string key = Room.gameid + "," + Room.room_id;
             int tickets;
             User.Tickets.TryGetValue(key, out tickets);
-            if (mode == 3 && tickets > 0)
+            MatchTicket = mode == 3 && tickets > 0;
+            if (MatchTicket)
                 User.Tickets[key] = tickets - 1;
             else if (User.Money >= Room.match_join_cost)
                 User.Money -= Room.match_join_cost;
@@ -290,15 +303,18 @@ namespace GameServer
             bool ok = MatchMode != 0 && (Table == null || !Table.Playing);
             if (ok)
             {
+                if (Table == null)
+                    Matches.Refund(this);
                 if (Table != null)
                     Table.Leave(this);
                 Table = null;
                 MatchMode = 0;
             }
-            Call(method + "_Re", ok ? 1 : 0, ok ? "You left the match." : "The match is being played.");
+            Call("On_" + method + "_Re", ok ? 1 : 0, ok ? "You left the match." : "The match is being played.");
         }
     }
 
+    /// <summary>A lucky card as the client reads it: item_type 0 phone credit, 1 beans, 2 crabs.</summary>
     public class LuckCard
     {
         public int item_id, item_type, item_value;
@@ -308,9 +324,16 @@ namespace GameServer
     {
         public static readonly List<LuckCard> Cards = new List<LuckCard>
         {
-            new LuckCard { item_id = 1, item_type = 0, item_value = 500 },
-            new LuckCard { item_id = 2, item_type = 1, item_value = 5 },
-            new LuckCard { item_id = 3, item_type = 0, item_value = 2000 },
+            new LuckCard { item_id = 1, item_type = 1, item_value = 2000 },
+            new LuckCard { item_id = 2, item_type = 1, item_value = 10000 },
+            new LuckCard { item_id = 3, item_type = 1, item_value = 20000 },
+            new LuckCard { item_id = 4, item_type = 2, item_value = 5 },
+            new LuckCard { item_id = 5, item_type = 2, item_value = 10 },
+            new LuckCard { item_id = 6, item_type = 2, item_value = 30 },
+            new LuckCard { item_id = 7, item_type = 2, item_value = 50 },
+            new LuckCard { item_id = 8, item_type = 0, item_value = 10 },
+            new LuckCard { item_id = 9, item_type = 0, item_value = 50 },
+            new LuckCard { item_id = 10, item_type = 0, item_value = 100 },
         };
     }
 }

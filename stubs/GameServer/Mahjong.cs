@@ -19,10 +19,11 @@ namespace GameServer
         List<int>[] hands;
         List<int[]>[] melds;
         int banker = -1, bankerCount, turn, lastTile = -1, lastFrom = -1, index;
+        int[][] bets;
         /// <summary>What the table waits for: "deal" (G1), "start" (G2), "discard" (the turn seat),
         /// "claim" (the user's answer to a discard).</summary>
         string phase;
-        bool claimPeng, claimGang, claimHu;
+        bool claimPeng, claimGang, claimHu, auto;
 
         protected override int DefaultSites { get { return 4; } }
 
@@ -49,14 +50,95 @@ namespace GameServer
             if (N == 2)
             {
                 Send("F0" + string.Join(",", new[] { "15", banker.ToString(), bankerCount.ToString(), me, "0", "9", "9" }.Concat(Enumerable.Repeat("0", 8))));
-                Send("F1" + string.Join(",", Enumerable.Repeat("0", 8)));
             }
             else
             {
                 string[] others = Enumerable.Range(1, 3).Select(wind).ToArray();
-                Send("F0" + string.Join(",", new[] { "15", banker.ToString(), bankerCount.ToString(), me }.Concat(others).Concat(new[] { "9", "9", "9", "9" }).Concat(Enumerable.Repeat("0", 16))));
-                Send("F1" + string.Join(",", Enumerable.Repeat("0", 16)));
+                string select = Betting ? "0" : "9";
+                Send("F0" + string.Join(",", new[] { "15", banker.ToString(), bankerCount.ToString(), me }.Concat(others).Concat(Enumerable.Repeat(select, 4)).Concat(Enumerable.Repeat("0", 16))));
             }
+            bets = Enumerable.Range(0, N).Select(i => new int[4]).ToArray();
+            if (Betting)
+                AskBet(0);
+            else
+                EndBets();
+        }
+
+        /// <summary>The side bets before the deal, at a normal four-player room (type 0).</summary>
+        bool Betting { get { return N == 4 && Room.room_Type == 0; } }
+
+        /// <summary>
+        /// Bet step 0: the banker sits (zuo 10/20/30 or 5/10 with a raise); 1: the others run (pao) and
+        /// raise (ti); 2: the banker pulls (la) against what they ran. The user is asked with "H0,15,step"
+        /// (step 2 adds the three pull amounts and whether each is open) and answers "I<step><values>";
+        /// each seat's choice goes out as "I<seat>,<kind>,..." for the banker view.
+        /// </summary>
+        void AskBet(int step)
+        {
+            int run = Enumerable.Range(0, N).Where(s => s != banker).Sum(s => bets[s][1] + bets[s][2]);
+            if (step == 2 && run == 0 || step > 2)
+            {
+                EndBets();
+                return;
+            }
+            phase = "bet" + step;
+            bool user = step == 1 ? banker != 0 : banker == 0;
+            for (int s = 1; s < N; s++)
+            {
+                if ((step == 1) != (s == banker))
+                    SetBet(s, step, step == 0 ? new[] { new[] { 10, 20, 30 }[Program.Rnd.Next(3)] } : step == 1 ? new[] { new[] { 0, 0, 10, 20 }[Program.Rnd.Next(4)], Program.Rnd.Next(2) * 5 } : new[] { Program.Rnd.Next(2) * run });
+            }
+            if (!user)
+            {
+                After(1.5, () => AskBet(step + 1));
+                return;
+            }
+            Send("H0,15," + step + (step == 2 ? "," + run + "," + 2 * run + "," + Math.Max(1, run / 2) + ",1,1,1" : string.Empty));
+            After(16, () => SetBet(0, step, new[] { step == 0 ? 10 : 0 }));
+        }
+
+        void SetBet(int seat, int step, int[] v)
+        {
+            int[] b = bets[seat];
+            if (step == 0)
+            {
+                b[0] = v[0];
+                b[2] = v.Length > 2 ? v[2] : 0;
+                Send("I" + seat + ",0," + b[0] + ",0," + b[2]);
+            }
+            else if (step == 1)
+            {
+                b[1] = v[0];
+                b[2] = v.Length > 1 ? v[1] : 0;
+                Send("I" + seat + ",1,0," + b[1] + "," + b[2]);
+            }
+            else
+            {
+                b[3] = v[0];
+                Send("I" + seat + ",2," + b[3]);
+            }
+            if (seat == 0)
+                After(1, () => AskBet(step + 1));
+        }
+
+        void UserBet(int step, string values)
+        {
+            int[] v = values.Split(',').Select(x => { int n; return int.TryParse(x, out n) ? n : -1; }).ToArray();
+            int run = Enumerable.Range(0, N).Where(s => s != banker).Sum(s => bets[s][1] + bets[s][2]);
+            int raise = step == 0 ? (v.Length > 2 ? v[2] : 0) : v.Length > 1 ? v[1] : 0;
+            bool ok = step == 0 ? new[] { 5, 10, 20, 30 }.Contains(v[0]) && new[] { 0, 5, 10 }.Contains(raise)
+                : step == 1 ? new[] { 0, 5, 10, 20 }.Contains(v[0]) && new[] { 0, 5, 10 }.Contains(raise)
+                : new[] { 0, run, 2 * run, Math.Max(1, run / 2) }.Contains(v[0]);
+            if (!ok)
+                return;
+            phase = "bets";
+            SetBet(0, step, v);
+        }
+
+        /// <summary>The bets of each seat (zuo, pao, ti, la), then the deal after the client's G1.</summary>
+        void EndBets()
+        {
+            Send("F1" + string.Join(",", bets.SelectMany(b => b)));
             phase = "deal";
             After(8, Deal);
         }
@@ -111,12 +193,17 @@ namespace GameServer
             if (!Seats[turn].Bot)
             {
                 List<int> offer = (win && drawn >= 0 ? new[] { drawn } : new int[0]).Concat(kongs).Distinct().ToList();
-                Event(0, true, false, kongs.Count > 0, win, offer, win ? Fans(0, true).Sum(f => f.Value) : 0);
-                After(60, () => Discard(0, hands[0].Last()));
+                if (auto)
+                    After(0.4, () => { if (win) Win(0, -1, hands[0].Last()); else Discard(0, hands[0].Last()); });
+                else
+                {
+                    Event(0, true, false, kongs.Count > 0, win, offer, win ? Fans(0, true).Sum(f => f.Value) : 0);
+                    After(15, TimeOut);
+                }
                 return;
             }
             Send("J" + turn + ",15," + ++index);
-            After(1, () =>
+            After(0.4, () =>
             {
                 if (win)
                     Win(turn, -1, drawn >= 0 ? drawn : hands[turn].Last());
@@ -146,7 +233,12 @@ namespace GameServer
             else if (action == "G2" && phase == "start")
                 Begin();
             else if (action == "Q")
+            {
+                auto = false;
                 Send("T0");
+            }
+            else if (action.Length > 2 && phase == "bet" + action[1])
+                UserBet(action[1] - '0', action.Substring(2));
             if (!action.StartsWith("K") || action.IndexOf(',') < 0)
                 return;
             int code, tile;
@@ -178,6 +270,15 @@ namespace GameServer
             }
         }
 
+        /// <summary>The user let the turn time run out: the table plays for it (auto-play, "T1") until
+        /// it cancels ("Q").</summary>
+        void TimeOut()
+        {
+            auto = true;
+            Send("T1");
+            Discard(0, hands[0].Last());
+        }
+
         void Discard(int seat, int tile)
         {
             hands[seat].Remove(tile);
@@ -192,16 +293,16 @@ namespace GameServer
                 claimHu = IsWin(with);
                 claimPeng = hands[0].Count(x => x == tile) >= 2;
                 claimGang = hands[0].Count(x => x == tile) == 3 && wall.Count > 0;
-                if (claimHu || claimPeng || claimGang)
+                if ((claimHu || claimPeng || claimGang) && !auto)
                 {
                     phase = "claim";
                     Event(0, false, claimPeng, claimGang, claimHu, new List<int> { tile }, claimHu ? Fans(0, false, with).Sum(x => x.Value) : 0);
-                    After(20, BotClaims);
+                    After(15, BotClaims);
                     return;
                 }
             }
             phase = "wait";
-            After(0.6, BotClaims);
+            After(0.3, BotClaims);
         }
 
         /// <summary>The stand-ins after a discard: a win first, then a kong or (half the time) a pung.</summary>
@@ -234,7 +335,7 @@ namespace GameServer
                 }
             }
             turn = (lastFrom + 1) % N;
-            After(0.5, Draw);
+            After(0.3, Draw);
         }
 
         void Pung(int seat)
@@ -249,12 +350,12 @@ namespace GameServer
             if (seat == 0)
             {
                 Event(0, true, false, false, false, new List<int>(), 0);
-                After(60, () => Discard(0, hands[0].Last()));
+                After(15, TimeOut);
             }
             else
             {
                 Send("J" + seat + ",15," + ++index);
-                After(1, () => Discard(seat, BotDiscard(hands[seat])));
+                After(0.4, () => Discard(seat, BotDiscard(hands[seat])));
             }
         }
 
@@ -297,8 +398,9 @@ namespace GameServer
                 {
                     if (i != seat && (from < 0 || i == from))
                     {
-                        scores[i] -= each;
-                        scores[seat] += each;
+                        int pay = each + Stake(seat, i) * Room.base_score / 10;
+                        scores[i] -= pay;
+                        scores[seat] += pay;
                     }
                 }
             }
@@ -315,6 +417,28 @@ namespace GameServer
                 Send("L" + seat + ";" + from + ";" + paid[0] + ";" + paid[1] + ";0;0;" + cards + ";" + (tile < 0 ? "-" : T(tile)) + ";0;" + fanText + ";" + gangs);
             else
                 Send("L" + seat + ";" + from + ";" + string.Join(";", paid) + ";0;0;0;0;" + cards + ";" + (tile < 0 ? "-" : T(tile)) + ";0;" + fanText + ";" + gangs);
+            if (!Room.IsMatch() || Human != null && Human.MatchMode != 0)
+                NextAfter(15);
+        }
+
+        /// <summary>The user leaves at the end of a hand (end action 3): stood up, still in the room,
+        /// where the client offers to sit again or go back to the lobby.</summary>
+        protected override void Exit()
+        {
+            Session s = Human;
+            Method("On_Site_StandUp", 0);
+            Leave(s);
+            s.Table = null;
+        }
+
+        /// <summary>The side bets between the banker and another seat: the banker's sit and pull (if
+        /// the other ran), the other's run and raise; a tenth of the base score each.</summary>
+        int Stake(int a, int b)
+        {
+            if (a != banker && b != banker)
+                return 0;
+            int other = a == banker ? b : a;
+            return bets[banker][0] + (bets[other][1] > 0 ? bets[banker][3] : 0) + bets[other][1] + bets[other][2];
         }
 
         Dictionary<string, int> Fans(int seat, bool selfDrawn, List<int> hand = null)

@@ -1,17 +1,65 @@
 // Game-server stand-in (not the game's server): matches. A wheel match (room type 2) is three hands
-// at a table after signing up (fee or ticket); its standing goes out as the "match" state and its end
-// as "prematch" + On_PreMatchResult, the winner getting a prize. Championships (room type 4) are
-// listed as "champmatch" state; signing up, quitting, giving up and logging in answer with the
-// client's On_ChampMatch* methods.
+// at a table after signing up (fee or ticket) and a short wait for players, during which the user may
+// quit and get the fee or ticket back; its standing goes out as the "match" state and its end as
+// "prematch" + On_PreMatchResult, the winner getting a prize. Championships (room type 4) are listed
+// as "champmatch" state when the user enters their room; signing up (the fee in beans), quitting,
+// giving up and logging in answer with the client's On_ChampMatch* methods; a signed-up user gets
+// On_ChampMatchStart at the start, and each championship hand updates the user's ranking.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 
 namespace GameServer
 {
     public static class Matches
     {
         const int Hands = 3;
+        /// <summary>Milliseconds that a signed-up user waits for players before the table forms.</summary>
+        const int Pairing = 3000;
+        static readonly Dictionary<Session, int> queued = new Dictionary<Session, int>();
+        static int queueNo;
+
+        /// <summary>Pairs the user for a wheel-match table after a wait; quitting is open meanwhile.</summary>
+        public static void Queue(Session s)
+        {
+            if (s.Table != null || s.MatchMode == 0)
+            {
+                s.SiteDown();
+                return;
+            }
+            int no = ++queueNo;
+            queued[s] = no;
+            s.Call("On_MatchQuit_Enable");
+            new Thread(() =>
+            {
+                Thread.Sleep(Pairing);
+                lock (Program.Sync)
+                {
+                    int cur;
+                    if (queued.TryGetValue(s, out cur) && cur == no && s.MatchMode != 0 && s.Room != null && s.Table == null)
+                        s.SiteDown();
+                    if (cur == no)
+                        queued.Remove(s);
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Gives back the fee or ticket of a wheel match left before its table formed.</summary>
+        public static void Refund(Session s)
+        {
+            queued.Remove(s);
+            if (s.MatchTicket)
+            {
+                string key = s.Room.gameid + "," + s.Room.room_id;
+                int n;
+                s.User.Tickets.TryGetValue(key, out n);
+                s.User.Tickets[key] = n + 1;
+            }
+            else
+                s.User.Money += s.Room.match_join_cost;
+            s.SendUser();
+        }
 
         /// <summary>The client's MatchInfo of the user's wheel match.</summary>
         public static Dictionary<string, object> Info(Session s)
@@ -29,6 +77,11 @@ namespace GameServer
 
         public static void HandEnded(Session s)
         {
+            if (s.MatchMode == 4)
+            {
+                ChampHandEnded(s);
+                return;
+            }
             Dictionary<string, object> info = Info(s);
             if (s.MatchHands < Hands)
             {
@@ -50,32 +103,56 @@ namespace GameServer
             s.Call("On_PreMatchResult");
         }
 
-        static readonly List<int> signed = new List<int>();
+        /// <summary>Sign-ups: "user id,match id".</summary>
+        static readonly HashSet<string> signed = new HashSet<string>();
+        const int Slot = 600;
+        /// <summary>Start times of the sit-and-go sign-ups ("user id,match id"): the field fills at once.</summary>
+        static readonly Dictionary<string, long> quick = new Dictionary<string, long>();
+        const int QuickDelay = 5;
+        /// <summary>The championship that each logged-in user plays.</summary>
+        static readonly Dictionary<Session, int> playing = new Dictionary<Session, int>();
 
-        /// <summary>Two championships of each game: one running this half hour, the next one open.</summary>
+        /// <summary>
+        /// The championships of each game, one every ten minutes: those of the last half hour and
+        /// the next two that start five minutes from now or later, sign-up open from a quarter of an
+        /// hour before the start. The Doudizhu and Jzd ones cost 1000 beans, the Mahjong grand prix
+        /// 50000; a match id is its start slot and game. Each game also has a sit-and-go (id 90 +
+        /// game, 1000 beans): stand-in players fill its field, so it starts a few seconds after the
+        /// user signs up.
+        /// </summary>
         static List<Dictionary<string, object>> List(Session s)
         {
             long now = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
-            long slot = now / 1800 * 1800;
+            long next = (now + 300) / Slot + 1;
             List<Dictionary<string, object>> l = new List<Dictionary<string, object>>();
-            foreach (string g in new[] { "ddz", "hhmj" })
+            foreach (string g in new[] { "ddz", "hhmj", "jzd" })
             {
-                for (int k = 0; k < 2; k++)
+                int gi = g == "ddz" ? 1 : g == "hhmj" ? 2 : 3;
+                List<long[]> starts = new List<long[]>();
+                for (long slot = next - 3; slot < next + 2; slot++)
+                    starts.Add(new[] { slot * 10 + gi, slot * Slot });
                 {
-                    int id = (g == "ddz" ? 100 : 200) + k;
-                    long start = slot + 1800 * k;
+                    long qs;
+                    starts.Add(new[] { 90L + gi, quick.TryGetValue(s.User.Id + "," + (90 + gi), out qs) ? qs : now + 60 });
+                }
+                foreach (long[] e in starts)
+                {
+                    int id = (int)e[0];
+                    long start = e[1];
                     bool running = now >= start && now < start + 1800;
-                    int key = s.User.Id * 1000 + id;
+                    bool mine = signed.Contains(s.User.Id + "," + id);
+                    int fee = g == "hhmj" && id >= 100 ? 50000 : 1000;
                     l.Add(new Dictionary<string, object>
                     {
-                        { "match_id", id }, { "match_name", g.ToUpper() + " championship " + (k + 1) }, { "gameid", g },
+                        { "match_id", id }, { "match_name", (g == "ddz" ? "Doudizhu" : g == "jzd" ? "Jzd" : "Mahjong") + (id < 100 ? " sit-and-go" : fee > 1000 ? " grand prix" : " championship") }, { "gameid", g },
                         { "match_start_time", new DateTime(1970, 1, 1).AddSeconds(start).ToLocalTime().ToString("yyyy-MM-dd HH:mm") },
-                        { "start_time", start }, { "signup_start_time", start - 3600 }, { "part_start_time", start }, { "match_time_long", 1800 },
-                        { "match_state", running ? 2 : now < start ? 0 : 9 }, { "user_mstate", signed.Contains(key) ? (running ? 10 : 2) : 0 },
-                        { "can_show_award_ranking", true }, { "award_desc", "First place: 50000 beans" }, { "bm_state", signed.Contains(key) ? 1 : 0 },
-                        { "bm_type", 0 }, { "bm_value", 1000 }, { "bm_user_count", 12 + k },
-                        { "awarditemList", new object[] { new Dictionary<string, object> { { "mc_start", 1 }, { "mc_end", 1 }, { "aw_type", 0 }, { "aw_value", 50000 }, { "aw_desc", "50000 beans" } },
-                                                          new Dictionary<string, object> { { "mc_start", 2 }, { "mc_end", 3 }, { "aw_type", 0 }, { "aw_value", 10000 }, { "aw_desc", "10000 beans" } } } },
+                        { "start_time", start }, { "signup_start_time", start - 900 }, { "part_start_time", start }, { "match_time_long", 1800 },
+                        { "match_state", running ? 2 : now < start ? 0 : 9 }, { "user_mstate", mine ? (running ? 10 : 2) : 0 },
+                        { "can_show_award_ranking", true }, { "award_desc", "First place: " + fee * 20 + " beans" }, { "bm_state", mine ? 1 : 0 },
+                        { "bm_type", 2 }, { "bm_value", fee }, { "bm_user_count", signed.Count(x => x.EndsWith("," + id)) + 12 },
+                        { "awarditemList", new object[] { new Dictionary<string, object> { { "mc_start", 1 }, { "mc_end", 1 }, { "aw_type", 1 }, { "aw_value", fee * 20 } },
+                                                          new Dictionary<string, object> { { "mc_start", 2 }, { "mc_end", 3 }, { "aw_type", 1 }, { "aw_value", fee * 5 } },
+                                                          new Dictionary<string, object> { { "mc_start", 4 }, { "mc_end", 10 }, { "aw_type", 2 }, { "aw_value", 10 } } } },
                     });
                 }
             }
@@ -87,7 +164,8 @@ namespace GameServer
             int id = a.Length > 0 ? int.TryParse(a[0], out id) ? id : 0 : 0;
             List<Dictionary<string, object>> list = List(s);
             Dictionary<string, object> m = list.Find(x => (int)x["match_id"] == id);
-            int key = s.User.Id * 1000 + id;
+            string key = s.User.Id + "," + id;
+            int fee = m != null ? (int)m["bm_value"] : 0;
             switch (method)
             {
                 case "ChampMatchList":
@@ -99,26 +177,32 @@ namespace GameServer
                     s.Call("On_ChampMatchView", id);
                     break;
                 case "ChampMatchSignUp":
-                    int err = m == null || (int)m["match_state"] > 2 ? 1 : signed.Contains(key) ? 3 : s.User.Money < 1000 ? 10 : 0;
+                    long now = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+                    int err = m == null || (int)m["match_state"] > 2 ? 1 : now < (long)m["signup_start_time"] ? 2 : signed.Contains(key) ? 3 : s.User.Money < fee ? 10 : 0;
                     if (err == 0)
                     {
-                        s.User.Money -= 1000;
+                        s.User.Money -= fee;
                         signed.Add(key);
+                        if (id < 100)
+                            quick[key] = now + QuickDelay;
                         s.SendUser();
+                        StartNotice(s, id, key);
                     }
                     s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
-                    s.Call("On_ChampMatchSignUp", id, err, err == 10 ? 1000 : 0);
+                    s.Call("On_ChampMatchSignUp", id, err, err == 10 ? fee : 0);
                     break;
                 case "ChampMatchQuit":
-                    bool quit = signed.Remove(key) && m != null && (int)m["match_state"] == 0;
+                    bool quit = m != null && (int)m["match_state"] == 0 && signed.Remove(key);
                     if (quit)
-                        s.User.Money += 1000;
+                        s.User.Money += fee;
                     s.SendUser();
                     s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
                     s.Call("On_ChampMatchQuit", id, quit ? 0 : 1);
                     break;
                 case "ChampMatchGiveUp":
                     signed.Remove(key);
+                    quick.Remove(key);
+                    playing.Remove(s);
                     s.LeaveRoom();
                     s.Call("On_ChampMatchGiveUp", id, 0);
                     break;
@@ -136,11 +220,49 @@ namespace GameServer
                         s.MatchMode = 4;
                         s.MatchHands = 0;
                         s.MatchScore = 0;
+                        playing[s] = id;
                         s.State(new Dictionary<string, object> { { "room", r }, { "champmatch", list } });
                         s.Call("On_ChampMatchLoginOk", id);
                     }
                     break;
             }
+        }
+
+        /// <summary>Tells the signed-up user that the match starts (On_ChampMatchStart) at its start time.</summary>
+        static void StartNotice(Session s, int id, string key)
+        {
+            Dictionary<string, object> m = List(s).Find(x => (int)x["match_id"] == id);
+            long wait = (long)m["start_time"] - (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+            new Thread(() =>
+            {
+                Thread.Sleep((int)Math.Max(0, wait * 1000));
+                lock (Program.Sync)
+                {
+                    if (s.User == null || !signed.Contains(key))
+                        return;
+                    s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
+                    s.Call("On_ChampMatchStart", id, 1);
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>A championship hand counts into the user's score and ranking among the table.</summary>
+        static void ChampHandEnded(Session s)
+        {
+            int id;
+            if (!playing.TryGetValue(s, out id))
+                return;
+            List<Dictionary<string, object>> list = List(s);
+            Dictionary<string, object> m = list.Find(x => (int)x["match_id"] == id);
+            if (m == null)
+                return;
+            int[] scores = s.Table.Seats.Select(p => p.Bot ? p.Money - (s.Room.MinMoney() * 20 + 10000) : s.MatchScore).ToArray();
+            m["champmatch_Ranking"] = new Dictionary<string, object>
+            {
+                { "my_ranking", 1 + scores.Count(x => x > scores[0]) }, { "my_score", s.MatchScore }, { "live_count", scores.Length },
+                { "cur_difen", s.Room.base_score }, { "cur_round_gamecount", s.MatchHands },
+            };
+            s.State(new Dictionary<string, object> { { "champmatch", list } });
         }
     }
 }

@@ -2,7 +2,8 @@
 // format of stubs/PeldaVio/Comm (4-byte big-endian length + UTF-8 text frames; "Method^argc^flags^args"
 // messages) and the rooms, read from the shipped config (config_list.txt, game_list, each game's room
 // table) or, when it is missing, from a small list of its own.
-// Run: GameServer.exe [loginPort] [supportPort] [configDir]; one line a request goes to stdout.
+// Run: GameServer.exe [loginPort] [supportPort] [configDir]; one line a request goes to stdout, and
+// the codes that a real server would send by SMS go to stdout and to <temp>/gameserver-sms-<loginPort>.txt.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,11 +20,14 @@ namespace GameServer
         /// <summary>Held while anything touches accounts, rooms or tables.</summary>
         public static readonly object Sync = new object();
         public static readonly Random Rnd = new Random();
+        /// <summary>Where the codes "sent" by SMS are written, a line "phone code" each.</summary>
+        public static string SmsFile;
 
         public static void Main(string[] args)
         {
             int login = args.Length > 0 ? int.Parse(args[0]) : 8587;
             int support = args.Length > 1 ? int.Parse(args[1]) : 9200;
+            SmsFile = Path.Combine(Path.GetTempPath(), "gameserver-sms-" + login + ".txt");
             Rooms.Load(args.Length > 2 ? args[2] : FindConfig());
             Listen(login, c => new Session(c).Run());
             Listen(support, Support.Serve);
@@ -188,15 +192,14 @@ namespace GameServer
         public static readonly List<Room> All = new List<Room>();
         public static readonly string[] Games = { "hhmj", "ermj", "zjh", "sh", "ddz", "jzd" };
 
-        static readonly Dictionary<string, string> kinds = new Dictionary<string, string>
+        /// <summary>The game-kind names that a game list may use (GameId_Type's names), by game id.</summary>
+        static readonly Dictionary<string, string> kinds = new[]
         {
-            { "GameId_Type_Mahjong", "hhmj" }, { "mahjong", "hhmj" }, { "majiang", "hhmj" }, { "HHMJ", "hhmj" }, { "DP8_ClientGame", "hhmj" },
-            { "GameId_Type_TwoPeople", "ermj" }, { "ERFEN", "ermj" },
-            { "GameId_Type_JinHua", "zjh" }, { "ZJH_ClientGame", "zjh" },
-            { "GameId_Type_Ddz", "ddz" }, { "DDZ_ClientGame", "ddz" }, { "HZ_DDZ", "ddz" },
-            { "GameId_Type_Showhand", "sh" }, { "SH_ClientGame", "sh" },
-            { "GameId_Type_Jzd", "jzd" }, { "JZD_ClientGame", "jzd" }, { "HZ_JZD", "jzd" },
-        };
+            "hhmj:GameId_Type_Mahjong,mahjong,majiang,DP8_ClientGame", "ermj:GameId_Type_TwoPeople,ERFEN",
+            "zjh:GameId_Type_JinHua,ZJH_ClientGame,ZhaJinHua_ShangRaoErJi", "ddz:GameId_Type_Ddz,DDZ_ClientGame,HZ_DDZ",
+            "sh:GameId_Type_Showhand,SH_ClientGame", "jzd:GameId_Type_Jzd,JZD_ClientGame,HZ_JZD",
+        }.SelectMany(g => (g.Substring(g.IndexOf(':') + 1) + "," + g.Substring(0, g.IndexOf(':'))).Split(',').Select(n => new { n, id = g.Substring(0, g.IndexOf(':')) }))
+         .ToDictionary(x => x.n, x => x.id, StringComparer.OrdinalIgnoreCase);
 
         public static Room Find(string gameid, int id)
         {
@@ -246,9 +249,7 @@ namespace GameServer
                 string gameid;
                 if (f.Length < 6)
                     continue;
-                if (!kinds.TryGetValue(f[0].Trim(), out gameid))
-                    gameid = Array.IndexOf(Games, f[0].Trim().ToLowerInvariant()) >= 0 ? f[0].Trim().ToLowerInvariant() : null;
-                string text = gameid == null ? null : read(f[5].Trim());
+                string text = kinds.TryGetValue(f[0].Trim(), out gameid) ? read(f[5].Trim()) : null;
                 if (text != null && !All.Exists(r => r.gameid == gameid))
                     Parse(text, gameid);
             }

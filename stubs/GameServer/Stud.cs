@@ -3,7 +3,9 @@
 // tables. Every seat antes the base score; a round ends when each seat still in has acted since
 // the last raise; the last seat left, or the best hand at the end, takes the pot. Messages as
 // JinHuaBarGameBase / ShowhandGameBase read them: F deals, Z the table money, J whose turn (with
-// the user's buttons and amounts), K the actions, V the shown hands, L each seat's net money.
+// the user's buttons and amounts), K the actions (K0 bets and folds, K1 looks, K2 compares, K3 the
+// winners), V the shown hands, L each seat's net money. The user may look or fold at any time; a
+// bet that the turn does not allow is refused by offering the turn again.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +19,7 @@ namespace GameServer
         int[] bet, roundBet;
         bool[] inHand, looked;
         int dealer = -1, turn, stake, toAct, circle, shown;
-        bool first, waitAnim;
+        bool first, waitAnim, matched;
 
         public StudTable(bool showhand)
         {
@@ -62,8 +64,23 @@ namespace GameServer
             return value / 759375;
         }
 
+        /// <summary>
+        /// Before each later hand the user is matched again: new stand-ins take the other sites, so
+        /// that the client sets the table up afresh; the deal follows once it has.
+        /// </summary>
         protected override void StartHand()
         {
+            if (dealer >= 0 && !matched)
+            {
+                matched = true;
+                for (int i = 1; i < N; i++)
+                    Seats[i] = NewBot(i, Room);
+                SendTable();
+                Method("On_Flush_TableUserInfo", Id);
+                After(2, StartHand);
+                return;
+            }
+            matched = false;
             List<int> deck = Shuffled(Enumerable.Range(1, 52).Where(id => !showhand || R(id) >= 7));
             cards = new List<int>[N];
             bet = new int[N];
@@ -101,7 +118,7 @@ namespace GameServer
         {
             string money = string.Join(",", Seats.Select((p, i) => p.Money - bet[i]));
             if (showhand)
-                Send("Z" + money + "," + Pot + "," + stake + "," + string.Join(",", bet) + "," + string.Join(",", roundBet) + "," + (inHand[0] ? 1 : 0));
+                Send("Z" + string.Join(",", bet) + "," + Pot + "," + Cap + "," + money + "," + string.Join(",", roundBet) + "," + (inHand[0] ? 1 : 0));
             else
                 Send("Z" + string.Join(",", bet) + "," + Pot + "," + circle + "," + Cap + "," + stake + "," + money + "," + circle + "," + stake);
         }
@@ -169,7 +186,7 @@ namespace GameServer
             if (!showhand && !looked[s] && roll < 3)
             {
                 looked[s] = true;
-                Send("1" + s);
+                Send("K1" + s);
             }
             if (!showhand && circle > 2 && cat >= 1 && Active > 1 && roll < 4)
                 Compare(s, Next(s));
@@ -188,21 +205,24 @@ namespace GameServer
             else if (action == "G2" && waitAnim)
                 AfterCompare();
             else if (action == "K7" && showhand)
-                Send("10," + cards[0][0]);
+                Send("K10," + cards[0][0]);
             else if (action == "K0" && !showhand && !looked[0] && inHand[0])
             {
                 looked[0] = true;
-                Send("10," + string.Join(",", cards[0]));
+                Send("K10," + string.Join(",", cards[0]));
                 if (turn == 0)
                     Turn();
             }
-            if (turn != 0 || waitAnim || !action.StartsWith("K") || action.Length < 2 || !Playing)
-                return;
-            int k = action[1] - '0';
-            int[] r = Raises(0);
-            if (action == "K6")
+            else if (action == "K6" && Playing && inHand[0])
+            {
                 Act(0, 'F', 0);
-            else if (showhand && k == 1 && stake == 0)
+                return;
+            }
+            if (turn != 0 || !inHand[0] || waitAnim || !action.StartsWith("K") || action.Length < 2 || !Playing)
+                return;
+            int k = action[1] - '0', other;
+            int[] r = Raises(0);
+            if (showhand && k == 1 && stake == 0)
                 Act(0, 'C', 0);
             else if (showhand ? k == 0 : k == 1)
                 Act(0, 'B', 0);
@@ -212,12 +232,10 @@ namespace GameServer
                 Act(0, 'R', Cap);
             else if (!showhand && k == 7)
                 Act(0, 'B', 0);
-            else if (!showhand && k == 5 && circle > 1)
-            {
-                int other;
-                if (int.TryParse(action.Substring(2), out other) && other > 0 && other < N && inHand[other])
-                    Compare(0, other);
-            }
+            else if (!showhand && k == 5 && circle > 1 && int.TryParse(action.Substring(2), out other) && other > 0 && other < N && inHand[other])
+                Compare(0, other);
+            else if (showhand ? k != 7 : k != 0)
+                Turn();
         }
 
         /// <summary>'B' calls, 'C' checks, 'R' raises to an amount, 'F' folds.</summary>
@@ -234,7 +252,8 @@ namespace GameServer
                     After(1, Showdown);
                     return;
                 }
-                Advance(false);
+                if (s == turn && !waitAnim)
+                    Advance(false);
                 return;
             }
             if (what == 'R')
@@ -258,7 +277,7 @@ namespace GameServer
             toAct = raised ? Active - 1 : toAct - 1;
             int from = turn;
             turn = Next(turn);
-            if (!showhand && turn <= from)
+            if (!showhand && (turn - dealer + N - 1) % N <= (from - dealer + N - 1) % N)
                 circle++;
             if (showhand ? toAct > 0 : circle <= 5)
             {
@@ -285,7 +304,7 @@ namespace GameServer
             int win = Value(cards[s], false) > Value(cards[other], false) ? s : other;
             compareLoser = win == s ? other : s;
             inHand[compareLoser] = false;
-            Send("2" + s + "," + win + ",0," + compareLoser);
+            Send("K2" + s + "," + win + ",0," + compareLoser);
             SendMoney();
             waitAnim = true;
             After(4, AfterCompare);
@@ -310,7 +329,7 @@ namespace GameServer
             foreach (int w in winners)
                 scores[w] += Pot / winners.Count;
             if (!showhand)
-                Send("3" + string.Join(",", winners));
+                Send("K3" + string.Join(",", winners));
             Send("V" + string.Join(";", Enumerable.Range(0, N).Select(i => inHand[i] || i == 0 ? string.Join(",", cards[i].Take(showhand ? 5 : 3)) + "," + Cat(Value(cards[i], showhand)) : "0")));
             int[] paid = EndHand(scores);
             Send("L" + string.Join(",", paid) + ",0");

@@ -32,6 +32,7 @@ namespace GameServer
         protected int endAction;
         Action pending;
         DateTime pendingAt;
+        bool nextPending;
 
         public static Table Create(Room room, Session s)
         {
@@ -59,7 +60,7 @@ namespace GameServer
             return t;
         }
 
-        static Seat NewBot(int site, Room room)
+        protected static Seat NewBot(int site, Room room)
         {
             return new Seat { Site = site, UserId = 900 + Program.Rnd.Next(100), Name = botNames[Program.Rnd.Next(botNames.Length)] + site, Money = room.MinMoney() * 20 + 10000, Head = Program.Rnd.Next(1, 9), Sex = site % 2, Bot = true };
         }
@@ -102,6 +103,15 @@ namespace GameServer
         {
             pending = step;
             pendingAt = DateTime.Now.AddSeconds(seconds);
+            nextPending = false;
+        }
+
+        /// <summary>After a hand: the next one starts by itself after this pause (or the user leaves
+        /// with end action 3), unless the user asks first.</summary>
+        protected void NextAfter(double seconds)
+        {
+            After(seconds, () => { if (Human != null) Action(Human, "H0"); });
+            nextPending = true;
         }
 
         public void Tick()
@@ -139,7 +149,7 @@ namespace GameServer
                     Exit();
                     return;
                 }
-                if (!Playing && pending == null)
+                if (!Playing && (pending == null || nextPending))
                     After(1, Start);
             }
             else if (c == 'B' && v.StartsWith("2"))
@@ -161,7 +171,7 @@ namespace GameServer
         }
 
         /// <summary>The user leaves the table at the end of a hand (end action 3).</summary>
-        void Exit()
+        protected virtual void Exit()
         {
             Session s = Human;
             Leave(s);
@@ -589,6 +599,8 @@ namespace GameServer
         /// <summary>
         /// The landlord wins or loses twice the stake, each farmer once; the stake is base score
         /// times the bid, doubled by each bomb and by a spring (the losers never played a card).
+        /// "L": 1 when the landlord won (else Ddz 0, Jzd 2: Jzd's 0 is a draw), the scores, and
+        /// for Ddz the spring (1, or 2 when the landlord's first play was his only one).
         /// </summary>
         void Finish()
         {
@@ -601,7 +613,7 @@ namespace GameServer
                 scores[i] = (i == lord ? 2 : 1) * stake * ((i == lord) == lordWins ? 1 : -1);
             Send("V" + string.Join(";", hands.Select(h => Poker.Join(Poker.Sorted(h)))));
             int[] paid = EndHand(scores);
-            Send("L" + (jzd ? (lordWins ? 1 : 0) + string.Join(",", paid) : "0" + string.Join(",", paid) + "," + (spring ? 1 : 0)));
+            Send("L" + (lordWins ? 1 : jzd ? 2 : 0) + string.Join(",", paid) + (jzd ? string.Empty : "," + (spring ? lordWins ? 1 : 2 : 0)));
         }
     }
 }

@@ -277,10 +277,11 @@ namespace UnityEngine
 
     internal static class Blank
     {
-        // A blank stand-in asset of the asked type; text assets carry the given bytes.
+        // A blank stand-in asset of the asked type; text assets carry the given bytes. A text bundle's
+        // lines after the first name the child paths that its placeholder prefab holds.
         public static Object Make(Type type, string name, byte[] bytes)
         {
-            if (type == typeof(GameObject)) return GameObject.CreateAsset(name);
+            if (type == typeof(GameObject)) return Layout(GameObject.CreateAsset(name), bytes);
             if (typeof(Component).IsAssignableFrom(type)) return GameObject.CreateAsset(name).GetComponent(type);
             if (type == typeof(TextAsset)) return new TextAsset(bytes, name);
             if (type == typeof(Texture2D) || type == typeof(Texture))
@@ -299,6 +300,14 @@ namespace UnityEngine
                 return o;
             }
             return null;
+        }
+
+        static GameObject Layout(GameObject go, byte[] bytes)
+        {
+            if (bytes == null || Array.IndexOf(bytes, (byte)0) >= 0) return go;
+            foreach (var line in Encoding.UTF8.GetString(bytes).Split('\n').Skip(1))
+                if (line.Trim().Length > 0) go.transform.FindPath(line.Trim(), true);
+            return go;
         }
     }
 
@@ -380,7 +389,8 @@ namespace UnityEngine
         {
             var type = systemTypeInstance ?? typeof(Object);
             var file = s_textExt.Select(e => Path.Combine(Application.dataPath, "Resources", path + e)).FirstOrDefault(File.Exists);
-            if (type == typeof(Object)) type = file != null ? typeof(TextAsset) : typeof(GameObject);
+            // Untyped, only a shipped file is found (as Unity finds nothing where no asset is).
+            if (type == typeof(Object)) { if (file == null) return null; type = typeof(TextAsset); }
             var key = type.FullName + "|" + path;
             Object o;
             if (cache.TryGetValue(key, out o) && o != null) return o;

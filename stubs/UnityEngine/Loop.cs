@@ -157,7 +157,8 @@ namespace UnityEngine
             var ms = Methods(type, name);
             if (arg != null)
             {
-                var one = ms.FirstOrDefault(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(arg));
+                var one = ms.FirstOrDefault(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(arg))
+                    ?? ms.FirstOrDefault(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsPrimitive && arg.GetType().IsPrimitive);
                 if (one != null) return one;
             }
             return ms.FirstOrDefault(m => m.GetParameters().Length == 0) ?? ms.FirstOrDefault(m => arg == null && !m.GetParameters()[0].ParameterType.IsValueType);

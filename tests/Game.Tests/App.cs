@@ -10,6 +10,9 @@ namespace Game.Tests
     {
         static bool started;
 
+        /// Whether the first start showed the login view with its name and password inputs.
+        public static bool StartedToLogin { get; private set; }
+
         public static void Start()
         {
             Env.Init();
@@ -17,6 +20,7 @@ namespace Game.Tests
             started = true;
             new GameObject("Main").AddComponent<Main>();
             Assert(() => Find("Main/login/Panel_win/btn_login") != null, "the login view loads");
+            StartedToLogin = Find("Main/login/Panel_win/input_name") != null && Find("Main/login/Panel_win/input_pwd") != null;
         }
 
         public static GameObject Find(string path)

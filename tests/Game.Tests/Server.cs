@@ -19,7 +19,8 @@ namespace Game.Tests
             if (process != null) return;
             int login = FreePort(), support = FreePort();
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe");
-            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + login + " " + support)
+            string config = Path.Combine(Env.Root, "data/streamingassets/WindowsEncryption/config");
+            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + login + " " + support + " \"" + config + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,

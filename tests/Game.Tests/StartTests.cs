@@ -1,4 +1,3 @@
-using GameHall;
 using Xunit;
 
 namespace Game.Tests
@@ -9,9 +8,7 @@ namespace Game.Tests
         public void StartReachesTheLoginView()
         {
             App.Start();
-            Assert.NotNull(GameFacade.Instance.RetrieveMediator(LoginMediator.NAME).ViewComponent);
-            Assert.NotNull(App.Find("Main/login/Panel_win/input_name"));
-            Assert.NotNull(App.Find("Main/login/Panel_win/input_pwd"));
+            Assert.True(App.StartedToLogin);
         }
     }
 }

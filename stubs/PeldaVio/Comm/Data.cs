@@ -564,9 +564,11 @@ namespace PeldaVio.Comm
             return (int)(start_time - Now());
         }
 
+        /// <summary>Seconds until sign-up opens, 0 while it is open, negative once the match started.</summary>
         public int GetSignUpLeaveTime()
         {
-            return (int)(signup_start_time - Now());
+            long now = Now();
+            return now < signup_start_time ? (int)(signup_start_time - now) : now < start_time ? 0 : (int)(start_time - now);
         }
 
         /// <summary>Minutes from sign-up opening to the start.</summary>

@@ -357,7 +357,7 @@ namespace PeldaVio.Comm
             else if (frame.StartsWith(CONNECT_FAIL))
             {
                 m_clientMessage.On_ClientMsgEvent(Frame.Message("On_MessageBox", (int)MessageBoxType.connectfail, 0, "-",
-                    frame.Substring(CONNECT_FAIL.Length), "-", "-"));
+                    frame.Substring(CONNECT_FAIL.Length), "-", cur_room != null ? "1" : "0"));
             }
             else if (frame.StartsWith("#"))
             {
@@ -414,6 +414,9 @@ namespace PeldaVio.Comm
                 Send(Frame.Message("LogoutHall"));
             login_data = null;
             Disconnect();
+            userid = 0;
+            username = md5psw = string.Empty;
+            hall_userinfo = new int[hall_userinfo.Length];
             cur_room = null;
             cur_table = null;
             tables.Clear();

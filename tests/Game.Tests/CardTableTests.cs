@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using System.Threading;
+using GameHall;
+using JinHuaBar;
+using PeldaVio.Comm;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// JinHua and Showhand played from the lobby against the server stand-in's players: sit, deal,
+    /// a bet at each of the user's turns, the settlement, then leaving after the hand for the lobby.
+    public class CardTableTests
+    {
+        const string Menu = "Main/jinhuabargamemenu/Panel/";
+
+        [Fact]
+        public void JinHuaHandFromTheLobby()
+        {
+            var state = GameFacade.Instance.RetrieveProxy(JinHuaBarPlayerGameStateProxy.NAME) as JinHuaBarPlayerGameStateProxy;
+            var settlement = GameFacade.Instance.RetrieveProxy(JinHuaBarSettlementOfAccountsProxy.NAME) as JinHuaBarSettlementOfAccountsProxy;
+            bool looked = false;
+            PlayFromTheLobby(GameId_Type.GameId_Type_JinHua, () => state.UserTalkData, () => settlement.Fens, () => state.GetPlayerState(0), () => state.BottomPool, talk =>
+            {
+                looked |= state.IsMingPai;
+                return Menu + (state.IsMingPai ? "zjh/Right/opeator/Button_rise_call" : "zjh/Left/Button_lookcard");
+            });
+            Assert.True(looked, "the user's look at the cards shows them");
+        }
+
+        [Fact]
+        public void ShowhandHandFromTheLobby()
+        {
+            var state = GameFacade.Instance.RetrieveProxy(Showhand.ShowhandPlayerGameStateProxy.NAME) as Showhand.ShowhandPlayerGameStateProxy;
+            var settlement = GameFacade.Instance.RetrieveProxy(Showhand.ShowhandSettlementOfAccountsProxy.NAME) as Showhand.ShowhandSettlementOfAccountsProxy;
+            PlayFromTheLobby(GameId_Type.GameId_Type_Showhand, () => state.UserTalkData, () => settlement.Fens, () => state.GetPlayerState(0), () => state.BottomPool,
+                talk => Menu + (talk.CheckBtnEnable ? "sh/Right/opeator/Button_check" : "sh/Right/opeator/Button_call"));
+        }
+
+        /// Enters the game's first room, answers each turn of the user with the button given, asks to
+        /// leave after the hand, and checks that the table shows the user's bets in the pot and the purse
+        /// less them, and that the settled score moved the money.
+        static void PlayFromTheLobby(GameId_Type game, Func<UserTalkData> talk, Func<int[]> scores, Func<JinHuaBar.PlayerState> mine, Func<int> pot, Func<UserTalkData, string> bet)
+        {
+            Session.Lobby();
+            int money = GameClient.GetMyCurMoney();
+            int[] before = scores();
+            EnterRoom(game);
+            App.Assert(() => App.Find(Menu + "public/Right/Toggle_Exit") != null, "the table shows");
+            App.Click(Menu + "public/Right/Toggle_Exit");
+
+            UserTalkData answered = talk();
+            Run(() => scores() != before, 120, "the hand ends with the settlement", () =>
+            {
+                UserTalkData t = talk();
+                if (t != null && t != answered && t.Seat == 0)
+                {
+                    answered = t;
+                    Assert.Equal(money, mine().betChipCount + mine().handChipCount);
+                    Assert.InRange(mine().betChipCount, 1, pot());
+                    App.Click(bet(t));
+                }
+            });
+            App.Assert(() => GameClient.GetMyCurMoney() == money + scores()[0], "the settled score moves the money");
+
+            Run(() => App.Find(Menu + "public/leftbottom/Button_Exit") != null, 20, "the table is left after the hand", () => { });
+            App.Click(Menu + "public/leftbottom/Button_Exit");
+            App.Assert(() => App.Find("Main/lobby/bottomleft/Label_gold") != null && App.Find("Main/jinhuabardesk") == null, "back in the lobby");
+            Assert.Equal(GameClient.GetMyCurMoney().ToString(), App.Label("Main/lobby/bottomleft/Label_gold"));
+        }
+
+        /// Picks the game in the lobby's game list and its first room.
+        static void EnterRoom(GameId_Type game)
+        {
+            const string games = "Main/roomtype/RoomPanel/GamePage/SelectGameScroll/Table";
+            App.Assert(() => App.Find(games) != null, "the game list shows");
+            Transform list = App.Find(games).transform;
+            string icon = Enumerable.Range(0, list.childCount).Select(i => games + "/" + list.GetChild(i).name + "/game_icon")
+                .First(p => App.Find(p) != null && GlobalVar.GetGameIdType(App.Label(p + "/type")) == game);
+            App.Click(icon);
+            const string room = "Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1";
+            App.Assert(() => App.Find(room) != null, "the rooms show");
+            App.Click(room);
+        }
+
+        /// Runs frames, doing step each frame, until done holds; a hand takes longer than App.Assert waits.
+        static void Run(Func<bool> done, int seconds, string what, Action step)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!done())
+            {
+                if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("timed out waiting until " + what);
+                step();
+                EngineLoop.Frame(1f / 30f);
+                Thread.Sleep(5);
+            }
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PeldaVio.Comm;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// The landlord games (Ddz, Jzd) played from the lobby against the server stand-in's players:
+    /// sit, deal, bid, plays checked by the game's table client, settlement, back to the lobby.
+    public class DdzTests
+    {
+        const string Menu = "Main/ddzmenu/anchorcenterpc/";
+        const string Hand = "Main/handpoker/anchorbtmpc/mypoker";
+        const string MyScore = "Main/ddzsettlement/settlement/anchorbtm";
+
+        [Fact]
+        public void DdzHandFromTheLobby()
+        {
+            PlayFromTheLobby(GameId_Type.GameId_Type_Ddz);
+        }
+
+        [Fact]
+        public void JzdHandFromTheLobby()
+        {
+            PlayFromTheLobby(GameId_Type.GameId_Type_Jzd);
+        }
+
+        [Fact]
+        public void DdzChampionshipHandFromTheLobby()
+        {
+            PlayChampionship(GameId_Type.GameId_Type_Ddz, "Doudizhu sit-and-go");
+        }
+
+        [Fact]
+        public void JzdChampionshipHandFromTheLobby()
+        {
+            PlayChampionship(GameId_Type.GameId_Type_Jzd, "Jzd sit-and-go");
+        }
+
+        /// A hand in the first room for beans, then leaving the table at its end for the lobby.
+        static void PlayFromTheLobby(GameId_Type game)
+        {
+            Session.Lobby();
+            RoomType(game, 0);
+            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
+            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            PlayHand();
+
+            App.Click("Main/ddzmenu/anthortop/btnexittogol");
+            App.Assert(() => Shown("Main/ddzmenu/emptytablemenu/exit/btnexit/Sprite"), "the table is left after the hand");
+            App.Click("Main/ddzmenu/emptytablemenu/exit/btnexit/Sprite");
+            App.Assert(() => Shown("Main/lobby/bottomleft/Label_name") && !Shown("Main/ddzmenu"), "back in the lobby");
+        }
+
+        /// Signs up for the game's sit-and-go championship, which starts at once, plays a hand of
+        /// it and gives the match up for the lobby.
+        static void PlayChampionship(GameId_Type game, string match)
+        {
+            const string list = "Main/toppricematchsignup/signUpList/list/panel/table";
+            Session.Lobby();
+            int money = GameClient.GetMyCurMoney();
+            RoomType(game, 4);
+            App.Assert(() => Shown(list), "the championships show");
+            Transform rows = App.Find(list).transform;
+            string row = Enumerable.Range(0, rows.childCount).Select(i => list + "/" + rows.GetChild(i).name)
+                .First(r => Shown(r + "/lb_title") && App.Label(r + "/lb_title") == match);
+            App.Click(row + "/BtnDetails");
+            App.Assert(() => Shown("Main/toppricematchsignup/signUp/right/BtnSignUp"), "the championship's page shows");
+            App.Click("Main/toppricematchsignup/signUp/right/BtnSignUp");
+            App.Assert(() => GameClient.GetMyCurMoney() < money, "the sign-up takes the fee");
+            App.Assert(() => Shown(Hand), "the match starts at once and its table deals");
+            PlayHand();
+
+            App.Click("Main/ddzmenu/anthortop/btnExitGame");
+            App.Assert(() => Shown("Main/alert/base/btn_right"), "giving up asks first");
+            App.Click("Main/alert/base/btn_right");
+            App.Assert(() => Shown("Main/lobby/bottomleft/Label_name") && !Shown("Main/ddzmenu"), "back in the lobby");
+        }
+
+        /// Picks the game in the lobby's game list, then its rooms of that room type.
+        static void RoomType(GameId_Type game, int type)
+        {
+            const string games = "Main/roomtype/RoomPanel/GamePage/SelectGameScroll/Table";
+            const string types = "Main/roomtype/RoomPanel/MainPage/SelectRoomScroll/Table";
+            App.Assert(() => Shown(games), "the game list shows");
+            Transform list = App.Find(games).transform;
+            string icon = Enumerable.Range(0, list.childCount).Select(i => games + "/" + list.GetChild(i).name + "/game_icon")
+                .First(p => Shown(p) && GlobalVar.GetGameIdType(App.Label(p + "/type")) == game);
+            App.Click(icon);
+            App.Assert(() => Shown(types + "/0"), "the room types show");
+            Transform tl = App.Find(types).transform;
+            App.Click(Enumerable.Range(0, tl.childCount).Select(i => types + "/" + tl.GetChild(i).name)
+                .First(p => Shown(p + "/type") && App.Label(p + "/type") == type.ToString()));
+        }
+
+        static List<GameObject> Cards()
+        {
+            return DdzBar.PokerManager.instance.lMyPoker.Where(c => c != null && c.activeInHierarchy).ToList();
+        }
+
+        static List<GameObject> Raised()
+        {
+            return Cards().Where(c => c.transform.localPosition.y > 0).ToList();
+        }
+
+        static bool Shown(string path) { return App.Find(path) != null; }
+
+        static bool CanPlay() { return App.Find(Menu + "chupai/btnchupai").GetComponent<ButtonEvent>().isEnabled; }
+
+        static void Press(string button)
+        {
+            App.Click(button);
+            App.Assert(() => !Shown(button), "the button's group closes");
+        }
+
+        /// Passes the bid, then plays each turn: leading, the lowest card; following, first a card
+        /// or a selection that does not beat the last play (the table client keeps the play button
+        /// off), then the server's hint. A selection that cannot beat must come up once. The hand
+        /// ends with the settlement of the three scores: what one side wins, the other loses.
+        static void PlayHand()
+        {
+            App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
+            bool refused = false;
+            DateTime end = DateTime.Now.AddSeconds(240);
+            while (!Shown(MyScore))
+            {
+                if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("the hand did not end");
+                if (Shown(Menu + "jiaofen/btnnocall"))
+                    Press(Menu + "jiaofen/btnnocall");
+                else if (Shown(Menu + "chupai/btnyaobuqi"))
+                    Press(Menu + "chupai/btnyaobuqi");
+                else if (Shown(Menu + "chupai/btnchupai"))
+                {
+                    List<GameObject> cards = Cards();
+                    GameObject lowest = cards.Last();
+                    if (Shown(Menu + "chupai/btnbuchu"))
+                    {
+                        if (!refused)
+                        {
+                            App.Click(Hand + "/" + lowest.name);
+                            List<GameObject> up = Raised();
+                            if (up.Count > 1)
+                                App.Click(Hand + "/" + up.First(c => c != lowest).name);
+                            if (Raised().Count > 0 && !CanPlay())
+                                refused = true;
+                            foreach (GameObject c in Raised())
+                                App.Click(Hand + "/" + c.name);
+                        }
+                        App.Click(Menu + "chupai/btntishi");
+                        App.Assert(() => Raised().Count > 0, "the hint raises cards");
+                    }
+                    else
+                        App.Click(Hand + "/" + lowest.name);
+                    Assert.True(CanPlay(), "the table client accepts the play");
+                    Press(Menu + "chupai/btnchupai");
+                    App.Assert(() => Cards().Count < cards.Count, "the play leaves the hand");
+                }
+                Env.Frames(3);
+            }
+            Assert.True(refused, "a play that does not beat the last one is refused");
+            string[] seats = { "anchorbtm", "anchorrt", "anchorlt" };
+            App.Assert(() => seats.All(a => Shown(Score(a, "scoresucess")) || Shown(Score(a, "scorefail"))), "the settlement shows the scores");
+            Assert.Equal(0, seats.Sum(a => int.Parse(App.Label(Shown(Score(a, "scoresucess")) ? Score(a, "scoresucess") : Score(a, "scorefail")).TrimStart('+'))));
+        }
+
+        static string Score(string seat, string kind)
+        {
+            return "Main/ddzsettlement/settlement/" + seat + "/" + kind + "/Label";
+        }
+    }
+}

@@ -1,0 +1,195 @@
+using System;
+using System.Linq;
+using GameHall;
+using PeldaVio.Comm;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// Mahjong (four people, two people) played from the lobby against the server stand-in's players:
+    /// sit, the banker's side bets, the deal, discards, the hand to its settlement, back to the lobby.
+    public class MahjongTests
+    {
+        const string Card = "Main/handcard/Panel/card/";
+        const string Buttons = "Main/handcard/Panel_btn";
+        const string Bet = "Main/setbanker/";
+
+        [Fact]
+        public void FourPeopleHandFromTheLobby()
+        {
+            PlayFromTheLobby(GameId_Type.GameId_Type_Mahjong);
+        }
+
+        [Fact]
+        public void TwoPeopleHandFromTheLobby()
+        {
+            PlayFromTheLobby(GameId_Type.GameId_Type_TwoPeople);
+        }
+
+        /// The championship's sit-and-go: signing up takes the fee and its table deals at once; after
+        /// a hand the user gives the match up for the lobby.
+        [Fact]
+        public void ChampionshipHandFromTheLobby()
+        {
+            const string list = "Main/toppricematchsignup/signUpList/list/panel/table";
+            Session.Lobby();
+            int money = GameClient.GetMyCurMoney();
+            RoomType(GameId_Type.GameId_Type_Mahjong, "4");
+            App.Assert(() => Shown(list), "the championships show");
+            Transform rows = App.Find(list).transform;
+            string row = Enumerable.Range(0, rows.childCount).Select(i => list + "/" + rows.GetChild(i).name)
+                .First(r => Shown(r + "/lb_title") && App.Label(r + "/lb_title") == "Mahjong sit-and-go");
+            App.Click(row + "/BtnDetails");
+            App.Assert(() => Shown("Main/toppricematchsignup/signUp/right/BtnSignUp"), "the championship's page shows");
+            App.Click("Main/toppricematchsignup/signUp/right/BtnSignUp");
+            App.Assert(() => GameClient.GetMyCurMoney() == money - 1000, "the sign-up takes the fee");
+            PlayHand();
+
+            App.Click("Main/gamemenu/Panel_menu_exit/btn_exit");
+            App.Assert(() => Shown("Main/alert/base/btn_right"), "giving up asks first");
+            App.Click("Main/alert/base/btn_right");
+            Wait(() => Shown("Main/lobby/bottomleft/Label_name") && !Shown("Main/handcard"), 20, "back in the lobby");
+        }
+
+        /// A hand in the first room for beans: the user asks to leave the table after it, and the
+        /// settlement's scores move the money.
+        static void PlayFromTheLobby(GameId_Type game)
+        {
+            Session.Lobby();
+            RoomType(game, "0");
+            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
+            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            if (game == GameId_Type.GameId_Type_Mahjong)
+                SideBet();
+            Wait(() => Shown(Card + "1") && Hand().Length >= 13, 30, "the deal reaches the hand");
+            int money = GameClient.GetMyCurMoney();
+            App.Click("Main/gamemenu/Panel_menu_exit/btn_state");
+            Assert.Equal(3, GameClient.getMyPlaySite().g_end_action);
+            MahjongGameProxy table = PlayHand();
+            Assert.Equal(money + int.Parse(table.Scores[0]), GameClient.GetMyCurMoney());
+            BackToTheLobby(table);
+        }
+
+        /// From the deal: a discard of the user (it leaves the hand), then the hand played out to
+        /// its settlement, whose scores add up to nothing.
+        static MahjongGameProxy PlayHand()
+        {
+            Wait(() => Shown(Card + "1") && Hand().Length >= 13, 30, "the deal reaches the hand");
+            Wait(() => MyTurn() || Shown(Buttons), 30, "the turn comes to the user");
+            while (!MyTurn())
+                Step();
+            string[] before = Hand();
+            Discard();
+            App.Assert(() => Hand().Length == before.Length - 1, "the discard leaves the hand");
+
+            MahjongGameProxy table = (MahjongGameProxy)GameFacade.Instance.RetrieveProxy(MahjongGameProxy.NAME);
+            DateTime end = DateTime.Now.AddSeconds(240);
+            while (!Shown("Main/settlement") || !table.CurInfo.IsInit)
+            {
+                if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("the hand did not end");
+                Step();
+            }
+            Assert.Equal(0, table.Scores.Sum(int.Parse));
+            return table;
+        }
+
+        /// After the hand, the user asked to leave the table: stood up in the room, or (after a win)
+        /// back by the notification of the settlement's return button.
+        static void BackToTheLobby(MahjongGameProxy table)
+        {
+            if (table.CurInfo.WinSite == -1)
+            {
+                Wait(() => Shown("Main/settlement/Panel_fen/btn_return"), 20, "after a drawn hand the user is stood up and offered the way back");
+                App.Click("Main/settlement/Panel_fen/btn_return");
+            }
+            else
+            {
+                // After a win the settlement's return button comes at the end of its prefab's
+                // animation events, which the placeholder views do not raise.
+                PlayerProxy players = (PlayerProxy)GameFacade.Instance.RetrieveProxy(PlayerProxy.NAME);
+                UILabel winner = App.Find("Main/settlement").transform.Find("Panel_fan/Label_win").GetComponent<UILabel>();
+                Assert.Contains(players.Players[(PlayerSite)table.CurInfo.WinSite].username, winner.text);
+                GameFacade.Instance.SendNotification("back lobby");
+            }
+            Wait(() => Shown("Main/lobby/bottomleft/Label_name") && !Shown("Main/handcard"), 20, "back in the lobby");
+        }
+
+        /// The banker sits, then the others run: the user answers the panel it is shown and its
+        /// choice shows at its seat.
+        static void SideBet()
+        {
+            Wait(() => Shown(Bet + "banker/btn_zuo20") || Shown(Bet + "normal/btn_pao10"), 30, "the banker view asks for the side bet");
+            bool banker = Shown(Bet + "banker/btn_zuo20");
+            App.Click(banker ? Bet + "banker/btn_zuo20" : Bet + "normal/btn_pao10");
+            Wait(() => Shown(Bet + "wait/0/Label_title") && App.Label(Bet + "wait/0/Label_title") == (banker ? "座 20" : "跑 10"), 10, "the bet shows at the user's seat");
+            if (banker)
+            {
+                Wait(() => Shown(Bet + "labanker/btn_bula") || Shown(Card + "1"), 10, "the banker may pull");
+                if (Shown(Bet + "labanker/btn_bula"))
+                    App.Click(Bet + "labanker/btn_bula");
+            }
+        }
+
+        /// One move of the user: a discard of the drawn tile on its turn, a pass on a claim.
+        static void Step()
+        {
+            Transform buttons = Shown(Buttons) ? App.Find(Buttons).transform : null;
+            Transform pass = buttons == null ? null : Enumerable.Range(0, buttons.childCount).Select(buttons.GetChild)
+                .FirstOrDefault(t => t.name.StartsWith("9_") && t.gameObject.activeInHierarchy);
+            if (pass != null && !MyTurn())
+                App.Click(Buttons + "/" + pass.name);
+            else if (MyTurn())
+                Discard();
+            Env.Frames(3);
+        }
+
+        static void Discard()
+        {
+            App.Click(Card + "14");
+            App.Click(Card + "14");
+            App.Assert(() => !MyTurn(), "the discard ends the turn");
+        }
+
+        static bool MyTurn()
+        {
+            PlayerProxy players = (PlayerProxy)GameFacade.Instance.RetrieveProxy(PlayerProxy.NAME);
+            return players.IsMyTurn && Hand().Length % 3 == 2 && Shown(Card + "14");
+        }
+
+        static string[] Hand()
+        {
+            PlayerProxy players = (PlayerProxy)GameFacade.Instance.RetrieveProxy(PlayerProxy.NAME);
+            GamePlayer me;
+            return players.PlayerModels.TryGetValue(PlayerSite.MySite, out me) && me.HandCards != null ? me.HandCards : new string[0];
+        }
+
+        /// Picks the game in the lobby's game list, then its room type (0 normal rooms, 4 championships).
+        static void RoomType(GameId_Type game, string type)
+        {
+            const string games = "Main/roomtype/RoomPanel/GamePage/SelectGameScroll/Table";
+            const string types = "Main/roomtype/RoomPanel/MainPage/SelectRoomScroll/Table";
+            App.Assert(() => Shown(games), "the game list shows");
+            Transform list = App.Find(games).transform;
+            App.Click(Enumerable.Range(0, list.childCount).Select(i => games + "/" + list.GetChild(i).name + "/game_icon")
+                .First(p => Shown(p) && GlobalVar.GetGameIdType(App.Label(p + "/type")) == game));
+            App.Assert(() => Shown(types + "/0"), "the room types show");
+            Transform tl = App.Find(types).transform;
+            App.Click(Enumerable.Range(0, tl.childCount).Select(i => types + "/" + tl.GetChild(i).name)
+                .First(p => Shown(p + "/type") && App.Label(p + "/type") == type));
+        }
+
+        static void Wait(Func<bool> condition, int seconds, string what)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("timed out waiting until " + what);
+                Env.Frames(1);
+                System.Threading.Thread.Sleep(5);
+            }
+        }
+
+        static bool Shown(string path) { return App.Find(path) != null; }
+    }
+}
