@@ -5,7 +5,9 @@
 // za,peng,gang,zuan,bian,hu,cancel,gangza,ting[,tiles,fan]", plays "K seat,code,tile" (0 discard,
 // 1 pung, 2 kong, 3 concealed kong, 9 win on a discard, 10 self-drawn win), hands "Z", the shown
 // hands "V" and the settlement "L". The user answers with "K<action>,<tile>" (0 discard, 1 pung,
-// 2 kong, 8 win, 9/11 pass).
+// 2 kong, 8 win, 9/11 pass). Before the deal of a normal four-player room the side bets go round
+// ("H" asks, "I" answers and shows); a turn left to run out puts the user in auto-play ("T1", "Q"
+// cancels it); the next hand starts by itself 15 s after a hand unless the user asks first.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,8 +22,8 @@ namespace GameServer
         List<int[]>[] melds;
         int banker = -1, bankerCount, turn, lastTile = -1, lastFrom = -1, index;
         int[][] bets;
-        /// <summary>What the table waits for: "deal" (G1), "start" (G2), "discard" (the turn seat),
-        /// "claim" (the user's answer to a discard).</summary>
+        /// <summary>What the table waits for: "bet0".."bet2" (the user's side bet), "deal" (G1),
+        /// "start" (G2), "discard" (the turn seat), "claim" (the user's answer to a discard).</summary>
         string phase;
         bool claimPeng, claimGang, claimHu, auto;
 
@@ -237,7 +239,7 @@ namespace GameServer
                 auto = false;
                 Send("T0");
             }
-            else if (action.Length > 2 && phase == "bet" + action[1])
+            else if (action[0] == 'I' && action.Length > 2 && phase == "bet" + action[1])
                 UserBet(action[1] - '0', action.Substring(2));
             if (!action.StartsWith("K") || action.IndexOf(',') < 0)
                 return;
@@ -431,14 +433,14 @@ namespace GameServer
             s.Table = null;
         }
 
-        /// <summary>The side bets between the banker and another seat: the banker's sit and pull (if
-        /// the other ran), the other's run and raise; a tenth of the base score each.</summary>
+        /// <summary>The side bets between the banker and another seat: the banker's sit, raise and pull
+        /// (if the other ran), the other's run and raise; a tenth of the base score each.</summary>
         int Stake(int a, int b)
         {
             if (a != banker && b != banker)
                 return 0;
             int other = a == banker ? b : a;
-            return bets[banker][0] + (bets[other][1] > 0 ? bets[banker][3] : 0) + bets[other][1] + bets[other][2];
+            return bets[banker][0] + bets[banker][2] + (bets[other][1] > 0 ? bets[banker][3] : 0) + bets[other][1] + bets[other][2];
         }
 
         Dictionary<string, int> Fans(int seat, bool selfDrawn, List<int> hand = null)

@@ -27,18 +27,6 @@ namespace Game.Tests
             PlayFromTheLobby(GameId_Type.GameId_Type_Jzd);
         }
 
-        [Fact]
-        public void DdzChampionshipHandFromTheLobby()
-        {
-            PlayChampionship(GameId_Type.GameId_Type_Ddz, "Doudizhu sit-and-go");
-        }
-
-        [Fact]
-        public void JzdChampionshipHandFromTheLobby()
-        {
-            PlayChampionship(GameId_Type.GameId_Type_Jzd, "Jzd sit-and-go");
-        }
-
         /// A hand in the first room for beans, then leaving the table at its end for the lobby.
         static void PlayFromTheLobby(GameId_Type game)
         {
@@ -56,7 +44,7 @@ namespace Game.Tests
 
         /// Signs up for the game's sit-and-go championship, which starts at once, plays a hand of
         /// it and gives the match up for the lobby.
-        static void PlayChampionship(GameId_Type game, string match)
+        internal static void PlayChampionship(GameId_Type game, string match)
         {
             const string list = "Main/toppricematchsignup/signUpList/list/panel/table";
             Session.Lobby();
@@ -168,6 +156,22 @@ namespace Game.Tests
         static string Score(string seat, string kind)
         {
             return "Main/ddzsettlement/settlement/" + seat + "/" + kind + "/Label";
+        }
+    }
+
+    /// The championships in a process of their own: a third hand on one account brings the lucky card.
+    public class DdzChampionshipTests
+    {
+        [Fact]
+        public void DdzChampionshipHandFromTheLobby()
+        {
+            DdzTests.PlayChampionship(GameId_Type.GameId_Type_Ddz, "Doudizhu sit-and-go");
+        }
+
+        [Fact]
+        public void JzdChampionshipHandFromTheLobby()
+        {
+            DdzTests.PlayChampionship(GameId_Type.GameId_Type_Jzd, "Jzd sit-and-go");
         }
     }
 }

@@ -7,8 +7,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// Mahjong (four people, two people) played from the lobby against the server stand-in's players:
-    /// sit, the banker's side bets, the deal, discards, the hand to its settlement, back to the lobby.
+    /// Mahjong (four people, two people, the championship) played from the lobby against the server
+    /// stand-in's players: sit, the banker's side bets, the deal, discards, the hand to its
+    /// settlement, back to the lobby.
     public class MahjongTests
     {
         const string Card = "Main/handcard/Panel/card/";
@@ -25,31 +26,6 @@ namespace Game.Tests
         public void TwoPeopleHandFromTheLobby()
         {
             PlayFromTheLobby(GameId_Type.GameId_Type_TwoPeople);
-        }
-
-        /// The championship's sit-and-go: signing up takes the fee and its table deals at once; after
-        /// a hand the user gives the match up for the lobby.
-        [Fact]
-        public void ChampionshipHandFromTheLobby()
-        {
-            const string list = "Main/toppricematchsignup/signUpList/list/panel/table";
-            Session.Lobby();
-            int money = GameClient.GetMyCurMoney();
-            RoomType(GameId_Type.GameId_Type_Mahjong, "4");
-            App.Assert(() => Shown(list), "the championships show");
-            Transform rows = App.Find(list).transform;
-            string row = Enumerable.Range(0, rows.childCount).Select(i => list + "/" + rows.GetChild(i).name)
-                .First(r => Shown(r + "/lb_title") && App.Label(r + "/lb_title") == "Mahjong sit-and-go");
-            App.Click(row + "/BtnDetails");
-            App.Assert(() => Shown("Main/toppricematchsignup/signUp/right/BtnSignUp"), "the championship's page shows");
-            App.Click("Main/toppricematchsignup/signUp/right/BtnSignUp");
-            App.Assert(() => GameClient.GetMyCurMoney() == money - 1000, "the sign-up takes the fee");
-            PlayHand();
-
-            App.Click("Main/gamemenu/Panel_menu_exit/btn_exit");
-            App.Assert(() => Shown("Main/alert/base/btn_right"), "giving up asks first");
-            App.Click("Main/alert/base/btn_right");
-            Wait(() => Shown("Main/lobby/bottomleft/Label_name") && !Shown("Main/handcard"), 20, "back in the lobby");
         }
 
         /// A hand in the first room for beans: the user asks to leave the table after it, and the
@@ -73,12 +49,10 @@ namespace Game.Tests
 
         /// From the deal: a discard of the user (it leaves the hand), then the hand played out to
         /// its settlement, whose scores add up to nothing.
-        static MahjongGameProxy PlayHand()
+        internal static MahjongGameProxy PlayHand()
         {
             Wait(() => Shown(Card + "1") && Hand().Length >= 13, 30, "the deal reaches the hand");
-            Wait(() => MyTurn() || Shown(Buttons), 30, "the turn comes to the user");
-            while (!MyTurn())
-                Step();
+            Wait(() => { Pass(); return MyTurn(); }, 60, "the turn comes to the user");
             string[] before = Hand();
             Discard();
             App.Assert(() => Hand().Length == before.Length - 1, "the discard leaves the hand");
@@ -131,16 +105,23 @@ namespace Game.Tests
             }
         }
 
-        /// One move of the user: a discard of the drawn tile on its turn, a pass on a claim.
+        /// One move of the user: a discard of the drawn tile on its turn, else a pass on a claim.
         static void Step()
+        {
+            if (MyTurn())
+                Discard();
+            else
+                Pass();
+        }
+
+        /// Passes on a claim that the user is offered (the pass button "9_<tile>").
+        static void Pass()
         {
             Transform buttons = Shown(Buttons) ? App.Find(Buttons).transform : null;
             Transform pass = buttons == null ? null : Enumerable.Range(0, buttons.childCount).Select(buttons.GetChild)
                 .FirstOrDefault(t => t.name.StartsWith("9_") && t.gameObject.activeInHierarchy);
             if (pass != null && !MyTurn())
                 App.Click(Buttons + "/" + pass.name);
-            else if (MyTurn())
-                Discard();
             Env.Frames(3);
         }
 
@@ -165,7 +146,7 @@ namespace Game.Tests
         }
 
         /// Picks the game in the lobby's game list, then its room type (0 normal rooms, 4 championships).
-        static void RoomType(GameId_Type game, string type)
+        internal static void RoomType(GameId_Type game, string type)
         {
             const string games = "Main/roomtype/RoomPanel/GamePage/SelectGameScroll/Table";
             const string types = "Main/roomtype/RoomPanel/MainPage/SelectRoomScroll/Table";
@@ -179,7 +160,7 @@ namespace Game.Tests
                 .First(p => Shown(p + "/type") && App.Label(p + "/type") == type));
         }
 
-        static void Wait(Func<bool> condition, int seconds, string what)
+        internal static void Wait(Func<bool> condition, int seconds, string what)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!condition())
@@ -190,6 +171,36 @@ namespace Game.Tests
             }
         }
 
-        static bool Shown(string path) { return App.Find(path) != null; }
+        internal static bool Shown(string path) { return App.Find(path) != null; }
+    }
+
+    /// The championship in a process of its own: a third hand on one account brings the lucky card.
+    public class MahjongChampionshipTests
+    {
+        /// The championship's sit-and-go: signing up takes the fee and its table deals at once; after
+        /// a hand the user gives the match up for the lobby.
+        [Fact]
+        public void ChampionshipHandFromTheLobby()
+        {
+            const string list = "Main/toppricematchsignup/signUpList/list/panel/table";
+            Session.Lobby();
+            int money = GameClient.GetMyCurMoney();
+            MahjongTests.RoomType(GameId_Type.GameId_Type_Mahjong, "4");
+            App.Assert(() => MahjongTests.Shown(list), "the championships show");
+            Transform rows = App.Find(list).transform;
+            string row = Enumerable.Range(0, rows.childCount).Select(i => list + "/" + rows.GetChild(i).name)
+                .First(r => MahjongTests.Shown(r + "/lb_title") && App.Label(r + "/lb_title") == "Mahjong sit-and-go");
+            App.Click(row + "/BtnDetails");
+            App.Assert(() => MahjongTests.Shown("Main/toppricematchsignup/signUp/right/BtnSignUp"), "the championship's page shows");
+            App.Click("Main/toppricematchsignup/signUp/right/BtnSignUp");
+            App.Assert(() => GameClient.GetMyCurMoney() == money - 1000, "the sign-up takes the fee");
+            MahjongTests.PlayHand();
+
+            App.Click("Main/gamemenu/Panel_menu_exit/btn_exit");
+            App.Assert(() => MahjongTests.Shown("Main/alert/base/btn_right"), "giving up asks first");
+            App.Click("Main/alert/base/btn_right");
+            MahjongTests.Wait(() => MahjongTests.Shown("Main/lobby/bottomleft/Label_name") && !MahjongTests.Shown("Main/handcard"), 20, "back in the lobby");
+        }
+
     }
 }
