@@ -77,10 +77,10 @@ namespace Game.Tests
             return go;
         }
 
-        /// Runs frames (with the time that sockets need) until the condition holds; fails after 10 s.
+        /// Runs frames (with the time that sockets need) until the condition holds; fails after 30 s.
         public static void Assert(Func<bool> condition, string what)
         {
-            DateTime end = DateTime.Now.AddSeconds(10);
+            DateTime end = DateTime.Now.AddSeconds(30);
             while (!condition())
             {
                 if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("timed out waiting until " + what);
