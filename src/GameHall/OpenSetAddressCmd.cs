@@ -10,11 +10,9 @@ namespace GameHall
         {
         }
 
-        /// <summary>
-        /// Does nothing when executed.
-        /// </summary>
         public override void Execute(INotification notification)
         {
+            SendNotification("SetAddressMediatorshow");
         }
     }
 }

@@ -282,13 +282,13 @@ namespace Game.Tests
             CloseUserInfo();
         }
 
-        /// The address screen lists the shipped provinces, then cities and districts; the choice is
-        /// saved and the next user info shows it.
+        /// "open set city" (no button sends it) opens the address screen with the shipped provinces,
+        /// then cities and districts; the choice is saved and the next user info shows it.
         [Fact]
         public void SetAddressProvinceCityDistrict()
         {
             Home();
-            GameFacade.Instance.SendNotification("SetAddressMediatorshow");
+            GameFacade.Instance.SendNotification("open set city");
             const string View = "Main/setaddress/";
             App.Assert(() => App.Find(View + "province/Grid/440000") != null, "the provinces show");
             Pick(View + "province/Grid/330000");
