@@ -169,7 +169,7 @@ namespace GameServer
                     Send("J0,15," + (stake > 0 ? 1 : 0) + "," + (stake == 0 ? 1 : 0) + "," + string.Join(",", r.Select(x => x > 0 ? 1 : 0)) + ",1," + call + "," + string.Join(",", r) + "," + Cap);
                 else
                     Send("J0,15," + (looked[0] ? 0 : 1) + ",1," + string.Join(",", r.Select(x => x > 0 ? 1 : 0)) + "," + (circle > 1 && Active > 1 ? 1 : 0) + ",1," + call + "," + string.Join(",", r) + "," + (first ? 1 : 0) + ",0," + call);
-                After(30, () => Act(0, showhand && stake == 0 ? 'C' : 'F', 0));
+                After(30, () => { Late(); Act(0, showhand && stake == 0 ? 'C' : 'F', 0); });
                 return;
             }
             Send("J" + turn + ",15");

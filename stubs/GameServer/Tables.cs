@@ -32,7 +32,7 @@ namespace GameServer
         protected int endAction;
         Action pending;
         DateTime pendingAt;
-        bool nextPending;
+        bool nextPending, late;
 
         public static Table Create(Room room, Session s)
         {
@@ -114,6 +114,16 @@ namespace GameServer
             nextPending = true;
         }
 
+        /// <summary>The user's move did not come in its time: the client is told that its messages
+        /// are delayed (On_NetDelay_Notify 1), and at its next action that they are on time (0).</summary>
+        protected void Late()
+        {
+            if (Human == null || late)
+                return;
+            late = true;
+            Human.Call("On_NetDelay_Notify", 1);
+        }
+
         public void Tick()
         {
             if (pending != null && DateTime.Now >= pendingAt)
@@ -140,6 +150,11 @@ namespace GameServer
         {
             if (s != Human || action.Length == 0)
                 return;
+            if (late)
+            {
+                late = false;
+                s.Call("On_NetDelay_Notify", 0);
+            }
             char c = action[0];
             string v = action.Substring(1);
             if (c == 'D' || c == 'H' && !Playing && v != "B")
@@ -512,7 +527,7 @@ namespace GameServer
             if (Seats[turn].Bot)
                 After(0.9, BotPlay);
             else
-                After(60, () => PlayCards(turn == 0 ? Poker.Suggest(hands[0], last, jzd) : null));
+                After(60, () => { Late(); PlayCards(turn == 0 ? Poker.Suggest(hands[0], last, jzd) : null); });
         }
 
         void BotPlay()

@@ -38,6 +38,27 @@ namespace Game.Tests
                 talk => Menu + (talk.CheckBtnEnable ? "sh/Right/opeator/Button_check" : "sh/Right/opeator/Button_call"));
         }
 
+        /// A turn of the user left unanswered: the server plays it and reports the user's messages
+        /// late (netdelaynotify), which the JinHua table shows as a notice.
+        [Fact]
+        public void JinHuaTurnLeftUnansweredShowsTheDelayNotice()
+        {
+            var state = GameFacade.Instance.RetrieveProxy(JinHuaBarPlayerGameStateProxy.NAME) as JinHuaBarPlayerGameStateProxy;
+            var settlement = GameFacade.Instance.RetrieveProxy(JinHuaBarSettlementOfAccountsProxy.NAME) as JinHuaBarSettlementOfAccountsProxy;
+            const string Notice = "Main/alert/TweenBox/anchor/tween/Sprite/text";
+            Session.Lobby();
+            UserTalkData before = state.UserTalkData;
+            int[] scores = settlement.Fens;
+            EnterRoom(GameId_Type.GameId_Type_JinHua);
+            App.Assert(() => App.Find(Menu + "public/Right/Toggle_Exit") != null, "the table shows");
+            App.Click(Menu + "public/Right/Toggle_Exit");
+            Run(() => state.UserTalkData != before && state.UserTalkData.Seat == 0, 60, "the user's turn", () => { });
+            Run(() => App.Find(Notice) != null && App.Label(Notice) == "230004", 45, "the delay notice shows", () => { });
+            Run(() => settlement.Fens != scores && App.Find(Menu + "public/leftbottom/Button_Exit") != null, 60, "the table is left after the hand", () => { });
+            App.Click(Menu + "public/leftbottom/Button_Exit");
+            App.Assert(() => App.Find("Main/lobby/bottomleft/Label_gold") != null && App.Find("Main/jinhuabardesk") == null, "back in the lobby");
+        }
+
         /// Enters the game's first room, answers each turn of the user with the button given, asks to
         /// leave after the hand, and checks that the table shows the user's bets in the pot and the purse
         /// less them, and that the settled score moved the money.
