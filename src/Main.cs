@@ -41,7 +41,7 @@ public class Main : MonoBehaviour
     void Awake()
     {
         instance = this;
-        common = new GameObject("Common");
+        common = new GameObject("common");
         common.transform.parent = transform;
         // The scene's holders of the landlord games' desk and settlement scripts.
         GameObject world = new GameObject("GameWorld");

@@ -238,6 +238,8 @@ namespace GameServer
                 Call("On_Site_Down", 0, -1, 1, "not in a room");
                 return;
             }
+            if (MatchMode == 4 && Table == null && Matches.Hold(this))
+                return;
             if (Table != null)
                 Table.Leave(this);
             if (User.Money < Room.MinMoney() && !Room.IsMatch())

@@ -4,7 +4,8 @@
 // "prematch" + On_PreMatchResult, the winner getting a prize. Championships (room type 4) are listed
 // as "champmatch" state when the user enters their room; signing up (the fee in beans), quitting,
 // giving up and logging in answer with the client's On_ChampMatch* methods; a signed-up user gets
-// On_ChampMatchStart at the start, and each championship hand updates the user's ranking.
+// On_ChampMatchStart at the start, logs in and waits at the table until play starts a few seconds
+// later (On_ChampMatchState); the user's ranking among the table goes with the match's state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,7 +39,10 @@ namespace GameServer
                 {
                     int cur;
                     if (queued.TryGetValue(s, out cur) && cur == no && s.MatchMode != 0 && s.Room != null && s.Table == null)
+                    {
                         s.SiteDown();
+                        s.State(new Dictionary<string, object> { { "match", Info(s) } });
+                    }
                     if (cur == no)
                         queued.Remove(s);
                 }
@@ -70,7 +74,7 @@ namespace GameServer
             {
                 { "cur_game_room", s.Room }, { "IsEnd", s.MatchMode == 0 }, { "cur_gamecount", s.MatchHands }, { "cur_difen", s.Room.base_score },
                 { "award_value", s.Room.match_award_max }, { "award_mult", 1 },
-                { "last_paiming", scores.Select(x => 1 + scores.Count(y => y > x)).ToArray() }, { "last_win_money", scores },
+                { "last_paiming", scores.Select((x, i) => 1 + scores.Where((y, j) => y > x || y == x && j < i).Count()).ToArray() }, { "last_win_money", scores },
                 { "last_win_pxie", scores.Select(x => 0).ToArray() },
             };
         }
@@ -108,7 +112,9 @@ namespace GameServer
         const int Slot = 600;
         /// <summary>Start times of the sit-and-go sign-ups ("user id,match id"): the field fills at once.</summary>
         static readonly Dictionary<string, long> quick = new Dictionary<string, long>();
-        const int QuickDelay = 5;
+        const int QuickDelay = 3;
+        /// <summary>Seconds from a championship's start to its play: logged-in players wait.</summary>
+        const int Gather = 12;
         /// <summary>The championship that each logged-in user plays.</summary>
         static readonly Dictionary<Session, int> playing = new Dictionary<Session, int>();
 
@@ -139,21 +145,26 @@ namespace GameServer
                 {
                     int id = (int)e[0];
                     long start = e[1];
-                    bool running = now >= start && now < start + 1800;
+                    int state = now < start ? 0 : now < start + Gather ? 1 : now < start + 1800 ? 3 : 9;
                     bool mine = signed.Contains(s.User.Id + "," + id);
+                    int field = signed.Count(x => x.EndsWith("," + id)) + 12;
                     int fee = g == "hhmj" && id >= 100 ? 50000 : 1000;
                     l.Add(new Dictionary<string, object>
                     {
                         { "match_id", id }, { "match_name", (g == "ddz" ? "Doudizhu" : g == "jzd" ? "Jzd" : "Mahjong") + (id < 100 ? " sit-and-go" : fee > 1000 ? " grand prix" : " championship") }, { "gameid", g },
                         { "match_start_time", new DateTime(1970, 1, 1).AddSeconds(start).ToLocalTime().ToString("yyyy-MM-dd HH:mm") },
-                        { "start_time", start }, { "signup_start_time", start - 900 }, { "part_start_time", start }, { "match_time_long", 1800 },
-                        { "match_state", running ? 2 : now < start ? 0 : 9 }, { "user_mstate", mine ? (running ? 10 : 2) : 0 },
+                        { "start_time", start }, { "signup_start_time", start - 900 }, { "part_start_time", start + Gather }, { "match_time_long", 1800 },
+                        { "match_state", state }, { "user_mstate", !mine ? 0 : state == 0 ? 2 : state == 1 ? 1 : 11 },
                         { "can_show_award_ranking", true }, { "award_desc", "First place: " + fee * 20 + " beans" }, { "bm_state", mine ? 1 : 0 },
-                        { "bm_type", 2 }, { "bm_value", fee }, { "bm_user_count", signed.Count(x => x.EndsWith("," + id)) + 12 },
+                        { "bm_type", 2 }, { "bm_value", fee }, { "bm_user_count", field },
+                        { "rule_set", Enumerable.Range(0, 4).Select(k => new[] { 0, 0, 1, Hands, 0, 0, k < 3 ? Math.Max(field >> k + 1, 4) : 1, Math.Max(field >> k, 4) }).ToArray() },
                         { "awarditemList", new object[] { new Dictionary<string, object> { { "mc_start", 1 }, { "mc_end", 1 }, { "aw_type", 1 }, { "aw_value", fee * 20 } },
                                                           new Dictionary<string, object> { { "mc_start", 2 }, { "mc_end", 3 }, { "aw_type", 1 }, { "aw_value", fee * 5 } },
                                                           new Dictionary<string, object> { { "mc_start", 4 }, { "mc_end", 10 }, { "aw_type", 2 }, { "aw_value", 10 } } } },
                     });
+                    int cur;
+                    if (s.Table != null && playing.TryGetValue(s, out cur) && cur == id)
+                        l[l.Count - 1]["champmatch_Ranking"] = Ranking(s);
                 }
             }
             return l;
@@ -178,7 +189,7 @@ namespace GameServer
                     break;
                 case "ChampMatchSignUp":
                     long now = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
-                    int err = m == null || (int)m["match_state"] > 2 ? 1 : now < (long)m["signup_start_time"] ? 2 : signed.Contains(key) ? 3 : s.User.Money < fee ? 10 : 0;
+                    int err = m == null || (int)m["match_state"] == 9 ? 1 : now < (long)m["signup_start_time"] ? 2 : signed.Contains(key) ? 3 : s.User.Money < fee ? 10 : 0;
                     if (err == 0)
                     {
                         s.User.Money -= fee;
@@ -209,8 +220,8 @@ namespace GameServer
                 case "ChampMatchLogin":
                     if (m == null || !signed.Contains(key))
                         s.Call("On_ChampMatchLoginFail", id, 1);
-                    else if ((int)m["match_state"] != 2)
-                        s.Call("On_ChampMatchLoginFail", id, (int)m["match_state"] < 2 ? 2 : 3);
+                    else if ((int)m["match_state"] % 9 == 0)
+                        s.Call("On_ChampMatchLoginFail", id, (int)m["match_state"] == 0 ? 2 : 3);
                     else
                     {
                         string g = (string)m["gameid"];
@@ -246,23 +257,54 @@ namespace GameServer
             }) { IsBackground = true }.Start();
         }
 
-        /// <summary>A championship hand counts into the user's score and ranking among the table.</summary>
-        static void ChampHandEnded(Session s)
+        /// <summary>The user's standing among the table: score, rank and the score of the last rank that goes on.</summary>
+        static Dictionary<string, object> Ranking(Session s)
+        {
+            int[] scores = s.Table.Seats.Select(p => p.Bot ? p.Money - (s.Room.MinMoney() * 20 + 10000) : s.MatchScore).ToArray();
+            int[] order = Enumerable.Range(0, scores.Length).OrderByDescending(i => scores[i]).ToArray();
+            int rise = (scores.Length + 1) / 2;
+            return new Dictionary<string, object>
+            {
+                { "my_ranking", 1 + scores.Count(x => x > scores[0]) }, { "my_score", s.MatchScore }, { "live_count", scores.Length },
+                { "rise_ranking", rise }, { "rise_score", scores[order[rise - 1]] }, { "cur_difen", s.Room.base_score },
+                { "cur_part_round", 1 }, { "cur_round_gamecount", s.MatchHands }, { "left_tablecount", 1 }, { "table_ranking", order },
+            };
+        }
+
+        /// <summary>
+        /// Holds the seat of a user who logged in to a championship before its play starts; at the
+        /// start the user sits down and gets the match's new state (On_ChampMatchState).
+        /// </summary>
+        public static bool Hold(Session s)
         {
             int id;
             if (!playing.TryGetValue(s, out id))
-                return;
-            List<Dictionary<string, object>> list = List(s);
-            Dictionary<string, object> m = list.Find(x => (int)x["match_id"] == id);
-            if (m == null)
-                return;
-            int[] scores = s.Table.Seats.Select(p => p.Bot ? p.Money - (s.Room.MinMoney() * 20 + 10000) : s.MatchScore).ToArray();
-            m["champmatch_Ranking"] = new Dictionary<string, object>
+                return false;
+            Dictionary<string, object> m = List(s).Find(x => (int)x["match_id"] == id);
+            long wait = m == null ? 0 : (long)m["part_start_time"] - (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+            if (wait <= 0)
+                return false;
+            new Thread(() =>
             {
-                { "my_ranking", 1 + scores.Count(x => x > scores[0]) }, { "my_score", s.MatchScore }, { "live_count", scores.Length },
-                { "cur_difen", s.Room.base_score }, { "cur_round_gamecount", s.MatchHands },
-            };
-            s.State(new Dictionary<string, object> { { "champmatch", list } });
+                Thread.Sleep((int)wait * 1000);
+                lock (Program.Sync)
+                {
+                    int cur;
+                    if (s.User == null || !playing.TryGetValue(s, out cur) || cur != id || s.Table != null)
+                        return;
+                    s.SiteDown();
+                    s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
+                    s.Call("On_ChampMatchState", id);
+                }
+            }) { IsBackground = true }.Start();
+            return true;
+        }
+
+        /// <summary>A championship hand counts into the user's score and ranking among the table.</summary>
+        static void ChampHandEnded(Session s)
+        {
+            if (playing.ContainsKey(s))
+                s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
         }
     }
 }

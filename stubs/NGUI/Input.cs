@@ -79,7 +79,7 @@ public class UIInput : MonoBehaviour
 
 public class UIButton : MonoBehaviour
 {
-	public string disabledSprite;
+	public string disabledSprite = "";
 
 	bool mIsEnabled = true;
 	string mNormalSprite;

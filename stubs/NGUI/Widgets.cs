@@ -21,14 +21,14 @@ public abstract class UIRect : MonoBehaviour
 	float mAlpha = 1f;
 	public virtual float alpha { get { return mAlpha; } set { mAlpha = value; } }
 
-	/// <summary>The nearest rect on an ancestor.</summary>
+	/// <summary>The nearest rect on an ancestor (a placeholder ancestor holds a widget, as its prefab would).</summary>
 	public UIRect parent
 	{
 		get
 		{
 			for (Transform t = transform.parent; t != null; t = t.parent)
 			{
-				UIRect r = t.GetComponent<UIRect>();
+				UIRect r = t.GetComponent<UIRect>() ?? t.GetComponent<UIWidget>();
 				if (r != null) return r;
 			}
 			return null;
@@ -92,7 +92,7 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-	public string spriteName;
+	public string spriteName = "";
 }
 
 public class UITexture : UIWidget

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
@@ -269,6 +270,13 @@ namespace UnityEngine
         public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; } = true;
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+    }
+
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
     }
 
     public class ScriptableObject : Object
@@ -278,7 +286,9 @@ namespace UnityEngine
     internal static class Blank
     {
         // A blank stand-in asset of the asked type; text assets carry the given bytes. A text bundle's
-        // lines after the first name the child paths that its placeholder prefab holds.
+        // lines after the first name the child paths that its placeholder prefab holds; "PATH#CLIP
+        // FUNCTION@TIME ..." gives that child's animation clip and its events; "-SCRIPT" names a
+        // component that the prefab's root lacks (which the code adds itself).
         public static Object Make(Type type, string name, byte[] bytes)
         {
             if (type == typeof(GameObject)) return Layout(GameObject.CreateAsset(name), bytes);
@@ -306,8 +316,23 @@ namespace UnityEngine
         {
             if (bytes == null || Array.IndexOf(bytes, (byte)0) >= 0) return go;
             foreach (var line in Encoding.UTF8.GetString(bytes).Split('\n').Skip(1))
-                if (line.Trim().Length > 0) go.transform.FindPath(line.Trim(), true);
+            {
+                string l = line.Trim();
+                if (l.StartsWith("-")) (go.lacks = go.lacks ?? new HashSet<string>()).Add(l.Substring(1));
+                else if (l.Length > 0)
+                {
+                    string[] w = l.Split('#');
+                    var child = go.transform.FindPath(w[0], true).gameObject;
+                    if (w.Length > 1) Clip(child, w[1].Split(' '));
+                }
+            }
             return go;
+        }
+
+        static void Clip(GameObject go, string[] w)
+        {
+            var events = w.Skip(1).Select(e => e.Split('@')).Select(e => new AnimationEvent { functionName = e[0], time = float.Parse(e[1], CultureInfo.InvariantCulture) });
+            go.GetComponent<Animation>().AddClip(new AnimationClip { name = w[0], events = events.OrderBy(e => e.time).ToArray() }, w[0]);
         }
     }
 

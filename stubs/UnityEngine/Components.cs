@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): built-in components (renderers, camera, animation, audio, particles, light, colliders) that render and play nothing.
+// Engine stand-in (not Unity): built-in components (renderers, camera, animation, audio, particles, light, colliders) that render and play nothing; an animation sends its clip's events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -130,7 +130,10 @@ namespace UnityEngine
 
     public class Animation : Behaviour, IEnumerable
     {
-        readonly List<AnimationState> states = new List<AnimationState>();
+        List<AnimationState> states = new List<AnimationState>();
+        AnimationClip playing;
+        float playTime;
+        int fired;
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
@@ -153,9 +156,28 @@ namespace UnityEngine
             states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default });
         }
         public bool Play() { return true; }
-        public bool Play(string animation) { return true; }
-        public void Stop() { }
-        public void Stop(string name) { }
+        // A clip's events are sent to the object as its play reaches their times.
+        public bool Play(string animation)
+        {
+            var s = State(animation);
+            playing = s != null && s.clip != null && s.clip.events.Length > 0 ? s.clip : null;
+            playTime = 0f;
+            fired = 0;
+            if (playing != null) EngineLoop.Animate(this);
+            return true;
+        }
+        internal bool Advance(float deltaTime)
+        {
+            var clip = playing;
+            if (clip == null || destroyed || !gameObject.activeInHierarchy) return false;
+            playTime += deltaTime;
+            while (playing == clip && fired < clip.events.Length && clip.events[fired].time <= playTime)
+                gameObject.SendMessage(clip.events[fired++].functionName, SendMessageOptions.DontRequireReceiver);
+            if (playing == clip && fired == clip.events.Length) playing = null;
+            return playing != null;
+        }
+        public void Stop() { playing = null; }
+        public void Stop(string name) { if (playing != null && GetClip(name) == playing) playing = null; }
         public void Rewind() { }
         public void Rewind(string name) { }
         public void Sample() { }

@@ -76,6 +76,7 @@ namespace UnityEngine
         internal bool active = true;
         internal bool placeholder;
         internal bool asset;
+        internal HashSet<string> lacks;
         Transform _transform;
 
         public GameObject() : this("New Game Object") { }
@@ -157,6 +158,9 @@ namespace UnityEngine
 
         internal bool IsPlaceholder { get { return placeholder; } }
 
+        // A placeholder invents a missing component unless its prefab is known to lack it.
+        bool Invents(Type t) { return placeholder && !destroyed && AutoAddable(t) && (lacks == null || !lacks.Contains(t.Name)); }
+
         static bool AutoAddable(Type t)
         {
             return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters
@@ -172,7 +176,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             var c = GetComponentRaw(type);
-            if (c == null && placeholder && !destroyed && AutoAddable(type)) c = AddComponent(type, true);
+            if (c == null && Invents(type)) c = AddComponent(type, true);
             return c;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -197,7 +201,7 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             foreach (var g in Tree(includeInactive)) { var c = g.GetComponentRaw(type); if (c != null) return c; }
-            if (placeholder && !destroyed && AutoAddable(type)) return AddComponent(type, true);
+            if (Invents(type)) return AddComponent(type, true);
             return null;
         }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }

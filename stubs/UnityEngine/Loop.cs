@@ -31,6 +31,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         class InvokeEntry { public MonoBehaviour owner; public string name; public float time, rate; }
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
+        static readonly List<Animation> animations = new List<Animation>();
         static string nextTextField;
         static float s_fixedAcc;
 
@@ -53,7 +54,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var r in objects.Where(o => o.transform._parent == null).ToArray()) DestroyNow(r);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear();
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear(); animations.Clear();
             nextTextField = null;
             s_fixedAcc = 0;
             Event.s_current = null;
@@ -75,6 +76,7 @@ namespace UnityEngine
                 foreach (var b in list) if (b.started && Live(b) && b.isActiveAndEnabled) Call(b, "FixedUpdate");
             foreach (var b in list) if (b.started && Live(b) && b.isActiveAndEnabled) Call(b, "Update");
             RunInvokes();
+            foreach (var a in animations.ToArray()) if (!a.Advance(deltaTime)) animations.Remove(a);
             RunCoroutines(false);
             foreach (var b in list) if (b.started && Live(b) && b.isActiveAndEnabled) Call(b, "LateUpdate");
             Event.s_current = Input.CurrentEvent();
@@ -286,6 +288,8 @@ namespace UnityEngine
                 else Invoke(i.owner, m, null);
             }
         }
+
+        internal static void Animate(Animation a) { if (!animations.Contains(a)) animations.Add(a); }
 
         // ---- destruction
         internal static void ScheduleDestroy(Object o, float t) { pendingDestroy.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }

@@ -166,7 +166,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var go = new GameObject(src.name) { active = src.active, placeholder = src.placeholder, tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name) { active = src.active, placeholder = src.placeholder, lacks = src.lacks, tag = src.tag, layer = src.layer };
             var st = src.transform;
             go.transform.localPosition = st.localPosition; go.transform.localRotation = st.localRotation; go.transform.localScale = st.localScale;
             map[src] = go;

@@ -88,6 +88,47 @@ namespace Game.Tests
             MatchTests.GameList();
         }
 
+        /// Every third hand the server offers a lucky card: after the third two-person mahjong hand
+        /// the card view shows and shuffles; the player picks a card and gets the award that it shows
+        /// (beans and crabs at once, phone credit through the award list); then back to the lobby.
+        [Fact]
+        public void LuckyCardAfterTheThirdHand()
+        {
+            const string View = "Main/luckycard/", Pick = View + "cardRoot/card4/card4";
+            Session.Lobby();
+            MahjongTests.RoomType(GameId_Type.GameId_Type_TwoPeople, "0");
+            App.Assert(() => MahjongTests.Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
+            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            int money = 0, crabs = 0;
+            for (int hand = 1; hand <= 3; hand++)
+            {
+                MahjongTests.Wait(() => !MahjongTests.Shown("Main/settlement") && MahjongTests.Shown("Main/handcard/Panel/card/1"), 60, "the deal");
+                Assert.Null(App.Find(View));
+                crabs = GameClient.hall_userinfo[0];
+                money = GameClient.GetMyCurMoney() + int.Parse(MahjongTests.PlayHand().Scores[0]);
+            }
+            App.Assert(() => App.Find(View + "msg/msgTexture") != null, "the lucky card shows and all its cards shuffle");
+            App.Click(Pick);
+            string kind = new[] { "kuailedou", "pangxie", "huafei" }.First(k => App.Find(Pick + "/item/" + k) != null);
+            string award = App.Label(Pick + "/item/" + kind + "/Label");
+            int value = int.Parse(new string(award.TakeWhile(char.IsDigit).ToArray()));
+            if (kind == "huafei")
+            {
+                App.Assert(() => App.Find(View + "alertResultRoot/others/gotoGetAwardBtn") != null, "the phone credit is shown");
+                Assert.Equal(award, App.Label(View + "alertResultRoot/jiangpin/iconbk/item/huafei/Label"));
+                App.Click(View + "alertResultRoot/others/gotoGetAwardBtn");
+                App.Assert(() => App.Find("Main/getaward/AwardList/base/BtnExit") != null, "the award list shows");
+                Transform rows = App.Find("Main/getaward/AwardList/scrollview/gird").transform;
+                Assert.Contains(rows.Cast<Transform>(), r => r.Find("title").GetComponent<UILabel>().text == "Phone credit " + value);
+                App.Click("Main/getaward/AwardList/base/BtnExit");
+            }
+            App.Assert(() => App.Find("Main/luckycard") == null && App.Find("Main/getaward") == null, "the lucky card closes");
+            Assert.Equal(money + (kind == "kuailedou" ? value : 0), GameClient.GetMyCurMoney());
+            Assert.Equal(crabs + (kind == "pangxie" ? value : 0), GameClient.hall_userinfo[0]);
+            GameFacade.Instance.SendNotification("back lobby");
+            App.Assert(() => App.Find("Main/lobby/bottomleft/Label_name") != null && App.Find("Main/handcard") == null, "the lobby shows again");
+        }
+
         /// The game at the given place of the lobby's list, its normal rooms, the first room.
         static void EnterNormalRoom(int game)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GameHall;
 using PeldaVio.Comm;
@@ -26,6 +27,69 @@ namespace Game.Tests
         public void TwoPeopleHandFromTheLobby()
         {
             PlayFromTheLobby(GameId_Type.GameId_Type_TwoPeople);
+        }
+
+        /// The two-person room played to win: the user claims each win it is offered and otherwise
+        /// discards towards a ready hand (a win needs a lucky deal: up to eight hands). The settlement
+        /// names the user and lays out its winning hand with the winning tile; the next hand deals,
+        /// and after it the user leaves.
+        [Fact]
+        public void WonHandSettlesToTheNextHand()
+        {
+            Session.Lobby();
+            RoomType(GameId_Type.GameId_Type_TwoPeople, "0");
+            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
+            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            MahjongGameProxy table = (MahjongGameProxy)GameFacade.Instance.RetrieveProxy(MahjongGameProxy.NAME);
+            PlayerProxy players = (PlayerProxy)GameFacade.Instance.RetrieveProxy(PlayerProxy.NAME);
+            for (bool won = false; ; )
+            {
+                Wait(() => Shown(Card + "1") && Hand().Length >= 13 && !Shown("Main/settlement"), 60, "the deal reaches the hand");
+                if (won)
+                    App.Click("Main/gamemenu/Panel_menu_exit/btn_state");
+                DateTime end = DateTime.Now.AddSeconds(240);
+                while (!Shown("Main/settlement") || !table.CurInfo.IsInit)
+                {
+                    if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("the hand did not end");
+                    StepToWin();
+                }
+                if (won) break;
+                if (table.CurInfo.WinSite != 0) continue;
+                won = true;
+                Transform settlement = App.Find("Main/settlement").transform;
+                Assert.Contains(players.Players[PlayerSite.MySite].username, settlement.Find("Panel_fan/Label_win").GetComponent<UILabel>().text);
+                Assert.Equal(table.CurInfo.CurCard, settlement.Find("Panel_card/card/14/Sprite").GetComponent<UISprite>().spriteName);
+            }
+            BackToTheLobby(table);
+        }
+
+        /// One move of a user playing to win: a win when offered, else on its turn the discard that
+        /// waits on most tiles (or, short of a ready hand, its least connected tile), else a pass.
+        static void StepToWin()
+        {
+            Transform buttons = Shown(Buttons) ? App.Find(Buttons).transform : null;
+            Transform win = buttons == null ? null : Enumerable.Range(0, buttons.childCount).Select(buttons.GetChild)
+                .FirstOrDefault(t => t.name.StartsWith("8_") && t.gameObject.activeInHierarchy);
+            if (win != null)
+            {
+                App.Click(Buttons + "/" + win.name);
+                return;
+            }
+            if (!MyTurn())
+            {
+                Pass();
+                return;
+            }
+            List<int> hand = Hand().Select(int.Parse).ToList();
+            Func<int, List<int>> without = d => { List<int> h = new List<int>(hand); h.Remove(d); return h; };
+            string tile = hand.Distinct()
+                .OrderByDescending(d => Enumerable.Range(0, 37).Count(k => GameServer.MahjongTable.IsWin(without(d).Concat(new[] { k }).ToList())))
+                .ThenBy(d => hand.Count(x => x == d) * 3 + (d >= 30 ? 0 : hand.Count(x => x != d && x / 10 == d / 10 && Math.Abs(x - d) <= 2)))
+                .First().ToString("00");
+            string slot = Enumerable.Range(1, 14).Select(i => Card + i).First(p => Shown(p + "/Sprite") && App.Find(p + "/Sprite").GetComponent<UISprite>().spriteName == tile);
+            App.Click(slot);
+            App.Click(slot);
+            App.Assert(() => !MyTurn(), "the discard ends the turn");
         }
 
         /// A hand in the first room for beans: the user asks to leave the table after it, and the

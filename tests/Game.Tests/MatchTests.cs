@@ -6,13 +6,15 @@ using Xunit;
 namespace Game.Tests
 {
     /// The wheel match and the championships of the Mahjong game, from the lobby's room types up to
-    /// signing up, the waiting screen and quitting, against the server stand-in.
+    /// signing up, the start, the waiting screen, the ranking and quitting, against the server stand-in.
     public class MatchTests
     {
         const string Types = "Main/roomtype/RoomPanel/MainPage/SelectRoomScroll/Table";
         const string SignUp = "Main/wheeltosignup/WheelToSignUpPanel/";
         const string List = "Main/toppricematchsignup/signUpList/";
         const string Detail = "Main/toppricematchsignup/signUp/";
+        const string Wait = "Main/champinshipui/Panel_wait/";
+        const string Dealt = "Main/handcard/Panel/card/1";
 
         /// Signing up for a wheel match with its ticket seats the user in the waiting screen of the
         /// match; quitting while waiting goes back to the lobby and gives the ticket back.
@@ -92,6 +94,65 @@ namespace Game.Tests
             Leave();
         }
 
+        /// A user who left the sit-and-go's page after signing up is asked at its start to join,
+        /// with a countdown; joining leads to the waiting screen at the table, which counts down to
+        /// the start of play, then closes as the table deals.
+        [Fact]
+        public void ChampionshipStartAsksToJoinThenWaitsAndDeals()
+        {
+            const string ask = "Main/alert/middlealert/";
+            SitAndGo();
+            App.Assert(() => App.Find("Main/alert/base/btn_center") != null, "the sign-up is answered");
+            CloseAlert();
+            App.Click(Detail + "background_head/leftTop/Btnback");
+            App.Assert(() => App.Find(ask + "btn_right") != null, "the start asks to join");
+            Assert.Equal("[000000]250040", App.Label(ask + "Label_msg"));
+            Assert.Matches(@"^250041 \(([1-9]|10)\)$", App.Label(ask + "btn_right/Sprite"));
+            App.Click(ask + "btn_right");
+            App.Assert(() => App.Find(Wait + "root/Label_time") != null, "the waiting screen shows");
+            Assert.Matches("^250048：([1-9]|1[0-2])秒$", App.Label(Wait + "root/Label_time"));
+            Assert.Null(App.Find(Dealt));
+            App.Assert(() => App.Find(Wait) == null && App.Find(Dealt) != null, "at the start the waiting screen closes and the table deals");
+            GiveUp();
+        }
+
+        /// In a championship, holding the game menu's ranking button shows the user's standing
+        /// (rank, score, places that go on); letting it go closes it.
+        [Fact]
+        public void ChampionshipRankingShowsWhileTheButtonIsHeld()
+        {
+            const string mine = "Main/champinshipranking/MyRanking/";
+            SitAndGo();
+            App.Assert(() => App.Find(Dealt) != null, "the table deals");
+            GameObject button = App.Find("Main/gamemenu/Panel_menu/btn_rank");
+            button.SendMessage("OnPress", true);
+            Assert.Equal("1", App.Label(mine + "myScore/scoreinfo/number"));
+            Assert.Equal("0", App.Label(mine + "myScore/scoreinfo/scorenum"));
+            Assert.Equal("2", App.Label(mine + "lifeline/infoLife/number"));
+            button.SendMessage("OnPress", false);
+            Assert.Null(App.Find(mine));
+            GiveUp();
+        }
+
+        /// Signs up for the Mahjong sit-and-go from the lobby; it starts a few seconds later.
+        static void SitAndGo()
+        {
+            Session.Lobby();
+            RoomType("4");
+            App.Assert(() => Rows().Length > 0, "the championships show");
+            OpenDetail(Rows().First(r => App.Label(r + "/lb_title") == "Mahjong sit-and-go"));
+            App.Click(Detail + "right/BtnSignUp");
+        }
+
+        /// Gives the championship up from its table, back to the lobby.
+        static void GiveUp()
+        {
+            App.Click("Main/gamemenu/Panel_menu_exit/btn_exit");
+            App.Assert(() => App.Find("Main/alert/base/btn_right") != null, "giving up asks first");
+            App.Click("Main/alert/base/btn_right");
+            App.Assert(() => App.Find("Main/lobby/bottomleft/Label_name") != null && App.Find("Main/handcard") == null, "back in the lobby");
+        }
+
         /// The game at the given place of the lobby's game list.
         internal static void Game(int place)
         {
@@ -113,7 +174,7 @@ namespace Game.Tests
 
         /// The Mahjong game of the lobby's list and its room type of the given kind (2 wheel match,
         /// 4 championship).
-        static void RoomType(string type)
+        internal static void RoomType(string type)
         {
             Game(0);
             App.Assert(() => App.Find(Types + "/0/type") != null, "the room types show");
@@ -161,6 +222,33 @@ namespace Game.Tests
             App.Click(List + "background_head/leftTop/Btnback");
             App.Assert(() => App.Find("Main/toppricematchsignup") == null, "the championships close");
             GameList();
+        }
+    }
+
+    /// The wheel match played, in a process of its own: it takes the user's one ticket for good, and
+    /// a hand under way cannot be left.
+    public class WheelMatchTests
+    {
+        /// After the wait the wheel match's table deals; holding the game menu's ranking button
+        /// shows the table's four players by rank, the user first while all scores are even.
+        [Fact]
+        public void WheelMatchRankingShowsWhileTheButtonIsHeld()
+        {
+            const string rank = "Main/zls/Panel_rank/";
+            Session.Lobby();
+            MatchTests.RoomType("2");
+            App.Assert(() => App.Find("Main/roomtype/RoomPanel/WheelPage/SelectRoomScroll/UiGrid/1") != null, "the wheel rooms show");
+            App.Click("Main/roomtype/RoomPanel/WheelPage/SelectRoomScroll/UiGrid/1");
+            App.Assert(() => App.Find("Main/wheeltosignup/WheelToSignUpPanel/SignBtn") != null, "the sign-up shows");
+            App.Click("Main/wheeltosignup/WheelToSignUpPanel/SignBtn");
+            App.Assert(() => App.Find("Main/handcard/Panel/card/1") != null, "the table forms and deals");
+            GameObject button = App.Find("Main/gamemenu/Panel_menu/btn_rank");
+            button.SendMessage("OnPress", true);
+            Assert.NotNull(App.Find(rank + "item1/bg_my"));
+            string[] names = Enumerable.Range(1, 4).Select(i => App.Label(rank + "item" + i + "/Label_name")).ToArray();
+            Assert.Equal(4, names.Distinct().Count(n => n != string.Empty));
+            button.SendMessage("OnPress", false);
+            Assert.Null(App.Find(rank));
         }
     }
 }
