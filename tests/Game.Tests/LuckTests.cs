@@ -109,7 +109,8 @@ namespace Game.Tests
             }
             App.Assert(() => App.Find(View + "msg/msgTexture") != null, "the lucky card shows and all its cards shuffle");
             App.Click(Pick);
-            string kind = new[] { "kuailedou", "pangxie", "huafei" }.First(k => App.Find(Pick + "/item/" + k) != null);
+            string kind = null;
+            App.Assert(() => (kind = new[] { "kuailedou", "pangxie", "huafei" }.FirstOrDefault(k => App.Find(Pick + "/item/" + k) != null)) != null, "the picked card turns over to its award");
             string award = App.Label(Pick + "/item/" + kind + "/Label");
             int value = int.Parse(new string(award.TakeWhile(char.IsDigit).ToArray()));
             if (kind == "huafei")
