@@ -5,6 +5,7 @@ using GameHall;
 using PeldaVio.Comm;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MahjongTests;
 
 namespace Game.Tests
 {
@@ -13,8 +14,8 @@ namespace Game.Tests
     /// settlement, back to the lobby.
     public class MahjongTests
     {
-        const string Card = "Main/handcard/Panel/card/";
-        const string Buttons = "Main/handcard/Panel_btn";
+        internal const string Card = "Main/handcard/Panel/card/";
+        internal const string Buttons = "Main/handcard/Panel_btn";
         const string Bet = "Main/setbanker/";
 
         [Fact]
@@ -27,69 +28,6 @@ namespace Game.Tests
         public void TwoPeopleHandFromTheLobby()
         {
             PlayFromTheLobby(GameId_Type.GameId_Type_TwoPeople);
-        }
-
-        /// The two-person room played to win: the user claims each win it is offered and otherwise
-        /// discards towards a ready hand (a win needs a lucky deal: up to eight hands). The settlement
-        /// names the user and lays out its winning hand with the winning tile; the next hand deals,
-        /// and after it the user leaves.
-        [Fact]
-        public void WonHandSettlesToTheNextHand()
-        {
-            Session.Lobby();
-            RoomType(GameId_Type.GameId_Type_TwoPeople, "0");
-            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
-            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
-            MahjongGameProxy table = (MahjongGameProxy)GameFacade.Instance.RetrieveProxy(MahjongGameProxy.NAME);
-            PlayerProxy players = (PlayerProxy)GameFacade.Instance.RetrieveProxy(PlayerProxy.NAME);
-            for (bool won = false; ; )
-            {
-                Wait(() => Shown(Card + "1") && Hand().Length >= 13 && !Shown("Main/settlement"), 60, "the deal reaches the hand");
-                if (won)
-                    App.Click("Main/gamemenu/Panel_menu_exit/btn_state");
-                DateTime end = DateTime.Now.AddSeconds(240);
-                while (!Shown("Main/settlement") || !table.CurInfo.IsInit)
-                {
-                    if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("the hand did not end");
-                    StepToWin();
-                }
-                if (won) break;
-                if (table.CurInfo.WinSite != 0) continue;
-                won = true;
-                Transform settlement = App.Find("Main/settlement").transform;
-                Assert.Contains(players.Players[PlayerSite.MySite].username, settlement.Find("Panel_fan/Label_win").GetComponent<UILabel>().text);
-                Assert.Equal(table.CurInfo.CurCard, settlement.Find("Panel_card/card/14/Sprite").GetComponent<UISprite>().spriteName);
-            }
-            BackToTheLobby(table);
-        }
-
-        /// One move of a user playing to win: a win when offered, else on its turn the discard that
-        /// waits on most tiles (or, short of a ready hand, its least connected tile), else a pass.
-        static void StepToWin()
-        {
-            Transform buttons = Shown(Buttons) ? App.Find(Buttons).transform : null;
-            Transform win = buttons == null ? null : Enumerable.Range(0, buttons.childCount).Select(buttons.GetChild)
-                .FirstOrDefault(t => t.name.StartsWith("8_") && t.gameObject.activeInHierarchy);
-            if (win != null)
-            {
-                App.Click(Buttons + "/" + win.name);
-                return;
-            }
-            if (!MyTurn())
-            {
-                Pass();
-                return;
-            }
-            List<int> hand = Hand().Select(int.Parse).ToList();
-            Func<int, List<int>> without = d => { List<int> h = new List<int>(hand); h.Remove(d); return h; };
-            string tile = hand.Distinct()
-                .OrderByDescending(d => Enumerable.Range(0, 37).Count(k => GameServer.MahjongTable.IsWin(without(d).Concat(new[] { k }).ToList())))
-                .ThenBy(d => hand.Count(x => x == d) * 3 + (d >= 30 ? 0 : hand.Count(x => x != d && x / 10 == d / 10 && Math.Abs(x - d) <= 2)))
-                .First().ToString("00");
-            string slot = Enumerable.Range(1, 14).Select(i => Card + i).First(p => Shown(p + "/Sprite") && App.Find(p + "/Sprite").GetComponent<UISprite>().spriteName == tile);
-            App.Click(slot);
-            App.Click(slot);
-            App.Assert(() => !MyTurn(), "the discard ends the turn");
         }
 
         /// A hand in the first room for beans: the user asks to leave the table after it, and the
@@ -134,7 +72,7 @@ namespace Game.Tests
 
         /// After the hand, the user asked to leave the table: stood up in the room, or (after a win)
         /// back by the notification of the settlement's return button.
-        static void BackToTheLobby(MahjongGameProxy table)
+        internal static void BackToTheLobby(MahjongGameProxy table)
         {
             if (table.CurInfo.WinSite == -1)
             {
@@ -179,7 +117,7 @@ namespace Game.Tests
         }
 
         /// Passes on a claim that the user is offered (the pass button "9_<tile>").
-        static void Pass()
+        internal static void Pass()
         {
             Transform buttons = Shown(Buttons) ? App.Find(Buttons).transform : null;
             Transform pass = buttons == null ? null : Enumerable.Range(0, buttons.childCount).Select(buttons.GetChild)
@@ -196,13 +134,13 @@ namespace Game.Tests
             App.Assert(() => !MyTurn(), "the discard ends the turn");
         }
 
-        static bool MyTurn()
+        internal static bool MyTurn()
         {
             PlayerProxy players = (PlayerProxy)GameFacade.Instance.RetrieveProxy(PlayerProxy.NAME);
             return players.IsMyTurn && Hand().Length % 3 == 2 && Shown(Card + "14");
         }
 
-        static string[] Hand()
+        internal static string[] Hand()
         {
             PlayerProxy players = (PlayerProxy)GameFacade.Instance.RetrieveProxy(PlayerProxy.NAME);
             GamePlayer me;
@@ -238,6 +176,78 @@ namespace Game.Tests
         internal static bool Shown(string path) { return App.Find(path) != null; }
     }
 
+    /// A won hand in a process of its own: the user may need several hands to win, and a third hand
+    /// on one account brings the lucky card.
+    public class MahjongWinTests
+    {
+        /// The two-person room played to win: the user claims each win it is offered and otherwise
+        /// discards towards a ready hand (a win needs a lucky deal: up to seven hands). The settlement
+        /// names the user and lays out its winning hand with the winning tile; the next hand deals,
+        /// and after it the user leaves.
+        [Fact]
+        public void WonHandSettlesToTheNextHand()
+        {
+            Session.Lobby();
+            RoomType(GameId_Type.GameId_Type_TwoPeople, "0");
+            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
+            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            MahjongGameProxy table = (MahjongGameProxy)GameFacade.Instance.RetrieveProxy(MahjongGameProxy.NAME);
+            PlayerProxy players = (PlayerProxy)GameFacade.Instance.RetrieveProxy(PlayerProxy.NAME);
+            bool won = false;
+            for (int hand = 1; ; hand++)
+            {
+                Wait(() => Shown(Card + "1") && Hand().Length >= 13 && !Shown("Main/settlement"), 60, "the deal reaches the hand");
+                if (won)
+                    App.Click("Main/gamemenu/Panel_menu_exit/btn_state");
+                DateTime end = DateTime.Now.AddSeconds(240);
+                while (!Shown("Main/settlement") || !table.CurInfo.IsInit)
+                {
+                    if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("the hand did not end");
+                    StepToWin();
+                }
+                if (won) break;
+                if (table.CurInfo.WinSite != 0 && hand == 7)
+                    throw new Xunit.Sdk.XunitException("the user won none of seven hands");
+                if (table.CurInfo.WinSite != 0) continue;
+                won = true;
+                Transform settlement = App.Find("Main/settlement").transform;
+                Assert.Contains(players.Players[PlayerSite.MySite].username, settlement.Find("Panel_fan/Label_win").GetComponent<UILabel>().text);
+                Assert.Equal(table.CurInfo.CurCard, settlement.Find("Panel_card/card/14/Sprite").GetComponent<UISprite>().spriteName);
+            }
+            BackToTheLobby(table);
+        }
+
+        /// One move of a user playing to win: a win when offered, else on its turn the discard that
+        /// waits on most tiles (or, short of a ready hand, its least connected tile), else a pass.
+        static void StepToWin()
+        {
+            Transform buttons = Shown(Buttons) ? App.Find(Buttons).transform : null;
+            Transform win = buttons == null ? null : Enumerable.Range(0, buttons.childCount).Select(buttons.GetChild)
+                .FirstOrDefault(t => t.name.StartsWith("8_") && t.gameObject.activeInHierarchy);
+            if (win != null)
+            {
+                App.Click(Buttons + "/" + win.name);
+                Wait(() => Shown("Main/settlement"), 30, "the win settles");
+                return;
+            }
+            if (!MyTurn())
+            {
+                Pass();
+                return;
+            }
+            List<int> hand = Hand().Select(int.Parse).ToList();
+            Func<int, List<int>> without = d => { List<int> h = new List<int>(hand); h.Remove(d); return h; };
+            string tile = hand.Distinct()
+                .OrderByDescending(d => Enumerable.Range(0, 37).Count(k => GameServer.MahjongTable.IsWin(without(d).Concat(new[] { k }).ToList())))
+                .ThenBy(d => hand.Count(x => x == d) * 3 + (d >= 30 ? 0 : hand.Count(x => x != d && x / 10 == d / 10 && Math.Abs(x - d) <= 2)))
+                .First().ToString("00");
+            string slot = Enumerable.Range(1, 14).Select(i => Card + i).First(p => Shown(p + "/Sprite") && App.Find(p + "/Sprite").GetComponent<UISprite>().spriteName == tile);
+            App.Click(slot);
+            App.Click(slot);
+            App.Assert(() => !MyTurn(), "the discard ends the turn");
+        }
+    }
+
     /// The championship in a process of its own: a third hand on one account brings the lucky card.
     public class MahjongChampionshipTests
     {
@@ -245,6 +255,42 @@ namespace Game.Tests
         /// a hand the user gives the match up for the lobby.
         [Fact]
         public void ChampionshipHandFromTheLobby()
+        {
+            SignUp();
+            MahjongTests.PlayHand();
+
+            App.Click("Main/gamemenu/Panel_menu_exit/btn_exit");
+            App.Assert(() => MahjongTests.Shown("Main/alert/base/btn_right"), "giving up asks first");
+            App.Click("Main/alert/base/btn_right");
+            MahjongTests.Wait(() => MahjongTests.Shown("Main/lobby/bottomleft/Label_name") && !MahjongTests.Shown("Main/handcard"), 20, "back in the lobby");
+        }
+
+        /// The sit-and-go is one table, its final: after its three hands the user's rank by the
+        /// table's scores is its place, shown on the championship's result with the prize of the
+        /// match's award list, which the account gets; the result's button leads back to the lobby.
+        [Fact]
+        public void SitAndGoEndsWithItsResult()
+        {
+            const string result = "Main/champinshipui/Panel_settlement/";
+            int money = SignUp();
+            int[] totals = new int[4];
+            for (int hand = 0; hand < 3; hand++)
+            {
+                List<string> scores = MahjongTests.PlayHand().Scores;
+                for (int i = 0; i < 4; i++)
+                    totals[i] += int.Parse(scores[i]);
+            }
+            MahjongTests.Wait(() => MahjongTests.Shown(result + "Label_rank"), 30, "the match's result shows");
+            int place = 1 + totals.Count(x => x > totals[0]);
+            Assert.Equal(place.ToString(), App.Label(result + "Label_rank"));
+            Assert.Equal("获得奖品：" + (place == 1 ? "20000快乐豆" : place <= 3 ? "5000快乐豆" : "10螃蟹"), App.Label(result + "Label_award"));
+            MahjongTests.Wait(() => GameClient.GetMyCurMoney() == money + (place == 1 ? 20000 : place <= 3 ? 5000 : 0), 10, "the prize is paid");
+            App.Click(result + "btn_back");
+            MahjongTests.Wait(() => MahjongTests.Shown("Main/lobby/bottomleft/Label_name") && !MahjongTests.Shown("Main/champinshipui/Panel_settlement"), 20, "back in the lobby");
+        }
+
+        /// Signs up for the Mahjong sit-and-go from the lobby; gives the money after the fee.
+        static int SignUp()
         {
             const string list = "Main/toppricematchsignup/signUpList/list/panel/table";
             Session.Lobby();
@@ -258,13 +304,7 @@ namespace Game.Tests
             App.Assert(() => MahjongTests.Shown("Main/toppricematchsignup/signUp/right/BtnSignUp"), "the championship's page shows");
             App.Click("Main/toppricematchsignup/signUp/right/BtnSignUp");
             App.Assert(() => GameClient.GetMyCurMoney() == money - 1000, "the sign-up takes the fee");
-            MahjongTests.PlayHand();
-
-            App.Click("Main/gamemenu/Panel_menu_exit/btn_exit");
-            App.Assert(() => MahjongTests.Shown("Main/alert/base/btn_right"), "giving up asks first");
-            App.Click("Main/alert/base/btn_right");
-            MahjongTests.Wait(() => MahjongTests.Shown("Main/lobby/bottomleft/Label_name") && !MahjongTests.Shown("Main/handcard"), 20, "back in the lobby");
+            return money - 1000;
         }
-
     }
 }
