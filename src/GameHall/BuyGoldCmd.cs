@@ -8,12 +8,9 @@ namespace GameHall
 {
     public class BuyGoldCmd : SimpleCommand
     {
-        /// <summary>
-        /// Does nothing here.
-        /// </summary>
         public override void Execute(INotification notification)
         {
-
+            SendNotification("open store", -1);
         }
     }
 }

@@ -9,11 +9,9 @@ namespace GameHall
         {
         }
 
-        /// <summary>
-        /// Does nothing when executed.
-        /// </summary>
         public override void Execute(INotification notification)
         {
+            SendNotification("open store", -1);
         }
     }
 }

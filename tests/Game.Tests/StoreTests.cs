@@ -36,6 +36,19 @@ namespace Game.Tests
             return App.Find(Alert + "Label_msg") == null ? null : App.Label(Alert + "Label_msg");
         }
 
+        /// "open recharge" and "add gold" (no button sends them) open the store as its button does.
+        [Fact]
+        public void RechargeAndAddGoldOpenTheStore()
+        {
+            Session.Lobby();
+            foreach (string command in new[] { "open recharge", "add gold" })
+            {
+                GameFacade.Instance.SendNotification(command);
+                App.Assert(() => App.Find(Items + "2/btn_cz") != null, command + " opens the store");
+                CloseStore();
+            }
+        }
+
         /// Picks a recharge item and a pay type; WeChat's order is refused by the billing stand-in.
         static void PayByWeChat(int item)
         {
