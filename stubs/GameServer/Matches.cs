@@ -5,7 +5,10 @@
 // as "champmatch" state when the user enters their room; signing up (the fee in beans), quitting,
 // giving up and logging in answer with the client's On_ChampMatch* methods; a signed-up user gets
 // On_ChampMatchStart at the start, logs in and waits at the table until play starts a few seconds
-// later (On_ChampMatchState); the user's ranking among the table goes with the match's state.
+// later (On_ChampMatchState); the user's ranking among the table goes with the match's state. Each
+// stage is three hands (a sit-and-go is one table, its final); the upper half of the table goes on
+// to the next stage, and the match ends for the others and after the final, at the user's place,
+// with its prize (On_ChampMatchState of the match's award ranking).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -115,6 +118,8 @@ namespace GameServer
         const int QuickDelay = 3;
         /// <summary>Seconds from a championship's start to its play: logged-in players wait.</summary>
         const int Gather = 12;
+        /// <summary>Milliseconds from a stage's last hand to its outcome: the hand's settlement shows meanwhile.</summary>
+        const int Settle = 5000;
         /// <summary>The championship that each logged-in user plays.</summary>
         static readonly Dictionary<Session, int> playing = new Dictionary<Session, int>();
 
@@ -145,9 +150,9 @@ namespace GameServer
                 {
                     int id = (int)e[0];
                     long start = e[1];
-                    int state = now < start ? 0 : now < start + Gather ? 1 : now < start + 1800 ? 3 : 9;
+                    int state = now < start ? 0 : now < start + Gather ? 1 : now < start + 1800 ? 3 + Stage(s, id) : 9;
                     bool mine = signed.Contains(s.User.Id + "," + id);
-                    int field = signed.Count(x => x.EndsWith("," + id)) + 12;
+                    int field = id < 100 ? ChampRoom(g).site_count : signed.Count(x => x.EndsWith("," + id)) + 12;
                     int fee = g == "hhmj" && id >= 100 ? 50000 : 1000;
                     l.Add(new Dictionary<string, object>
                     {
@@ -224,8 +229,7 @@ namespace GameServer
                         s.Call("On_ChampMatchLoginFail", id, (int)m["match_state"] == 0 ? 2 : 3);
                     else
                     {
-                        string g = (string)m["gameid"];
-                        Room r = Rooms.All.Find(x => x.gameid == g && x.room_Type == 4) ?? Rooms.All.Find(x => x.gameid == g);
+                        Room r = ChampRoom((string)m["gameid"]);
                         s.LeaveRoom();
                         s.Room = r;
                         s.MatchMode = 4;
@@ -237,6 +241,18 @@ namespace GameServer
                     }
                     break;
             }
+        }
+
+        static Room ChampRoom(string g)
+        {
+            return Rooms.All.Find(x => x.gameid == g && x.room_Type == 4) ?? Rooms.All.Find(x => x.gameid == g);
+        }
+
+        /// <summary>The stage (0 to 3, the final) that the user plays: one for each Hands hands; a sit-and-go is one table, its final.</summary>
+        static int Stage(Session s, int id)
+        {
+            int cur;
+            return id < 100 ? 3 : playing.TryGetValue(s, out cur) && cur == id ? Math.Min(s.MatchHands / Hands, 3) : 0;
         }
 
         /// <summary>Tells the signed-up user that the match starts (On_ChampMatchStart) at its start time.</summary>
@@ -300,11 +316,68 @@ namespace GameServer
             return true;
         }
 
-        /// <summary>A championship hand counts into the user's score and ranking among the table.</summary>
+        /// <summary>
+        /// A championship hand counts into the user's score and ranking among the table. After a
+        /// stage's hands the upper half of the table goes on to the next stage; the others, and the
+        /// final's table, end the match: the user's place (at the final its rank at the table, else
+        /// after those that go on) wins its prize from the match's award list. Either goes out
+        /// (On_ChampMatchState) once the hand's settlement has shown.
+        /// </summary>
         static void ChampHandEnded(Session s)
         {
-            if (playing.ContainsKey(s))
-                s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
+            int id;
+            if (!playing.TryGetValue(s, out id))
+                return;
+            List<Dictionary<string, object>> list = List(s);
+            Dictionary<string, object> m = list.Find(x => (int)x["match_id"] == id);
+            if (m == null || s.MatchHands % Hands != 0)
+            {
+                s.State(new Dictionary<string, object> { { "champmatch", list } });
+                return;
+            }
+            Dictionary<string, object> rank = Ranking(s), award = null;
+            Account u = s.User;
+            int k = id < 100 ? 3 : s.MatchHands / Hands - 1;
+            int r = (int)rank["my_ranking"], rise = (int)rank["rise_ranking"];
+            if (k < 3 && r <= rise)
+                m["user_mstate"] = 6;
+            else
+            {
+                int place = k == 3 ? r : ((int[][])m["rule_set"])[k][6] + r - rise;
+                rank["my_ranking"] = place;
+                m["match_state"] = 8;
+                m["user_mstate"] = 17;
+                m["champmatch_Ranking"] = rank;
+                award = ((object[])m["awarditemList"]).Cast<Dictionary<string, object>>()
+                    .FirstOrDefault(x => (int)x["mc_start"] <= place && place <= (int)x["mc_end"]);
+                string key = s.User.Id + "," + id;
+                signed.Remove(key);
+                quick.Remove(key);
+                playing.Remove(s);
+                Program.Log(s.User.Name + " ends championship " + id + " at place " + place);
+            }
+            new Thread(() =>
+            {
+                Thread.Sleep(Settle);
+                lock (Program.Sync)
+                {
+                    if (award != null && (int)award["aw_type"] == 1)
+                        u.Money += (int)award["aw_value"];
+                    else if (award != null)
+                        u.AddCrabs((int)award["aw_value"], (string)m["match_name"]);
+                    if (s.User != u || s.Table == null)
+                        return;
+                    s.State(new Dictionary<string, object> { { "champmatch", list } });
+                    s.Call("On_ChampMatchState", id);
+                    s.SendUser();
+                    if ((int)m["match_state"] == 8)
+                    {
+                        s.Table.Leave(s);
+                        s.Table = null;
+                        s.MatchMode = 0;
+                    }
+                }
+            }) { IsBackground = true }.Start();
         }
     }
 }

@@ -272,7 +272,7 @@ namespace Game.Tests
         public void SitAndGoEndsWithItsResult()
         {
             const string result = "Main/champinshipui/Panel_settlement/";
-            int money = SignUp();
+            SignUp();
             int[] totals = new int[4];
             for (int hand = 0; hand < 3; hand++)
             {
@@ -280,17 +280,25 @@ namespace Game.Tests
                 for (int i = 0; i < 4; i++)
                     totals[i] += int.Parse(scores[i]);
             }
-            MahjongTests.Wait(() => MahjongTests.Shown(result + "Label_rank"), 30, "the match's result shows");
+            int money = 0, crabs = 0;
+            MahjongTests.Wait(() =>
+            {
+                if (MahjongTests.Shown(result + "Label_rank")) return true;
+                money = GameClient.GetMyCurMoney();
+                crabs = GameClient.hall_userinfo[0];
+                return false;
+            }, 30, "the match's result shows");
             int place = 1 + totals.Count(x => x > totals[0]);
             Assert.Equal(place.ToString(), App.Label(result + "Label_rank"));
             Assert.Equal("获得奖品：" + (place == 1 ? "20000快乐豆" : place <= 3 ? "5000快乐豆" : "10螃蟹"), App.Label(result + "Label_award"));
-            MahjongTests.Wait(() => GameClient.GetMyCurMoney() == money + (place == 1 ? 20000 : place <= 3 ? 5000 : 0), 10, "the prize is paid");
+            MahjongTests.Wait(() => GameClient.GetMyCurMoney() == money + (place == 1 ? 20000 : place <= 3 ? 5000 : 0)
+                && GameClient.hall_userinfo[0] == crabs + (place == 4 ? 10 : 0), 10, "the prize is paid");
             App.Click(result + "btn_back");
             MahjongTests.Wait(() => MahjongTests.Shown("Main/lobby/bottomleft/Label_name") && !MahjongTests.Shown("Main/champinshipui/Panel_settlement"), 20, "back in the lobby");
         }
 
-        /// Signs up for the Mahjong sit-and-go from the lobby; gives the money after the fee.
-        static int SignUp()
+        /// Signs up for the Mahjong sit-and-go from the lobby.
+        static void SignUp()
         {
             const string list = "Main/toppricematchsignup/signUpList/list/panel/table";
             Session.Lobby();
@@ -304,7 +312,6 @@ namespace Game.Tests
             App.Assert(() => MahjongTests.Shown("Main/toppricematchsignup/signUp/right/BtnSignUp"), "the championship's page shows");
             App.Click("Main/toppricematchsignup/signUp/right/BtnSignUp");
             App.Assert(() => GameClient.GetMyCurMoney() == money - 1000, "the sign-up takes the fee");
-            return money - 1000;
         }
     }
 }
