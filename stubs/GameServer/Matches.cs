@@ -71,7 +71,7 @@ namespace GameServer
         /// <summary>The client's MatchInfo of the user's wheel match.</summary>
         public static Dictionary<string, object> Info(Session s)
         {
-            int[] scores = s.Table != null ? s.Table.Seats.Select(p => p.Bot ? p.Money - (s.Room.MinMoney() * 20 + 10000) : s.MatchScore).ToArray() : new[] { s.MatchScore };
+            int[] scores = s.Table != null ? Scores(s) : new[] { s.MatchScore };
             int rank = 1 + scores.Count(x => x > scores[0]);
             return new Dictionary<string, object>
             {
@@ -273,10 +273,16 @@ namespace GameServer
             }) { IsBackground = true }.Start();
         }
 
+        /// <summary>The match scores of the table's seats: the user's, and each stand-in player's money won since it sat down.</summary>
+        static int[] Scores(Session s)
+        {
+            return s.Table.Seats.Select(p => p.Bot ? p.Money - (s.Room.MinMoney() * 20 + 10000) : s.MatchScore).ToArray();
+        }
+
         /// <summary>The user's standing among the table: score, rank and the score of the last rank that goes on.</summary>
         static Dictionary<string, object> Ranking(Session s)
         {
-            int[] scores = s.Table.Seats.Select(p => p.Bot ? p.Money - (s.Room.MinMoney() * 20 + 10000) : s.MatchScore).ToArray();
+            int[] scores = Scores(s);
             int[] order = Enumerable.Range(0, scores.Length).OrderByDescending(i => scores[i]).ToArray();
             int rise = (scores.Length + 1) / 2;
             return new Dictionary<string, object>
