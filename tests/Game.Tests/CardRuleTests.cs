@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// Card ids: 1-13 spades, 14-26 hearts, 27-39 clubs, 40-52 diamonds (id % 13: 1 ace, 0 king), 53 and 54 jokers.
-    public class CardRuleTests
+    public class CardRuleTests : IClassFixture<Stands>
     {
         [Fact]
         public void DdzShapesAndBeats()

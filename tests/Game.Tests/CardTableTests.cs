@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     /// JinHua and Showhand played from the lobby against the server stand-in's players: sit, deal,
     /// a bet at each of the user's turns, the settlement, then leaving after the hand for the lobby.
-    public class CardTableTests
+    public class CardTableTests : IClassFixture<Stands>
     {
         const string Menu = "Main/jinhuabargamemenu/Panel/";
 

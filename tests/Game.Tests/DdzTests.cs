@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     /// The landlord games (Ddz, Jzd) played from the lobby against the server stand-in's players:
     /// sit, deal, bid, plays checked by the game's table client, settlement, back to the lobby.
-    public class DdzTests
+    public class DdzTests : IClassFixture<Stands>
     {
         const string Menu = "Main/ddzmenu/anchorcenterpc/";
         const string Hand = "Main/handpoker/anchorbtmpc/mypoker";
@@ -160,7 +160,7 @@ namespace Game.Tests
     }
 
     /// The championships in a process of their own: a third hand on one account brings the lucky card.
-    public class DdzChampionshipTests
+    public class DdzChampionshipTests : IClassFixture<Stands>
     {
         [Fact]
         public void DdzChampionshipHandFromTheLobby()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class FacadeTests
+    public class FacadeTests : IClassFixture<Stands>
     {
         /// Every mediator and proxy that GameFacade registers is found again under the NAME its
         /// callers use, so that no notification or lookup misses it.

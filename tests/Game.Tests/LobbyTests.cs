@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class LobbyTests
+    public class LobbyTests : IClassFixture<Stands>
     {
         const string Rooms = "Main/roomtype/RoomPanel/", Games = Rooms + "GamePage/SelectGameScroll/Table/";
         const string Types = Rooms + "MainPage/SelectRoomScroll/Table/", List = Rooms + "NormalPage/SelectRoomScroll1/UiGrid/";

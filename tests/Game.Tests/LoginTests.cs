@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class LoginTests
+    public class LoginTests : IClassFixture<Stands>
     {
         const string NameInput = "Main/login/Panel_win/input_name", PwdInput = "Main/login/Panel_win/input_pwd";
         const string LobbyName = "Main/lobby/bottomleft/Label_name", Account = "Main/account/anchor/logintype/";
@@ -266,7 +266,7 @@ namespace Game.Tests
                     l.Stop();
                     string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SignIn.exe");
                     process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port) { UseShellExecute = false, RedirectStandardOutput = true });
-                    AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { process.Kill(); } catch { } };
+                    Server.Own(process, () => process = null);
                     string line;
                     while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains("sign-in service on")) { }
                     new System.Threading.Thread(() =>

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// The lobby's recall and share awards and the luck box of a table, against the server stand-in.
-    public class LuckTests
+    public class LuckTests : IClassFixture<Stands>
     {
         const string Recall = "Main/userrecall/Award_windows/";
         const string Box = "Main/luckbox/right/panelBtn/BtnBox";

@@ -12,7 +12,7 @@ namespace Game.Tests
     /// Mahjong (four people, two people, the championship) played from the lobby against the server
     /// stand-in's players: sit, the banker's side bets, the deal, discards, the hand to its
     /// settlement, back to the lobby.
-    public class MahjongTests
+    public class MahjongTests : IClassFixture<Stands>
     {
         internal const string Card = "Main/handcard/Panel/card/";
         internal const string Buttons = "Main/handcard/Panel_btn";
@@ -178,7 +178,7 @@ namespace Game.Tests
 
     /// A won hand in a process of its own: the user may need several hands to win, and a third hand
     /// on one account brings the lucky card.
-    public class MahjongWinTests
+    public class MahjongWinTests : IClassFixture<Stands>
     {
         /// The two-person room played to win: the user claims each win it is offered and otherwise
         /// discards towards a ready hand (a win needs a lucky deal: up to seven hands). The settlement
@@ -249,7 +249,7 @@ namespace Game.Tests
     }
 
     /// The championship in a process of its own: a third hand on one account brings the lucky card.
-    public class MahjongChampionshipTests
+    public class MahjongChampionshipTests : IClassFixture<Stands>
     {
         /// The championship's sit-and-go: signing up takes the fee and its table deals at once; after
         /// a hand the user gives the match up for the lobby.

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     /// The wheel match and the championships of the Mahjong game, from the lobby's room types up to
     /// signing up, the start, the waiting screen, the ranking and quitting, against the server stand-in.
-    public class MatchTests
+    public class MatchTests : IClassFixture<Stands>
     {
         const string Types = "Main/roomtype/RoomPanel/MainPage/SelectRoomScroll/Table";
         const string SignUp = "Main/wheeltosignup/WheelToSignUpPanel/";
@@ -227,7 +227,7 @@ namespace Game.Tests
 
     /// The wheel match played, in a process of its own: it takes the user's one ticket for good, and
     /// a hand under way cannot be left.
-    public class WheelMatchTests
+    public class WheelMatchTests : IClassFixture<Stands>
     {
         /// After the wait the wheel match's table deals; holding the game menu's ranking button
         /// shows the table's four players by rank, the user first while all scores are even.

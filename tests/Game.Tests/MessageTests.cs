@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class MessageTests
+    public class MessageTests : IClassFixture<Stands>
     {
         /// A server message whose int argument does not parse is dropped whole, and the next one is
         /// still handled (ClientMessageEvent's parsing of "Method^argc^flags^args").

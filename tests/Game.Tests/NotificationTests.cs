@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class NotificationTests
+    public class NotificationTests : IClassFixture<Stands>
     {
         [Fact]
         public void SavePlayerInformationIsKeptForTheNextLogin()

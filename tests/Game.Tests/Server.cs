@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -12,6 +13,7 @@ namespace Game.Tests
     static class Server
     {
         static Process process;
+        static readonly List<Action> stops = new List<Action>();
 
         public static void Start()
         {
@@ -25,7 +27,7 @@ namespace Game.Tests
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
             });
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { process.Kill(); } catch { } };
+            Own(process, () => { process = null; Session.Reset(); });
             string line;
             while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains("login server on")) { }
             new System.Threading.Thread(() => { while (process.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
@@ -36,6 +38,18 @@ namespace Game.Tests
             GameFacade.Instance.SendNotification("login");
         }
 
+        /// Kills a started stand-in once the test class is done (Stands); forget resets what knew it.
+        public static void Own(Process started, Action forget)
+        {
+            stops.Add(() => { try { started.Kill(); started.WaitForExit(); } catch { } forget(); });
+        }
+
+        public static void Stop()
+        {
+            foreach (Action stop in stops) stop();
+            stops.Clear();
+        }
+
         static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
@@ -43,6 +57,15 @@ namespace Game.Tests
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             return port;
+        }
+    }
+
+    /// The fixture of every test class: stops the stand-ins that the class started.
+    public sealed class Stands : IDisposable
+    {
+        public void Dispose()
+        {
+            Server.Stop();
         }
     }
 }

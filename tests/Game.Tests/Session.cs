@@ -12,6 +12,14 @@ namespace Game.Tests
         static bool registered;
         static string[] ports;
 
+        /// Forgets the account and the ports of a stopped server stand-in.
+        public static void Reset()
+        {
+            registered = false;
+            ports = null;
+            others.Clear();
+        }
+
         public static void Register()
         {
             Server.Start();

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class SettingsTests
+    public class SettingsTests : IClassFixture<Stands>
     {
         /// The lobby's sound button sends "open set voice"; the music toggle is saved under the
         /// mediator's key and the exit button closes the panel.

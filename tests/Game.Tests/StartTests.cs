@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class StartTests
+    public class StartTests : IClassFixture<Stands>
     {
         [Fact]
         public void StartReachesTheLoginView()

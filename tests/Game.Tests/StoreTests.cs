@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class StoreTests
+    public class StoreTests : IClassFixture<Stands>
     {
         const string Store = "Main/store/", Items = Store + "cz_netpage/panel/gird/", PayTypes = Store + "cznetPanel/PayTypeview/table/";
         const string Purse = Store + "Bottom/info/LableDou", Alert = "Main/alert/base/";

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class TaskTests
+    public class TaskTests : IClassFixture<Stands>
     {
         static readonly string Own = "k" + (DateTime.Now.Ticks % 100000000);
 

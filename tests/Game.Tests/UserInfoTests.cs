@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class UserInfoTests
+    public class UserInfoTests : IClassFixture<Stands>
     {
         const string Info = "Main/userinfo/", Alert = "Main/alert/base/", Bind = "Main/bindingnum/";
         const string Box = "Main/safebox/SafeBoxPanel/", Bag = "Main/backpack/BackPackPanel/";
