@@ -307,6 +307,14 @@ namespace Common
 
         protected override void Refresh()
         {
+            lock (_consolePrepare)
+            {
+                if (_consolePrepare.Count > 0)
+                {
+                    Main.instance.StartCoroutine(AddRangeHistory(new List<LogRecord>(_consolePrepare)));
+                    _consolePrepare.Clear();
+                }
+            }
             if (IsEnabled(DisplayMask.CONSOLE))
             {
                 _consoleRect = GUI.Window(0, _consoleRect, ShowConsole, string.Empty);
@@ -690,8 +698,16 @@ namespace Common
             ClearUserCommand();
         }
         
+        /// <summary>
+        /// Lines from any thread wait in _consolePrepare; the console moves them to its display on
+        /// the main thread (Refresh).
+        /// </summary>
         protected void Log(string textStr, LogLevel level)
         {
+            lock (_consolePrepare)
+            {
+                _consolePrepare.Add(new LogRecord { level = level, message = textStr });
+            }
         }
 
 
@@ -756,6 +772,7 @@ namespace Common
 
         public static void Log(string content)
         {
+            instance.Log(content, LogLevel.Normal);
         }
 
         public static void LogThread(string content)
@@ -770,29 +787,36 @@ namespace Common
 
         public static void LogResult(string content)
         {
+            instance.Log(content, LogLevel.Result);
         }
 
         public static void LogNotice(string content)
         {
+            instance.Log(content, LogLevel.Notice);
         }
 
         public static void LogNoticeA(string content)
         {
+            instance.Log(content, LogLevel.NoticeA);
         }
 
         public static void LogNoticeB(string content)
         {
+            instance.Log(content, LogLevel.NoticeB);
         }
 
         public static void LogWarning(string content)
         {
+            instance.Log(content, LogLevel.Warning);
         }
 
         public static void LogError(string content)
         {
+            instance.Log(content, LogLevel.Error);
         }
         public static void LogCritical(string content)
         {
+            instance.Log(content, LogLevel.Critical);
         }
 
 

@@ -1,7 +1,7 @@
 // Project's own (missing from the first commit), written from its caller WindowframeMediator:
 // the Win32 calls (user32.dll) behind the hall's own window frame: finding windows, moving,
 // minimising, the cursor position, and WM_COPYDATA to the companion light window.
-// These are Windows calls; elsewhere they fail and the callers decide.
+// These are Windows calls; elsewhere they answer as Windows does when there is no such window.
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
@@ -47,39 +47,79 @@ namespace GameHall
 		const int WS_CAPTION = 0x00C00000;
 		const int WS_THICKFRAME = 0x00040000;
 
-		[DllImport("user32.dll")]
-		public static extern int FindWindow(string lpClassName, string lpWindowName);
+		/// <summary>
+		/// Whether user32 is there; elsewhere each call answers as Windows does when there is no such
+		/// window (no handle, nothing moved), so that the callers take their own path.
+		/// </summary>
+		static readonly bool hasUser32 = Environment.OSVersion.Platform == PlatformID.Win32NT;
 
-		[DllImport("user32.dll")]
-		public static extern IntPtr GetForegroundWindow();
+		public static int FindWindow(string lpClassName, string lpWindowName)
+		{
+			return hasUser32 ? User32.FindWindow(lpClassName, lpWindowName) : 0;
+		}
 
-		[DllImport("user32.dll")]
-		public static extern bool SetWindowPos(IntPtr hWnd, int hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
+		public static IntPtr GetForegroundWindow()
+		{
+			return hasUser32 ? User32.GetForegroundWindow() : IntPtr.Zero;
+		}
 
-		[DllImport("user32.dll")]
-		public static extern bool ShowWindow(IntPtr hWnd, uint nCmdShow);
+		public static bool SetWindowPos(IntPtr hWnd, int hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags)
+		{
+			return hasUser32 && User32.SetWindowPos(hWnd, hWndInsertAfter, X, Y, cx, cy, uFlags);
+		}
 
-		[DllImport("user32.dll")]
-		public static extern bool GetCursorPos(out Point lpPoint);
+		public static bool ShowWindow(IntPtr hWnd, uint nCmdShow)
+		{
+			return hasUser32 && User32.ShowWindow(hWnd, nCmdShow);
+		}
 
-		[DllImport("user32.dll")]
-		public static extern bool GetWindowRect(IntPtr hWnd, ref RECT lpRect);
+		public static bool GetCursorPos(out Point lpPoint)
+		{
+			lpPoint = Point.Empty;
+			return hasUser32 && User32.GetCursorPos(out lpPoint);
+		}
 
-		[DllImport("user32.dll")]
-		static extern int SendMessage(int hWnd, int Msg, int wParam, ref COPYDATASTRUCT lParam);
+		public static bool GetWindowRect(IntPtr hWnd, ref RECT lpRect)
+		{
+			return hasUser32 && User32.GetWindowRect(hWnd, ref lpRect);
+		}
 
-		[DllImport("user32.dll")]
-		static extern int GetWindowLong(IntPtr hWnd, int nIndex);
+		static class User32
+		{
+			[DllImport("user32.dll")]
+			public static extern int FindWindow(string lpClassName, string lpWindowName);
 
-		[DllImport("user32.dll")]
-		static extern int SetWindowLong(IntPtr hWnd, int nIndex, int dwNewLong);
+			[DllImport("user32.dll")]
+			public static extern IntPtr GetForegroundWindow();
+
+			[DllImport("user32.dll")]
+			public static extern bool SetWindowPos(IntPtr hWnd, int hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
+
+			[DllImport("user32.dll")]
+			public static extern bool ShowWindow(IntPtr hWnd, uint nCmdShow);
+
+			[DllImport("user32.dll")]
+			public static extern bool GetCursorPos(out Point lpPoint);
+
+			[DllImport("user32.dll")]
+			public static extern bool GetWindowRect(IntPtr hWnd, ref RECT lpRect);
+
+			[DllImport("user32.dll")]
+			public static extern int SendMessage(int hWnd, int Msg, int wParam, ref COPYDATASTRUCT lParam);
+
+			[DllImport("user32.dll")]
+			public static extern int GetWindowLong(IntPtr hWnd, int nIndex);
+
+			[DllImport("user32.dll")]
+			public static extern int SetWindowLong(IntPtr hWnd, int nIndex, int dwNewLong);
+		}
 
 		/// <summary>
 		/// Sends the text to the window as WM_COPYDATA.
 		/// </summary>
 		public static int SendMessageToWinform(int hWnd, COPYDATASTRUCT data)
 		{
-			return SendMessage(hWnd, WM_COPYDATA, 0, ref data);
+			return hasUser32 ? User32.SendMessage(hWnd, WM_COPYDATA, 0, ref data) : 0;
 		}
 
 		/// <summary>
@@ -88,9 +128,10 @@ namespace GameHall
 		/// </summary>
 		public static void Create()
 		{
+			if (!hasUser32) return;
 			IntPtr hWnd = GetForegroundWindow();
-			int style = GetWindowLong(hWnd, GWL_STYLE);
-			SetWindowLong(hWnd, GWL_STYLE, style & ~WS_CAPTION & ~WS_THICKFRAME);
+			int style = User32.GetWindowLong(hWnd, GWL_STYLE);
+			User32.SetWindowLong(hWnd, GWL_STYLE, style & ~WS_CAPTION & ~WS_THICKFRAME);
 			SetWindowPos(hWnd, 0, 0, 0, 0, 0, (uint)(SWP_FLAGS.SWP_NOMOVE | SWP_FLAGS.SWP_NOSIZE | SWP_FLAGS.SWP_NOZORDER | SWP_FLAGS.SWP_FRAMECHANGED));
 		}
 	}

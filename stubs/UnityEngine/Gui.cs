@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): IMGUI (GUI, GUILayout, styles, skin, Event, TextEditor) that draws nothing; TextField takes text fed by EngineLoop; Window runs its function at once.
+// Engine stand-in (not Unity): IMGUI (GUI, GUILayout, styles, skin, Event, TextEditor) that draws nothing (a Label's text is kept for the frame's EngineLoop.GuiLabels); TextField takes text fed by EngineLoop; Window runs its function at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -232,12 +232,12 @@ namespace UnityEngine
 
         static string T(GUIContent c) { return c == null ? "" : c.text; }
 
-        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, string text) { EngineLoop.guiLabels.Add(text); }
         public static void Label(Rect position, Texture image) { }
-        public static void Label(Rect position, GUIContent content) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static void Label(Rect position, GUIContent content) { EngineLoop.guiLabels.Add(content.text); }
+        public static void Label(Rect position, string text, GUIStyle style) { EngineLoop.guiLabels.Add(text); }
         public static void Label(Rect position, Texture image, GUIStyle style) { }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { }
+        public static void Label(Rect position, GUIContent content, GUIStyle style) { EngineLoop.guiLabels.Add(content.text); }
         public static void Box(Rect position, string text) { }
         public static void Box(Rect position, Texture image) { }
         public static void Box(Rect position, GUIContent content) { }

@@ -33,10 +33,13 @@ namespace UnityEngine
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Animation> animations = new List<Animation>();
         static string nextTextField;
+        internal static readonly List<string> guiLabels = new List<string>();
         static float s_fixedAcc;
 
         public static bool QuitRequested { get; set; }
         public static GameObject[] Roots { get { return RootList().ToArray(); } }
+        /// <summary>The texts of the IMGUI labels drawn in the last frame.</summary>
+        public static string[] GuiLabels { get { return guiLabels.ToArray(); } }
 
         public static void SetDataPath(string path) { Application.s_dataPath = path; }
         public static void SetPersistentDataPath(string path) { Application.s_persistentDataPath = path; PlayerPrefs.Unload(); }
@@ -80,6 +83,7 @@ namespace UnityEngine
             RunCoroutines(false);
             foreach (var b in list) if (b.started && Live(b) && b.isActiveAndEnabled) Call(b, "LateUpdate");
             Event.s_current = Input.CurrentEvent();
+            guiLabels.Clear();
             foreach (var b in behaviours.ToArray()) if (Live(b) && b.isActiveAndEnabled && b.awoken) Call(b, "OnGUI");
             RunCoroutines(true);
             ProcessDestroys();

@@ -1,7 +1,7 @@
 // Player stand-in (not Unity's player): sets Application.dataPath to the repo's data/ folder, creates the
 // start object "Main" with the project's Main component, runs frames about 30 times a second, and runs the
 // commands typed on stdin between frames: tree [PATH], click PATH, type PATH TEXT, key NAME, gui TEXT,
-// wait SECONDS, quit.
+// labels (the IMGUI labels of the last frame), wait SECONDS, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -135,8 +135,11 @@ namespace UnityPlayer
                     EngineLoop.SetNextTextField(rest);
                     Console.WriteLine("next text field: " + rest);
                     return true;
+                case "labels":
+                    foreach (string label in EngineLoop.GuiLabels) Console.WriteLine("label: " + label);
+                    return true;
                 default:
-                    Console.WriteLine("unknown command: " + name + " (tree [PATH], click PATH, type PATH TEXT, key NAME, gui TEXT, wait SECONDS, quit)");
+                    Console.WriteLine("unknown command: " + name + " (tree [PATH], click PATH, type PATH TEXT, key NAME, gui TEXT, labels, wait SECONDS, quit)");
                     return true;
             }
         }

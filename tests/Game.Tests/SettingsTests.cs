@@ -53,6 +53,22 @@ namespace Game.Tests
             Assert.Equal(960, Screen.width);
         }
 
+        /// The window frame's close button ends the program.
+        [Fact]
+        public void WindowFrameCloseEndsTheProgram()
+        {
+            App.Start();
+            App.Click("Main/Windows(Clone)/RightTop/Btn_close");
+            try
+            {
+                Assert.True(EngineLoop.QuitRequested);
+            }
+            finally
+            {
+                EngineLoop.QuitRequested = false;
+            }
+        }
+
         /// A support request that gets no answer raises "oper network delay": an alert offers to
         /// log in again or retry, and retry closes it.
         [Fact]
@@ -119,7 +135,8 @@ namespace Game.Tests
             Assert.Equal(!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")), saved.Value);
         }
 
-        /// The menu key opens the console; a typed line and Return run the named method.
+        /// The menu key opens the console; a typed line and Return run the named method, and the
+        /// console shows the answer to an unknown one.
         [Fact]
         public void ConsoleRunsATypedCommand()
         {
@@ -132,6 +149,7 @@ namespace Game.Tests
                 Run("timescale 0.5");
                 App.Assert(() => Time.timeScale == 0.5f, "timescale runs");
                 Run("nosuch");
+                App.Assert(() => EngineLoop.GuiLabels.Any(l => l.StartsWith("No such command! (nosuch)")), "the console shows the unknown command");
                 Run("unpause");
                 App.Assert(() => Time.timeScale == 1f, "unpause runs");
             }
