@@ -67,8 +67,8 @@ namespace JinHuaBar
         private float[] angles4 = new float[] { 0, -30f, -23f, -9f, 15f };
 
         /// <summary>
-        /// Only the last delegate created is kept, so RemoveOnFinished can detach that one instance
-        /// only; earlier instances stay on their tweens until those tweens are reused.
+        /// Only the last delegate created is kept; RemoveOnFinished with it detaches every chip's,
+        /// as delegates with the same target and method name are equal.
         /// </summary>
         private EventDelegate eDelegate;
         private Action backChipComplete;
@@ -424,9 +424,8 @@ namespace JinHuaBar
                 // stops the callback.
                 eDelegate.methodName = "Complete";
                 eDelegate.target = this;
-                // Every chip's tween fires Complete, but the first call clears the list and
-                // detaches the current delegate, so later calls find an empty list. The
-                // back-complete callback is then already null and does not repeat.
+                // The first chip back fires Complete, which clears the list and detaches every
+                // chip's delegate, so the back-complete callback does not repeat.
                 tweenPositionBack.onFinished.Add(eDelegate);
                 tweenPositionBack.method = UITweener.Method.EaseIn;
             }

@@ -29,6 +29,15 @@ public class EventDelegate
 		if (m != null) m.Invoke(target, null);
 	}
 
+	/// <summary>As in NGUI, two delegates with the same target and method name are equal.</summary>
+	public override bool Equals(object obj)
+	{
+		EventDelegate other = obj as EventDelegate;
+		return other != null && (mCallback != null ? mCallback == other.mCallback : other.mCallback == null && target == other.target && methodName == other.methodName);
+	}
+
+	public override int GetHashCode() { return (methodName ?? string.Empty).GetHashCode(); }
+
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
