@@ -288,7 +288,7 @@ namespace UnityEngine
         // A blank stand-in asset of the asked type; text assets carry the given bytes. A text bundle's
         // lines after the first name the child paths that its placeholder prefab holds; "PATH#CLIP
         // FUNCTION@TIME ..." gives that child's animation clip and its events; "-SCRIPT" names a
-        // component that the prefab's root lacks (which the code adds itself).
+        // component that the prefab lacks, root and children (which the code adds itself).
         public static Object Make(Type type, string name, byte[] bytes)
         {
             if (type == typeof(GameObject)) return Layout(GameObject.CreateAsset(name), bytes);

@@ -111,6 +111,7 @@ namespace UnityEngine
                 {
                     var g = GameObject.CreatePlaceholder(seg);
                     g.layer = go.layer;
+                    g.lacks = t.go.lacks;
                     g.transform.Attach(t);
                     next = g.transform;
                 }
