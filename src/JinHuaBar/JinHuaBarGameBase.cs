@@ -580,9 +580,9 @@ namespace JinHuaBar
             {
                 msgDataArray[i] = Convert.ToInt32(data[i]);
             }
-            // Payload order is challenger seat, winner seat, an unused third field, and then flod.
-            // If seat 0 appears as challenger or winner and does not equal flod, the local player
-            // is flagged so the start button is hidden at showdown.
+            // Payload order is challenger seat, the seat it compares with, the challenger's bet,
+            // and then the winner (as the desk view reads it). If seat 0 is one of the two and is
+            // not the winner, the local player is flagged so the start button is hidden at showdown.
             int beSeter = msgDataArray[0];
             int winSeat = msgDataArray[1];
             int flod = msgDataArray[3];

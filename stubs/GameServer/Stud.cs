@@ -3,9 +3,10 @@
 // tables. Every seat antes the base score; a round ends when each seat still in has acted since
 // the last raise; the last seat left, or the best hand at the end, takes the pot. Messages as
 // JinHuaBarGameBase / ShowhandGameBase read them: F deals, Z the table money, J whose turn (with
-// the user's buttons and amounts), K the actions (K0 bets and folds, K1 looks, K2 compares, K3 the
-// winners), V the shown hands, L each seat's net money. The user may look or fold at any time; a
-// bet that the turn does not allow is refused by offering the turn again.
+// the user's buttons and amounts), K the actions (K0 bets and folds, K1 looks, K2 compares: the
+// challenger, the other seat, the bet, the winner; K3 the winners), V the shown hands, L each
+// seat's net money. The user may look or fold at any time; a bet that the turn does not allow is
+// refused by offering the turn again.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -304,7 +305,7 @@ namespace GameServer
             int win = Value(cards[s], false) > Value(cards[other], false) ? s : other;
             compareLoser = win == s ? other : s;
             inHand[compareLoser] = false;
-            Send("K2" + s + "," + win + ",0," + compareLoser);
+            Send("K2" + s + "," + other + "," + pay + "," + win);
             SendMoney();
             waitAnim = true;
             After(4, AfterCompare);
