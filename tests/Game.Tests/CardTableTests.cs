@@ -10,18 +10,19 @@ using Xunit;
 namespace Game.Tests
 {
     /// JinHua and Showhand played from the lobby against the server stand-in's players: sit, deal,
-    /// a bet at each of the user's turns, the settlement, then leaving after the hand for the lobby.
+    /// a bet at each of the user's turns, the settlement, the next hand, a fold, then leaving after
+    /// the third hand for the lobby.
     public class CardTableTests : IClassFixture<Stands>
     {
         const string Menu = "Main/jinhuabargamemenu/Panel/";
 
         [Fact]
-        public void JinHuaHandFromTheLobby()
+        public void JinHuaHandsFromTheLobby()
         {
             var state = GameFacade.Instance.RetrieveProxy(JinHuaBarPlayerGameStateProxy.NAME) as JinHuaBarPlayerGameStateProxy;
             var settlement = GameFacade.Instance.RetrieveProxy(JinHuaBarSettlementOfAccountsProxy.NAME) as JinHuaBarSettlementOfAccountsProxy;
             bool looked = false;
-            PlayFromTheLobby(GameId_Type.GameId_Type_JinHua, () => state.UserTalkData, () => settlement.Fens, () => state.GetPlayerState(0), () => state.BottomPool, talk =>
+            PlayFromTheLobby(GameId_Type.GameId_Type_JinHua, "zjh", () => state.UserTalkData, () => settlement.Fens, () => state.GetPlayerState(0), () => state.BottomPool, talk =>
             {
                 looked |= state.IsMingPai;
                 return Menu + (state.IsMingPai ? "zjh/Right/opeator/Button_rise_call" : "zjh/Left/Button_lookcard");
@@ -30,11 +31,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShowhandHandFromTheLobby()
+        public void ShowhandHandsFromTheLobby()
         {
             var state = GameFacade.Instance.RetrieveProxy(Showhand.ShowhandPlayerGameStateProxy.NAME) as Showhand.ShowhandPlayerGameStateProxy;
             var settlement = GameFacade.Instance.RetrieveProxy(Showhand.ShowhandSettlementOfAccountsProxy.NAME) as Showhand.ShowhandSettlementOfAccountsProxy;
-            PlayFromTheLobby(GameId_Type.GameId_Type_Showhand, () => state.UserTalkData, () => settlement.Fens, () => state.GetPlayerState(0), () => state.BottomPool,
+            PlayFromTheLobby(GameId_Type.GameId_Type_Showhand, "sh", () => state.UserTalkData, () => settlement.Fens, () => state.GetPlayerState(0), () => state.BottomPool,
                 talk => Menu + (talk.CheckBtnEnable ? "sh/Right/opeator/Button_check" : "sh/Right/opeator/Button_call"));
         }
 
@@ -59,31 +60,47 @@ namespace Game.Tests
             App.Assert(() => App.Find("Main/lobby/bottomleft/Label_gold") != null && App.Find("Main/jinhuabardesk") == null, "back in the lobby");
         }
 
-        /// Enters the game's first room, answers each turn of the user with the button given, asks to
-        /// leave after the hand, and checks that the table shows the user's bets in the pot and the purse
-        /// less them, and that the settled score moved the money.
-        static void PlayFromTheLobby(GameId_Type game, Func<UserTalkData> talk, Func<int[]> scores, Func<JinHuaBar.PlayerState> mine, Func<int> pot, Func<UserTalkData, string> bet)
+        /// Enters the game's first room and plays three hands, answering each turn of the user with the
+        /// button given but looking and folding in the second hand, which shows the exit button; asks
+        /// to leave during the third. Checks that the table shows the user's bets in the pot and the
+        /// purse less them, and that each settled score moved the money.
+        static void PlayFromTheLobby(GameId_Type game, string panel, Func<UserTalkData> talk, Func<int[]> scores, Func<JinHuaBar.PlayerState> mine, Func<int> pot, Func<UserTalkData, string> bet)
         {
             Session.Lobby();
-            int money = GameClient.GetMyCurMoney();
-            int[] before = scores();
             EnterRoom(game);
             App.Assert(() => App.Find(Menu + "public/Right/Toggle_Exit") != null, "the table shows");
-            App.Click(Menu + "public/Right/Toggle_Exit");
-
             UserTalkData answered = talk();
-            Run(() => scores() != before, 120, "the hand ends with the settlement", () =>
+            for (int hand = 1; hand <= 3; hand++)
             {
-                UserTalkData t = talk();
-                if (t != null && t != answered && t.Seat == 0)
+                int money = GameClient.GetMyCurMoney();
+                int[] before = scores();
+                if (hand == 3)
                 {
+                    App.Assert(() => App.Find(Menu + "public/Right/Toggle_Exit") != null, "the third hand is dealt");
+                    App.Click(Menu + "public/Right/Toggle_Exit");
+                }
+                bool folded = false;
+                Run(() => scores() != before, 120, "hand " + hand + " ends with the settlement", () =>
+                {
+                    UserTalkData t = talk();
+                    if (t == null || t == answered || t.Seat != 0 || folded)
+                        return;
                     answered = t;
                     Assert.Equal(money, mine().betChipCount + mine().handChipCount);
                     Assert.InRange(mine().betChipCount, 1, pot());
-                    App.Click(bet(t));
-                }
-            });
-            App.Assert(() => GameClient.GetMyCurMoney() == money + scores()[0], "the settled score moves the money");
+                    if (hand != 2)
+                    {
+                        App.Click(bet(t));
+                        return;
+                    }
+                    App.Click(Menu + panel + "/Left/Button_lookcard");
+                    App.Assert(() => App.Find(Menu + panel + "/Left/Button_flodcard") != null, "the fold button shows");
+                    App.Click(Menu + panel + "/Left/Button_flodcard");
+                    folded = true;
+                    App.Assert(() => App.Find(Menu + "public/leftbottom/Button_Exit") != null, "the exit button shows after the fold");
+                });
+                App.Assert(() => GameClient.GetMyCurMoney() == money + scores()[0], "the settled score moves the money");
+            }
 
             Run(() => App.Find(Menu + "public/leftbottom/Button_Exit") != null, 20, "the table is left after the hand", () => { });
             App.Click(Menu + "public/leftbottom/Button_Exit");
