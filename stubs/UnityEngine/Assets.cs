@@ -287,7 +287,9 @@ namespace UnityEngine
     {
         // A blank stand-in asset of the asked type; text assets carry the given bytes. A text bundle's
         // lines after the first name the child paths that its placeholder prefab holds; "PATH#CLIP
-        // FUNCTION@TIME ..." gives that child's animation clip and its events; "-SCRIPT" names a
+        // FUNCTION@TIME ..." gives that child's animation clip and its events, "PATH>CLIP FUNCTION@TIME
+        // ..." the clip that its animator plays as it starts; "PATH:SCRIPT.FIELD PATH ..." lists objects
+        // of the prefab in that list field of the child's script (a type's full name); "-SCRIPT" names a
         // component that the prefab's root lacks (which the code adds itself).
         public static Object Make(Type type, string name, byte[] bytes)
         {
@@ -321,18 +323,29 @@ namespace UnityEngine
                 if (l.StartsWith("-")) (go.lacks = go.lacks ?? new HashSet<string>()).Add(l.Substring(1));
                 else if (l.Length > 0)
                 {
-                    string[] w = l.Split('#');
-                    var child = go.transform.FindPath(w[0], true).gameObject;
-                    if (w.Length > 1) Clip(child, w[1].Split(' '));
+                    string[] w = l.Split(' '), head = w[0].Split('#', '>', ':');
+                    var child = go.transform.FindPath(head[0], true).gameObject;
+                    char kind = head.Length > 1 ? w[0][head[0].Length] : ' ';
+                    if (kind == '#') child.GetComponent<Animation>().AddClip(Clip(head[1], w), head[1]);
+                    else if (kind == '>') child.GetComponent<Animator>().clip = Clip(head[1], w);
+                    else if (kind == ':') List(go, child, head[1], w.Skip(1));
                 }
             }
             return go;
         }
 
-        static void Clip(GameObject go, string[] w)
+        static AnimationClip Clip(string name, string[] w)
         {
             var events = w.Skip(1).Select(e => e.Split('@')).Select(e => new AnimationEvent { functionName = e[0], time = float.Parse(e[1], CultureInfo.InvariantCulture) });
-            go.GetComponent<Animation>().AddClip(new AnimationClip { name = w[0], events = events.OrderBy(e => e.time).ToArray() }, w[0]);
+            return new AnimationClip { name = name, events = events.OrderBy(e => e.time).ToArray() };
+        }
+
+        static void List(GameObject root, GameObject child, string scriptField, IEnumerable<string> paths)
+        {
+            int dot = scriptField.LastIndexOf('.');
+            var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(scriptField.Substring(0, dot))).First(t => t != null);
+            var list = (System.Collections.IList)type.GetField(scriptField.Substring(dot + 1)).GetValue(child.GetComponent(type));
+            foreach (var p in paths) list.Add(root.transform.FindPath(p, true).gameObject);
         }
     }
 

@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): built-in components (renderers, camera, animation, audio, particles, light, colliders) that render and play nothing; an animation sends its clip's events.
+// Engine stand-in (not Unity): built-in components (renderers, camera, animation, audio, particles, light, colliders) that render and play nothing; an animation or animator sends its clip's events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -131,9 +131,6 @@ namespace UnityEngine
     public class Animation : Behaviour, IEnumerable
     {
         List<AnimationState> states = new List<AnimationState>();
-        AnimationClip playing;
-        float playTime;
-        int fired;
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
@@ -157,27 +154,9 @@ namespace UnityEngine
         }
         public bool Play() { return true; }
         // A clip's events are sent to the object as its play reaches their times.
-        public bool Play(string animation)
-        {
-            var s = State(animation);
-            playing = s != null && s.clip != null && s.clip.events.Length > 0 ? s.clip : null;
-            playTime = 0f;
-            fired = 0;
-            if (playing != null) EngineLoop.Animate(this);
-            return true;
-        }
-        internal bool Advance(float deltaTime)
-        {
-            var clip = playing;
-            if (clip == null || destroyed || !gameObject.activeInHierarchy) return false;
-            playTime += deltaTime;
-            while (playing == clip && fired < clip.events.Length && clip.events[fired].time <= playTime)
-                gameObject.SendMessage(clip.events[fired++].functionName, SendMessageOptions.DontRequireReceiver);
-            if (playing == clip && fired == clip.events.Length) playing = null;
-            return playing != null;
-        }
-        public void Stop() { playing = null; }
-        public void Stop(string name) { if (playing != null && GetClip(name) == playing) playing = null; }
+        public bool Play(string animation) { var s = State(animation); EngineLoop.PlayClip(this, s == null ? null : s.clip); return true; }
+        public void Stop() { EngineLoop.StopClip(this, null); }
+        public void Stop(string name) { var c = GetClip(name); if (c != null) EngineLoop.StopClip(this, c); }
         public void Rewind() { }
         public void Rewind(string name) { }
         public void Sample() { }
@@ -191,6 +170,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        /// <summary>Stand-in only: the clip of its default state (a placeholder's), played as it starts.</summary>
+        internal AnimationClip clip;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { normalizedTime = 1f }; }
         public float speed { get; set; } = 1f;
         public AnimatorUpdateMode updateMode { get; set; }

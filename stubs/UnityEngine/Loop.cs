@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): the frame loop (messages, coroutines, invokes, destroys) and its feed for the player and tests.
+// Engine stand-in (not Unity): the frame loop (messages, coroutines, invokes, clips, destroys) and its feed for the player and tests.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,7 +31,8 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         class InvokeEntry { public MonoBehaviour owner; public string name; public float time, rate; }
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-        static readonly List<Animation> animations = new List<Animation>();
+        class Play { public Behaviour owner; public AnimationClip clip; public float time; public int fired; }
+        static readonly List<Play> plays = new List<Play>();
         static string nextTextField;
         static float s_fixedAcc;
 
@@ -54,7 +55,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var r in objects.Where(o => o.transform._parent == null).ToArray()) DestroyNow(r);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear(); animations.Clear();
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear(); plays.Clear();
             nextTextField = null;
             s_fixedAcc = 0;
             Event.s_current = null;
@@ -76,7 +77,7 @@ namespace UnityEngine
                 foreach (var b in list) if (b.started && Live(b) && b.isActiveAndEnabled) Call(b, "FixedUpdate");
             foreach (var b in list) if (b.started && Live(b) && b.isActiveAndEnabled) Call(b, "Update");
             RunInvokes();
-            foreach (var a in animations.ToArray()) if (!a.Advance(deltaTime)) animations.Remove(a);
+            RunPlays(deltaTime);
             RunCoroutines(false);
             foreach (var b in list) if (b.started && Live(b) && b.isActiveAndEnabled) Call(b, "LateUpdate");
             Event.s_current = Input.CurrentEvent();
@@ -129,12 +130,12 @@ namespace UnityEngine
             if (c.destroyed) return;
             if (!c.awoken) { c.awoken = true; Call(c, "Awake"); }
             var b = c as Behaviour;
-            if (b != null && b.enabled && !c.enabledCalled && !c.destroyed && c.go.activeInHierarchy) { c.enabledCalled = true; Call(c, "OnEnable"); }
+            if (b != null && b.enabled && !c.enabledCalled && !c.destroyed && c.go.activeInHierarchy) { c.enabledCalled = true; Call(c, "OnEnable"); Started(b); }
         }
 
         internal static void SetEnabledState(Behaviour b, bool on)
         {
-            if (on && !b.enabledCalled) { b.enabledCalled = true; Call(b, "OnEnable"); }
+            if (on && !b.enabledCalled) { b.enabledCalled = true; Call(b, "OnEnable"); Started(b); }
             else if (!on && b.enabledCalled) { b.enabledCalled = false; Call(b, "OnDisable"); }
         }
 
@@ -289,7 +290,29 @@ namespace UnityEngine
             }
         }
 
-        internal static void Animate(Animation a) { if (!animations.Contains(a)) animations.Add(a); }
+        // ---- clips: an Animator starts its clip as it is enabled with its object active, an Animation
+        // on Play; the clip's events go to the object as the play reaches their times.
+        static void Started(Behaviour b) { var a = b as Animator; if (a != null) PlayClip(a, a.clip); }
+
+        internal static void PlayClip(Behaviour owner, AnimationClip clip)
+        {
+            StopClip(owner, null);
+            if (clip != null && clip.events.Length > 0) plays.Add(new Play { owner = owner, clip = clip });
+        }
+
+        internal static void StopClip(Behaviour owner, AnimationClip clip) { plays.RemoveAll(p => p.owner == (object)owner && (clip == null || p.clip == clip)); }
+
+        static void RunPlays(float deltaTime)
+        {
+            foreach (var p in plays.ToArray())
+            {
+                if (!plays.Contains(p) || !Live(p.owner) || !p.owner.isActiveAndEnabled) { plays.Remove(p); continue; }
+                p.time += deltaTime;
+                while (plays.Contains(p) && p.fired < p.clip.events.Length && p.clip.events[p.fired].time <= p.time)
+                    p.owner.gameObject.SendMessage(p.clip.events[p.fired++].functionName, SendMessageOptions.DontRequireReceiver);
+                if (p.fired == p.clip.events.Length) plays.Remove(p);
+            }
+        }
 
         // ---- destruction
         internal static void ScheduleDestroy(Object o, float t) { pendingDestroy.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }
