@@ -7,7 +7,7 @@
 // hands "V" and the settlement "L". The user answers with "K<action>,<tile>" (0 discard, 1 pung,
 // 2 kong, 8 win, 9/11 pass). Before the deal of a normal four-player room the side bets go round
 // ("H" asks, "I" answers and shows); a turn left to run out puts the user in auto-play ("T1", "Q"
-// cancels it); the next hand starts by itself 15 s after a hand unless the user asks first.
+// cancels it); the next hand starts by itself 30 s after a hand unless the user asks first.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +16,8 @@ namespace GameServer
 {
     public class MahjongTable : Table
     {
+        /// <summary>The tiles that each deal takes first, in order (the start argument "wall"); the rest are shuffled.</summary>
+        public static List<int> Wall = new List<int>();
         static readonly string[] winds = { "东", "南", "西", "北" };
         List<int> wall;
         List<int>[] hands;
@@ -37,6 +39,8 @@ namespace GameServer
         {
             IEnumerable<int> kinds = N == 2 ? Enumerable.Range(10, 9).Concat(Enumerable.Range(30, 7)) : new[] { 0, 10, 20 }.SelectMany(s => Enumerable.Range(s, 9)).Concat(Enumerable.Range(30, 7));
             wall = Shuffled(kinds.SelectMany(k => Enumerable.Repeat(k, 4)));
+            Wall.ForEach(t => wall.Remove(t));
+            wall.InsertRange(0, Wall);
             hands = new List<int>[N];
             melds = new List<int[]>[N];
             banker = banker < 0 ? Program.Rnd.Next(N) : banker;
@@ -420,7 +424,7 @@ namespace GameServer
             else
                 Send("L" + seat + ";" + from + ";" + string.Join(";", paid) + ";0;0;0;0;" + cards + ";" + (tile < 0 ? "-" : T(tile)) + ";0;" + fanText + ";" + gangs);
             if (!Room.IsMatch() || Human != null && Human.MatchMode != 0)
-                NextAfter(15);
+                NextAfter(30);
         }
 
         /// <summary>The user leaves at the end of a hand (end action 3): stood up, still in the room,

@@ -2,7 +2,8 @@
 // format of stubs/PeldaVio/Comm (4-byte big-endian length + UTF-8 text frames; "Method^argc^flags^args"
 // messages) and the rooms, read from the shipped config (config_list.txt, game_list, each game's room
 // table) or, when it is missing, from a small list of its own.
-// Run: GameServer.exe [loginPort] [supportPort] [configDir]; one line a request goes to stdout, and
+// Run: GameServer.exe [loginPort] [supportPort] [configDir] [wall] (wall: the tiles that each mahjong
+// deal takes first, e.g. 10,10,10,11); one line a request goes to stdout, and
 // the codes that a real server would send by SMS go to stdout and to <temp>/gameserver-sms-<loginPort>.txt.
 using System;
 using System.Collections.Generic;
@@ -29,6 +30,8 @@ namespace GameServer
             int support = args.Length > 1 ? int.Parse(args[1]) : 9200;
             SmsFile = Path.Combine(Path.GetTempPath(), "gameserver-sms-" + login + ".txt");
             Rooms.Load(args.Length > 2 ? args[2] : FindConfig());
+            if (args.Length > 3)
+                MahjongTable.Wall = args[3].Split(',').Select(int.Parse).ToList();
             Listen(login, c => new Session(c).Run());
             Listen(support, Support.Serve);
             Log("login server on 127.0.0.1:" + login + ", support server on 127.0.0.1:" + support + ", " + Rooms.All.Count + " rooms");
