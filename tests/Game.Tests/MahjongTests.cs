@@ -70,24 +70,18 @@ namespace Game.Tests
             return table;
         }
 
-        /// After the hand, the user asked to leave the table: stood up in the room, or (after a win)
-        /// back by the notification of the settlement's return button.
+        /// After the hand, the user asked to leave the table: stood up in the room when the settlement
+        /// is over, and offered the way back.
         internal static void BackToTheLobby(MahjongGameProxy table)
         {
-            if (table.CurInfo.WinSite == -1)
+            if (table.CurInfo.WinSite != -1)
             {
-                Wait(() => Shown("Main/settlement/Panel_fen/btn_return"), 20, "after a drawn hand the user is stood up and offered the way back");
-                App.Click("Main/settlement/Panel_fen/btn_return");
-            }
-            else
-            {
-                // After a win the settlement's return button comes at the end of its prefab's
-                // animation events, which the placeholder views do not raise.
                 PlayerProxy players = (PlayerProxy)GameFacade.Instance.RetrieveProxy(PlayerProxy.NAME);
                 UILabel winner = App.Find("Main/settlement").transform.Find("Panel_fan/Label_win").GetComponent<UILabel>();
                 Assert.Contains(players.Players[(PlayerSite)table.CurInfo.WinSite].username, winner.text);
-                GameFacade.Instance.SendNotification("back lobby");
             }
+            Wait(() => Shown("Main/settlement/Panel_fen/btn_return"), 60, "after the settlement the user is stood up and offered the way back");
+            App.Click("Main/settlement/Panel_fen/btn_return");
             Wait(() => Shown("Main/lobby/bottomleft/Label_name") && !Shown("Main/handcard"), 20, "back in the lobby");
         }
 
@@ -176,43 +170,41 @@ namespace Game.Tests
         internal static bool Shown(string path) { return App.Find(path) != null; }
     }
 
-    /// A won hand in a process of its own: the user may need several hands to win, and a third hand
-    /// on one account brings the lucky card.
+    /// A won hand in a process of its own, on a server stand-in whose deals start from a set wall.
     public class MahjongWinTests : IClassFixture<Stands>
     {
-        /// The two-person room played to win: the user claims each win it is offered and otherwise
-        /// discards towards a ready hand (a win needs a lucky deal: up to seven hands). The settlement
-        /// names the user and lays out its winning hand with the winning tile; the next hand deals,
-        /// and after it the user leaves.
+        /// The user's nine tiles of a suit (1112345678999: it waits on any of them), the stand-in's
+        /// honours, an honour for the banker, then the suit: the user wins by its first draw.
+        const string Wall = "10,10,10,11,12,13,14,15,16,17,18,18,18,30,30,30,31,31,31,32,32,32,33,33,34,35,36,11,12";
+
+        /// The two-person room, the user asking to leave after each hand: the settlement names the user
+        /// and lays out its winning hand with the winning tile, then plays through to the scores and
+        /// offers continue, which seats the user at the next deal; after that hand it goes back.
         [Fact]
         public void WonHandSettlesToTheNextHand()
         {
+            Server.Start(Wall);
             Session.Lobby();
             RoomType(GameId_Type.GameId_Type_TwoPeople, "0");
             App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
             App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
             MahjongGameProxy table = (MahjongGameProxy)GameFacade.Instance.RetrieveProxy(MahjongGameProxy.NAME);
-            PlayerProxy players = (PlayerProxy)GameFacade.Instance.RetrieveProxy(PlayerProxy.NAME);
-            bool won = false;
-            for (int hand = 1; ; hand++)
+            for (int hand = 1; hand <= 2; hand++)
             {
                 Wait(() => Shown(Card + "1") && Hand().Length >= 13 && !Shown("Main/settlement"), 60, "the deal reaches the hand");
-                if (won)
-                    App.Click("Main/gamemenu/Panel_menu_exit/btn_state");
-                DateTime end = DateTime.Now.AddSeconds(240);
+                App.Click("Main/gamemenu/Panel_menu_exit/btn_state");
+                DateTime end = DateTime.Now.AddSeconds(120);
                 while (!Shown("Main/settlement") || !table.CurInfo.IsInit)
                 {
                     if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("the hand did not end");
                     StepToWin();
                 }
-                if (won) break;
-                if (table.CurInfo.WinSite != 0 && hand == 7)
-                    throw new Xunit.Sdk.XunitException("the user won none of seven hands");
-                if (table.CurInfo.WinSite != 0) continue;
-                won = true;
+                Assert.Equal(0, table.CurInfo.WinSite);
                 Transform settlement = App.Find("Main/settlement").transform;
-                Assert.Contains(players.Players[PlayerSite.MySite].username, settlement.Find("Panel_fan/Label_win").GetComponent<UILabel>().text);
                 Assert.Equal(table.CurInfo.CurCard, settlement.Find("Panel_card/card/14/Sprite").GetComponent<UISprite>().spriteName);
+                if (hand == 2) break;
+                Wait(() => Shown("Main/settlement/Panel_fen/btn_goon"), 60, "the settlement plays through to continue");
+                App.Click("Main/settlement/Panel_fen/btn_goon");
             }
             BackToTheLobby(table);
         }

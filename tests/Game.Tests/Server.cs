@@ -15,14 +15,15 @@ namespace Game.Tests
         static Process process;
         static readonly List<Action> stops = new List<Action>();
 
-        public static void Start()
+        /// wall: the tiles that each mahjong deal takes first (the stand-in's start argument), if any.
+        public static void Start(string wall = "")
         {
             App.Start();
             if (process != null) return;
             int login = FreePort(), support = FreePort();
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe");
             string config = Path.Combine(Env.Root, "data/streamingassets/WindowsEncryption/config");
-            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + login + " " + support + " \"" + config + "\"")
+            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + login + " " + support + " \"" + config + "\" " + wall)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
