@@ -28,7 +28,9 @@
 // SaveUserPosition(6 strings), GetAlmsMoney(show), GetLuckCardOk; and play actions as table
 // messages "T<tableid>|<action>" (e.g. "T5|B23").
 // When the connection drops without a logout, the client gets On_ConnectClose(1 inside a room,
-// else 0) and connect failures On_MessageBox(connectfail, ...).
+// else 0) and connect failures On_MessageBox(connectfail, ...). ReLoginGameServer (and
+// ReStartLoginGameRoom while the link is down) connects again, logs in with the last login and
+// into the current room; that hall login's On_LoginHallOk is not passed on.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -156,6 +158,7 @@ namespace PeldaVio.Comm
         LoginData login_data;
         volatile bool connected;
         int session;
+        bool rejoin;
 
         const string CLOSED = "\0closed";
         const string CONNECT_FAIL = "\0fail";
@@ -212,7 +215,8 @@ namespace PeldaVio.Comm
                 pending.Clear();
                 pending.Add(Frame.Message("LoginHall", data.login_type, data.username, data.userpsw, data.openid,
                     data.access_token, data.machinecode, data.os_type, data.device_type));
-                if (isreconn_game != 0 && cur_room != null)
+                rejoin = isreconn_game != 0 && cur_room != null;
+                if (rejoin)
                     pending.Add(Frame.Message("LoginRoom", cur_room.gameid, cur_room.room_id, 0, string.Empty));
             }
             Thread t = new Thread(() => Run(host, port, mysession));
@@ -362,6 +366,11 @@ namespace PeldaVio.Comm
             else if (frame.StartsWith("#"))
             {
                 Stores.Apply(frame.Substring(1));
+            }
+            else if (rejoin && frame.StartsWith("On_LoginHallOk^"))
+            {
+                // A reconnect's hall login: the room login sent after it answers (On_LoginOk).
+                rejoin = false;
             }
             else if (frame.StartsWith("T"))
             {
@@ -570,11 +579,13 @@ namespace PeldaVio.Comm
         }
 
         /// <summary>
-        /// Logs into the current room again.
+        /// Logs into the current room again; when the connection is down, connects again first.
         /// </summary>
         public void ReStartLoginGameRoom()
         {
-            if (cur_room != null)
+            if (stream == null)
+                ReLoginGameServer(1, 0);
+            else if (cur_room != null)
                 startLoginGameRoom(cur_room.gameid, cur_room.room_id);
         }
 
