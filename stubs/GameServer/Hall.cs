@@ -86,7 +86,8 @@ namespace GameServer
 
         void Close()
         {
-            LeaveRoom();
+            if (Table == null || !Table.Keep(this))
+                LeaveRoom();
             if (User != null && User.Online == this)
                 User.Online = null;
             Program.Log((User != null ? User.Name : "client") + " disconnected");
@@ -181,7 +182,8 @@ namespace GameServer
             if (acc.Online != null && acc.Online != this)
             {
                 acc.Online.Call("On_MessageBox", DuplicateLogin, 0, "Logged out", "The account logged in elsewhere.", "0", "-");
-                acc.Online.LeaveRoom();
+                if (acc.Online.Table == null || !acc.Online.Table.Keep(acc.Online))
+                    acc.Online.LeaveRoom();
                 acc.Online.User = null;
             }
             User = acc;
@@ -190,7 +192,8 @@ namespace GameServer
             st["client"] = new Dictionary<string, object> { { "isreconn_game", 0 } };
             State(st);
             Call("SaveLoginUserInfo", acc.Name, acc.Id, acc.Password, Program.Md5(acc.Password));
-            Call("On_LoginHallOk", "-");
+            Table kept = Table.Kept(acc, null);
+            Call("On_LoginHallOk", kept != null ? kept.Room.gameid + "," + kept.Room.room_id : "-");
         }
 
         void LoginRoom(string gameid, int roomId, int kind)
@@ -212,7 +215,7 @@ namespace GameServer
             MatchMode = 0;
             State(new Dictionary<string, object>
             {
-                { "room", r }, { "table", null }, { "client", new Dictionary<string, object> { { "isreconn_game", 0 }, { "onebase_score", r.base_score } } },
+                { "room", r }, { "table", null }, { "client", new Dictionary<string, object> { { "isreconn_game", Table.Kept(User, r) != null ? 1 : 0 }, { "onebase_score", r.base_score } } },
             });
             if (r.room_Type == 4)
                 Matches.Champ(this, "ChampMatchList", new string[0]);
@@ -242,6 +245,12 @@ namespace GameServer
                 return;
             if (Table != null)
                 Table.Leave(this);
+            Table kept = Table.Kept(User, Room);
+            if (kept != null)
+            {
+                kept.Rejoin(this);
+                return;
+            }
             if (User.Money < Room.MinMoney() && !Room.IsMatch())
             {
                 Call("On_Table_MoneyInput_Re", 0, 1, "Too few beans for this room.");

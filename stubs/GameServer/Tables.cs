@@ -3,7 +3,10 @@
 // deals its game, takes the user's play actions ("T<id>|<action>"), lets the stand-ins play simple
 // legal moves after a short pause, and ends each hand with scores that move the money. Table
 // messages go out as "T<id>|On_MessageFromClient^1^1^<letter><data>" in the forms that the client's
-// game proxies read; this file holds the table base and the landlord games (Ddz, Jzd).
+// game proxies read; this file holds the table base and the landlord games (Ddz, Jzd). When the
+// user's connection drops during a hand of a game that can recover it (Ddz, Jzd), the seat is kept
+// until the hand ends; a user who logs in again meanwhile is sent to that room and table, and the
+// client's recovery gets the hand.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +29,9 @@ namespace GameServer
         public int Id;
         public Room Room;
         public Session Human;
+        /// <summary>The user whose connection dropped during the hand: the seat is kept and played
+        /// for as for late moves until the hand ends or the user comes back.</summary>
+        public Account Dropped;
         public Seat[] Seats;
         public bool Playing;
         /// <summary>The user's end action: 3 leaves the table when the hand ends.</summary>
@@ -33,6 +39,8 @@ namespace GameServer
         Action pending;
         DateTime pendingAt;
         bool nextPending, late;
+        /// <summary>The "C0" requests still awaited from a returning user's client.</summary>
+        int recovering;
 
         public static Table Create(Room room, Session s)
         {
@@ -146,6 +154,46 @@ namespace GameServer
             s.State(new Dictionary<string, object> { { "table", null } });
         }
 
+        /// <summary>Keeps the seat of a user whose connection dropped during a hand, in a game that can
+        /// show its hand again (Recover).</summary>
+        public bool Keep(Session s)
+        {
+            if (Human != s || !Playing || !Recovers || Room.IsMatch())
+                return false;
+            Program.Log(s.User.Name + " dropped at table " + Id + ", the seat is kept until the hand ends");
+            Dropped = s.User;
+            Human = null;
+            return true;
+        }
+
+        /// <summary>The table where the user's seat is kept, in that room (any room when null).</summary>
+        public static Table Kept(Account user, Room room)
+        {
+            return All.Find(t => t.Dropped == user && (room == null || t.Room == room));
+        }
+
+        /// <summary>The user comes back to the kept seat: the client's table, then its recovery
+        /// (On_StartRecoverGame, "C0" answered by CheckRecoveryGame, the second "C0" by the hand).</summary>
+        public void Rejoin(Session s)
+        {
+            Program.Log(s.User.Name + " comes back to table " + Id);
+            Human = s;
+            Dropped = null;
+            s.Table = this;
+            recovering = 2;
+            SendTable();
+            Method("On_Flush_TableUserInfo", Id);
+            s.State(new Dictionary<string, object> { { "user", new Dictionary<string, object> { { "part_end", false } } } });
+            s.Call("On_StartRecoverGame");
+        }
+
+        protected virtual bool Recovers { get { return false; } }
+
+        /// <summary>Sends the hand in play as the game's recovery reads it.</summary>
+        protected virtual void Recover()
+        {
+        }
+
         public void Action(Session s, string action)
         {
             if (s != Human || action.Length == 0)
@@ -170,6 +218,17 @@ namespace GameServer
             else if (c == 'B' && v.StartsWith("2"))
             {
                 int.TryParse(v.Substring(1), out endAction);
+            }
+            else if (c == 'C' && v == "0" && recovering > 0)
+            {
+                if (--recovering == 1)
+                {
+                    Method("CheckRecoveryGame");
+                    return;
+                }
+                if (Playing)
+                    Recover();
+                s.State(new Dictionary<string, object> { { "client", new Dictionary<string, object> { { "isreconn_game", 0 } } }, { "user", new Dictionary<string, object> { { "part_end", true } } } });
             }
             else if (c == 'Y' && !Playing)
             {
@@ -233,10 +292,10 @@ namespace GameServer
                     paid[i] = won == 0 ? 0 : (int)((long)scores[i] * lost / won);
                 Seats[i].Money += paid[i];
             }
-            if (Human == null)
+            if (Human == null && Dropped == null)
                 return paid;
-            Account u = Human.User;
-            if (Human.MatchMode != 0)
+            Account u = Human != null ? Human.User : Dropped;
+            if (Human != null && Human.MatchMode != 0)
             {
                 Human.MatchScore += paid[0];
                 Human.MatchHands++;
@@ -244,6 +303,12 @@ namespace GameServer
             else
                 u.Money += paid[0];
             u.HandPlayed(paid[0] > 0);
+            if (Dropped != null)
+            {
+                All.Remove(this);
+                Program.Log(u.Name + " did not come back to table " + Id + " before the hand ended: " + string.Join(",", paid));
+                return paid;
+            }
             Program.Log(u.Name + " ends a hand at table " + Id + ": " + string.Join(",", paid));
             Human.SendUser();
             SendTable();
@@ -436,6 +501,10 @@ namespace GameServer
         bool bidding;
         Shape last;
         readonly int[] played = new int[3];
+        /// <summary>What the client shows at each seat: its last play ("-1" a pass, "-2" none) and
+        /// its bid (-1 none).</summary>
+        readonly string[] shown = new string[3];
+        readonly int[] calls = new int[3];
 
         public PokerTable(bool jzd)
         {
@@ -449,7 +518,10 @@ namespace GameServer
             {
                 hands[i] = deck.Skip(17 * i).Take(17).ToList();
                 played[i] = 0;
+                shown[i] = "-2";
+                calls[i] = -1;
             }
+            lord = -1;
             bottom = deck.Skip(51).ToList();
             Send("F" + Poker.Join(hands[0]) + ";" + Poker.Join(Poker.Sorted(hands[0])));
             Send("Z" + Poker.Join(Poker.Sorted(hands[0])) + ";17;17");
@@ -466,10 +538,16 @@ namespace GameServer
 
         void AskBid()
         {
-            string options = string.Concat(Enumerable.Range(bid + 1, 3 - bid));
-            Send("H0" + turn + (turn == 0 ? options : string.Empty) + ",15");
+            Send(BidPrompt());
             if (Seats[turn].Bot)
                 After(0.9, () => DoBid(BotBid(hands[turn])));
+            else
+                After(15, () => { Late(); DoBid(0); });
+        }
+
+        string BidPrompt()
+        {
+            return "H0" + turn + (turn == 0 ? string.Concat(Enumerable.Range(bid + 1, 3 - bid)) : string.Empty) + ",15";
         }
 
         int BotBid(List<int> hand)
@@ -487,7 +565,8 @@ namespace GameServer
                 bid = score;
                 bidder = turn;
             }
-            Send("I0" + turn + (score > 0 && bidder == turn ? score : 0));
+            calls[turn] = score > 0 && bidder == turn ? score : 0;
+            Send("I0" + turn + calls[turn]);
             bids++;
             if (bid == 3 || bids == 3)
             {
@@ -521,13 +600,37 @@ namespace GameServer
 
         void Turn()
         {
-            bool lead = last == null;
-            bool cannot = !lead && Poker.Suggest(hands[turn], last, jzd) == null;
-            Send("J" + ((lead ? 1 : 0) + (cannot ? 5 : 0)) + turn + "15");
+            shown[turn] = "-2";
+            Send(TurnPrompt());
             if (Seats[turn].Bot)
                 After(0.9, BotPlay);
             else
                 After(60, () => { Late(); PlayCards(turn == 0 ? Poker.Suggest(hands[0], last, jzd) : null); });
+        }
+
+        string TurnPrompt()
+        {
+            bool lead = last == null;
+            bool cannot = !lead && Poker.Suggest(hands[turn], last, jzd) == null;
+            return "J" + ((lead ? 1 : 0) + (cannot ? 5 : 0)) + turn + "15";
+        }
+
+        protected override bool Recovers { get { return true; } }
+
+        /// <summary>
+        /// "@D": the landlord (-1 while bidding), two unread fields, the multiple, the base score,
+        /// the bottom cards ("0" before they are taken), each seat's last play, (Jzd: one unread
+        /// field,) the kick and counter-kick seats (none) and each seat's bid while bidding; then
+        /// the user's cards and the counts ("Z") and the prompt of the seat to move.
+        /// </summary>
+        protected override void Recover()
+        {
+            string[] head = { lord.ToString(), "0", "0", beishu.ToString(), Room.base_score.ToString(), lord < 0 ? "0" : Poker.Join(bottom) };
+            IEnumerable<string> talk = shown.Concat(jzd ? new[] { "0" } : new string[0]).Concat(new[] { "-1", "-1" });
+            Send("@D" + string.Join(";", head.Concat(talk).Concat(calls.Select(c => (bidding ? c : -1).ToString()))));
+            Send("Z" + Poker.Join(Poker.Sorted(hands[0])) + ";" + hands[1].Count + ";" + hands[2].Count);
+            if (bidding || lord >= 0)
+                Send(bidding ? BidPrompt() : TurnPrompt());
         }
 
         void BotPlay()
@@ -577,6 +680,7 @@ namespace GameServer
 
         void PlayCards(List<int> cards)
         {
+            shown[turn] = cards == null || cards.Count == 0 ? "-1" : Poker.Join(cards);
             if (cards == null || cards.Count == 0)
             {
                 Send("K" + turn);
