@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using GameHall;
 using PeldaVio.Comm;
 using UnityEngine;
 using Xunit;
@@ -40,6 +43,26 @@ namespace Game.Tests
             App.Assert(() => Shown("Main/ddzmenu/emptytablemenu/exit/btnexit/Sprite"), "the table is left after the hand");
             App.Click("Main/ddzmenu/emptytablemenu/exit/btnexit/Sprite");
             App.Assert(() => Shown("Main/lobby/bottomleft/Label_name") && !Shown("Main/ddzmenu"), "back in the lobby");
+        }
+
+        /// The connection drops mid-hand: the client connects again by itself, comes back to the same
+        /// table through its recovery, with the user's cards, and the hand goes on to the user's move.
+        [Fact]
+        public void DdzHandRecoveredAfterTheConnectionDrops()
+        {
+            Session.Lobby();
+            RoomType(GameId_Type.GameId_Type_Ddz, 0);
+            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
+            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
+            int table = GameClient.GetCurGameTable().tableId;
+            string hand = string.Join(",", Cards().Select(c => c.name).OrderBy(n => n));
+            FieldInfo link = typeof(GameClient).GetField("tcp", BindingFlags.NonPublic | BindingFlags.Instance);
+            ((TcpClient)link.GetValue(PeldaVio.GameHall.XDataMessage.m_GameClient)).Close();
+            App.Assert(() => UILoading.Instance.Have("recoverygame"), "the client connects again and recovers the table");
+            App.Assert(() => !UILoading.Instance.HaveLoading && GameClient.GetCurGameTable().tableId == table, "the same table is back");
+            Assert.Equal(hand, string.Join(",", Cards().Select(c => c.name).OrderBy(n => n)));
+            App.Assert(() => Shown(Menu + "jiaofen/btnnocall") || Shown(Menu + "chupai/btnchupai"), "the hand goes on to the user's move");
         }
 
         /// Signs up for the game's sit-and-go championship, which starts at once, plays a hand of
