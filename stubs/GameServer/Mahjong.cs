@@ -6,8 +6,9 @@
 // 1 pung, 2 kong, 3 concealed kong, 9 win on a discard, 10 self-drawn win), hands "Z", the shown
 // hands "V" and the settlement "L". The user answers with "K<action>,<tile>" (0 discard, 1 pung,
 // 2 kong, 8 win, 9/11 pass). Before the deal of a normal four-player room the side bets go round
-// ("H" asks, "I" answers and shows); a turn left to run out puts the user in auto-play ("T1", "Q"
-// cancels it); the next hand starts by itself 15 s after a hand unless the user asks first.
+// ("H" asks, "I" answers and shows); a turn left to run out puts the user in auto-play ("T1") until
+// a cancel ("Q") or the hand's end ("T0"); the next hand starts by itself 15 s after a hand unless
+// the user asks first.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -273,7 +274,7 @@ namespace GameServer
         }
 
         /// <summary>The user let the turn time run out: the table plays for it (auto-play, "T1") until
-        /// it cancels ("Q").</summary>
+        /// it cancels ("Q") or the hand ends.</summary>
         void TimeOut()
         {
             auto = true;
@@ -386,11 +387,15 @@ namespace GameServer
 
         /// <summary>
         /// The winner takes the base score times its fans from the discarder, or from each other
-        /// player on a self-drawn win; a drawn game (winner -1) moves nothing.
+        /// player on a self-drawn win; a drawn game (winner -1) moves nothing. Auto-play ends with the
+        /// hand.
         /// </summary>
         void Finish(int seat, int from, int tile)
         {
             phase = "end";
+            if (auto)
+                Send("T0");
+            auto = false;
             Dictionary<string, int> fans = seat < 0 ? new Dictionary<string, int>() : Fans(seat, from < 0);
             int[] scores = new int[N];
             if (seat >= 0)
