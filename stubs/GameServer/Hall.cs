@@ -22,6 +22,8 @@ namespace GameServer
         public Table Table;
         /// <summary>Wheel match of the room: sign-up mode while signed up, hands played, score.</summary>
         public int MatchMode, MatchHands, MatchScore;
+        /// <summary>The user's last won Mahjong hand of the wheel match (its first hand until it wins): fans, winning tile, tiles.</summary>
+        public string[] MatchWin = new string[0];
         /// <summary>The wheel match was paid with a ticket (else with its fee).</summary>
         public bool MatchTicket;
 

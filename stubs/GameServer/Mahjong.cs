@@ -388,7 +388,7 @@ namespace GameServer
         /// <summary>
         /// The winner takes the base score times its fans from the discarder, or from each other
         /// player on a self-drawn win; a drawn game (winner -1) moves nothing. Auto-play ends with the
-        /// hand.
+        /// hand; a match keeps the user's win (or first hand) for the champion's share.
         /// </summary>
         void Finish(int seat, int from, int tile)
         {
@@ -413,6 +413,9 @@ namespace GameServer
             }
             string shown = string.Join(";", hands.Select(h => string.Join(",", h.OrderBy(x => x).Select(T))));
             Send("V" + seat + ";" + from + ";" + (tile < 0 ? string.Empty : T(tile)) + ";" + shown);
+            if (Human != null && Human.MatchMode != 0 && (seat == 0 || Human.MatchHands == 0))
+                Human.MatchWin = new[] { (seat == 0 ? fans.Values.Sum() : 0).ToString(), seat == 0 ? T(tile) : string.Empty,
+                    string.Concat(hands[0].OrderBy(x => x).Select(T)) + string.Concat(melds[0].Select(m => "," + m[0] + string.Concat(Enumerable.Repeat(T(m[1]), m[0] >= 2 ? 4 : 3)))) };
             int[] paid = EndHand(scores);
             bankerCount = seat == banker ? bankerCount + 1 : 0;
             if (seat >= 0 && seat != banker)

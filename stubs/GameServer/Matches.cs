@@ -1,14 +1,16 @@
-// Game-server stand-in (not the game's server): matches. A wheel match (room type 2) is three hands
-// at a table after signing up (fee or ticket) and a short wait for players, during which the user may
-// quit and get the fee or ticket back; its standing goes out as the "match" state and its end as
-// "prematch" + On_PreMatchResult, the winner getting a prize. Championships (room type 4) are listed
-// as "champmatch" state when the user enters their room; signing up (the fee in beans), quitting,
-// giving up and logging in answer with the client's On_ChampMatch* methods; a signed-up user gets
-// On_ChampMatchStart at the start, logs in and waits at the table until play starts a few seconds
-// later (On_ChampMatchState); the user's ranking among the table goes with the match's state. Each
-// stage is three hands (a sit-and-go is one table, its final); the upper half of the table goes on
-// to the next stage, and the match ends for the others and after the final, at the user's place,
-// with its prize (On_ChampMatchState of the match's award ranking).
+// Game-server stand-in (not the game's server): matches. A wheel match (room type 2) is four hands
+// at a table after signing up (fee or ticket) and a short wait for players, during which the user
+// may quit and get the fee or ticket back; every seat starts from the room's first score. Its
+// standing goes out as the "match" state and its end as "prematch" + On_PreMatchResult, with the
+// queue state cleared, the winner's prize and the user's win of the match (the champion's share).
+// Championships (room type 4) are listed as "champmatch" state when the user enters their room;
+// signing up (the fee in beans), quitting, giving up and logging in answer with the client's
+// On_ChampMatch* methods; a signed-up user gets On_ChampMatchStart at the start, logs in and waits
+// at the table until play starts a few seconds later (On_ChampMatchState); the user's ranking among
+// the table goes with the match's state. Each stage is three hands (a sit-and-go is one table, its
+// final); the upper half of the table goes on to the next stage, and the match ends for the others
+// and after the final, at the user's place, with its prize (On_ChampMatchState of the match's award
+// ranking).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +20,7 @@ namespace GameServer
 {
     public static class Matches
     {
-        const int Hands = 3;
+        const int Hands = 3, WheelHands = 4;
         /// <summary>Milliseconds that a signed-up user waits for players before the table forms.</summary>
         const int Pairing = 3000;
         static readonly Dictionary<Session, int> queued = new Dictionary<Session, int>();
@@ -77,8 +79,8 @@ namespace GameServer
             {
                 { "cur_game_room", s.Room }, { "IsEnd", s.MatchMode == 0 }, { "cur_gamecount", s.MatchHands }, { "cur_difen", s.Room.base_score },
                 { "award_value", s.Room.match_award_max }, { "award_mult", 1 },
-                { "last_paiming", scores.Select((x, i) => 1 + scores.Where((y, j) => y > x || y == x && j < i).Count()).ToArray() }, { "last_win_money", scores },
-                { "last_win_pxie", scores.Select(x => 0).ToArray() },
+                { "last_paiming", scores.Select((x, i) => 1 + scores.Where((y, j) => y > x || y == x && j < i).Count()).ToArray() }, { "last_win_money", scores.Select(x => 0).ToArray() },
+                { "last_win_pxie", scores.Select(x => 0).ToArray() }, { "champion_windata", s.MatchWin },
             };
         }
 
@@ -90,7 +92,7 @@ namespace GameServer
                 return;
             }
             Dictionary<string, object> info = Info(s);
-            if (s.MatchHands < Hands)
+            if (s.MatchHands < WheelHands)
             {
                 s.State(new Dictionary<string, object> { { "match", info } });
                 return;
@@ -102,9 +104,11 @@ namespace GameServer
                 s.User.Prizes.Add(new[] { "102", "Bean card 50000", Program.Now(), s.Room.room_name });
             s.MatchMode = 0;
             info["IsEnd"] = true;
+            info["last_win_money"] = ((int[])info["last_paiming"]).Select(x => x == 1 ? s.Room.match_award_max : 0).ToArray();
             Program.Log(s.User.Name + " ends the match of room " + s.Room.room_id + " at rank " + rank);
             Dictionary<string, object> st = s.User.UserState();
             st["match"] = info;
+            ((Dictionary<string, object>)st["user"])["paidui_state"] = 0;
             st["prematch"] = new Dictionary<string, object> { { "gameid", s.Room.gameid }, { "room_id", s.Room.room_id }, { "LastRanking", rank }, { "win_money", win } };
             s.State(st);
             s.Call("On_PreMatchResult");
@@ -273,10 +277,10 @@ namespace GameServer
             }) { IsBackground = true }.Start();
         }
 
-        /// <summary>The match scores of the table's seats: the user's, and each stand-in player's money won since it sat down.</summary>
+        /// <summary>The match scores of the table's seats: the user's, and each stand-in player's money won since it sat down, from the room's first score.</summary>
         static int[] Scores(Session s)
         {
-            return s.Table.Seats.Select(p => p.Bot ? p.Money - (s.Room.MinMoney() * 20 + 10000) : s.MatchScore).ToArray();
+            return s.Table.Seats.Select(p => p.Bot ? p.Money - (s.Room.MinMoney() * 20 + 10000) + s.Room.match_init_score : s.MatchScore).ToArray();
         }
 
         /// <summary>The user's standing among the table: score, rank and the score of the last rank that goes on.</summary>
