@@ -244,6 +244,13 @@ namespace GameServer
                 return;
             if (Table != null)
                 Table.Leave(this);
+            // A wheel-match room seats only a signed-up user.
+            if (Room.room_Type == 2 && MatchMode == 0)
+            {
+                Table = null;
+                Call("On_Site_Down", 0, -1, 1, "not signed up for the match");
+                return;
+            }
             if (User.Money < Room.MinMoney() && !Room.IsMatch())
             {
                 Call("On_Table_MoneyInput_Re", 0, 1, "Too few beans for this room.");
@@ -304,10 +311,10 @@ namespace GameServer
 
         void MatchQuit(string method)
         {
-            bool ok = MatchMode != 0 && (Table == null || !Table.Playing);
+            bool ok = method == "MatchGiveUp" || MatchMode != 0 && (Table == null || !Table.Playing);
             if (ok)
             {
-                if (Table == null)
+                if (Table == null && MatchMode != 0)
                     Matches.Refund(this);
                 if (Table != null)
                     Table.Leave(this);
