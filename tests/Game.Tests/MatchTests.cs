@@ -1,4 +1,5 @@
 using System.Linq;
+using GameHall;
 using PeldaVio.Comm;
 using UnityEngine;
 using Xunit;
@@ -225,16 +226,19 @@ namespace Game.Tests
         }
     }
 
-    /// The wheel match played, in a process of its own: it takes the user's one ticket for good, and
-    /// a hand under way cannot be left.
+    /// The wheel match played, in a process of its own: it takes the user's one ticket for good and
+    /// plays four hands.
     public class WheelMatchTests : IClassFixture<Stands>
     {
         /// After the wait the wheel match's table deals; holding the game menu's ranking button
-        /// shows the table's four players by rank, the user first while all scores are even.
+        /// shows the table's four players by rank, the user first while all scores are even. After
+        /// four hands the result panel shows the user's rank by the hands' scores and its prize; its
+        /// next button signs up again, and giving that match up leads back to the lobby.
         [Fact]
-        public void WheelMatchRankingShowsWhileTheButtonIsHeld()
+        public void WheelMatchPlaysToItsResult()
         {
             const string rank = "Main/zls/Panel_rank/";
+            const string result = "Main/zls/Panel_settlement/";
             Session.Lobby();
             MatchTests.RoomType("2");
             App.Assert(() => App.Find("Main/roomtype/RoomPanel/WheelPage/SelectRoomScroll/UiGrid/1") != null, "the wheel rooms show");
@@ -249,6 +253,32 @@ namespace Game.Tests
             Assert.Equal(4, names.Distinct().Count(n => n != string.Empty));
             button.SendMessage("OnPress", false);
             Assert.Null(App.Find(rank));
+
+            int[] totals = new int[4];
+            MahjongGameProxy table = null;
+            for (int hand = 0; hand < 4; hand++)
+            {
+                table = MahjongTests.PlayHand();
+                for (int i = 0; i < 4; i++)
+                    totals[i] += int.Parse(table.Scores[i]);
+            }
+            // After a win the settlement goes on at the end of its prefab's animation events, which
+            // the placeholder views do not raise.
+            if (table.CurInfo.WinSite != -1)
+                GameFacade.Instance.SendNotification("SettlementMediatorcontinuecurrentgame");
+            int place = 1 + totals.Count(x => x > totals[0]);
+            App.Assert(() => App.Find(result + "rank_number/" + place) != null, "the result shows the user's rank");
+            Assert.Single(App.Find(result + "rank_number").transform.Cast<Transform>(), t => t.gameObject.activeSelf);
+            Assert.Equal("+" + (place == 1 ? 5000 : 0).ToString("N0"), App.Label(result + "bg_kld/Label"));
+            int money = GameClient.GetMyCurMoney();
+            App.Click(result + (place == 1 ? "Container_normal" : "Container_center") + "/btn_next");
+            App.Assert(() => App.Find("Main/wheeltosignup/WheelToSignUpPanel/SignBtn") != null, "the sign-up shows again");
+            App.Click("Main/wheeltosignup/WheelToSignUpPanel/SignBtn");
+            App.Assert(() => GameClient.GetMyCurMoney() == money - 1000 && App.Find("Main/gamemenu/Panel_menu_exit/btn_exit") != null, "signing up takes the fee and seats the user");
+            App.Click("Main/gamemenu/Panel_menu_exit/btn_exit");
+            App.Assert(() => App.Find("Main/alert/base/btn_right") != null, "giving up asks first");
+            App.Click("Main/alert/base/btn_right");
+            App.Assert(() => App.Find("Main/lobby/bottomleft/Label_name") != null && App.Find("Main/handcard") == null, "back in the lobby");
         }
     }
 }
