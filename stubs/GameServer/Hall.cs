@@ -22,6 +22,8 @@ namespace GameServer
         public Table Table;
         /// <summary>Wheel match of the room: sign-up mode while signed up, hands played, score.</summary>
         public int MatchMode, MatchHands, MatchScore;
+        /// <summary>The user's last won Mahjong hand of the wheel match (its first hand until it wins): fans, winning tile, tiles.</summary>
+        public string[] MatchWin = new string[0];
         /// <summary>The wheel match was paid with a ticket (else with its fee).</summary>
         public bool MatchTicket;
 
@@ -251,6 +253,13 @@ namespace GameServer
                 kept.Rejoin(this);
                 return;
             }
+            // A wheel-match room seats only a signed-up user.
+            if (Room.room_Type == 2 && MatchMode == 0)
+            {
+                Table = null;
+                Call("On_Site_Down", 0, -1, 1, "not signed up for the match");
+                return;
+            }
             if (User.Money < Room.MinMoney() && !Room.IsMatch())
             {
                 Call("On_Table_MoneyInput_Re", 0, 1, "Too few beans for this room.");
@@ -311,10 +320,10 @@ namespace GameServer
 
         void MatchQuit(string method)
         {
-            bool ok = MatchMode != 0 && (Table == null || !Table.Playing);
+            bool ok = method == "MatchGiveUp" || MatchMode != 0 && (Table == null || !Table.Playing);
             if (ok)
             {
-                if (Table == null)
+                if (Table == null && MatchMode != 0)
                     Matches.Refund(this);
                 if (Table != null)
                     Table.Leave(this);
