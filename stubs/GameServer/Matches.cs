@@ -1,8 +1,9 @@
 // Game-server stand-in (not the game's server): matches. A wheel match (room type 2) is four hands
 // at a table after signing up (fee or ticket) and a short wait for players, during which the user
 // may quit and get the fee or ticket back; every seat starts from the room's first score. Its
-// standing goes out as the "match" state and its end as "prematch" + On_PreMatchResult, with the
-// queue state cleared, the winner's prize and the user's win of the match (the champion's share).
+// standing goes out as the "match" state after each hand; the last one ends it (the client's result
+// panel after that hand's settlement), with the queue state cleared, the winner's prize and the
+// user's win of the match (the champion's share).
 // Championships (room type 4) are listed as "champmatch" state when the user enters their room;
 // signing up (the fee in beans), quitting, giving up and logging in answer with the client's
 // On_ChampMatch* methods; a signed-up user gets On_ChampMatchStart at the start, logs in and waits
@@ -109,9 +110,8 @@ namespace GameServer
             Dictionary<string, object> st = s.User.UserState();
             st["match"] = info;
             ((Dictionary<string, object>)st["user"])["paidui_state"] = 0;
-            st["prematch"] = new Dictionary<string, object> { { "gameid", s.Room.gameid }, { "room_id", s.Room.room_id }, { "LastRanking", rank }, { "win_money", win } };
+            // No On_PreMatchResult: at the table it stops the hand's settlement, whose end shows the result.
             s.State(st);
-            s.Call("On_PreMatchResult");
         }
 
         /// <summary>Sign-ups: "user id,match id".</summary>
