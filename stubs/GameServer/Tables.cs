@@ -301,8 +301,11 @@ namespace GameServer
                 Human.MatchHands++;
             }
             else
+            {
+                // Only a hand outside a match counts for the tasks, the luck box and the lucky card.
                 u.Money += paid[0];
-            u.HandPlayed(paid[0] > 0);
+                u.HandPlayed(paid[0] > 0);
+            }
             if (Dropped != null)
             {
                 All.Remove(this);
@@ -313,7 +316,7 @@ namespace GameServer
             Human.SendUser();
             SendTable();
             Method("On_Flush_TableUserMoney", Id);
-            if (u.Games % 3 == 0)
+            if (Human.MatchMode == 0 && u.Games % 3 == 0)
             {
                 LuckCard c = LuckCards.Cards[Program.Rnd.Next(LuckCards.Cards.Count)];
                 u.LuckCardShown = c.item_id;
