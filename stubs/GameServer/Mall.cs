@@ -29,15 +29,20 @@ namespace GameServer
             new Goods { Id = "103", Name = "Tea cup", Price = 50, Badge = 1, Stock = 5, Virtual = "1", Kind = "post" },
         };
 
+        /// <summary>The kinds of goods in the order of the mall's categories (the client asks for -1 for all).</summary>
+        static readonly string[] Categories = { "phone", "beans", "post" };
+
         public static Goods Find(string id)
         {
             return All.Find(g => g.Id == id);
         }
 
-        /// <summary>"id,name,price,badge,icon,praise" each, as the goods list reads them.</summary>
-        public static string List()
+        /// <summary>"id,name,price,badge,icon,praise" each of that category, as the goods list reads them; "-" for none.</summary>
+        public static string List(int category)
         {
-            return string.Join(";", All.Select(g => g.Id + "," + g.Name + "," + g.Price + "," + g.Badge + ",-,98"));
+            string list = string.Join(";", All.Where(g => category < 0 || Array.IndexOf(Categories, g.Kind) == category)
+                .Select(g => g.Id + "," + g.Name + "," + g.Price + "," + g.Badge + ",-,98"));
+            return list.Length == 0 ? "-" : list;
         }
 
         /// <summary>The 23 fields of a goods detail.</summary>

@@ -151,6 +151,19 @@ namespace Game.Tests
             App.Assert(() => App.Find("Main/mall") == null, "the mall closes");
         }
 
+        /// A category of the mall lists its own goods: the last one lists only the goods sent by post.
+        [Fact]
+        public void MallCategoryListsItsOwnGoods()
+        {
+            Session.Lobby();
+            OpenMall();
+            App.Click(Mall + "MainPage/ScreeningPanel/LeftCategoryPanel/Table/3");
+            App.Assert(() => App.Find(Goods + "0000") != null && App.Find(Goods + "0001") == null, "the category lists its goods");
+            Assert.Equal("[777777]Tea cup", App.Label(Goods + "0000/Describing"));
+            App.Click(Mall + "MainPage/TopBorder/CloseBtn");
+            App.Assert(() => App.Find("Main/mall") == null, "the mall closes");
+        }
+
         static void OpenMall()
         {
             App.Click("Main/lobby/topright/btn_gift");
