@@ -289,8 +289,9 @@ namespace UnityEngine
         // lines after the first name the child paths that its placeholder prefab holds; "PATH#CLIP
         // FUNCTION@TIME ..." gives that child's animation clip and its events, "PATH>CLIP FUNCTION@TIME
         // ..." the clip that its animator plays as it starts; "PATH:SCRIPT.FIELD PATH ..." lists objects
-        // of the prefab in that list field of the child's script (a type's full name); "-SCRIPT" names a
-        // component that the prefab lacks, root and children (which the code adds itself).
+        // of the prefab in that list field of the child's script (a type's full name), or gives that
+        // text field the words after it (a label's text); "-SCRIPT" names a component that the
+        // prefab lacks, root and children (which the code adds itself).
         public static Object Make(Type type, string name, byte[] bytes)
         {
             if (type == typeof(GameObject)) return Layout(GameObject.CreateAsset(name), bytes);
@@ -344,7 +345,9 @@ namespace UnityEngine
         {
             int dot = scriptField.LastIndexOf('.');
             var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(scriptField.Substring(0, dot))).First(t => t != null);
-            var list = (System.Collections.IList)type.GetField(scriptField.Substring(dot + 1)).GetValue(child.GetComponent(type));
+            var field = type.GetField(scriptField.Substring(dot + 1));
+            if (field.FieldType == typeof(string)) { field.SetValue(child.GetComponent(type), string.Join(" ", paths)); return; }
+            var list = (System.Collections.IList)field.GetValue(child.GetComponent(type));
             foreach (var p in paths) list.Add(root.transform.FindPath(p, true).gameObject);
         }
     }
