@@ -1,6 +1,7 @@
-// Game-server stand-in (not the game's server): the accounts that it keeps in memory while it runs,
-// and the state messages ("#{json}", keys as in stubs/PeldaVio/Comm/Data.cs Stores.Apply) that tell
-// the client what an account holds.
+// Game-server stand-in (not the game's server): the accounts that it keeps in memory while it runs
+// (their logins and purses also in a file, read again at a restart), and the state messages
+// ("#{json}", keys as in stubs/PeldaVio/Comm/Data.cs Stores.Apply) that tell the client what an
+// account holds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,6 +56,35 @@ namespace GameServer
         public readonly Dictionary<string, int> Tickets = new Dictionary<string, int>();
         public readonly bool[] RecallGot = new bool[4];
         public Session Online;
+
+        /// <summary>What a restart keeps of each account, and the file that keeps it.</summary>
+        public class Kept { public int Id, Money; public string Name, Password, Machine, OpenId; }
+        static string file, saved;
+
+        /// <summary>Creates again, with their ids, the accounts that the file kept (after the rooms are read).</summary>
+        public static void Load(string path)
+        {
+            file = path;
+            if (!System.IO.File.Exists(file))
+                return;
+            saved = System.IO.File.ReadAllText(file);
+            foreach (Kept k in JsonMapper.ToObject<Kept[]>(saved))
+            {
+                nextId = k.Id;
+                Account a = Create(k.Name, k.Password);
+                a.Money = k.Money;
+                a.Machine = k.Machine;
+                a.OpenId = k.OpenId;
+            }
+        }
+
+        /// <summary>Writes the file when what it keeps has changed.</summary>
+        public static void Save()
+        {
+            string text = JsonMapper.ToJson(All.Select(a => new Kept { Id = a.Id, Money = a.Money, Name = a.Name, Password = a.Password, Machine = a.Machine, OpenId = a.OpenId }).ToArray());
+            if (text != saved)
+                System.IO.File.WriteAllText(file, saved = text);
+        }
 
         public static Account Find(string name)
         {

@@ -4,7 +4,8 @@
 // table) or, when it is missing, from a small list of its own.
 // Run: GameServer.exe [loginPort] [supportPort] [configDir] [wall] (wall: the tiles that each mahjong
 // deal takes first, e.g. 10,10,10,11); one line a request goes to stdout, and
-// the codes that a real server would send by SMS go to stdout and to <temp>/gameserver-sms-<loginPort>.txt.
+// the codes that a real server would send by SMS go to stdout and to <temp>/gameserver-sms-<loginPort>.txt;
+// the accounts' logins and purses are kept across a restart in <temp>/gameserver-accounts-<loginPort>.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +33,7 @@ namespace GameServer
             Rooms.Load(args.Length > 2 ? args[2] : FindConfig());
             if (args.Length > 3)
                 MahjongTable.Wall = args[3].Split(',').Select(int.Parse).ToList();
+            Account.Load(Path.Combine(Path.GetTempPath(), "gameserver-accounts-" + login + ".json"));
             Listen(login, c => new Session(c).Run());
             Listen(support, Support.Serve);
             Log("login server on 127.0.0.1:" + login + ", support server on 127.0.0.1:" + support + ", " + Rooms.All.Count + " rooms");
@@ -45,6 +47,7 @@ namespace GameServer
                         try { t.Tick(); }
                         catch (Exception e) { Log("table " + t.Id + " failed: " + e); }
                     }
+                    Account.Save();
                 }
             }
         }
