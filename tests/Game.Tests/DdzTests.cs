@@ -65,6 +65,26 @@ namespace Game.Tests
             App.Assert(() => Shown(Menu + "jiaofen/btnnocall") || Shown(Menu + "chupai/btnchupai"), "the hand goes on to the user's move");
         }
 
+        /// The server stand-in stops and starts again at a table: the drop's alert connects again,
+        /// which logs in again (the restarted stand-in kept the account) and sits the user at a
+        /// table of the same room, with a new deal and the user's move.
+        [Fact]
+        public void DdzTableBackAfterTheServerRestarts()
+        {
+            Session.Lobby();
+            RoomType(GameId_Type.GameId_Type_Ddz, 0);
+            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
+            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
+            GameRoom room = GameClient.GetCurGameRoom();
+            string hand = string.Join(",", Cards().Select(c => c.name).OrderBy(n => n));
+            Server.Restart(() => App.Assert(() => Shown("Main/alert/type0/btn_right"), "the drop offers to connect again"));
+            App.Click("Main/alert/type0/btn_right");
+            App.Assert(() => Cards().Count == 17 && string.Join(",", Cards().Select(c => c.name).OrderBy(n => n)) != hand, "back at a table with a new deal");
+            Assert.Equal(room.gameid + room.room_id, GameClient.GetCurGameRoom().gameid + GameClient.GetCurGameRoom().room_id);
+            App.Assert(() => Shown(Menu + "jiaofen/btnnocall") || Shown(Menu + "chupai/btnchupai"), "the hand goes on to the user's move");
+        }
+
         /// Signs up for the game's sit-and-go championship, which starts at once, plays a hand of
         /// it and gives the match up for the lobby.
         internal static void PlayChampionship(GameId_Type game, string match)

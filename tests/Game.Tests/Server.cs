@@ -13,6 +13,7 @@ namespace Game.Tests
     static class Server
     {
         static Process process;
+        static string args;
         static readonly List<Action> stops = new List<Action>();
 
         /// wall: the tiles that each mahjong deal takes first (the stand-in's start argument), if any.
@@ -23,20 +24,33 @@ namespace Game.Tests
             int login = FreePort(), support = FreePort();
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe");
             string config = Path.Combine(Env.Root, "data/streamingassets/WindowsEncryption/config");
-            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + login + " " + support + " \"" + config + "\" " + wall)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            });
-            Own(process, () => { process = null; Session.Reset(); });
-            string line;
-            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains("login server on")) { }
-            new System.Threading.Thread(() => { while (process.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+            File.Delete(Path.Combine(Path.GetTempPath(), "gameserver-accounts-" + login + ".json"));
+            args = "\"" + exe + "\" " + login + " " + support + " \"" + config + "\" " + wall;
+            Launch();
             AssetsManager.Instance.SvrConfig[100100003].url = login.ToString();
             AssetsManager.Instance.SvrConfig[100100005].url = support.ToString();
             AssetsManager.Instance.SvrConfig[100100006].url = "1";
             Entry.instance.ConfigInit();
             GameFacade.Instance.SendNotification("login");
+        }
+
+        /// Stops the stand-in, runs down while it is stopped, and starts it again on the same ports
+        /// (it reads the accounts that it kept).
+        public static void Restart(Action down)
+        {
+            process.Kill();
+            process.WaitForExit();
+            down();
+            Launch();
+        }
+
+        static void Launch()
+        {
+            Process p = process = Process.Start(new ProcessStartInfo("mono", args) { UseShellExecute = false, RedirectStandardOutput = true });
+            Own(p, () => { process = null; Session.Reset(); });
+            string line;
+            while ((line = p.StandardOutput.ReadLine()) != null && !line.Contains("login server on")) { }
+            new System.Threading.Thread(() => { while (p.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
         }
 
         /// Kills a started stand-in once the test class is done (Stands); forget resets what knew it.
