@@ -238,7 +238,14 @@ namespace GameServer
                 SendTable();
                 Method("On_Flush_TableUserInfo", Id);
             }
-            else if (c != 'B' && c != 'C' && c != 'F' && Playing)
+            else if (c == 'F')
+            {
+                // A phrase picked at the user's seat goes to the other seats, which only stand-in
+                // players hold: the one next to the user passes it back from its seat, as the
+                // client's InterestingPlay reads a phrase from another seat ("@J<site><id>").
+                Send("@J1" + v);
+            }
+            else if (c != 'B' && c != 'C' && Playing)
             {
                 Play(action);
             }
