@@ -41,6 +41,8 @@ namespace Game.Tests
             if (game == GameId_Type.GameId_Type_Mahjong)
                 SideBet();
             Wait(() => Shown(Card + "1") && Hand().Length >= 13, 30, "the deal reaches the hand");
+            if (game == GameId_Type.GameId_Type_Mahjong)
+                Phrase();
             int money = GameClient.GetMyCurMoney();
             App.Click("Main/gamemenu/Panel_menu_exit/btn_state");
             Assert.Equal(3, GameClient.getMyPlaySite().g_end_action);
@@ -99,6 +101,19 @@ namespace Game.Tests
                 if (Shown(Bet + "labanker/btn_bula"))
                     App.Click(Bet + "labanker/btn_bula");
             }
+        }
+
+        /// A phrase picked in the funny view (its table's text in the slot) shows at the user's seat
+        /// and, passed on by the server, comes back from the stand-in player next to the user.
+        static void Phrase()
+        {
+            const string slot = "Main/interesting/InterestingPanel/anchor/InterestingBK/CollectionText/InterestingText2";
+            App.Click("Main/gamemenu/Panel_menu/btn_funny");
+            Assert.Equal("Phrase 2", App.Label(slot));
+            App.Click(slot + "/Sprite");
+            Func<int, string> tip = seat => Shown("Main/playerinfo/tip/" + seat + "/tip(Clone)/Label") ? App.Label("Main/playerinfo/tip/" + seat + "/tip(Clone)/Label") : null;
+            Assert.Equal("Phrase 2", tip(0));
+            Wait(() => tip(1) == "Phrase 2", 10, "the phrase shows at the next seat");
         }
 
         /// One move of the user: a discard of the drawn tile on its turn, else a pass on a claim.
