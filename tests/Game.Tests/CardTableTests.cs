@@ -86,6 +86,8 @@ namespace Game.Tests
                     if (t == null || t == answered || t.Seat != 0 || folded)
                         return;
                     answered = t;
+                    // the purse of the hand: a lucky card after the last hand adds its prize a moment after that settlement
+                    money = GameClient.GetMyCurMoney();
                     Assert.Equal(money, mine().betChipCount + mine().handChipCount);
                     Assert.InRange(mine().betChipCount, 1, pot());
                     if (hand != 2)
