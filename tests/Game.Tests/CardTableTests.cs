@@ -95,6 +95,8 @@ namespace Game.Tests
                         App.Click(bet(t));
                         return;
                     }
+                    // Showhand shows it once the deal's look at the hole card ends, after the turn of a user who acts first
+                    App.Assert(() => App.Find(Menu + panel + "/Left/Button_lookcard") != null, "the look button shows");
                     App.Click(Menu + panel + "/Left/Button_lookcard");
                     App.Assert(() => App.Find(Menu + panel + "/Left/Button_flodcard") != null, "the fold button shows");
                     App.Click(Menu + panel + "/Left/Button_flodcard");
