@@ -86,6 +86,8 @@ namespace Game.Tests
                     if (t == null || t == answered || t.Seat != 0 || folded)
                         return;
                     answered = t;
+                    // the purse of the hand: a lucky card after the last hand adds its prize a moment after that settlement
+                    money = GameClient.GetMyCurMoney();
                     Assert.Equal(money, mine().betChipCount + mine().handChipCount);
                     Assert.InRange(mine().betChipCount, 1, pot());
                     if (hand != 2)
@@ -93,6 +95,8 @@ namespace Game.Tests
                         App.Click(bet(t));
                         return;
                     }
+                    // Showhand shows it once the deal's look at the hole card ends, after the turn of a user who acts first
+                    App.Assert(() => App.Find(Menu + panel + "/Left/Button_lookcard") != null, "the look button shows");
                     App.Click(Menu + panel + "/Left/Button_lookcard");
                     App.Assert(() => App.Find(Menu + panel + "/Left/Button_flodcard") != null, "the fold button shows");
                     App.Click(Menu + panel + "/Left/Button_flodcard");
