@@ -39,6 +39,8 @@ namespace GameServer
         /// <summary>A code "sent" (printed) for a phone, and what it is for.</summary>
         public string Code, CodePhone;
         public int Games, Wins, AlmsTimes, LuckCardShown;
+        /// <summary>The game that the client last asked the tasks of (the game it has open).</summary>
+        public string TaskGame = "ddz";
         public DateTime AlmsDay;
         public readonly List<Mail> Mails = new List<Mail>();
         public readonly List<TaskState> Tasks = new List<TaskState>();
@@ -155,7 +157,7 @@ namespace GameServer
             {
                 { "task_id", t.Id }, { "task_title", t.Title + (t.Crabs ? " (" + t.Reward + " crabs)" : " (" + t.Reward + " beans)") },
                 { "task_type", t.Type }, { "task_state", t.State }, { "cur_value", t.Value }, { "max_value", t.Max },
-                { "gameid", Online != null && Online.Room != null ? Online.Room.gameid : "ddz" }, { "room_id", 1 }, { "task_icon_id", t.Id },
+                { "gameid", TaskGame }, { "room_id", 1 }, { "task_icon_id", t.Id },
                 { "ex_time", (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalMinutes + 1 },
             }).ToArray();
         }

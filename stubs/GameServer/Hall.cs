@@ -192,6 +192,7 @@ namespace GameServer
             acc.Online = this;
             Dictionary<string, object> st = acc.UserState();
             st["client"] = new Dictionary<string, object> { { "isreconn_game", 0 } };
+            st["GameRoomList"] = Rooms.All;
             State(st);
             Call("SaveLoginUserInfo", acc.Name, acc.Id, acc.Password, Program.Md5(acc.Password));
             Table kept = Table.Kept(acc, null);

@@ -41,6 +41,30 @@ namespace Game.Tests
             App.Assert(() => App.Find("Main/ticketsview") == null, "the tickets close");
         }
 
+        /// With a game open, a task's "do the task" opens the rooms of its room in that game, and a
+        /// ticket's Submit the sign-up of its match room.
+        [Fact]
+        public void ATaskAndATicketLeadToTheirRooms()
+        {
+            Session.Lobby();
+            string room = "Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1/", signUp = "Main/wheeltosignup/WheelToSignUpPanel/";
+            MatchTests.Game(0);
+            App.Assert(() => App.Find("Main/roomtype/RoomPanel/MainPage/BackOff") != null, "the room types show");
+            App.Click("Main/lobby/bottomcenter/btn_task");
+            App.Assert(() => App.Find("Main/task/TaskPanel/Panel/SelectTaskScroll/Table/00/Quick") != null, "the tasks list");
+            App.Click("Main/task/TaskPanel/Panel/SelectTaskScroll/Table/00/Quick");
+            App.Assert(() => App.Find("Main/task") == null && App.Find(room + "roomid") != null, "the task's rooms show");
+            Assert.Equal("hhmj", App.Label(room + "gameid"));
+            App.Click("Main/roomtype/RoomPanel/NormalPage/BackOff");
+            App.Click("Main/lobby/bottomcenter/btn_ticket");
+            App.Assert(() => App.Find("Main/ticketsview/TicketsPanel/SelectRoomScroll/Grid/Item00/Submit") != null, "the tickets list");
+            App.Click("Main/ticketsview/TicketsPanel/SelectRoomScroll/Grid/Item00/Submit");
+            App.Assert(() => App.Find(signUp + "SignBtn/roomid") != null, "the ticket's match asks to sign up");
+            Assert.Equal("4", App.Label(signUp + "SignBtn/roomid"));
+            App.Click(signUp + "CloseBtn");
+            MatchTests.GameList();
+        }
+
         /// The tasks list their progress; a finished task's reward is taken once: the beans reach
         /// the purse and the task no longer offers it.
         [Fact]

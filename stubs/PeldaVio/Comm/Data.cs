@@ -43,6 +43,7 @@ namespace PeldaVio.Comm
                     case "MatchTicketList": MatchTicketList.items = Make<List<MatchTicket>>(val); break;
                     case "RechargeItemList": RechargeItemList.rechargeItemList = Make<List<RechargeItem>>(val); break;
                     case "LuckCard": LuckCard.items = Make<List<LuckCardItem>>(val); break;
+                    case "GameRoomList": GameRoomList.rooms = Make<List<GameRoom>>(val); break;
                     default:
                         Type t = Type.GetType("PeldaVio.Comm." + key);
                         if (t != null && val != null)
@@ -211,7 +212,9 @@ namespace PeldaVio.Comm
     }
 
     /// <summary>
-    /// Rooms of the current game, read from the game's room config text: one room a line,
+    /// Rooms of every game: the hall server sends them all at login (the "GameRoomList" state).
+    /// InitRoomList reads a game's rooms again from its room config text and makes it the current
+    /// game, the one that the lookups without a game id answer for: one room a line,
     /// "room_id,room_name,room_Type,site_count,base_score,room_grade,max_lose_win,match_join_cost,
     /// match_award_max,match_init_score,match_award_type,match_award_desc" (fields after site_count
     /// may be left out). Lines starting with '#' and lines whose first field is not a number are
@@ -220,13 +223,16 @@ namespace PeldaVio.Comm
     public static class GameRoomList
     {
         public static bool show_online_count = true;
-        static List<GameRoom> rooms = new List<GameRoom>();
+        internal static List<GameRoom> rooms = new List<GameRoom>();
+        static string cur_gameid;
 
         public static void InitRoomList(string config, string gameid)
         {
-            rooms = new List<GameRoom>();
+            cur_gameid = gameid;
+            rooms.RemoveAll(r => r.gameid == gameid);
             if (config == null)
                 return;
+            int index = 0;
             foreach (string raw in config.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string line = raw.Trim();
@@ -250,7 +256,7 @@ namespace PeldaVio.Comm
                 r.match_init_score = Num(f, 9);
                 r.match_award_type = Num(f, 10);
                 r.match_award_desc = f.Length > 11 ? f[11] : string.Empty;
-                r.index = rooms.Count;
+                r.index = index++;
                 rooms.Add(r);
             }
         }
@@ -268,18 +274,18 @@ namespace PeldaVio.Comm
 
         public static GameRoom GetRoomByIndex(int index)
         {
-            return index >= 0 && index < rooms.Count ? rooms[index] : null;
+            return rooms.Find(r => r.gameid == cur_gameid && r.index == index);
         }
 
         public static List<GameRoom> GetGameRoomList(int room_type, int site_count)
         {
-            return rooms.FindAll(r => r.room_Type == room_type && r.site_count == site_count);
+            return rooms.FindAll(r => r.gameid == cur_gameid && r.room_Type == room_type && r.site_count == site_count);
         }
 
         public static List<RoomTypeItem> GetRoomTypeList()
         {
             List<RoomTypeItem> list = new List<RoomTypeItem>();
-            foreach (GameRoom r in rooms)
+            foreach (GameRoom r in rooms.FindAll(r => r.gameid == cur_gameid))
             {
                 if (!list.Exists(t => t.room_type == r.room_Type && t.site_count == r.site_count))
                     list.Add(new RoomTypeItem { room_type = r.room_Type, site_count = r.site_count });

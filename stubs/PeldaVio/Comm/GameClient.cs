@@ -13,7 +13,8 @@
 //   null), "table" (a GameTable with its sites, or null when the user left the table), "match",
 //   "pregame", "prematch", "luckwheel", "champmatch" (a list of ChampMatchObj), "confirm"
 //   ({"id":..,"param":..,"msg":..} or null), the list stores "TaskList", "AwardList",
-//   "MatchTicketList", "RechargeItemList", "LuckCard", and any static store by its class name
+//   "MatchTicketList", "RechargeItemList", "LuckCard", "GameRoomList" (every game's GameRooms,
+//   sent at the hall login), and any static store by its class name
 //   ("MyTableInfo", "ShareGift", "UserReCall", "AwardList", ...) as an object of field values.
 // Server to client: general messages go to ClientMessage.On_ClientMsgEvent, table messages to
 // On_TableMsgEvent (Init_TableMsgEvent before the first one of a table) and to the table's TableWin,
