@@ -286,7 +286,10 @@ namespace GameServer
             else if (c.item_type == 2)
                 User.AddCrabs(c.item_value, "Lucky card");
             else
-                User.Prizes.Add(new[] { "101", "Phone credit " + c.item_value, Program.Now(), "Lucky card" });
+            {
+                Goods g = Mall.All.Find(x => x.Name == "Phone credit " + c.item_value);
+                User.Prizes.Add(new[] { g.Id, g.Name, Program.Now(), "Lucky card" });
+            }
             User.LuckCardShown = 0;
             SendUser();
         }

@@ -27,6 +27,8 @@ namespace GameServer
             new Goods { Id = "101", Name = "Phone credit 10", Price = 100, Badge = 2, Stock = 20, Virtual = "5", Kind = "phone" },
             new Goods { Id = "102", Name = "Bean card 50000", Price = 300, Badge = 0, Stock = 99, Virtual = "1", Kind = "beans", Beans = 50000 },
             new Goods { Id = "103", Name = "Tea cup", Price = 50, Badge = 1, Stock = 5, Virtual = "1", Kind = "post" },
+            new Goods { Id = "104", Name = "Phone credit 50", Price = 500, Badge = 2, Stock = 20, Virtual = "5", Kind = "phone" },
+            new Goods { Id = "105", Name = "Phone credit 100", Price = 1000, Badge = 2, Stock = 20, Virtual = "5", Kind = "phone" },
         };
 
         public static Goods Find(string id)
