@@ -227,9 +227,13 @@ namespace PeldaVio.Comm
         CHAMPION_ROOM = 4,
     }
 
+    /// <summary>
+    /// Server addresses by their svr_config id; the WeChat QR-code link sits among the share links
+    /// (100100014..18).
+    /// </summary>
     public enum SvrKind
     {
-        WxQrcode = 1,
+        WxQrcode = 100100017,
     }
 
     /// <summary>
