@@ -192,6 +192,7 @@ namespace GameServer
             acc.Online = this;
             Dictionary<string, object> st = acc.UserState();
             st["client"] = new Dictionary<string, object> { { "isreconn_game", 0 } };
+            st["GameRoomList"] = Rooms.All;
             State(st);
             Call("SaveLoginUserInfo", acc.Name, acc.Id, acc.Password, Program.Md5(acc.Password));
             Table kept = Table.Kept(acc, null);
@@ -285,7 +286,10 @@ namespace GameServer
             else if (c.item_type == 2)
                 User.AddCrabs(c.item_value, "Lucky card");
             else
-                User.Prizes.Add(new[] { "101", "Phone credit " + c.item_value, Program.Now(), "Lucky card" });
+            {
+                Goods g = Mall.All.Find(x => x.Name == "Phone credit " + c.item_value);
+                User.Prizes.Add(new[] { g.Id, g.Name, Program.Now(), "Lucky card" });
+            }
             User.LuckCardShown = 0;
             SendUser();
         }
