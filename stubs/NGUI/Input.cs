@@ -81,7 +81,6 @@ public class UIButton : MonoBehaviour
 {
 	public string disabledSprite = "";
 
-	bool mIsEnabled = true;
 	string mNormalSprite;
 
 	public string normalSprite
@@ -98,14 +97,16 @@ public class UIButton : MonoBehaviour
 		set { mNormalSprite = value; }
 	}
 
-	/// <summary>A disabled button ignores clicks and shows disabledSprite when it has one.</summary>
+	/// <summary>As in NGUI, a disabled button has its collider off, so clicks miss it, and shows disabledSprite when it has one.</summary>
 	public bool isEnabled
 	{
-		get { return enabled && mIsEnabled; }
+		get { Collider col = GetComponent<Collider>(); return enabled && col != null && col.enabled; }
 		set
 		{
 			string normal = normalSprite;
-			mIsEnabled = value;
+			Collider col = GetComponent<Collider>();
+			if (col != null) col.enabled = value;
+			else enabled = value;
 			UISprite sprite = GetComponent<UISprite>();
 			if (sprite == null) return;
 			if (value) sprite.spriteName = normal;

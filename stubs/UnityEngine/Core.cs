@@ -176,7 +176,8 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             var c = GetComponentRaw(type);
-            if (c == null && Invents(type)) c = AddComponent(type, true);
+            // A Collider invented is a BoxCollider, as on an NGUI widget, so that asking for either finds the same one.
+            if (c == null && Invents(type)) c = AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type, true);
             return c;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

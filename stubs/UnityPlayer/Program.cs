@@ -1,7 +1,7 @@
 // Player stand-in (not Unity's player): sets Application.dataPath to the repo's data/ folder, creates the
 // start object "Main" with the project's Main component, runs frames about 30 times a second, and runs the
-// commands typed on stdin between frames: tree [PATH], click PATH, type PATH TEXT, key NAME, gui TEXT,
-// labels (the IMGUI labels of the last frame), wait SECONDS, quit.
+// commands typed on stdin between frames: tree [PATH], click PATH, press PATH, release PATH, type PATH TEXT,
+// key NAME, gui TEXT, labels (the IMGUI labels of the last frame), wait SECONDS, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -95,13 +95,24 @@ namespace UnityPlayer
                     Tree(rest);
                     return true;
                 case "click":
+                case "press":
+                case "release":
                 {
                     var go = Find(Word(rest, out rest));
                     if (go == null) return true;
-                    go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-                    go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-                    go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                    Console.WriteLine("clicked " + PathOf(go));
+                    // NGUI's camera hits only enabled colliders: a click or press on an object whose colliders
+                    // are all off (a disabled button) reaches nothing; a release still ends the press.
+                    var colliders = go.GetComponents<Collider>();
+                    bool hit = colliders.Length == 0 || Array.Exists(colliders, c => c.enabled);
+                    if (!hit && name != "release")
+                    {
+                        Console.WriteLine(name + ": " + PathOf(go) + " is disabled (its collider is off)");
+                        return true;
+                    }
+                    if (name != "release") go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                    if (name != "press") go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                    if (name != "press" && hit) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                    Console.WriteLine(name.TrimEnd('e') + "ed " + PathOf(go));
                     return true;
                 }
                 case "type":
@@ -139,7 +150,7 @@ namespace UnityPlayer
                     foreach (string label in EngineLoop.GuiLabels) Console.WriteLine("label: " + label);
                     return true;
                 default:
-                    Console.WriteLine("unknown command: " + name + " (tree [PATH], click PATH, type PATH TEXT, key NAME, gui TEXT, labels, wait SECONDS, quit)");
+                    Console.WriteLine("unknown command: " + name + " (tree [PATH], click PATH, press PATH, release PATH, type PATH TEXT, key NAME, gui TEXT, labels, wait SECONDS, quit)");
                     return true;
             }
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Game.Tests
 {
     /// Starts the program once, as the player does (the start object with Main), and drives it with
-    /// the player's commands: find, click, type, frames.
+    /// the player's commands: find, click (which, as the player's, misses an object whose colliders are all off), type, frames.
     static class App
     {
         static bool started;
@@ -51,9 +51,13 @@ namespace Game.Tests
         public static void Click(string path)
         {
             GameObject go = Get(path);
-            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Collider[] colliders = go.GetComponents<Collider>();
+            if (colliders.Length == 0 || Array.Exists(colliders, c => c.enabled))
+            {
+                go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            }
             Env.Frames(2);
         }
 

@@ -30,16 +30,16 @@ namespace Game.Tests
             PlayFromTheLobby(GameId_Type.GameId_Type_Jzd);
         }
 
-        /// A hand in the first room for beans, then leaving the table at its end for the lobby.
+        /// A hand in the first room for beans, chosen once dealt to leave the table at its end, then the lobby.
         static void PlayFromTheLobby(GameId_Type game)
         {
             Session.Lobby();
             RoomType(game, 0);
             App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
             App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
-            PlayHand();
-
+            App.Assert(() => Cards().Count == 17 && Enabled("Main/ddzmenu/anthortop/btnexittogol"), "the hand deals and leaving at its end can be chosen");
             App.Click("Main/ddzmenu/anthortop/btnexittogol");
+            PlayHand();
             App.Assert(() => Shown("Main/ddzmenu/emptytablemenu/exit/btnexit/Sprite"), "the table is left after the hand");
             App.Click("Main/ddzmenu/emptytablemenu/exit/btnexit/Sprite");
             App.Assert(() => Shown("Main/lobby/bottomleft/Label_name") && !Shown("Main/ddzmenu"), "back in the lobby");
@@ -66,7 +66,7 @@ namespace Game.Tests
         }
 
         /// Signs up for the game's sit-and-go championship, which starts at once, plays a hand of
-        /// it and gives the match up for the lobby.
+        /// it and gives the match up for the lobby once the next hand allows it.
         internal static void PlayChampionship(GameId_Type game, string match)
         {
             const string list = "Main/toppricematchsignup/signUpList/list/panel/table";
@@ -84,6 +84,7 @@ namespace Game.Tests
             App.Assert(() => Shown(Hand), "the match starts at once and its table deals");
             PlayHand();
 
+            App.Assert(() => Enabled("Main/ddzmenu/anthortop/btnExitGame"), "the next hand lets the match be given up");
             App.Click("Main/ddzmenu/anthortop/btnExitGame");
             App.Assert(() => Shown("Main/alert/base/btn_right"), "giving up asks first");
             App.Click("Main/alert/base/btn_right");
@@ -117,6 +118,8 @@ namespace Game.Tests
         }
 
         static bool Shown(string path) { return App.Find(path) != null; }
+
+        static bool Enabled(string path) { return Shown(path) && App.Find(path).GetComponent<Collider>().enabled; }
 
         static bool CanPlay() { return App.Find(Menu + "chupai/btnchupai").GetComponent<ButtonEvent>().isEnabled; }
 
