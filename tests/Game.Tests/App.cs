@@ -5,7 +5,8 @@ using UnityEngine;
 namespace Game.Tests
 {
     /// Starts the program once, as the player does (the start object with Main), and drives it with
-    /// the player's commands: find, click (which, as the player's, misses an object whose colliders are all off), type, frames.
+    /// the player's commands: find, click (missing, as the player's, an object whose colliders are all
+    /// off), type, frames.
     static class App
     {
         static bool started;
@@ -51,14 +52,20 @@ namespace Game.Tests
         public static void Click(string path)
         {
             GameObject go = Get(path);
-            Collider[] colliders = go.GetComponents<Collider>();
-            if (colliders.Length == 0 || Array.Exists(colliders, c => c.enabled))
+            if (Clickable(path))
             {
                 go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
                 go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             }
             Env.Frames(2);
+        }
+
+        /// Whether the object is active and, as NGUI's camera needs, not with all its colliders off.
+        public static bool Clickable(string path)
+        {
+            GameObject go = Find(path);
+            return go != null && (go.GetComponents<Collider>().Length == 0 || Array.Exists(go.GetComponents<Collider>(), c => c.enabled));
         }
 
         public static void Type(string path, string text)

@@ -94,7 +94,7 @@ namespace Game.Tests
                         return;
                     }
                     App.Click(Menu + panel + "/Left/Button_lookcard");
-                    App.Assert(() => App.Find(Menu + panel + "/Left/Button_flodcard") != null, "the fold button shows");
+                    App.Assert(() => App.Clickable(Menu + panel + "/Left/Button_flodcard"), "the look enables the fold button");
                     App.Click(Menu + panel + "/Left/Button_flodcard");
                     folded = true;
                     App.Assert(() => App.Find(Menu + "public/leftbottom/Button_Exit") != null, "the exit button shows after the fold");

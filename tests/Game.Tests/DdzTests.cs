@@ -37,7 +37,7 @@ namespace Game.Tests
             RoomType(game, 0);
             App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
             App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
-            App.Assert(() => Cards().Count == 17 && Enabled("Main/ddzmenu/anthortop/btnexittogol"), "the hand deals and leaving at its end can be chosen");
+            App.Assert(() => Cards().Count == 17 && App.Clickable("Main/ddzmenu/anthortop/btnexittogol"), "the hand deals and leaving at its end can be chosen");
             App.Click("Main/ddzmenu/anthortop/btnexittogol");
             PlayHand();
             App.Assert(() => Shown("Main/ddzmenu/emptytablemenu/exit/btnexit/Sprite"), "the table is left after the hand");
@@ -84,7 +84,7 @@ namespace Game.Tests
             App.Assert(() => Shown(Hand), "the match starts at once and its table deals");
             PlayHand();
 
-            App.Assert(() => Enabled("Main/ddzmenu/anthortop/btnExitGame"), "the next hand lets the match be given up");
+            App.Assert(() => App.Clickable("Main/ddzmenu/anthortop/btnExitGame"), "the next hand lets the match be given up");
             App.Click("Main/ddzmenu/anthortop/btnExitGame");
             App.Assert(() => Shown("Main/alert/base/btn_right"), "giving up asks first");
             App.Click("Main/alert/base/btn_right");
@@ -118,8 +118,6 @@ namespace Game.Tests
         }
 
         static bool Shown(string path) { return App.Find(path) != null; }
-
-        static bool Enabled(string path) { return Shown(path) && App.Find(path).GetComponent<Collider>().enabled; }
 
         static bool CanPlay() { return App.Find(Menu + "chupai/btnchupai").GetComponent<ButtonEvent>().isEnabled; }
 

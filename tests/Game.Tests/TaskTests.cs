@@ -28,12 +28,14 @@ namespace Game.Tests
             App.Assert(() => App.Find("Main/msgactivity") == null, "the messages close");
         }
 
-        /// The tickets view lists the match tickets that the account holds.
+        /// The tickets view, offered on a game's room types, lists the match tickets that the account holds.
         [Fact]
         public void TicketsListTheMatchTickets()
         {
             Session.Lobby();
             string grid = "Main/ticketsview/TicketsPanel/SelectRoomScroll/Grid/";
+            MatchTests.Game(0);
+            App.Assert(() => App.Clickable("Main/lobby/bottomcenter/btn_ticket"), "a game's room types offer the tickets");
             App.Click("Main/lobby/bottomcenter/btn_ticket");
             App.Assert(() => App.Find(grid + "Item01") != null, "the tickets list");
             Assert.Equal("Match ticket x1", App.Label(grid + "Item00/GameName"));
@@ -41,14 +43,16 @@ namespace Game.Tests
             App.Assert(() => App.Find("Main/ticketsview") == null, "the tickets close");
         }
 
-        /// The tasks list their progress; a finished task's reward is taken once: the beans reach
-        /// the purse and the task no longer offers it.
+        /// The tasks, offered on a game's room types, list their progress; a finished task's reward is
+        /// taken once: the beans reach the purse and the task no longer offers it.
         [Fact]
         public void TasksListProgressAndAFinishedOnePaysItsReward()
         {
             Session.As(Own, string.Empty, () =>
             {
                 string rows = "Main/task/TaskPanel/Panel/SelectTaskScroll/Table/";
+                MatchTests.Game(0);
+                App.Assert(() => App.Clickable("Main/lobby/bottomcenter/btn_task"), "a game's room types offer the tasks");
                 App.Click("Main/lobby/bottomcenter/btn_task");
                 App.Assert(() => App.Find(rows + "03/Submit") != null, "the tasks list");
                 Assert.Equal("Play 3 hands (500 beans)", App.Label(rows + "00/TaskName"));
