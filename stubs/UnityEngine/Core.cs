@@ -176,8 +176,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             var c = GetComponentRaw(type);
-            // A Collider invented is a BoxCollider, as on an NGUI widget, so that asking for either finds the same one.
-            if (c == null && Invents(type)) c = AddComponent(type == typeof(Collider) ? typeof(BoxCollider) : type, true);
+            if (c == null && Invents(type)) c = AddComponent(type, true);
             return c;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
