@@ -98,7 +98,7 @@ namespace Game.Tests
                     // Showhand shows it once the deal's look at the hole card ends, after the turn of a user who acts first
                     App.Assert(() => App.Find(Menu + panel + "/Left/Button_lookcard") != null, "the look button shows");
                     App.Click(Menu + panel + "/Left/Button_lookcard");
-                    App.Assert(() => App.Find(Menu + panel + "/Left/Button_flodcard") != null, "the fold button shows");
+                    App.Assert(() => App.Clickable(Menu + panel + "/Left/Button_flodcard"), "the look enables the fold button");
                     App.Click(Menu + panel + "/Left/Button_flodcard");
                     folded = true;
                     App.Assert(() => App.Find(Menu + "public/leftbottom/Button_Exit") != null, "the exit button shows after the fold");
