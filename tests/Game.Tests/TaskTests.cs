@@ -64,7 +64,7 @@ namespace Game.Tests
             App.Assert(() => App.Find(signUp + "SignBtn/roomid") != null, "the ticket's match asks to sign up");
             Assert.Equal("4", App.Label(signUp + "SignBtn/roomid"));
             App.Click(signUp + "CloseBtn");
-            MatchTests.GameList();
+            App.Assert(() => { MatchTests.GameList(); return App.Find("Main/roomtype/RoomPanel/GamePage") != null; }, "back to the game list");
         }
 
         /// The tasks, offered on a game's room types, list their progress; a finished task's reward is
