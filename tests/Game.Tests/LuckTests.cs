@@ -33,8 +33,8 @@ namespace Game.Tests
             App.Assert(() => App.Find("Main/userrecall") == null, "the recall window closes");
         }
 
-        /// The share gift shows its award; shared (its button, then WeChat's answer) it is given
-        /// once, and a second claim is refused.
+        /// The share gift shows its award, its share button off where WeChat cannot send (this build);
+        /// after the share it is given once, and a second claim is refused.
         [Fact]
         public void ShareAwardIsGivenOnce()
         {
@@ -42,9 +42,8 @@ namespace Game.Tests
             App.Click("Main/lobby/bottomright/share_award");
             App.Assert(() => App.Find("Main/alert/ShareGetAward/award/lb_monty") != null, "the share gift shows");
             Assert.Equal("10 螃蟹", App.Label("Main/alert/ShareGetAward/award/lb_monty"));
-            App.Click("Main/alert/ShareGetAward/BtnShare");
-            App.Assert(() => UILoading.Instance.Have("wechat share"), "the share goes to WeChat");
-            GameFacade.Instance.SendNotification("open wechat share result", "0,CircleFriend");
+            Assert.False(App.Clickable("Main/alert/ShareGetAward/BtnShare"));
+            GameFacade.Instance.SendNotification("share request award", 1);
             App.Assert(() => App.Find("Main/alert/ShareGetAward") == null, "the award is given and the gift closes");
             Assert.False(ShareGift.has_award);
             GameFacade.Instance.SendNotification("share request award", 1);
