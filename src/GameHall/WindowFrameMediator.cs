@@ -124,8 +124,10 @@ namespace GameHall
             }
         }
 
-        [DllImport("user32.dll", EntryPoint = "FindWindow")]
-        public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+        public static IntPtr FindWindow(string lpClassName, string lpWindowName)
+        {
+            return (IntPtr)WindowsOpeator.FindWindow(lpClassName, lpWindowName);
+        }
 
         /// <summary>
         /// 显示窗口
