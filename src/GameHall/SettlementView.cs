@@ -956,9 +956,7 @@ namespace GameHall {
 				r.cur = offset;
 				r.offset = offset;
 
-				if(!gProxy.Scores[(int)site].Contains("-")) {
-					r.sStart = "+";
-				}
+				r.sStart = gProxy.Scores[(int)site].Contains("-") ? string.Empty : "+";
 
 				r.time = 1.5f;
 				r.Init();
