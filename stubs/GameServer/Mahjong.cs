@@ -390,9 +390,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The winner takes the base score times its fans from the discarder, or from each other
-        /// player on a self-drawn win; a drawn game (winner -1) moves nothing. Auto-play ends with the
-        /// hand; a match keeps the user's win (or first hand) for the champion's share.
+        /// The winner takes the base score times its fans from the discarder, or times twice its fans
+        /// (the total that the client shows) from each other player on a self-drawn win; a drawn game
+        /// (winner -1) moves nothing. Auto-play ends with the hand; a match keeps the user's win (or
+        /// first hand) for the champion's share.
         /// </summary>
         void Finish(int seat, int from, int tile)
         {
@@ -404,7 +405,7 @@ namespace GameServer
             int[] scores = new int[N];
             if (seat >= 0)
             {
-                int each = Room.base_score * Math.Max(1, fans.Values.Sum());
+                int each = Room.base_score * Math.Max(1, fans.Values.Sum()) * (from < 0 ? 2 : 1);
                 for (int i = 0; i < N; i++)
                 {
                     if (i != seat && (from < 0 || i == from))
