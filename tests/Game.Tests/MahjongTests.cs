@@ -117,7 +117,7 @@ namespace Game.Tests
         }
 
         /// One move of the user: a discard of the drawn tile on its turn, else a pass on a claim.
-        static void Step()
+        internal static void Step()
         {
             if (MyTurn())
                 Discard();
@@ -189,12 +189,15 @@ namespace Game.Tests
     public class MahjongWinTests : IClassFixture<Stands>
     {
         /// The user's nine tiles of a suit (1112345678999: it waits on any of them), the stand-in's
-        /// honours, an honour for the banker, then the suit: the user wins by its first draw.
-        const string Wall = "10,10,10,11,12,13,14,15,16,17,18,18,18,30,30,30,31,31,31,32,32,32,33,33,34,35,36,11,12";
+        /// honours, an honour for the banker, then the suit: the user wins by its first draw; a user that
+        /// plays on discards the next honours, which give the stand-in its win.
+        const string Wall = "10,10,10,11,12,13,14,15,16,17,18,18,18,30,30,30,31,31,31,32,32,32,33,33,34,35,36,11,12,34,34,33";
 
         /// The two-person room, the user asking to leave after each hand: the settlement names the user
-        /// and lays out its winning hand with the winning tile, then plays through to the scores and
-        /// offers continue, which seats the user at the next deal; after that hand it goes back.
+        /// and lays out its winning hand with the winning tile, then plays through to the scores (its
+        /// self-drawn win moves the base score times the shown total to its purse) and offers
+        /// continue, which seats the user at the next deal; the user plays on past its win there and
+        /// loses, its score shown as a loss; after that hand it goes back.
         [Fact]
         public void WonHandSettlesToTheNextHand()
         {
@@ -208,17 +211,26 @@ namespace Game.Tests
             {
                 Wait(() => Shown(Card + "1") && Hand().Length >= 13 && !Shown("Main/settlement"), 60, "the deal reaches the hand");
                 App.Click("Main/gamemenu/Panel_menu_exit/btn_state");
+                int money = GameClient.GetMyCurMoney();
                 DateTime end = DateTime.Now.AddSeconds(120);
                 while (!Shown("Main/settlement") || !table.CurInfo.IsInit)
                 {
                     if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("the hand did not end");
-                    StepToWin();
+                    if (hand == 1) StepToWin(); else Step();
                 }
-                Assert.Equal(0, table.CurInfo.WinSite);
+                Assert.Equal(hand == 1, table.CurInfo.WinSite == 0);
                 Transform settlement = App.Find("Main/settlement").transform;
                 Assert.Equal(table.CurInfo.CurCard, settlement.Find("Panel_card/card/14/Sprite").GetComponent<UISprite>().spriteName);
-                if (hand == 2) break;
+                if (hand == 2)
+                {
+                    UILabel score = settlement.Find("Panel_fen/0/Label_+-").GetComponent<UILabel>();
+                    Wait(() => score.text.EndsWith(table.Scores[0]), 30, "the loss is counted");
+                    Assert.Equal(table.Scores[0], score.text);
+                    break;
+                }
                 Wait(() => Shown("Main/settlement/Panel_fen/btn_goon"), 60, "the settlement plays through to continue");
+                int total = int.Parse(settlement.Find("Panel_fan/Label_totle").GetComponent<UILabel>().text);
+                Assert.Equal(money + GameClient.GetCurGameRoom().base_score * total, GameClient.GetMyCurMoney());
                 App.Click("Main/settlement/Panel_fen/btn_goon");
             }
             BackToTheLobby(table);
