@@ -6,6 +6,7 @@
 // deal takes first, e.g. 10,10,10,11); one line a request goes to stdout, and
 // the codes that a real server would send by SMS go to stdout and to <temp>/gameserver-sms-<loginPort>.txt;
 // the accounts' logins and purses are kept across a restart in <temp>/gameserver-accounts-<loginPort>.json.
+// Typed commands on stdin, one a line, push what a real server's operators push (see Command).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +38,9 @@ namespace GameServer
             Listen(login, c => new Session(c).Run());
             Listen(support, Support.Serve);
             Log("login server on 127.0.0.1:" + login + ", support server on 127.0.0.1:" + support + ", " + Rooms.All.Count + " rooms");
+            // stdin read as a plain stream: Mono's console on a terminal would clear the screen.
+            StreamReader commands = new StreamReader(Console.OpenStandardInput());
+            new Thread(() => { for (string line; (line = commands.ReadLine()) != null;) lock (Sync) Command(line); }) { IsBackground = true }.Start();
             while (true)
             {
                 Thread.Sleep(100);
@@ -73,6 +77,52 @@ namespace GameServer
             });
             t.IsBackground = true;
             t.Start();
+        }
+
+        /// <summary>
+        /// "box ACCOUNT TYPE TITLE TEXT ICON PARAM" shows a message box (On_MessageBox, TYPE the
+        /// client's MessageBoxType value, a word with spaces in "quotes") to an online account;
+        /// "notice TEXT" sends the rest of the line as the hall's broadcast notice to every online user.
+        /// </summary>
+        static void Command(string line)
+        {
+            string rest, name = Word(line, out rest);
+            if (name == "notice")
+            {
+                foreach (Account a in Account.All.Where(a => a.Online != null))
+                    a.Online.Call("On_MessageFromClient", 0, "@X" + rest);
+                Log("notice sent: " + rest);
+                return;
+            }
+            string[] w = new string[6];
+            for (int i = 0; i < w.Length; i++)
+                w[i] = Word(rest, out rest);
+            Account to = Account.Find(w[0]);
+            int type;
+            if (name != "box" || !int.TryParse(w[1], out type))
+                Log("commands: box ACCOUNT TYPE TITLE TEXT ICON PARAM, notice TEXT");
+            else if (to == null || to.Online == null)
+                Log("box: " + w[0] + " is not online");
+            else
+            {
+                to.Online.Call("On_MessageBox", type, 0, w[2], w[3], w[4], w[5]);
+                Log("box " + type + " sent to " + to.Name);
+            }
+        }
+
+        /// <summary>The first word of line (a "quoted" word may hold spaces); rest gets what follows it.</summary>
+        static string Word(string line, out string rest)
+        {
+            line = line.TrimStart();
+            bool quoted = line.StartsWith("\"");
+            int end = quoted ? line.IndexOf('"', 1) : line.IndexOf(' ');
+            if (end < 0)
+                end = line.Length;
+            string word = quoted ? line.Substring(1, Math.Max(0, end - 1)) : line.Substring(0, end);
+            if (quoted)
+                end = Math.Min(line.Length, end + 1);
+            rest = end < line.Length ? line.Substring(end + 1) : string.Empty;
+            return word;
         }
 
         static string FindConfig()
