@@ -30,6 +30,7 @@ namespace Game.Tests
             AssetsManager.Instance.SvrConfig[100100003].url = login.ToString();
             AssetsManager.Instance.SvrConfig[100100005].url = support.ToString();
             AssetsManager.Instance.SvrConfig[100100006].url = "1";
+            AssetsManager.Instance.SvrConfig[100100007].url = "http://127.0.0.1:" + support + "/img_res";
             Entry.instance.ConfigInit();
             GameFacade.Instance.SendNotification("login");
         }

@@ -103,11 +103,12 @@ namespace Game.Tests
         static void Repoint()
         {
             Dictionary<uint, AssetsManager.SvrConfigData> config = AssetsManager.Instance.SvrConfig;
-            if (ports == null) ports = new[] { config[100100003].url, config[100100005].url, config[100100006].url };
+            if (ports == null) ports = new[] { config[100100003].url, config[100100005].url, config[100100006].url, config[100100007].url };
             if (config[100100003].url == ports[0]) return;
             config[100100003].url = ports[0];
             config[100100005].url = ports[1];
             config[100100006].url = ports[2];
+            config[100100007].url = ports[3];
             Entry.instance.ConfigInit();
             GameFacade.Instance.SendNotification("login");
             App.Assert(() => App.Find("Main/login/Panel_win/btn_login") != null, "the login view shows");
