@@ -1055,6 +1055,7 @@ namespace GameHall
 
 		private void ToSetMobile ()
 		{
+			SendNotification(BindingNumMediator.SHOW_BINDING);
 			BindingNumMediator bMediator = GameFacade.Instance.RetrieveMediator (BindingNumMediator.NAME) as BindingNumMediator;
 			bMediator.finish -= Callback;
 			bMediator.finish += Callback;
