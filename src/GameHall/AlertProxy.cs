@@ -317,7 +317,8 @@ namespace GameHall
             UILoading.Instance.Hide(NAME);
             if (result == '0')
             {
-                SendNotification("AlertMediatorshow_message_public", new AlertInfo(TextManager.Instance.GetByID("260008"), msg));
+                // A refused pack ends its box when the message is closed, so the next box can show.
+                SendNotification("AlertMediatorshow_message_public", new AlertInfo(TextManager.Instance.GetByID("260008"), msg, TextManager.Instance.GetByID("260005"), Comfirm));
             }
             else if (result == '1')
             {
