@@ -132,7 +132,7 @@ namespace Game.Tests
         }
 
         /// The game at the given place of the lobby's list, its normal rooms, the first room.
-        static void EnterNormalRoom(int game)
+        internal static void EnterNormalRoom(int game)
         {
             MatchTests.Game(game);
             App.Assert(() => App.Find("Main/roomtype/RoomPanel/MainPage/SelectRoomScroll/Table/0") != null, "the room types show");

@@ -47,11 +47,18 @@ namespace Game.Tests
 
         static void Launch()
         {
-            Process p = process = Process.Start(new ProcessStartInfo("mono", args) { UseShellExecute = false, RedirectStandardOutput = true });
+            Process p = process = Process.Start(new ProcessStartInfo("mono", args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true });
             Own(p, () => { process = null; Session.Reset(); });
             string line;
             while ((line = p.StandardOutput.ReadLine()) != null && !line.Contains("login server on")) { }
             new System.Threading.Thread(() => { while (p.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+        }
+
+        /// Types a line on the stand-in's stdin, as its operators type their commands.
+        public static void Send(string line)
+        {
+            process.StandardInput.WriteLine(line);
+            process.StandardInput.Flush();
         }
 
         /// Kills a started stand-in once the test class is done (Stands); forget resets what knew it.
