@@ -30,6 +30,7 @@ namespace Game.Tests
             AssetsManager.Instance.SvrConfig[100100003].url = login.ToString();
             AssetsManager.Instance.SvrConfig[100100005].url = support.ToString();
             AssetsManager.Instance.SvrConfig[100100006].url = "1";
+            AssetsManager.Instance.SvrConfig[100100007].url = "http://127.0.0.1:" + support + "/img_res";
             Entry.instance.ConfigInit();
             GameFacade.Instance.SendNotification("login");
         }
@@ -46,11 +47,18 @@ namespace Game.Tests
 
         static void Launch()
         {
-            Process p = process = Process.Start(new ProcessStartInfo("mono", args) { UseShellExecute = false, RedirectStandardOutput = true });
+            Process p = process = Process.Start(new ProcessStartInfo("mono", args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true });
             Own(p, () => { process = null; Session.Reset(); });
             string line;
             while ((line = p.StandardOutput.ReadLine()) != null && !line.Contains("login server on")) { }
             new System.Threading.Thread(() => { while (p.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+        }
+
+        /// Types a line on the stand-in's stdin, as its operators type their commands.
+        public static void Send(string line)
+        {
+            process.StandardInput.WriteLine(line);
+            process.StandardInput.Flush();
         }
 
         /// Kills a started stand-in once the test class is done (Stands); forget resets what knew it.
