@@ -3,7 +3,9 @@
 // may quit and get the fee or ticket back; every seat starts from the room's first score. Its
 // standing goes out as the "match" state after each hand; the last one ends it (the client's result
 // panel after that hand's settlement), with the queue state cleared, the winner's prize and the
-// user's win of the match (the champion's share).
+// user's win of the match (the champion's share). The table opens with the prize draw
+// (On_ShowMatchAwardInfo, after the "match" state): the room's prize times a multiple drawn from the
+// room's multiples, which is the winner's prize.
 // Championships (room type 4) are listed as "champmatch" state when the user enters their room;
 // signing up (the fee in beans), quitting, giving up and logging in answer with the client's
 // On_ChampMatch* methods; a signed-up user gets On_ChampMatchStart at the start, logs in and waits
@@ -26,13 +28,16 @@ namespace GameServer
         const int Pairing = 3000;
         static readonly Dictionary<Session, int> queued = new Dictionary<Session, int>();
         static int queueNo;
+        /// <summary>The multiples of a wheel room's prize that the draw shows, and the one drawn for each user's match.</summary>
+        static readonly int[] Mults = { 1, 2, 3, 5, 10 };
+        static readonly Dictionary<Account, int> drawn = new Dictionary<Account, int>();
 
         /// <summary>Pairs the user for a wheel-match table after a wait; quitting is open meanwhile.</summary>
         public static void Queue(Session s)
         {
             if (s.Table != null || s.MatchMode == 0)
             {
-                s.SiteDown();
+                Open(s);
                 return;
             }
             int no = ++queueNo;
@@ -45,14 +50,22 @@ namespace GameServer
                 {
                     int cur;
                     if (queued.TryGetValue(s, out cur) && cur == no && s.MatchMode != 0 && s.Room != null && s.Table == null)
-                    {
-                        s.SiteDown();
-                        s.State(new Dictionary<string, object> { { "match", Info(s) } });
-                    }
+                        Open(s);
                     if (cur == no)
                         queued.Remove(s);
                 }
             }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Seats the signed-up user at a wheel-match table, which opens with the match's state and its prize draw.</summary>
+        static void Open(Session s)
+        {
+            s.SiteDown();
+            if (s.Table == null || s.MatchMode == 0)
+                return;
+            drawn[s.User] = Mults[Program.Rnd.Next(Mults.Length)];
+            s.State(new Dictionary<string, object> { { "match", Info(s) } });
+            s.Table.Method("On_ShowMatchAwardInfo");
         }
 
         /// <summary>Gives back the fee or ticket of a wheel match left before its table formed.</summary>
@@ -76,10 +89,13 @@ namespace GameServer
         {
             int[] scores = s.Table != null ? Scores(s) : new[] { s.MatchScore };
             int rank = 1 + scores.Count(x => x > scores[0]);
+            int mult;
+            if (s.Table == null || !drawn.TryGetValue(s.User, out mult))
+                mult = 1;
             return new Dictionary<string, object>
             {
                 { "cur_game_room", s.Room }, { "IsEnd", s.MatchMode == 0 }, { "cur_gamecount", s.MatchHands }, { "cur_difen", s.Room.base_score },
-                { "award_value", s.Room.match_award_max }, { "award_mult", 1 },
+                { "award_value", s.Room.match_award_max * mult }, { "award_mult", mult }, { "award_mult_base", Mults },
                 { "last_paiming", scores.Select((x, i) => 1 + scores.Where((y, j) => y > x || y == x && j < i).Count()).ToArray() }, { "last_win_money", scores.Select(x => 0).ToArray() },
                 { "last_win_pxie", scores.Select(x => 0).ToArray() }, { "champion_windata", s.MatchWin },
             };
@@ -99,13 +115,13 @@ namespace GameServer
                 return;
             }
             int rank = ((int[])info["last_paiming"])[0];
-            int win = rank == 1 ? s.Room.match_award_max : 0;
+            int win = rank == 1 ? (int)info["award_value"] : 0;
             s.User.Money += win;
             if (rank == 1)
                 s.User.Prizes.Add(new[] { "102", "Bean card 50000", Program.Now(), s.Room.room_name });
             s.MatchMode = 0;
             info["IsEnd"] = true;
-            info["last_win_money"] = ((int[])info["last_paiming"]).Select(x => x == 1 ? s.Room.match_award_max : 0).ToArray();
+            info["last_win_money"] = ((int[])info["last_paiming"]).Select(x => x == 1 ? (int)info["award_value"] : 0).ToArray();
             Program.Log(s.User.Name + " ends the match of room " + s.Room.room_id + " at rank " + rank);
             Dictionary<string, object> st = s.User.UserState();
             st["match"] = info;

@@ -95,7 +95,7 @@ namespace GameServer
         }
 
         /// <summary>A table method of the client's TableMessageEvent.</summary>
-        protected void Method(string method, params object[] args)
+        public void Method(string method, params object[] args)
         {
             if (Human != null)
                 Human.Send("T" + Id + "|" + Program.Msg(method, args));
