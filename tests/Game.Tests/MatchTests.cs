@@ -230,10 +230,12 @@ namespace Game.Tests
     /// plays four hands.
     public class WheelMatchTests : IClassFixture<Stands>
     {
-        /// After the wait the wheel match's table deals; holding the game menu's ranking button
-        /// shows the table's four players by rank, the user first while all scores are even. After
-        /// four hands the result panel shows the user's rank by the hands' scores and its prize; its
-        /// next button signs up again, and giving that match up leads back to the lobby.
+        /// After the wait the wheel match's table opens with its prize draw, whose reels land on the
+        /// prize that the game menu's match information shows, and deals after it; holding the game
+        /// menu's ranking button shows the table's four players by rank, the user first while all
+        /// scores are even. After four hands the result panel shows the user's rank by the hands'
+        /// scores and its prize, the drawn one for the winner; its next button signs up again, and
+        /// giving that match up leads back to the lobby.
         [Fact]
         public void WheelMatchPlaysToItsResult()
         {
@@ -246,6 +248,9 @@ namespace Game.Tests
             App.Assert(() => App.Find("Main/wheeltosignup/WheelToSignUpPanel/SignBtn") != null, "the sign-up shows");
             App.Click("Main/wheeltosignup/WheelToSignUpPanel/SignBtn");
             App.Assert(() => App.Find("Main/handcard/Panel/card/1") != null, "the table forms and deals");
+            Transform reels = App.Find("Main/zls").transform.Find("Panel_jl/roll");
+            string drawn = string.Concat(Enumerable.Range(1, 5).Select(i => reels.Find(i.ToString()).GetComponent<UISprite>().spriteName).Where(n => n != "sz"));
+            Assert.Equal("x   " + drawn, App.Label("Main/gamemenu/topleft/bg_jiangchi/Label_jc"));
             GameObject button = App.Find("Main/gamemenu/Panel_menu/btn_rank");
             button.SendMessage("OnPress", true);
             Assert.NotNull(App.Find(rank + "item1/bg_my"));
@@ -265,7 +270,7 @@ namespace Game.Tests
             int place = 1 + totals.Count(x => x > totals[0]);
             App.Assert(() => App.Find(result + "rank_number/" + place) != null, "the result shows the user's rank");
             Assert.Single(App.Find(result + "rank_number").transform.Cast<Transform>(), t => t.gameObject.activeSelf);
-            Assert.Equal("+" + (place == 1 ? 5000 : 0).ToString("N0"), App.Label(result + "bg_kld/Label"));
+            Assert.Equal("+" + (place == 1 ? int.Parse(drawn) : 0).ToString("N0"), App.Label(result + "bg_kld/Label"));
             int money = GameClient.GetMyCurMoney();
             App.Click(result + (place == 1 ? "Container_normal" : "Container_center") + "/btn_next");
             App.Assert(() => App.Find("Main/wheeltosignup/WheelToSignUpPanel/SignBtn") != null, "the sign-up shows again");
