@@ -8,7 +8,7 @@
 // 2 kong, 8 win, 9/11 pass). Before the deal of a normal four-player room the side bets go round
 // ("H" asks, "I" answers and shows); a turn left to run out puts the user in auto-play ("T1") until
 // a cancel ("Q") or the hand's end ("T0"); the next hand starts by itself 30 s after a hand unless
-// the user asks first.
+// the user asks first. A user who comes back to a dropped hand gets it as Restitution reads it ("@D").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +21,7 @@ namespace GameServer
         public static List<int> Wall = new List<int>();
         static readonly string[] winds = { "东", "南", "西", "北" };
         List<int> wall;
-        List<int>[] hands;
+        List<int>[] hands, discards;
         List<int[]>[] melds;
         int banker = -1, bankerCount, turn, lastTile = -1, lastFrom = -1, index;
         int[][] bets;
@@ -29,12 +29,16 @@ namespace GameServer
         /// "start" (G2), "discard" (the turn seat), "claim" (the user's answer to a discard).</summary>
         string phase;
         bool claimPeng, claimGang, claimHu, auto;
+        /// <summary>The last card event that asked the user for a move.</summary>
+        string prompt;
 
         protected override int DefaultSites { get { return 4; } }
 
         int N { get { return Seats.Length; } }
 
         static string T(int tile) { return tile.ToString("00"); }
+
+        string Wind(int seat) { return winds[(seat - banker + N) % N * (4 / N)]; }
 
         protected override void StartHand()
         {
@@ -44,23 +48,24 @@ namespace GameServer
             wall.InsertRange(0, Wall);
             hands = new List<int>[N];
             melds = new List<int[]>[N];
+            discards = new List<int>[N];
             banker = banker < 0 ? Program.Rnd.Next(N) : banker;
             for (int i = 0; i < N; i++)
             {
                 hands[i] = wall.Take(13).ToList();
                 wall.RemoveRange(0, 13);
                 melds[i] = new List<int[]>();
+                discards[i] = new List<int>();
             }
             lastTile = lastFrom = -1;
-            Func<int, string> wind = seat => winds[(seat - banker + N) % N * (4 / N)];
-            string me = wind(0);
+            string me = Wind(0);
             if (N == 2)
             {
                 Send("F0" + string.Join(",", new[] { "15", banker.ToString(), bankerCount.ToString(), me, "0", "9", "9" }.Concat(Enumerable.Repeat("0", 8))));
             }
             else
             {
-                string[] others = Enumerable.Range(1, 3).Select(wind).ToArray();
+                string[] others = Enumerable.Range(1, 3).Select(Wind).ToArray();
                 string select = Betting ? "0" : "9";
                 Send("F0" + string.Join(",", new[] { "15", banker.ToString(), bankerCount.ToString(), me }.Concat(others).Concat(Enumerable.Repeat(select, 4)).Concat(Enumerable.Repeat("0", 16))));
             }
@@ -166,9 +171,14 @@ namespace GameServer
             TurnAfterDraw(-1);
         }
 
+        static string Meld(int[] m)
+        {
+            return m[0] + "," + string.Join(",", Enumerable.Repeat(T(m[1]), m[0] >= 2 ? 4 : 3));
+        }
+
         string Melds(int seat)
         {
-            return string.Concat(melds[seat].Select(m => ";" + m[0] + "," + string.Join(",", Enumerable.Repeat(T(m[1]), m[0] >= 2 ? 4 : 3))));
+            return string.Concat(melds[seat].Select(m => ";" + Meld(m)));
         }
 
         void SendHand(int seat)
@@ -224,7 +234,8 @@ namespace GameServer
         void Event(int seat, bool turnFlag, bool peng, bool gang, bool hu, List<int> tiles, int fan)
         {
             string flags = "0," + (peng ? 1 : 0) + "," + (gang ? 1 : 0) + ",0,0," + (hu ? 1 : 0) + "," + (peng || gang || hu ? 1 : 0) + ",0,0";
-            Send("J" + seat + ",15," + ++index + "," + (turnFlag ? 1 : 0) + "," + flags + (tiles.Count > 0 ? "," + string.Concat(tiles.Select(T)) + "," + fan : string.Empty));
+            prompt = "J" + seat + ",15," + ++index + "," + (turnFlag ? 1 : 0) + "," + flags + (tiles.Count > 0 ? "," + string.Concat(tiles.Select(T)) + "," + fan : string.Empty);
+            Send(prompt);
         }
 
         static int BotDiscard(List<int> hand)
@@ -286,9 +297,34 @@ namespace GameServer
             Discard(0, hands[0].Last());
         }
 
+        protected override bool Recovers { get { return true; } }
+
+        /// <summary>
+        /// "@D" as Restitution's InitGame reads it, ';'-separated: two unread fields, the time, the
+        /// banker, its count, the seats' winds, their side-bet states, each seat's bets (zuo, pao,
+        /// ti, la), two unread fields, the tiles taken from the wall (the client reads only their
+        /// sum; none before the deal), then each seat's "tiles_melds_discards" (the user's tiles,
+        /// the others' counts; melds joined by '-', "0" for none); then auto-play ("T1") or the
+        /// card event that asks the user for a move.
+        /// </summary>
+        protected override void Recover()
+        {
+            bool dealt = !phase.StartsWith("bet") && phase != "deal";
+            string select = Betting ? "0" : "9";
+            IEnumerable<string> head = new[] { "0", "0", "15", banker.ToString(), bankerCount.ToString(), string.Join(",", Enumerable.Range(0, N).Select(Wind)), string.Join(",", Enumerable.Repeat(select, N)) };
+            IEnumerable<string> seats = Enumerable.Range(0, N).Select(i => (i == 0 ? string.Join(",", hands[0].OrderBy(x => x).Select(T)) : hands[i].Count.ToString())
+                + "_" + (melds[i].Count == 0 ? "0" : string.Join("-", melds[i].Select(Meld))) + "_" + (discards[i].Count == 0 ? "0" : string.Join(",", discards[i].Select(T))));
+            Send("@D" + string.Join(";", head.Concat(bets.Select(b => string.Join(",", b))).Concat(new[] { "0", "0", dealt ? ((N == 2 ? 64 : 136) - wall.Count).ToString() : "0", "0" }).Concat(seats)));
+            if (auto)
+                Send("T1");
+            else if (phase == "claim" || phase == "discard" && turn == 0)
+                Send(prompt);
+        }
+
         void Discard(int seat, int tile)
         {
             hands[seat].Remove(tile);
+            discards[seat].Add(tile);
             lastTile = tile;
             lastFrom = seat;
             Send("K" + seat + ",0," + T(tile));
@@ -349,6 +385,7 @@ namespace GameServer
         {
             hands[seat].Remove(lastTile);
             hands[seat].Remove(lastTile);
+            discards[lastFrom].RemoveAt(discards[lastFrom].Count - 1);
             melds[seat].Add(new[] { 0, lastTile });
             Send("K" + seat + ",1," + T(lastTile));
             SendHand(seat);
@@ -371,6 +408,8 @@ namespace GameServer
         {
             int[] pung = melds[seat].Find(m => m[0] == 0 && m[1] == tile);
             bool concealed = !fromDiscard && pung == null;
+            if (fromDiscard)
+                discards[lastFrom].RemoveAt(discards[lastFrom].Count - 1);
             hands[seat].RemoveAll(x => x == tile);
             if (pung != null)
                 pung[0] = 2;
