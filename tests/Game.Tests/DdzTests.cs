@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
-using System.Reflection;
 using GameHall;
 using PeldaVio.Comm;
 using UnityEngine;
@@ -55,12 +53,8 @@ namespace Game.Tests
             App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
             App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
             App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
-            int table = GameClient.GetCurGameTable().tableId;
             string hand = string.Join(",", Cards().Select(c => c.name).OrderBy(n => n));
-            FieldInfo link = typeof(GameClient).GetField("tcp", BindingFlags.NonPublic | BindingFlags.Instance);
-            ((TcpClient)link.GetValue(PeldaVio.GameHall.XDataMessage.m_GameClient)).Close();
-            App.Assert(() => UILoading.Instance.Have("recoverygame"), "the client connects again and recovers the table");
-            App.Assert(() => !UILoading.Instance.HaveLoading && GameClient.GetCurGameTable().tableId == table, "the same table is back");
+            Session.Drop();
             Assert.Equal(hand, string.Join(",", Cards().Select(c => c.name).OrderBy(n => n)));
             App.Assert(() => Shown(Menu + "jiaofen/btnnocall") || Shown(Menu + "chupai/btnchupai"), "the hand goes on to the user's move");
         }

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Net.Sockets;
+using System.Reflection;
 using GameHall;
+using PeldaVio.Comm;
 
 namespace Game.Tests
 {
@@ -96,6 +99,17 @@ namespace Game.Tests
                 LoginScreen();
                 Lobby();
             }
+        }
+
+        /// The connection drops at a table mid-hand: the client connects again by itself and comes back
+        /// to the same table through its recovery.
+        public static void Drop()
+        {
+            int table = GameClient.GetCurGameTable().tableId;
+            FieldInfo link = typeof(GameClient).GetField("tcp", BindingFlags.NonPublic | BindingFlags.Instance);
+            ((TcpClient)link.GetValue(PeldaVio.GameHall.XDataMessage.m_GameClient)).Close();
+            App.Assert(() => UILoading.Instance.Have("recoverygame"), "the client connects again and recovers the table");
+            App.Assert(() => !UILoading.Instance.HaveLoading && GameClient.GetCurGameTable().tableId == table, "the same table is back");
         }
 
         /// "openrelogin" starts the program again, which reads the shipped config anew: the client is
