@@ -224,6 +224,10 @@ namespace GameServer
                 Matches.Champ(this, "ChampMatchList", new string[0]);
             else
                 Call("On_LoginOk");
+            // The JinHua and Showhand clients, back in the room of a kept hand, wait to be seated.
+            Table kept = Table.Kept(User, r);
+            if (kept is StudTable)
+                kept.Rejoin(this);
             if (r.IsMatch() && kind != 0 && kind != 5)
                 MatchSignUp(kind);
         }

@@ -6,7 +6,8 @@
 // the user's buttons and amounts), K the actions (K0 bets and folds, K1 looks, K2 compares: the
 // challenger, the other seat, the bet, the winner; K3 the winners), V the shown hands, L each
 // seat's net money. The user may look or fold at any time; a bet that the turn does not allow is
-// refused by offering the turn again.
+// refused by offering the turn again. A user who comes back to a dropped hand is seated again at its
+// room login (the client waits for it) and gets the hand as Restitution reads it ("@D").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +22,8 @@ namespace GameServer
         bool[] inHand, looked;
         int dealer = -1, turn, stake, toAct, circle, shown;
         bool first, waitAnim, matched;
+        /// <summary>The turn offered to the user, until the turn moves on.</summary>
+        string prompt;
 
         public StudTable(bool showhand)
         {
@@ -82,6 +85,7 @@ namespace GameServer
                 return;
             }
             matched = false;
+            prompt = null;
             List<int> deck = Shuffled(Enumerable.Range(1, 52).Where(id => !showhand || R(id) >= 7));
             cards = new List<int>[N];
             bet = new int[N];
@@ -167,9 +171,10 @@ namespace GameServer
             {
                 int call = CallAmount(0);
                 if (showhand)
-                    Send("J0,15," + (stake > 0 ? 1 : 0) + "," + (stake == 0 ? 1 : 0) + "," + string.Join(",", r.Select(x => x > 0 ? 1 : 0)) + ",1," + call + "," + string.Join(",", r) + "," + Cap);
+                    prompt = "J0,15," + (stake > 0 ? 1 : 0) + "," + (stake == 0 ? 1 : 0) + "," + string.Join(",", r.Select(x => x > 0 ? 1 : 0)) + ",1," + call + "," + string.Join(",", r) + "," + Cap;
                 else
-                    Send("J0,15," + (looked[0] ? 0 : 1) + ",1," + string.Join(",", r.Select(x => x > 0 ? 1 : 0)) + "," + (circle > 1 && Active > 1 ? 1 : 0) + ",1," + call + "," + string.Join(",", r) + "," + (first ? 1 : 0) + ",0," + call);
+                    prompt = "J0,15," + (looked[0] ? 0 : 1) + ",1," + string.Join(",", r.Select(x => x > 0 ? 1 : 0)) + "," + (circle > 1 && Active > 1 ? 1 : 0) + ",1," + call + "," + string.Join(",", r) + "," + (first ? 1 : 0) + ",0," + call;
+                Send(prompt);
                 After(30, () => { Late(); Act(0, showhand && stake == 0 ? 'C' : 'F', 0); });
                 return;
             }
@@ -197,6 +202,28 @@ namespace GameServer
                 Act(s, 'F', 0);
             else
                 Act(s, showhand && stake == 0 ? 'C' : 'B', 0);
+        }
+
+        protected override bool Recovers { get { return true; } }
+
+        /// <summary>
+        /// "@D" as Restitution reads it, ';'-separated. JinHua: the dealer, the turn, the round, the
+        /// base score, the stake, the user's cards once looked ("0" before), then each seat's state
+        /// (0 in, 1 in and looked, 2 out). Showhand: the round, two unread fields, the base score,
+        /// the cap, each seat's cards (the others' hole card "0"), then each seat's state (0 in, 2
+        /// out). Then the table money ("Z") and the turn offered to the user, if it waits.
+        /// </summary>
+        protected override void Recover()
+        {
+            IEnumerable<string> states = Enumerable.Range(0, N).Select(i => (inHand[i] ? looked[i] ? 1 : 0 : 2).ToString());
+            if (showhand)
+                Send("@D" + string.Join(";", new[] { (shown - 1).ToString(), "0", "0", Room.base_score.ToString(), Cap.ToString() }
+                    .Concat(Enumerable.Range(0, N).Select(i => (i == 0 ? cards[0][0] : 0) + "," + string.Join(",", cards[i].Skip(1).Take(shown - 1)))).Concat(states)));
+            else
+                Send("@D" + string.Join(";", new[] { dealer.ToString(), turn.ToString(), circle.ToString(), Room.base_score.ToString(), stake.ToString(), looked[0] ? string.Join(",", cards[0]) : "0" }.Concat(states)));
+            SendMoney();
+            if (prompt != null && inHand[0])
+                Send(prompt);
         }
 
         protected override void Play(string action)
@@ -275,6 +302,7 @@ namespace GameServer
         void Advance(bool raised)
         {
             first = false;
+            prompt = null;
             toAct = raised ? Active - 1 : toAct - 1;
             int from = turn;
             turn = Next(turn);

@@ -4,9 +4,9 @@
 // legal moves after a short pause, and ends each hand with scores that move the money. Table
 // messages go out as "T<id>|On_MessageFromClient^1^1^<letter><data>" in the forms that the client's
 // game proxies read; this file holds the table base and the landlord games (Ddz, Jzd). When the
-// user's connection drops during a hand of a game that can recover it (Ddz, Jzd, Mahjong), the seat
-// is kept until the hand ends; a user who logs in again meanwhile is sent to that room and table,
-// and the client's recovery gets the hand.
+// user's connection drops during a hand outside a match, the seat is kept until the hand ends; a
+// user who logs in again meanwhile is sent to that room and table, and the client's recovery gets
+// the hand.
 using System;
 using System.Collections.Generic;
 using System.Linq;
