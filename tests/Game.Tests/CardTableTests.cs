@@ -39,6 +39,61 @@ namespace Game.Tests
                 talk => Menu + (talk.CheckBtnEnable ? "sh/Right/opeator/Button_check" : "sh/Right/opeator/Button_call"));
         }
 
+        [Fact]
+        public void JinHuaHandRecoveredAfterTheConnectionDrops()
+        {
+            var state = GameFacade.Instance.RetrieveProxy(JinHuaBarPlayerGameStateProxy.NAME) as JinHuaBarPlayerGameStateProxy;
+            var settlement = GameFacade.Instance.RetrieveProxy(JinHuaBarSettlementOfAccountsProxy.NAME) as JinHuaBarSettlementOfAccountsProxy;
+            RecoverHand(GameId_Type.GameId_Type_JinHua, "zjh", () => state.UserTalkData, () => settlement.Fens, Enumerable.Range(0, 3).Select(i => "normalPoker/poker_ming/poker_ming_" + i).ToArray(),
+                talk => Menu + "zjh/Right/opeator/Button_rise_call");
+        }
+
+        [Fact]
+        public void ShowhandHandRecoveredAfterTheConnectionDrops()
+        {
+            var state = GameFacade.Instance.RetrieveProxy(Showhand.ShowhandPlayerGameStateProxy.NAME) as Showhand.ShowhandPlayerGameStateProxy;
+            var settlement = GameFacade.Instance.RetrieveProxy(Showhand.ShowhandSettlementOfAccountsProxy.NAME) as Showhand.ShowhandSettlementOfAccountsProxy;
+            RecoverHand(GameId_Type.GameId_Type_Showhand, "sh", () => state.UserTalkData, () => settlement.Fens, new[] { "poker_sh/normalPoker/poker0_root/poker_0", "poker_sh/normalPoker/poker_1" },
+                talk => Menu + (talk.CheckBtnEnable ? "sh/Right/opeator/Button_check" : "sh/Right/opeator/Button_call"));
+        }
+
+        /// The connection drops at the user's turn, once the user looked at its cards: back at the
+        /// same table through the recovery, the user's cards show again and the turn is offered
+        /// again; the hand goes on to its settlement, then the user leaves for the lobby. cards: the
+        /// user's card sprites (at the first turn) under its seat.
+        static void RecoverHand(GameId_Type game, string panel, Func<UserTalkData> talk, Func<int[]> scores, string[] cards, Func<UserTalkData, string> bet)
+        {
+            const string seat = "Main/jinhuabardesk/panel_game/0/person/character_0/";
+            Func<string> mine = () => string.Join(",", cards.Select(p => App.Find(seat + p) == null ? "-" : App.Find(seat + p).GetComponent<UISprite>().spriteName));
+            Session.Lobby();
+            int[] before = scores();
+            UserTalkData offered = talk();
+            EnterRoom(game);
+            App.Assert(() => App.Find(Menu + "public/Right/Toggle_Exit") != null, "the table shows");
+            App.Click(Menu + "public/Right/Toggle_Exit");
+            Run(() => talk() != offered && talk().Seat == 0 && App.Find(Menu + panel + "/Left/Button_lookcard") != null, 60, "the user's turn", () => { });
+            App.Click(Menu + panel + "/Left/Button_lookcard");
+            App.Assert(() => !mine().Split(',').Any(c => c == "-" || c == "" || c == "53"), "the look shows the user's cards");
+            string hand = mine();
+            offered = talk();
+            Session.Drop();
+            Assert.Equal(hand, mine());
+            App.Assert(() => talk() != offered && talk().Seat == 0, "the turn is offered again");
+            UserTalkData answered = null;
+            Run(() => scores() != before, 120, "the hand ends with the settlement", () =>
+            {
+                UserTalkData t = talk();
+                if (t != null && t != answered && t.Seat == 0)
+                {
+                    answered = t;
+                    App.Click(bet(t));
+                }
+            });
+            Run(() => App.Find(Menu + "public/leftbottom/Button_Exit") != null, 20, "the table is left after the hand", () => { });
+            App.Click(Menu + "public/leftbottom/Button_Exit");
+            App.Assert(() => App.Find("Main/lobby/bottomleft/Label_gold") != null && App.Find("Main/jinhuabardesk") == null, "back in the lobby");
+        }
+
         /// A turn of the user left unanswered: the server plays it and reports the user's messages
         /// late (netdelaynotify), which the JinHua table shows as a notice.
         [Fact]
