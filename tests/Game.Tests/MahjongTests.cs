@@ -31,23 +31,28 @@ namespace Game.Tests
         }
 
         /// The connection drops at the user's turn: back at the same table through the recovery, the
-        /// user holds the same tiles, has the turn again and plays the hand on to its settlement.
+        /// user holds the same tiles, has the turn again and plays the hand on to its settlement. On
+        /// an account of its own, so that the other tests' hands keep their count (every third hand
+        /// brings the lucky card, whose prize moves the purse).
         [Fact]
         public void FourPeopleHandRecoveredAfterTheConnectionDrops()
         {
             Session.Lobby();
-            RoomType(GameId_Type.GameId_Type_Mahjong, "0");
-            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
-            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
-            SideBet();
-            Wait(() => Shown(Card + "1") && Hand().Length >= 13, 30, "the deal reaches the hand");
-            App.Click("Main/gamemenu/Panel_menu_exit/btn_state");
-            Wait(() => { Pass(); return MyTurn(); }, 90, "the turn comes to the user");
-            string[] hand = Hand().OrderBy(t => t).ToArray();
-            Session.Drop();
-            Assert.Equal(hand, Hand().OrderBy(t => t).ToArray());
-            App.Assert(MyTurn, "the turn is the user's again");
-            BackToTheLobby(PlayHand());
+            Session.As("r" + (DateTime.Now.Ticks % 100000000), string.Empty, () =>
+            {
+                RoomType(GameId_Type.GameId_Type_Mahjong, "0");
+                App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
+                App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+                SideBet();
+                Wait(() => Shown(Card + "1") && Hand().Length >= 13, 30, "the deal reaches the hand");
+                App.Click("Main/gamemenu/Panel_menu_exit/btn_state");
+                Wait(() => { Pass(); return MyTurn(); }, 90, "the turn comes to the user");
+                string[] hand = Hand().OrderBy(t => t).ToArray();
+                Session.Drop();
+                Assert.Equal(hand, Hand().OrderBy(t => t).ToArray());
+                App.Assert(MyTurn, "the turn is the user's again");
+                BackToTheLobby(PlayHand());
+            });
         }
 
         /// A hand in the first room for beans: the user asks to leave the table after it, and the
