@@ -1812,9 +1812,8 @@ namespace GameHall
 			int child = 0;
 			bool isSelfWin = false;
 			for (int i = 0; i < playerCount; i++) {
-				// With 4 seats results fill slots 0-3 in order; with any other count child steps
-				// by 2, so 2 players land in slots 0 and 2. A count of 3 would reach slot 4, which
-				// settlementUis does not hold (only 0-3 exist).
+				// With 2 seats child steps by 2, so the players land in slots 0 and 2; with 3 or 4
+				// seats the results fill the slots in order.
 				SettlementUi p = settlementUis[child];
 				p.parent.SetActive (true);
 				p.lbUserName.text = preGameResult.user_name[i];
@@ -1836,7 +1835,7 @@ namespace GameHall
 					p.lbLoseMoney.text = winmo.ToString();
 				}
 	
-				if (playerCount == 4) {
+				if (playerCount != 2) {
 					child++;
 				} else {
 					child += 2;

@@ -58,6 +58,10 @@ namespace GameServer
         public readonly Dictionary<string, int> Tickets = new Dictionary<string, int>();
         public readonly bool[] RecallGot = new bool[4];
         public Session Online;
+        /// <summary>The result of a hand that ended while the user was away (the client's PreGameResult),
+        /// and of a championship that ended meanwhile (On_ChampMatchPreResult's text), until shown.</summary>
+        public Dictionary<string, object> PreGame;
+        public string ChampResult;
 
         /// <summary>What a restart keeps of each account, and the file that keeps it.</summary>
         public class Kept { public int Id, Money; public string Name, Password, Machine, OpenId; }

@@ -128,7 +128,7 @@ namespace GameServer
                 case "ChampMatchList": case "ChampMatchView": case "ChampMatchSignUp": case "ChampMatchQuit":
                 case "ChampMatchGiveUp": case "ChampMatchLogin": case "ChampMatchCmd":
                     Matches.Champ(this, method, a); break;
-                case "ViewPreResultOk": State(new Dictionary<string, object> { { "pregame", null }, { "prematch", null } }); break;
+                case "ViewPreResultOk": User.PreGame = null; State(new Dictionary<string, object> { { "pregame", null }, { "prematch", null } }); break;
             }
         }
 
@@ -197,6 +197,11 @@ namespace GameServer
             Call("SaveLoginUserInfo", acc.Name, acc.Id, acc.Password, Program.Md5(acc.Password));
             Table kept = Table.Kept(acc, null);
             Call("On_LoginHallOk", kept != null ? kept.Room.gameid + "," + kept.Room.room_id : "-");
+            if (acc.PreGame != null)
+            {
+                State(new Dictionary<string, object> { { "pregame", acc.PreGame } });
+                Call("On_PreGameResult");
+            }
         }
 
         void LoginRoom(string gameid, int roomId, int kind)
@@ -220,10 +225,15 @@ namespace GameServer
             {
                 { "room", r }, { "table", null }, { "client", new Dictionary<string, object> { { "isreconn_game", Table.Kept(User, r) != null ? 1 : 0 }, { "onebase_score", r.base_score } } },
             });
-            if (r.room_Type == 4)
+            if (r.room_Type == 4 && Table.Kept(User, r) == null)
                 Matches.Champ(this, "ChampMatchList", new string[0]);
             else
                 Call("On_LoginOk");
+            if (r.room_Type == 4 && User.ChampResult != null)
+            {
+                Call("On_ChampMatchPreResult", User.ChampResult);
+                User.ChampResult = null;
+            }
             if (r.IsMatch() && kind != 0 && kind != 5)
                 MatchSignUp(kind);
         }

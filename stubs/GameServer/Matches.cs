@@ -298,6 +298,30 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The match of a user who comes back to a kept table goes on in the new session: its state
+        /// goes out for the client's recovery (the championship's list with the user's ranking, and
+        /// On_ChampMatchState for its match id; the wheel match's state).
+        /// </summary>
+        public static void Rejoin(Session old, Session s)
+        {
+            s.MatchMode = old.MatchMode;
+            s.MatchHands = old.MatchHands;
+            s.MatchScore = old.MatchScore;
+            s.MatchWin = old.MatchWin;
+            s.MatchTicket = old.MatchTicket;
+            int id;
+            if (!playing.TryGetValue(old, out id))
+            {
+                s.State(new Dictionary<string, object> { { "match", Info(s) } });
+                return;
+            }
+            playing.Remove(old);
+            playing[s] = id;
+            s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
+            s.Call("On_ChampMatchState", id);
+        }
+
+        /// <summary>
         /// Holds the seat of a user who logged in to a championship before its play starts; at the
         /// start the user sits down and gets the match's new state (On_ChampMatchState).
         /// </summary>
@@ -365,6 +389,9 @@ namespace GameServer
                 quick.Remove(key);
                 playing.Remove(s);
                 Program.Log(s.User.Name + " ends championship " + id + " at place " + place);
+                // A user away from the hand that ended the match sees the result at the next login (On_ChampMatchPreResult).
+                if (u.Online != s)
+                    u.ChampResult = id + "," + m["match_name"] + "," + m["bm_user_count"] + "," + place + "," + Program.Now();
             }
             new Thread(() =>
             {

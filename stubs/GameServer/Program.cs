@@ -207,6 +207,15 @@ namespace GameServer
         }.SelectMany(g => (g.Substring(g.IndexOf(':') + 1) + "," + g.Substring(0, g.IndexOf(':'))).Split(',').Select(n => new { n, id = g.Substring(0, g.IndexOf(':')) }))
          .ToDictionary(x => x.n, x => x.id, StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>The games' names from the game list (column 7), by game id.</summary>
+        static readonly Dictionary<string, string> names = new Dictionary<string, string>();
+
+        public static string Name(string gameid)
+        {
+            string n;
+            return names.TryGetValue(gameid, out n) ? n : gameid;
+        }
+
         public static Room Find(string gameid, int id)
         {
             return All.Find(r => r.gameid == gameid && r.room_id == id);
@@ -256,6 +265,8 @@ namespace GameServer
                 if (f.Length < 6)
                     continue;
                 string text = kinds.TryGetValue(f[0].Trim(), out gameid) ? read(f[5].Trim()) : null;
+                if (gameid != null && f.Length > 6)
+                    names[gameid] = f[6].Trim();
                 if (text != null && !All.Exists(r => r.gameid == gameid))
                     Parse(text, gameid);
             }

@@ -4,9 +4,10 @@
 // legal moves after a short pause, and ends each hand with scores that move the money. Table
 // messages go out as "T<id>|On_MessageFromClient^1^1^<letter><data>" in the forms that the client's
 // game proxies read; this file holds the table base and the landlord games (Ddz, Jzd). When the
-// user's connection drops during a hand of a game that can recover it (Ddz, Jzd), the seat is kept
-// until the hand ends; a user who logs in again meanwhile is sent to that room and table, and the
-// client's recovery gets the hand.
+// user's connection drops during a hand of a game that can recover it (Ddz, Jzd), also in a match,
+// the seat is kept until the hand ends; a user who logs in again meanwhile is sent to that room and
+// table, and the client's recovery gets the hand and the match's state; a hand outside a match that
+// ends meanwhile is kept as the result that the user sees at the next login.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,8 +31,10 @@ namespace GameServer
         public Room Room;
         public Session Human;
         /// <summary>The user whose connection dropped during the hand: the seat is kept and played
-        /// for as for late moves until the hand ends or the user comes back.</summary>
+        /// for as for late moves, at the stand-in players' pace, until the hand ends or the user comes back.</summary>
         public Account Dropped;
+        /// <summary>The dropped user's session, which holds the user's match.</summary>
+        Session away;
         public Seat[] Seats;
         public bool Playing;
         /// <summary>The user's end action: 3 leaves the table when the hand ends.</summary>
@@ -158,10 +161,11 @@ namespace GameServer
         /// show its hand again (Recover).</summary>
         public bool Keep(Session s)
         {
-            if (Human != s || !Playing || !Recovers || Room.IsMatch())
+            if (Human != s || !Playing || !Recovers)
                 return false;
             Program.Log(s.User.Name + " dropped at table " + Id + ", the seat is kept until the hand ends");
             Dropped = s.User;
+            away = s;
             Human = null;
             return true;
         }
@@ -180,6 +184,8 @@ namespace GameServer
             Human = s;
             Dropped = null;
             s.Table = this;
+            if (away.MatchMode != 0)
+                Matches.Rejoin(away, s);
             recovering = 2;
             SendTable();
             Method("On_Flush_TableUserInfo", Id);
@@ -302,10 +308,11 @@ namespace GameServer
             if (Human == null && Dropped == null)
                 return paid;
             Account u = Human != null ? Human.User : Dropped;
-            if (Human != null && Human.MatchMode != 0)
+            Session m = Human ?? away;
+            if (m.MatchMode != 0)
             {
-                Human.MatchScore += paid[0];
-                Human.MatchHands++;
+                m.MatchScore += paid[0];
+                m.MatchHands++;
             }
             else
             {
@@ -317,6 +324,14 @@ namespace GameServer
             {
                 All.Remove(this);
                 Program.Log(u.Name + " did not come back to table " + Id + " before the hand ended: " + string.Join(",", paid));
+                if (m.MatchMode != 0)
+                    Matches.HandEnded(m);
+                else
+                    u.PreGame = new Dictionary<string, object>
+                    {
+                        { "gameid", Room.gameid }, { "room_id", Room.room_id }, { "room_name", Room.room_name }, { "game_name", Rooms.Name(Room.gameid) },
+                        { "site_count", Seats.Length }, { "user_name", Seats.Select(p => p.Name).ToArray() }, { "head_img", Seats.Select(p => p.Head).ToArray() }, { "win_money", paid },
+                    };
                 return paid;
             }
             Program.Log(u.Name + " ends a hand at table " + Id + ": " + string.Join(",", paid));
@@ -552,7 +567,7 @@ namespace GameServer
             if (Seats[turn].Bot)
                 After(0.9, () => DoBid(BotBid(hands[turn])));
             else
-                After(15, () => { Late(); DoBid(0); });
+                After(Dropped != null ? 0.9 : 15, () => { Late(); DoBid(0); });
         }
 
         string BidPrompt()
@@ -615,7 +630,7 @@ namespace GameServer
             if (Seats[turn].Bot)
                 After(0.9, BotPlay);
             else
-                After(60, () => { Late(); PlayCards(turn == 0 ? Poker.Suggest(hands[0], last, jzd) : null); });
+                After(Dropped != null ? 0.9 : 60, () => { Late(); PlayCards(turn == 0 ? Poker.Suggest(hands[0], last, jzd) : null); });
         }
 
         string TurnPrompt()
