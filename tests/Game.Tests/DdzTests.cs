@@ -54,15 +54,49 @@ namespace Game.Tests
             RoomType(GameId_Type.GameId_Type_Ddz, 0);
             App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
             App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            DropAndRecover();
+        }
+
+        /// Once dealt, the connection drops: the client connects again by itself, comes back to the
+        /// same table through its recovery, with the user's cards, and the hand goes on to the user's move.
+        internal static void DropAndRecover()
+        {
             App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
             int table = GameClient.GetCurGameTable().tableId;
             string hand = string.Join(",", Cards().Select(c => c.name).OrderBy(n => n));
-            FieldInfo link = typeof(GameClient).GetField("tcp", BindingFlags.NonPublic | BindingFlags.Instance);
-            ((TcpClient)link.GetValue(PeldaVio.GameHall.XDataMessage.m_GameClient)).Close();
+            Drop();
             App.Assert(() => UILoading.Instance.Have("recoverygame"), "the client connects again and recovers the table");
             App.Assert(() => !UILoading.Instance.HaveLoading && GameClient.GetCurGameTable().tableId == table, "the same table is back");
             Assert.Equal(hand, string.Join(",", Cards().Select(c => c.name).OrderBy(n => n)));
             App.Assert(() => Shown(Menu + "jiaofen/btnnocall") || Shown(Menu + "chupai/btnchupai"), "the hand goes on to the user's move");
+        }
+
+        /// Closes the client's connection; the client connects again at its next frames.
+        static void Drop()
+        {
+            FieldInfo link = typeof(GameClient).GetField("tcp", BindingFlags.NonPublic | BindingFlags.Instance);
+            ((TcpClient)link.GetValue(PeldaVio.GameHall.XDataMessage.m_GameClient)).Close();
+        }
+
+        /// The connection drops mid-hand and the client, running no frames, connects again only after
+        /// the kept hand has ended: the login shows that hand's result, the user's money as the server
+        /// settled it.
+        [Fact]
+        public void DdzResultOfAHandMissedShowsAtTheNextLogin()
+        {
+            const string result = "Main/alert/MahjongSettlementUi/settlement/";
+            Session.Lobby();
+            RoomType(GameId_Type.GameId_Type_Ddz, 0);
+            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
+            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
+            int money = GameClient.GetMyCurMoney();
+            Drop();
+            Server.AwaitLog(Session.Name + " did not come back to table", 120);
+            App.Assert(() => Shown(result + "0/SettlementInfo/detail"), "the result of the missed hand shows");
+            string won = result + "0/SettlementInfo/detail/" + (Shown(result + "0/SettlementInfo/detail/Label_win") ? "Label_win" : "Label_lose");
+            Assert.Equal(GameClient.GetMyCurMoney() - money, int.Parse(App.Label(won).TrimStart('+')));
+            Assert.Equal(new[] { true, true, true, false }, Enumerable.Range(0, 4).Select(i => Shown(result + i + "/SettlementInfo/detail")));
         }
 
         /// The server stand-in stops and starts again at a table: the drop's alert connects again,
@@ -89,6 +123,15 @@ namespace Game.Tests
         /// it and gives the match up for the lobby once the next hand allows it.
         internal static void PlayChampionship(GameId_Type game, string match)
         {
+            SignUpChampionship(game, match);
+            PlayHand();
+            GiveUpChampionship();
+        }
+
+        /// Signs up from the lobby for the game's championship of that name, a sit-and-go that starts
+        /// at once and deals at its table.
+        internal static void SignUpChampionship(GameId_Type game, string match)
+        {
             const string list = "Main/toppricematchsignup/signUpList/list/panel/table";
             Session.Lobby();
             int money = GameClient.GetMyCurMoney();
@@ -102,8 +145,11 @@ namespace Game.Tests
             App.Click("Main/toppricematchsignup/signUp/right/BtnSignUp");
             App.Assert(() => GameClient.GetMyCurMoney() < money, "the sign-up takes the fee");
             App.Assert(() => Shown(Hand), "the match starts at once and its table deals");
-            PlayHand();
+        }
 
+        /// Gives the championship up for the lobby once the hand allows it.
+        internal static void GiveUpChampionship()
+        {
             App.Assert(() => App.Clickable("Main/ddzmenu/anthortop/btnExitGame"), "the next hand lets the match be given up");
             App.Click("Main/ddzmenu/anthortop/btnExitGame");
             App.Assert(() => Shown("Main/alert/base/btn_right"), "giving up asks first");
@@ -216,6 +262,18 @@ namespace Game.Tests
         public void JzdChampionshipHandFromTheLobby()
         {
             DdzTests.PlayChampionship(GameId_Type.GameId_Type_Jzd, "Jzd sit-and-go");
+        }
+
+        /// The connection drops mid-hand at a championship's table: the hand comes back through the
+        /// client's recovery, within the match (its stage shows the user's rank among the table),
+        /// which can then be given up.
+        [Fact]
+        public void DdzChampionshipHandRecoveredAfterTheConnectionDrops()
+        {
+            DdzTests.SignUpChampionship(GameId_Type.GameId_Type_Ddz, "Doudizhu sit-and-go");
+            DdzTests.DropAndRecover();
+            Assert.Equal("1/3", App.Label("Main/champinshipui/Panel_message/Panel_progress/alert/Label_rank"));
+            DdzTests.GiveUpChampionship();
         }
     }
 }

@@ -15,6 +15,7 @@ namespace Game.Tests
         static Process process;
         static string args;
         static readonly List<Action> stops = new List<Action>();
+        static readonly List<string> log = new List<string>();
 
         /// wall: the tiles that each mahjong deal takes first (the stand-in's start argument), if any.
         public static void Start(string wall = "")
@@ -50,7 +51,21 @@ namespace Game.Tests
             Own(p, () => { process = null; Session.Reset(); });
             string line;
             while ((line = p.StandardOutput.ReadLine()) != null && !line.Contains("login server on")) { }
-            new System.Threading.Thread(() => { while (p.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+            new System.Threading.Thread(() => { string l; while ((l = p.StandardOutput.ReadLine()) != null) lock (log) log.Add(l); }) { IsBackground = true }.Start();
+        }
+
+        /// Waits, without running the program's frames, until the stand-in logs a line with the text;
+        /// fails after the given seconds.
+        public static void AwaitLog(string text, int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (true)
+            {
+                lock (log)
+                    if (log.Exists(l => l.Contains(text))) return;
+                if (DateTime.Now > end) throw new Xunit.Sdk.XunitException("the server did not log " + text);
+                System.Threading.Thread.Sleep(100);
+            }
         }
 
         /// Kills a started stand-in once the test class is done (Stands); forget resets what knew it.
