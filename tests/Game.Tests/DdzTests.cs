@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
-using System.Reflection;
 using GameHall;
 using PeldaVio.Comm;
 using UnityEngine;
@@ -62,20 +60,10 @@ namespace Game.Tests
         internal static void DropAndRecover()
         {
             App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
-            int table = GameClient.GetCurGameTable().tableId;
             string hand = string.Join(",", Cards().Select(c => c.name).OrderBy(n => n));
-            Drop();
-            App.Assert(() => UILoading.Instance.Have("recoverygame"), "the client connects again and recovers the table");
-            App.Assert(() => !UILoading.Instance.HaveLoading && GameClient.GetCurGameTable().tableId == table, "the same table is back");
+            Session.Drop();
             Assert.Equal(hand, string.Join(",", Cards().Select(c => c.name).OrderBy(n => n)));
             App.Assert(() => Shown(Menu + "jiaofen/btnnocall") || Shown(Menu + "chupai/btnchupai"), "the hand goes on to the user's move");
-        }
-
-        /// Closes the client's connection; the client connects again at its next frames.
-        static void Drop()
-        {
-            FieldInfo link = typeof(GameClient).GetField("tcp", BindingFlags.NonPublic | BindingFlags.Instance);
-            ((TcpClient)link.GetValue(PeldaVio.GameHall.XDataMessage.m_GameClient)).Close();
         }
 
         /// The connection drops mid-hand and the client, running no frames, connects again only after
@@ -91,7 +79,7 @@ namespace Game.Tests
             App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
             App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
             int money = GameClient.GetMyCurMoney();
-            Drop();
+            Session.Close();
             Server.AwaitLog(Session.Name + " did not come back to table", 120);
             App.Assert(() => Shown(result + "0/SettlementInfo/detail"), "the result of the missed hand shows");
             string won = result + "0/SettlementInfo/detail/" + (Shown(result + "0/SettlementInfo/detail/Label_win") ? "Label_win" : "Label_lose");
