@@ -234,9 +234,10 @@ namespace GameServer
                 Call("On_ChampMatchPreResult", User.ChampResult);
                 User.ChampResult = null;
             }
-            // The JinHua and Showhand clients, back in the room of a kept hand, wait to be seated.
+            // The JinHua and Showhand clients, and the Mahjong wheel match's, back in the room of a
+            // kept hand, wait to be seated.
             Table kept = Table.Kept(User, r);
-            if (kept is StudTable)
+            if (kept is StudTable || kept is MahjongTable && r.room_Type == 2)
                 kept.Rejoin(this);
             if (r.IsMatch() && kind != 0 && kind != 5)
                 MatchSignUp(kind);

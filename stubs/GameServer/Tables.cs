@@ -6,8 +6,8 @@
 // game proxies read; this file holds the table base and the landlord games (Ddz, Jzd). When the
 // user's connection drops during a hand, also in a match, the seat is kept until the hand ends; a
 // user who logs in again meanwhile is sent to that room and table, and the client's recovery gets
-// the hand and the match's state; a hand outside a match that ends meanwhile is kept as the result
-// that the user sees at the next login.
+// the hand and the match's state; a hand outside a match, at a table of up to four seats, that ends
+// meanwhile is kept as the result that the user sees at the next login.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -324,9 +324,10 @@ namespace GameServer
             {
                 All.Remove(this);
                 Program.Log(u.Name + " did not come back to table " + Id + " before the hand ended: " + string.Join(",", paid));
+                // The client's result panel of a missed hand has four places.
                 if (m.MatchMode != 0)
                     Matches.HandEnded(m);
-                else
+                else if (Seats.Length <= 4)
                     u.PreGame = new Dictionary<string, object>
                     {
                         { "gameid", Room.gameid }, { "room_id", Room.room_id }, { "room_name", Room.room_name }, { "game_name", Rooms.Name(Room.gameid) },
