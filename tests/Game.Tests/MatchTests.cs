@@ -226,10 +226,35 @@ namespace Game.Tests
         }
     }
 
-    /// The wheel match played, in a process of its own: it takes the user's one ticket for good and
-    /// plays four hands.
+    /// The wheel match played, in a process of its own: it takes the user's one ticket for good; four
+    /// hands to its result, and a hand recovered after the connection drops.
     public class WheelMatchTests : IClassFixture<Stands>
     {
+        /// The connection drops at the user's turn at the wheel match's table: back at the same table
+        /// through the recovery, within the match (its first of four hands), with the same tiles and
+        /// the turn; giving the match up leads back to the lobby.
+        [Fact]
+        public void WheelMatchHandRecoveredAfterTheConnectionDrops()
+        {
+            Session.Lobby();
+            MatchTests.RoomType("2");
+            App.Assert(() => App.Find("Main/roomtype/RoomPanel/WheelPage/SelectRoomScroll/UiGrid/1") != null, "the wheel rooms show");
+            App.Click("Main/roomtype/RoomPanel/WheelPage/SelectRoomScroll/UiGrid/1");
+            App.Assert(() => App.Find("Main/wheeltosignup/WheelToSignUpPanel/SignBtn") != null, "the sign-up shows");
+            App.Click("Main/wheeltosignup/WheelToSignUpPanel/SignBtn");
+            App.Assert(() => App.Find("Main/handcard/Panel/card/1") != null, "the table forms and deals");
+            MahjongTests.Wait(() => { MahjongTests.Pass(); return MahjongTests.MyTurn(); }, 90, "the turn comes to the user");
+            string[] hand = MahjongTests.Hand().OrderBy(t => t).ToArray();
+            Session.Drop();
+            Assert.Equal(hand, MahjongTests.Hand().OrderBy(t => t).ToArray());
+            App.Assert(MahjongTests.MyTurn, "the turn is the user's again");
+            Assert.Equal("1/4", App.Label("Main/gamemenu/topleft/bg_jushu/Label_js"));
+            App.Click("Main/gamemenu/Panel_menu_exit/btn_exit");
+            App.Assert(() => App.Find("Main/alert/base/btn_right") != null, "giving up asks first");
+            App.Click("Main/alert/base/btn_right");
+            App.Assert(() => App.Find("Main/lobby/bottomleft/Label_name") != null && App.Find("Main/handcard") == null, "back in the lobby");
+        }
+
         /// After the wait the wheel match's table deals; holding the game menu's ranking button
         /// shows the table's four players by rank, the user first while all scores are even. After
         /// four hands the result panel shows the user's rank by the hands' scores and its prize; its
