@@ -389,7 +389,8 @@ namespace GameServer
                 quick.Remove(key);
                 playing.Remove(s);
                 Program.Log(s.User.Name + " ends championship " + id + " at place " + place);
-                // A user away from the hand that ended the match sees the result at the next login (On_ChampMatchPreResult).
+                // A user away from the hand that ended the match sees the result when the client
+                // logs into the match's room again (On_ChampMatchPreResult).
                 if (u.Online != s)
                     u.ChampResult = id + "," + m["match_name"] + "," + m["bm_user_count"] + "," + place + "," + Program.Now();
             }

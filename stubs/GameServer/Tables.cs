@@ -31,7 +31,8 @@ namespace GameServer
         public Room Room;
         public Session Human;
         /// <summary>The user whose connection dropped during the hand: the seat is kept and played
-        /// for as for late moves, at the stand-in players' pace, until the hand ends or the user comes back.</summary>
+        /// for as for late moves (at Ddz and Jzd at the stand-in players' pace) until the hand ends
+        /// or the user comes back.</summary>
         public Account Dropped;
         /// <summary>The dropped user's session, which holds the user's match.</summary>
         Session away;
@@ -324,7 +325,8 @@ namespace GameServer
             {
                 All.Remove(this);
                 Program.Log(u.Name + " did not come back to table " + Id + " before the hand ended: " + string.Join(",", paid));
-                // The client's result panel of a missed hand has four places.
+                // In a match the hand counts (its last one ends the match); outside one, the hand's
+                // result waits for the user's next login (the client's result panel has four places).
                 if (m.MatchMode != 0)
                     Matches.HandEnded(m);
                 else if (Seats.Length <= 4)
