@@ -225,8 +225,11 @@ namespace GameServer
             {
                 { "room", r }, { "table", null }, { "client", new Dictionary<string, object> { { "isreconn_game", Table.Kept(User, r) != null ? 1 : 0 }, { "onebase_score", r.base_score } } },
             });
-            if (r.room_Type == 4 && Table.Kept(User, r) == null)
+            Table kept = Table.Kept(User, r);
+            if (r.room_Type == 4 && kept == null)
                 Matches.Champ(this, "ChampMatchList", new string[0]);
+            else if (r.room_Type == 4)
+                Matches.LoginKept(this, kept.Away);
             else
                 Call("On_LoginOk");
             if (r.room_Type == 4 && User.ChampResult != null)
@@ -236,7 +239,6 @@ namespace GameServer
             }
             // The JinHua and Showhand clients, and the Mahjong wheel match's, back in the room of a
             // kept hand, wait to be seated.
-            Table kept = Table.Kept(User, r);
             if (kept is StudTable || kept is MahjongTable && r.room_Type == 2)
                 kept.Rejoin(this);
             if (r.IsMatch() && kind != 0 && kind != 5)

@@ -299,8 +299,8 @@ namespace GameServer
 
         /// <summary>
         /// The match of a user who comes back to a kept table goes on in the new session: its state
-        /// goes out for the client's recovery (the championship's list with the user's ranking, and
-        /// On_ChampMatchState for its match id; the wheel match's state).
+        /// goes out for the client's recovery (the championship's list with the user's ranking; the
+        /// wheel match's state).
         /// </summary>
         public static void Rejoin(Session old, Session s)
         {
@@ -318,7 +318,16 @@ namespace GameServer
             playing.Remove(old);
             playing[s] = id;
             s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
-            s.Call("On_ChampMatchState", id);
+        }
+
+        /// <summary>A user back in the room of a kept championship table is logged in to the match
+        /// again (On_ChampMatchLoginOk: the client loads the match's game with its id), then sits.</summary>
+        public static void LoginKept(Session s, Session old)
+        {
+            int id;
+            playing.TryGetValue(old, out id);
+            s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
+            s.Call("On_ChampMatchLoginOk", id);
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace GameServer
         /// or the user comes back.</summary>
         public Account Dropped;
         /// <summary>The dropped user's session, which holds the user's match.</summary>
-        Session away;
+        public Session Away;
         public Seat[] Seats;
         public bool Playing;
         /// <summary>The user's end action: 3 leaves the table when the hand ends.</summary>
@@ -166,7 +166,7 @@ namespace GameServer
                 return false;
             Program.Log(s.User.Name + " dropped at table " + Id + ", the seat is kept until the hand ends");
             Dropped = s.User;
-            away = s;
+            Away = s;
             Human = null;
             return true;
         }
@@ -185,8 +185,8 @@ namespace GameServer
             Human = s;
             Dropped = null;
             s.Table = this;
-            if (away.MatchMode != 0)
-                Matches.Rejoin(away, s);
+            if (Away.MatchMode != 0)
+                Matches.Rejoin(Away, s);
             recovering = 2;
             SendTable();
             Method("On_Flush_TableUserInfo", Id);
@@ -309,7 +309,7 @@ namespace GameServer
             if (Human == null && Dropped == null)
                 return paid;
             Account u = Human != null ? Human.User : Dropped;
-            Session m = Human ?? away;
+            Session m = Human ?? Away;
             if (m.MatchMode != 0)
             {
                 m.MatchScore += paid[0];
