@@ -128,7 +128,7 @@ namespace GameServer
                 case "ChampMatchList": case "ChampMatchView": case "ChampMatchSignUp": case "ChampMatchQuit":
                 case "ChampMatchGiveUp": case "ChampMatchLogin": case "ChampMatchCmd":
                     Matches.Champ(this, method, a); break;
-                case "ViewPreResultOk": State(new Dictionary<string, object> { { "pregame", null }, { "prematch", null } }); break;
+                case "ViewPreResultOk": User.PreGame = null; State(new Dictionary<string, object> { { "pregame", null }, { "prematch", null } }); break;
             }
         }
 
@@ -197,6 +197,11 @@ namespace GameServer
             Call("SaveLoginUserInfo", acc.Name, acc.Id, acc.Password, Program.Md5(acc.Password));
             Table kept = Table.Kept(acc, null);
             Call("On_LoginHallOk", kept != null ? kept.Room.gameid + "," + kept.Room.room_id : "-");
+            if (acc.PreGame != null)
+            {
+                State(new Dictionary<string, object> { { "pregame", acc.PreGame } });
+                Call("On_PreGameResult");
+            }
         }
 
         void LoginRoom(string gameid, int roomId, int kind)
@@ -220,13 +225,21 @@ namespace GameServer
             {
                 { "room", r }, { "table", null }, { "client", new Dictionary<string, object> { { "isreconn_game", Table.Kept(User, r) != null ? 1 : 0 }, { "onebase_score", r.base_score } } },
             });
-            if (r.room_Type == 4)
+            Table kept = Table.Kept(User, r);
+            if (r.room_Type == 4 && kept == null)
                 Matches.Champ(this, "ChampMatchList", new string[0]);
+            else if (r.room_Type == 4)
+                Matches.LoginKept(this, kept.Away);
             else
                 Call("On_LoginOk");
-            // The JinHua and Showhand clients, back in the room of a kept hand, wait to be seated.
-            Table kept = Table.Kept(User, r);
-            if (kept is StudTable)
+            if (r.room_Type == 4 && User.ChampResult != null)
+            {
+                Call("On_ChampMatchPreResult", User.ChampResult);
+                User.ChampResult = null;
+            }
+            // The JinHua and Showhand clients, and the Mahjong wheel match's, back in the room of a
+            // kept hand, wait to be seated.
+            if (kept is StudTable || kept is MahjongTable && r.room_Type == 2)
                 kept.Rejoin(this);
             if (r.IsMatch() && kind != 0 && kind != 5)
                 MatchSignUp(kind);

@@ -226,10 +226,26 @@ namespace Game.Tests
         }
     }
 
-    /// The wheel match played, in a process of its own: it takes the user's one ticket for good and
-    /// plays four hands.
+    /// The wheel match played, in a process of its own: it takes the user's one ticket for good; four
+    /// hands to its result, and a hand recovered after the connection drops.
     public class WheelMatchTests : IClassFixture<Stands>
     {
+        /// The connection drops at the user's turn at the wheel match's table: back at the same table
+        /// through the recovery, within the match (its first of four hands), with the same tiles and
+        /// the turn; giving the match up leads back to the lobby.
+        [Fact]
+        public void WheelMatchHandRecoveredAfterTheConnectionDrops()
+        {
+            SignUp();
+            MahjongTests.Wait(() => { MahjongTests.Pass(); return MahjongTests.MyTurn(); }, 90, "the turn comes to the user");
+            string[] hand = MahjongTests.Hand().OrderBy(t => t).ToArray();
+            Session.Drop();
+            Assert.Equal(hand, MahjongTests.Hand().OrderBy(t => t).ToArray());
+            App.Assert(MahjongTests.MyTurn, "the turn is the user's again");
+            Assert.Equal("1/4", App.Label("Main/gamemenu/topleft/bg_jushu/Label_js"));
+            GiveUp();
+        }
+
         /// After the wait the wheel match's table opens with its prize draw, whose reels land on the
         /// prize that the game menu's match information shows, and deals after it; holding the game
         /// menu's ranking button shows the table's four players by rank, the user first while all
@@ -241,13 +257,7 @@ namespace Game.Tests
         {
             const string rank = "Main/zls/Panel_rank/";
             const string result = "Main/zls/Panel_settlement/";
-            Session.Lobby();
-            MatchTests.RoomType("2");
-            App.Assert(() => App.Find("Main/roomtype/RoomPanel/WheelPage/SelectRoomScroll/UiGrid/1") != null, "the wheel rooms show");
-            App.Click("Main/roomtype/RoomPanel/WheelPage/SelectRoomScroll/UiGrid/1");
-            App.Assert(() => App.Find("Main/wheeltosignup/WheelToSignUpPanel/SignBtn") != null, "the sign-up shows");
-            App.Click("Main/wheeltosignup/WheelToSignUpPanel/SignBtn");
-            App.Assert(() => App.Find("Main/handcard/Panel/card/1") != null, "the table forms and deals");
+            SignUp();
             Transform reels = App.Find("Main/zls").transform.Find("Panel_jl/roll");
             string drawn = string.Concat(Enumerable.Range(1, 5).Select(i => reels.Find(i.ToString()).GetComponent<UISprite>().spriteName).Where(n => n != "sz"));
             Assert.Equal("x   " + drawn, App.Label("Main/gamemenu/topleft/bg_jiangchi/Label_jc"));
@@ -276,6 +286,24 @@ namespace Game.Tests
             App.Assert(() => App.Find("Main/wheeltosignup/WheelToSignUpPanel/SignBtn") != null, "the sign-up shows again");
             App.Click("Main/wheeltosignup/WheelToSignUpPanel/SignBtn");
             App.Assert(() => GameClient.GetMyCurMoney() == money - 1000 && App.Find("Main/gamemenu/Panel_menu_exit/btn_exit") != null, "signing up takes the fee and seats the user");
+            GiveUp();
+        }
+
+        /// Signs up for the first wheel room from the lobby, and waits for the table to deal.
+        static void SignUp()
+        {
+            Session.Lobby();
+            MatchTests.RoomType("2");
+            App.Assert(() => App.Find("Main/roomtype/RoomPanel/WheelPage/SelectRoomScroll/UiGrid/1") != null, "the wheel rooms show");
+            App.Click("Main/roomtype/RoomPanel/WheelPage/SelectRoomScroll/UiGrid/1");
+            App.Assert(() => App.Find("Main/wheeltosignup/WheelToSignUpPanel/SignBtn") != null, "the sign-up shows");
+            App.Click("Main/wheeltosignup/WheelToSignUpPanel/SignBtn");
+            App.Assert(() => App.Find("Main/handcard/Panel/card/1") != null, "the table forms and deals");
+        }
+
+        /// Gives the match up from the game menu, back to the lobby.
+        static void GiveUp()
+        {
             App.Click("Main/gamemenu/Panel_menu_exit/btn_exit");
             App.Assert(() => App.Find("Main/alert/base/btn_right") != null, "giving up asks first");
             App.Click("Main/alert/base/btn_right");

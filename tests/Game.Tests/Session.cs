@@ -106,10 +106,16 @@ namespace Game.Tests
         public static void Drop()
         {
             int table = GameClient.GetCurGameTable().tableId;
-            FieldInfo link = typeof(GameClient).GetField("tcp", BindingFlags.NonPublic | BindingFlags.Instance);
-            ((TcpClient)link.GetValue(PeldaVio.GameHall.XDataMessage.m_GameClient)).Close();
+            Close();
             App.Assert(() => UILoading.Instance.Have("recoverygame"), "the client connects again and recovers the table");
             App.Assert(() => !UILoading.Instance.HaveLoading && GameClient.GetCurGameTable().tableId == table, "the same table is back");
+        }
+
+        /// Closes the client's connection, as a drop does; the client connects again at its next frames.
+        public static void Close()
+        {
+            FieldInfo link = typeof(GameClient).GetField("tcp", BindingFlags.NonPublic | BindingFlags.Instance);
+            ((TcpClient)link.GetValue(PeldaVio.GameHall.XDataMessage.m_GameClient)).Close();
         }
 
         /// "openrelogin" starts the program again, which reads the shipped config anew: the client is
