@@ -56,7 +56,7 @@ namespace Game.Tests
             string hand = string.Join(",", Cards().Select(c => c.name).OrderBy(n => n));
             Session.Drop();
             Assert.Equal(hand, string.Join(",", Cards().Select(c => c.name).OrderBy(n => n)));
-            App.Assert(() => Shown(Menu + "jiaofen/btnnocall") || Shown(Menu + "chupai/btnchupai"), "the hand goes on to the user's move");
+            App.Assert(() => Shown(Menu + "jiaofen/btnnocall") || Shown(Menu + "chupai/btnchupai") || Shown(Menu + "chupai/btnyaobuqi"), "the hand goes on to the user's move");
         }
 
         /// The server stand-in stops and starts again at a table: the drop's alert connects again,
@@ -76,7 +76,7 @@ namespace Game.Tests
             App.Click("Main/alert/type0/btn_right");
             App.Assert(() => Cards().Count == 17 && string.Join(",", Cards().Select(c => c.name).OrderBy(n => n)) != hand, "back at a table with a new deal");
             Assert.Equal(room.gameid + room.room_id, GameClient.GetCurGameRoom().gameid + GameClient.GetCurGameRoom().room_id);
-            App.Assert(() => Shown(Menu + "jiaofen/btnnocall") || Shown(Menu + "chupai/btnchupai"), "the hand goes on to the user's move");
+            App.Assert(() => Shown(Menu + "jiaofen/btnnocall") || Shown(Menu + "chupai/btnchupai") || Shown(Menu + "chupai/btnyaobuqi"), "the hand goes on to the user's move");
         }
 
         /// Signs up for the game's sit-and-go championship, which starts at once, plays a hand of
