@@ -297,8 +297,6 @@ namespace GameServer
             Discard(0, hands[0].Last());
         }
 
-        protected override bool Recovers { get { return true; } }
-
         /// <summary>
         /// "@D" as Restitution's InitGame reads it, ';'-separated: two unread fields, the time, the
         /// banker, its count, the seats' winds, their side-bet states, each seat's bets (zuo, pao,

@@ -204,8 +204,6 @@ namespace GameServer
                 Act(s, showhand && stake == 0 ? 'C' : 'B', 0);
         }
 
-        protected override bool Recovers { get { return true; } }
-
         /// <summary>
         /// "@D" as Restitution reads it, ';'-separated. JinHua: the dealer, the turn, the round, the
         /// base score, the stake, the user's cards once looked ("0" before), then each seat's state

@@ -158,11 +158,11 @@ namespace GameServer
             s.State(new Dictionary<string, object> { { "table", null } });
         }
 
-        /// <summary>Keeps the seat of a user whose connection dropped during a hand, in a game that can
-        /// show its hand again (Recover).</summary>
+        /// <summary>Keeps the seat of a user whose connection dropped during a hand, which Recover
+        /// shows again when the user comes back.</summary>
         public bool Keep(Session s)
         {
-            if (Human != s || !Playing || !Recovers)
+            if (Human != s || !Playing)
                 return false;
             Program.Log(s.User.Name + " dropped at table " + Id + ", the seat is kept until the hand ends");
             Dropped = s.User;
@@ -193,8 +193,6 @@ namespace GameServer
             s.State(new Dictionary<string, object> { { "user", new Dictionary<string, object> { { "part_end", false } } } });
             s.Call("On_StartRecoverGame");
         }
-
-        protected virtual bool Recovers { get { return false; } }
 
         /// <summary>Sends the hand in play as the game's recovery reads it.</summary>
         protected virtual void Recover()
@@ -642,8 +640,6 @@ namespace GameServer
             bool cannot = !lead && Poker.Suggest(hands[turn], last, jzd) == null;
             return "J" + ((lead ? 1 : 0) + (cannot ? 5 : 0)) + turn + "15";
         }
-
-        protected override bool Recovers { get { return true; } }
 
         /// <summary>
         /// "@D": the landlord (-1 while bidding), two unread fields, the multiple, the base score,
