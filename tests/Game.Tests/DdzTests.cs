@@ -31,10 +31,7 @@ namespace Game.Tests
         /// A hand in the first room for beans, chosen once dealt to leave the table at its end, then the lobby.
         static void PlayFromTheLobby(GameId_Type game)
         {
-            Session.Lobby();
-            RoomType(game, 0);
-            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
-            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            FirstRoom(game);
             App.Assert(() => Cards().Count == 17 && App.Clickable("Main/ddzmenu/anthortop/btnexittogol"), "the hand deals and leaving at its end can be chosen");
             App.Click("Main/ddzmenu/anthortop/btnexittogol");
             PlayHand();
@@ -43,15 +40,21 @@ namespace Game.Tests
             App.Assert(() => Shown("Main/lobby/bottomleft/Label_name") && !Shown("Main/ddzmenu"), "back in the lobby");
         }
 
+        /// From the lobby to the game's first room for beans.
+        static void FirstRoom(GameId_Type game)
+        {
+            Session.Lobby();
+            RoomType(game, 0);
+            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
+            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+        }
+
         /// The connection drops mid-hand: the client connects again by itself, comes back to the same
         /// table through its recovery, with the user's cards, and the hand goes on to the user's move.
         [Fact]
         public void DdzHandRecoveredAfterTheConnectionDrops()
         {
-            Session.Lobby();
-            RoomType(GameId_Type.GameId_Type_Ddz, 0);
-            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
-            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            FirstRoom(GameId_Type.GameId_Type_Ddz);
             DropAndRecover();
         }
 
@@ -73,10 +76,7 @@ namespace Game.Tests
         public void DdzResultOfAHandMissedShowsAtTheNextLogin()
         {
             const string result = "Main/alert/MahjongSettlementUi/settlement/";
-            Session.Lobby();
-            RoomType(GameId_Type.GameId_Type_Ddz, 0);
-            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
-            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            FirstRoom(GameId_Type.GameId_Type_Ddz);
             App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
             int money = GameClient.GetMyCurMoney();
             Session.Close();
@@ -93,10 +93,7 @@ namespace Game.Tests
         [Fact]
         public void DdzTableBackAfterTheServerRestarts()
         {
-            Session.Lobby();
-            RoomType(GameId_Type.GameId_Type_Ddz, 0);
-            App.Assert(() => Shown("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1"), "the rooms show");
-            App.Click("Main/roomtype/RoomPanel/NormalPage/SelectRoomScroll1/UiGrid/1");
+            FirstRoom(GameId_Type.GameId_Type_Ddz);
             App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
             GameRoom room = GameClient.GetCurGameRoom();
             string hand = string.Join(",", Cards().Select(c => c.name).OrderBy(n => n));
