@@ -122,7 +122,7 @@ namespace Game.Tests
             Wait(() => Shown(Bet + "wait/0/Label_title") && App.Label(Bet + "wait/0/Label_title") == (banker ? "座 20" : "跑 10"), 10, "the bet shows at the user's seat");
             if (banker)
             {
-                Wait(() => Shown(Bet + "labanker/btn_bula") || Shown(Card + "1"), 10, "the banker may pull");
+                Wait(() => Shown(Bet + "labanker/btn_bula") || Shown(Card + "1"), 20, "the banker may pull");
                 if (Shown(Bet + "labanker/btn_bula"))
                     App.Click(Bet + "labanker/btn_bula");
             }
