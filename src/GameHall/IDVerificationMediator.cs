@@ -109,11 +109,7 @@ namespace GameHall
                 case HIDE:
                     break;
                 case DESTROY:
-                    // The unlock key must match the key the view locked with,
-                    // IDVerificationMediator.NAME.
-                    UIMask.Instance.UnLock(NAME);
-                    ViewComponent.Destroy();
-                    ViewComponent = null;
+                    Exit(true);
                     break;
                 case DEALCALLBACK:
                     DealCallBack(notification.Body as string);

@@ -115,7 +115,7 @@ namespace Game.Tests
             });
         }
 
-        /// The ID box opens the ID check, which keeps the name and number.
+        /// The ID box opens the ID check, which keeps the name and number; its end lets the next box show.
         [Fact]
         public void IdCheckFromTheBox()
         {
@@ -130,6 +130,8 @@ namespace Game.Tests
             Close(Base, "200071");
             App.Assert(() => App.Find("Main/idverification") == null, "the ID check closes");
             Assert.Equal("33010619850512003X", ((PlayerProxy)GameFacade.Instance.RetrieveProxy("PlayerProxy")).MyInfo.IDCard);
+            Server.Send("box " + Session.Name + " 0 Next \"After the check\" 0 -");
+            Close(Base, "After the check");
         }
 
         /// The broadcast notice scrolls at a table of the hall.
