@@ -7,7 +7,8 @@
 // challenger, the other seat, the bet, the winner; K3 the winners), V the shown hands, L each
 // seat's net money. The user may look or fold at any time; a bet that the turn does not allow is
 // refused by offering the turn again. A user who comes back to a dropped hand is seated again at its
-// room login (the client waits for it) and gets the hand as Restitution reads it ("@D").
+// room login (the client waits for it) and, once its seats show, gets the hand as Restitution
+// reads it ("@D").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,6 +32,9 @@ namespace GameServer
         }
 
         protected override int DefaultSites { get { return 5; } }
+
+        /// <summary>The desk view's InitPerson shows the seats 0.384 s after the table.</summary>
+        protected override bool SeatsFirst { get { return true; } }
 
         int N { get { return Seats.Length; } }
 

@@ -43,7 +43,8 @@ namespace GameServer
         Action pending;
         DateTime pendingAt;
         bool nextPending, late;
-        /// <summary>The "C0" requests still awaited from a returning user's client.</summary>
+        /// <summary>The "C0" requests still awaited from a returning user's client (3: its "D0"
+        /// first).</summary>
         int recovering;
 
         public static Table Create(Room room, Session s)
@@ -178,7 +179,8 @@ namespace GameServer
         }
 
         /// <summary>The user comes back to the kept seat: the client's table, then its recovery
-        /// (On_StartRecoverGame, "C0" answered by CheckRecoveryGame, the second "C0" by the hand).</summary>
+        /// (On_StartRecoverGame, where SeatsFirst at the client's "D0", "C0" answered by
+        /// CheckRecoveryGame, the second "C0" by the hand).</summary>
         public void Rejoin(Session s)
         {
             Program.Log(s.User.Name + " comes back to table " + Id);
@@ -187,12 +189,17 @@ namespace GameServer
             s.Table = this;
             if (Away.MatchMode != 0)
                 Matches.Rejoin(Away, s);
-            recovering = 2;
+            recovering = SeatsFirst ? 3 : 2;
             SendTable();
             Method("On_Flush_TableUserInfo", Id);
             s.State(new Dictionary<string, object> { { "user", new Dictionary<string, object> { { "part_end", false } } } });
-            s.Call("On_StartRecoverGame");
+            if (recovering == 2)
+                s.Call("On_StartRecoverGame");
         }
+
+        /// <summary>The client asks for the table ("D0") once it shows the seats, which its recovery
+        /// stops while still pending: the recovery waits for that "D0".</summary>
+        protected virtual bool SeatsFirst { get { return false; } }
 
         /// <summary>Sends the hand in play as the game's recovery reads it.</summary>
         protected virtual void Recover()
@@ -210,7 +217,12 @@ namespace GameServer
             }
             char c = action[0];
             string v = action.Substring(1);
-            if (c == 'D' || c == 'H' && !Playing && v != "B")
+            if (c == 'D' && recovering == 3)
+            {
+                recovering = 2;
+                s.Call("On_StartRecoverGame");
+            }
+            else if (c == 'D' || c == 'H' && !Playing && v != "B")
             {
                 if (c == 'H' && v == "3" || endAction == 3 && c == 'H')
                 {
