@@ -59,8 +59,8 @@ namespace Game.Tests
 
         /// The connection drops at the user's turn, once the user looked at its cards: back at the
         /// same table through the recovery, the user's cards show again and the turn is offered
-        /// again; the hand goes on to its settlement, then the user leaves for the lobby. cards: the
-        /// user's card sprites (at the first turn) under its seat.
+        /// again, with the other seats' figures; the hand goes on to its settlement, then the user
+        /// leaves for the lobby. cards: the user's card sprites (at the first turn) under its seat.
         static void RecoverHand(GameId_Type game, string panel, Func<UserTalkData> talk, Func<int[]> scores, string[] cards, Func<UserTalkData, string> bet)
         {
             const string seat = "Main/jinhuabardesk/panel_game/0/person/character_0/";
@@ -79,6 +79,7 @@ namespace Game.Tests
             Session.Drop();
             Assert.Equal(hand, mine());
             App.Assert(() => talk() != offered && talk().Seat == 0, "the turn is offered again");
+            App.Assert(() => Enumerable.Range(1, GameClient.GetCurGameTable().site_count - 1).All(i => App.Find("Main/jinhuabardesk/panel_game/" + i + "/person/character_" + i) != null), "the other seats' figures show");
             UserTalkData answered = null;
             Run(() => scores() != before, 120, "the hand ends with the settlement", () =>
             {
