@@ -337,12 +337,13 @@ namespace GameServer
         }
 
         /// <summary>A user back in the room of a kept championship table is logged in to the match
-        /// again (On_ChampMatchLoginOk: the client loads the match's game with its id), then sits.</summary>
+        /// again (On_ChampMatchLoginOk: the client loads the match's game with its id), then sits; the
+        /// list holds the user's ranking at the kept table, which the seat's score box reads.</summary>
         public static void LoginKept(Session s, Session old)
         {
             int id;
             playing.TryGetValue(old, out id);
-            s.State(new Dictionary<string, object> { { "champmatch", List(s) } });
+            s.State(new Dictionary<string, object> { { "champmatch", List(old) } });
             s.Call("On_ChampMatchLoginOk", id);
         }
 

@@ -250,14 +250,17 @@ namespace Game.Tests
         }
 
         /// The connection drops mid-hand at a championship's table: the hand comes back through the
-        /// client's recovery, within the match (its stage shows the user's rank among the table),
-        /// which can then be given up.
+        /// client's recovery, within the match (its stage shows the user's rank among the table, the
+        /// seat its score box), which can then be given up.
         [Fact]
         public void DdzChampionshipHandRecoveredAfterTheConnectionDrops()
         {
             DdzTests.SignUpChampionship(GameId_Type.GameId_Type_Ddz, "Doudizhu sit-and-go");
+            // As in a program started anew, the client knows no match until the server logs it in again.
+            PeldaVio.GameHall.XDataMessage.m_GameClient.curMatchRoom = new MatchRoom();
             DdzTests.DropAndRecover();
             Assert.Equal("1/3", App.Label("Main/champinshipui/Panel_message/Panel_progress/alert/Label_rank"));
+            App.Assert(() => App.Find("Main/ddzdesk/anchorlbpc/champininfo") != null, "the score and rank box under the seat shows again");
             DdzTests.GiveUpChampionship();
         }
     }

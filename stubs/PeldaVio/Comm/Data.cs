@@ -601,7 +601,7 @@ namespace PeldaVio.Comm
     public class MatchRoom
     {
         List<ChampMatchObj> list = new List<ChampMatchObj>();
-        int cur_match_id = -1;
+        internal int cur_match_id = -1;
 
         internal void SetList(List<ChampMatchObj> matches)
         {

@@ -383,6 +383,10 @@ namespace PeldaVio.Comm
             }
             else
             {
+                // The match that the server logs the user into is the current one, also when the
+                // server does so unasked (a program started anew, back in the room of a kept table).
+                if (frame.StartsWith("On_ChampMatchLoginOk^"))
+                    curMatchRoom.cur_match_id = int.Parse(frame.Split('^')[3]);
                 m_clientMessage.On_ClientMsgEvent(frame);
             }
         }
