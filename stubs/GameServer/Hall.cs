@@ -234,6 +234,8 @@ namespace GameServer
                 Call("On_LoginOk");
             if (r.room_Type == 4 && User.ChampResult != null)
             {
+                // The client loads the match's game and its views (On_ChampMatchLoginOk), which show the result.
+                Call("On_ChampMatchLoginOk", int.Parse(User.ChampResult.Split(',')[0]));
                 Call("On_ChampMatchPreResult", User.ChampResult);
                 User.ChampResult = null;
             }
