@@ -287,11 +287,13 @@ namespace GameServer
 
         /// <summary>
         /// Ends the hand: each site's score moves its money (a loss no more than it holds, the wins
-        /// scaled down to what the losers pay), the user's tasks and luck box count the hand.
+        /// scaled down to what the losers pay), the user's tasks and luck box count the hand; the
+        /// hand's own timer (a turn's time) is dropped, so that only a next hand is set up after it.
         /// </summary>
         protected int[] EndHand(int[] scores)
         {
             Playing = false;
+            pending = null;
             if (Room.max_lose_win > 0)
                 scores = scores.Select(x => Math.Max(-Room.max_lose_win, Math.Min(Room.max_lose_win, x))).ToArray();
             int[] paid = new int[scores.Length];
