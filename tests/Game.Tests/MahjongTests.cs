@@ -263,7 +263,7 @@ namespace Game.Tests
 
         /// One move of a user playing to win: a win when offered, else on its turn the discard that
         /// waits on most tiles (or, short of a ready hand, its least connected tile), else a pass.
-        static void StepToWin()
+        internal static void StepToWin()
         {
             Transform buttons = Shown(Buttons) ? App.Find(Buttons).transform : null;
             Transform win = buttons == null ? null : Enumerable.Range(0, buttons.childCount).Select(buttons.GetChild)

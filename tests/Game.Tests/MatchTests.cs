@@ -230,6 +230,11 @@ namespace Game.Tests
     /// hands to its result, and a hand recovered after the connection drops.
     public class WheelMatchTests : IClassFixture<Stands>
     {
+        /// The deals start from it: the user's nine tiles of a suit (1112345678999: it waits on any of
+        /// them), the stand-ins' single honours (which they discard first) and pairs, an honour for the
+        /// banker, then the suit: the user wins by its first draw.
+        const string Wall = "10,10,10,11,12,13,14,15,16,17,18,18,18,30,31,32,33,34,35,36,0,0,3,3,6,6,30,31,32,33,34,35,36,1,1,4,4,7,7,30,31,32,33,34,35,36,2,2,5,5,8,8,30,11,12,13,14";
+
         /// The connection drops at the user's turn at the wheel match's table: back at the same table
         /// through the recovery, within the match (its first of four hands), with the same tiles and
         /// the turn; giving the match up leads back to the lobby.
@@ -250,8 +255,10 @@ namespace Game.Tests
         /// prize that the game menu's match information shows, and deals after it; holding the game
         /// menu's ranking button shows the table's four players by rank, the user first while all
         /// scores are even. After four hands the result panel shows the user's rank by the hands'
-        /// scores and its prize, the drawn one for the winner; its next button signs up again, and
-        /// giving that match up leads back to the lobby.
+        /// scores and its prize, the drawn one for the winner; the last hand ends on the user's own
+        /// win, and once its turn time has passed no hand is played again and the purse is the one
+        /// that the result paid. The result's next button signs up again, and giving that match up leads
+        /// back to the lobby.
         [Fact]
         public void WheelMatchPlaysToItsResult()
         {
@@ -270,18 +277,31 @@ namespace Game.Tests
             Assert.Null(App.Find(rank));
 
             int[] totals = new int[4];
+            int purse = GameClient.GetMyCurMoney();
             MahjongGameProxy table = null;
             for (int hand = 0; hand < 4; hand++)
             {
-                table = MahjongTests.PlayHand();
+                if (hand < 3)
+                    table = MahjongTests.PlayHand();
+                else
+                {
+                    MahjongTests.Wait(() => MahjongTests.Shown(MahjongTests.Card + "1") && !MahjongTests.Shown("Main/settlement"), 60, "the last hand deals");
+                    while (!MahjongTests.Shown("Main/settlement") || !table.CurInfo.IsInit)
+                        MahjongWinTests.StepToWin();
+                }
                 for (int i = 0; i < 4; i++)
                     totals[i] += int.Parse(table.Scores[i]);
             }
+            System.DateTime won = System.DateTime.Now;
+            Assert.Equal(0, table.CurInfo.WinSite);
             int place = 1 + totals.Count(x => x > totals[0]);
             App.Assert(() => App.Find(result + "rank_number/" + place) != null, "the result shows the user's rank");
             Assert.Single(App.Find(result + "rank_number").transform.Cast<Transform>(), t => t.gameObject.activeSelf);
             Assert.Equal("+" + (place == 1 ? int.Parse(drawn) : 0).ToString("N0"), App.Label(result + "bg_kld/Label"));
+            MahjongTests.Wait(() => System.DateTime.Now > won.AddSeconds(16), 30, "the user's turn time passes");
+            Assert.Empty(MahjongTests.Hand());
             int money = GameClient.GetMyCurMoney();
+            Assert.Equal(purse + (place == 1 ? int.Parse(drawn) : 0), money);
             App.Click(result + (place == 1 ? "Container_normal" : "Container_center") + "/btn_next");
             App.Assert(() => App.Find("Main/wheeltosignup/WheelToSignUpPanel/SignBtn") != null, "the sign-up shows again");
             App.Click("Main/wheeltosignup/WheelToSignUpPanel/SignBtn");
@@ -292,6 +312,7 @@ namespace Game.Tests
         /// Signs up for the first wheel room from the lobby, and waits for the table to deal.
         static void SignUp()
         {
+            Server.Start(Wall);
             Session.Lobby();
             MatchTests.RoomType("2");
             App.Assert(() => App.Find("Main/roomtype/RoomPanel/WheelPage/SelectRoomScroll/UiGrid/1") != null, "the wheel rooms show");
