@@ -232,13 +232,10 @@ namespace GameServer
                 Matches.LoginKept(this, kept.Away);
             else
                 Call("On_LoginOk");
+            // The client loads the match's game and its views (On_ChampMatchLoginOk), which show the
+            // result that the list holds; its sitting down gets the result (On_ChampMatchPreResult).
             if (r.room_Type == 4 && User.ChampResult != null)
-            {
-                // The client loads the match's game and its views (On_ChampMatchLoginOk), which show the result.
                 Call("On_ChampMatchLoginOk", int.Parse(User.ChampResult.Split(',')[0]));
-                Call("On_ChampMatchPreResult", User.ChampResult);
-                User.ChampResult = null;
-            }
             // The JinHua and Showhand clients, and the Mahjong wheel match's, back in the room of a
             // kept hand, wait to be seated.
             if (kept is StudTable || kept is MahjongTable && r.room_Type == 2)
@@ -265,6 +262,12 @@ namespace GameServer
             }
             if (MatchMode == 4 && Table == null && Matches.Hold(this))
                 return;
+            if (Room.room_Type == 4 && User.ChampResult != null)
+            {
+                Call("On_ChampMatchPreResult", User.ChampResult);
+                User.ChampResult = null;
+                return;
+            }
             if (Table != null)
                 Table.Leave(this);
             Table kept = Table.Kept(User, Room);

@@ -190,6 +190,15 @@ namespace GameServer
                     int cur;
                     if (s.Table != null && playing.TryGetValue(s, out cur) && cur == id)
                         l[l.Count - 1]["champmatch_Ranking"] = Ranking(s);
+                    // A championship that ended while the user was away stands as it ended for the user
+                    // (its place) until its result goes out, so that the client's match views show that.
+                    string[] result = s.User.ChampResult != null ? s.User.ChampResult.Split(',') : null;
+                    if (result != null && result[0] == id.ToString())
+                    {
+                        l[l.Count - 1]["match_state"] = 8;
+                        l[l.Count - 1]["user_mstate"] = 17;
+                        l[l.Count - 1]["champmatch_Ranking"] = new Dictionary<string, object> { { "my_ranking", int.Parse(result[3]) } };
+                    }
                 }
             }
             return l;
