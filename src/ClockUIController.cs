@@ -84,9 +84,10 @@ public class ClockUIController : MonoBehaviour {
 				}
 			}else{
 				if(isNeedFrequency){
-					// Each call after manual mode adds another InvokeRepeating, so later calls
-					// speed up the rotation.
-					InvokeRepeating("stillRotate",0.001f,frequency);}
+					// Only one InvokeRepeating runs at a time, so later calls after manual mode
+					// keep the same rotation speed.
+					if(!IsInvoking("stillRotate"))
+						InvokeRepeating("stillRotate",0.001f,frequency);}
 				else{
 					isRotatingInUpdate=true;
 				}
