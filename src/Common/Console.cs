@@ -541,9 +541,9 @@ namespace Common
                         foreach (IDownloader downloader in DownloadManager.instance.GetDownloadingItems(pipe))
                         {
                             AutoSizeLabel(0, ref viewTop, new GUIContent("[" + pipe + "]" + downloader.Identifier() + ":" + downloader.Progress()), _consoleLogStyle[2], _downloadListRect.width);
-                            // This doubles viewTop rather than adding a spacing, so each item sits
-                            // much lower than the one before.
-                            viewTop += viewTop;
+                            // AutoSizeLabel has already moved viewTop past the item; this adds
+                            // only the style's bottom margin as spacing.
+                            viewTop += _consoleLogStyle[2].margin.bottom;
                         }
                     }
                 }
@@ -603,13 +603,12 @@ namespace Common
         }
 
         /// <summary>
-        /// Called for every object, including children that are themselves in the FindObjectsOfType
-        /// result, so child MeshFilters, Lights and Cameras are counted once per ancestor. A
-        /// MeshFilter with no sharedMesh throws here.
+        /// Called for every object in the FindObjectsOfType result, so each object counts only its
+        /// own MeshFilters, Lights and Cameras. A MeshFilter with no sharedMesh throws here.
         /// </summary>
         void GetObjectStats(GameObject obj)
         {
-            Component[] filters = obj.GetComponentsInChildren<MeshFilter>();
+            Component[] filters = obj.GetComponents<MeshFilter>();
             foreach (MeshFilter f in filters)
             {
                 // The index buffer holds three indices per triangle, for example 36 indices gives
@@ -625,8 +624,8 @@ namespace Common
                 triangles += skin.sharedMesh.triangles.Length / 3;
                 vertices += skin.sharedMesh.vertexCount;
             }
-            lights += obj.GetComponentsInChildren<Light>().Length;
-            cameras += obj.GetComponentsInChildren<Camera>().Length;
+            lights += obj.GetComponents<Light>().Length;
+            cameras += obj.GetComponents<Camera>().Length;
 
             Animation anim = obj.GetComponent<Animation>();
             if (anim != null && anim.isPlaying)
