@@ -166,6 +166,7 @@ namespace DdzBar
         public override void BackLoginUnLoad()
         {
             base.BackLoginUnLoad();
+            Main.updateEvent -= UpdateChampinshiInfo;
             SendNotification("ChampinShipRankingMediatordestroy");
             SendNotification("ChampionshipMediatordestroy");
         }
