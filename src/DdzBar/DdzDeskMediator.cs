@@ -93,13 +93,15 @@ namespace DdzBar
 		}
 		
 		/// <summary>
-		/// Unsubscribes the view events so a removed mediator is not called back. This dereferences
-		/// ViewComponent, so it fails if DESTROY has already set the view to null.
+		/// Unsubscribes the view events so a removed mediator is not called back. Nothing is
+		/// unsubscribed if DESTROY has already set the view to null or Init never ran.
 		/// </summary>
 		public override void OnRemove()
 		{
-			ViewComponent.loadFinish -= LoadFinish;
-			ViewComponent.function -= Function;
+			if(ViewComponent!=null){
+				ViewComponent.loadFinish -= LoadFinish;
+				ViewComponent.function -= Function;
+			}
 			base.OnRemove();
 		}
 
