@@ -48,13 +48,16 @@ namespace DdzBar
 		}
 			
 		/// <summary>
-		/// Unsubscribes from the same view that Init subscribed to; if DESTROY has already cleared
-		/// ViewComponent this would hit a null view.
+		/// Unsubscribes from the same view that Init subscribed to; skipped if DESTROY has already
+		/// cleared ViewComponent.
 		/// </summary>
 		public override void OnRemove()
 		{
-			ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.refreshPokerNum -= RefreshPokerNum;
+			if (ViewComponent != null)
+			{
+				ViewComponent.loadFinish -= LoadFinish;
+				ViewComponent.refreshPokerNum -= RefreshPokerNum;
+			}
 			base.OnRemove();
 		}
 
