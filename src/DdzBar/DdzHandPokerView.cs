@@ -134,11 +134,13 @@ namespace DdzBar
             float offsetOfPoker = pm.UpdateCellwidthByPokercount(data0.Length);
 
             // If the desk emptied before the deal starts, the hand is cleared, the deal sound
-            // stops, and the flags stay in the dealing state.
+            // stops, and the flags return to the finished state.
             if (ddzproxy.IsEmptyDesk)
             {
                 ClearMyHandPoker();
                 DdzSoundHelper.instance.StopEffectSound("07");
+                pm.isSendOver = true;
+                pm.isSendPoker = false;
                 yield break;
             }
 
@@ -167,12 +169,14 @@ namespace DdzBar
                     if (cardid > 0 && cardid < 55)
                     {
                         int exits = 0;
+                        GameObject card = null;
                         for (int j = 0; j < pm.lMyPoker.Count; j++)
                         {
                             int nid = int.Parse(pm.lMyPoker[j].name);
                             if (nid == cardid)
                             {
                                 exits = 1;
+                                card = pm.lMyPoker[j];
                                 break;
                             }
                         }
@@ -181,12 +185,13 @@ namespace DdzBar
                         {
                             // A new card is inserted at its position in the dealt order, and every
                             // card is hidden until the reveal loop below.
-                            pm.lMyPoker.Insert(i, pm.CreatePokerById(cardid, _pokerpar.transform, _pokernomal));
+                            card = pm.CreatePokerById(cardid, _pokerpar.transform, _pokernomal);
+                            pm.lMyPoker.Insert(Math.Min(i, pm.lMyPoker.Count), card);
                         }
 
 
                         // 手牌
-                        pm.lMyPoker[i].gameObject.SetActive(false);
+                        card.gameObject.SetActive(false);
                     }
 
                 }
@@ -637,7 +642,7 @@ namespace DdzBar
                         if (exits == 0)
                         {
                             pm.lAddPokers.Add(cardid.ToString());
-                            pm.lMyPoker.Insert(i, pm.CreatePokerById(cardid, _pokerpar.transform, _pokernomal));
+                            pm.lMyPoker.Insert(Math.Min(i, pm.lMyPoker.Count), pm.CreatePokerById(cardid, _pokerpar.transform, _pokernomal));
                         }
 
                     }
