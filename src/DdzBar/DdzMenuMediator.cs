@@ -205,18 +205,21 @@ namespace DdzBar
 		}
 
 		/// <summary>
-		/// Unsubscribes every handler added in Init. ViewComponent must still be set here, so
-		/// OnRemove after DESTROY (which clears it) would fail.
+		/// Unsubscribes every handler added in Init. After DESTROY (which clears ViewComponent)
+		/// there is nothing left to unsubscribe.
 		/// </summary>
 		public override void OnRemove()
 		{
-			ViewComponent.loadFinish -= LoadFinish;
-			ViewComponent.function -= Function;
-			ViewComponent.btnbacktolobby -= BtnBackToLobby;
-			ViewComponent.btnstartgame -= BtnStartGame;
-			ViewComponent.functionnomal -= Functionnomal;
-			ViewComponent.functionTuoguan -= FunctionTuoguan;
-			ViewComponent.onPressRanking -= OnPressRanking;
+			if (ViewComponent != null)
+			{
+				ViewComponent.loadFinish -= LoadFinish;
+				ViewComponent.function -= Function;
+				ViewComponent.btnbacktolobby -= BtnBackToLobby;
+				ViewComponent.btnstartgame -= BtnStartGame;
+				ViewComponent.functionnomal -= Functionnomal;
+				ViewComponent.functionTuoguan -= FunctionTuoguan;
+				ViewComponent.onPressRanking -= OnPressRanking;
+			}
 			base.OnRemove();
 		}
 
