@@ -61,9 +61,12 @@ namespace DdzBar
 		
         public override void OnRemove()
         {
-            this.ViewComponent.loadFinish -= LoadFinish;
-            this.ViewComponent.refreshPokerNum -= RefreshPokerNum;
-            this.ViewComponent.showDipaiFinish -= ShowDipaiFinish;
+            if (this.ViewComponent != null)
+            {
+                this.ViewComponent.loadFinish -= LoadFinish;
+                this.ViewComponent.refreshPokerNum -= RefreshPokerNum;
+                this.ViewComponent.showDipaiFinish -= ShowDipaiFinish;
+            }
             base.OnRemove();
         }
 
