@@ -501,7 +501,7 @@ namespace DdzBar
             {
                 case 0:
                     par = _anchorbtm.Find("mysend").transform;
-                    par.transform.localPosition = new Vector3(0, -180, 0f);
+                    par.transform.localPosition = new Vector3(0, 5, 0f);
                     list = PokerManager.instance.lpokerMySend;
                     break;
                 case 1:
