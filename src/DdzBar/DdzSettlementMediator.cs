@@ -41,8 +41,11 @@ namespace DdzBar
 
         public override void OnRemove()
         {
-            this.ViewComponent.loadFinish -= LoadFinish;
-            this.ViewComponent.function -= Function;
+            if (this.ViewComponent != null)
+            {
+                this.ViewComponent.loadFinish -= LoadFinish;
+                this.ViewComponent.function -= Function;
+            }
             base.OnRemove();
         }
         /// <summary>
@@ -119,8 +122,8 @@ namespace DdzBar
                         this.ViewComponent = null;
                     }
                     break;
-                // There is no null check here, unlike the cases above, so this fails after
-                // DESTROY. Body must be a string array.
+                // There is no null check here, unlike the cases above; after DESTROY the view is
+                // null, so waiting above queues or drops this. Body must be a string array.
                 case SHOWSETTLEMENTSCORE:
                     this.ViewComponent.ShowSettleMent((string[])notification.Body);
                     break;
