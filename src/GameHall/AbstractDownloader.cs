@@ -28,6 +28,10 @@ namespace GameHall
         private MonoBehaviour _downloadScript;
         protected bool _disableCached;
 
+        private class DownloadHost : MonoBehaviour
+        {
+        }
+
         /// <summary>
         /// Only reached through the protected constructor, so every downloader starts not ready.
         /// </summary>
@@ -65,7 +69,7 @@ namespace GameHall
                 _downloader = CachingMng.LoadFromCacheOrDownload(_sUrl, _version);
             }
             _downloader.threadPriority = _priority;
-            _downloadScript = Main.instance.gameObject.AddComponent<MonoBehaviour>();
+            _downloadScript = Main.instance.gameObject.AddComponent<DownloadHost>();
             _downloadScript.StartCoroutine(TryFinishDownload(_userPost, _version));
         }
 
