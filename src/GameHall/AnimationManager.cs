@@ -175,10 +175,12 @@ namespace GameHall
                     continue;
                 }
                 _loadMark = false;
-                mr.StartDownload(LoadMark, true);
+                bool loaded = false;
+                mr.StartDownload(n => { LoadMark(n); loaded = true; }, true);
                 _curDownloader = mr.DownLoader;
-                // Polls every 0.1 seconds until LoadMark reports this clip's download as finished.
-                while (!_loadMark)
+                // Polls every 0.1 seconds until this clip's download reports itself as finished,
+                // or until the clip is there when another request for it took over the callback.
+                while (!loaded && mr.animation == null)
                 {
                     yield return new WaitForSeconds(0.1f);
                 }
