@@ -62,12 +62,15 @@ namespace GameHall
         /// </summary>
         public override void OnRemove()
         {
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.GetAwardCallBack -= GetAward;
-            ViewComponent.ShowOffCallBack -= ShowOff;
-            ViewComponent.ExitCallBack -= Exit;
-            ViewComponent.SavePictureToDesktop -= SavePhotoDeskTop;
-            ViewComponent.SavePictureToClipBoard -= SavePhotoToClipboard;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.GetAwardCallBack -= GetAward;
+                ViewComponent.ShowOffCallBack -= ShowOff;
+                ViewComponent.ExitCallBack -= Exit;
+                ViewComponent.SavePictureToDesktop -= SavePhotoDeskTop;
+                ViewComponent.SavePictureToClipBoard -= SavePhotoToClipboard;
+            }
             base.OnRemove();
         }
 
