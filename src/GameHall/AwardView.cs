@@ -328,9 +328,9 @@ namespace GameHall
         void AwardHelp_GetAward_CallBack(GameObject g)
         {
             AwardItem ai = g.GetComponent<ButtonEvent>().parameter as AwardItem;
-            // Only an exact match with the maximum allows a claim. A count above the maximum is
-            // also refused here, even though the bar shows it as full.
-            if (ai.ex_pack_count != ai.ex_pack_count_max)//分享次数不足
+            // A claim is allowed once the count reaches the maximum. A count above the maximum
+            // is also allowed, matching the full bar.
+            if (ai.ex_pack_count < ai.ex_pack_count_max)//分享次数不足
             {
                 string msg = TextManager.Instance.GetByID("160020");
                 GameFacade.Instance.SendNotification("AlertMediatorshow_message_public",
