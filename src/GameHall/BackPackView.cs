@@ -150,8 +150,8 @@ namespace GameHall
             {
                 numtext1.GetComponent<UILabel>().text = info.num1;
                 timelimit1.GetComponent<UILabel>().text = info.timelimit1;
-                // Empty num2 means the record had no second slot, and the second row is then left
-                // as it was for the previously selected item.
+                // Empty num2 means the record had no second slot, and the second row is then cleared
+                // and hidden.
                 if (info.num2 != string.Empty)
                 {
                     if (int.Parse(info.num2) > 0)
@@ -168,6 +168,13 @@ namespace GameHall
                         numtext2.parent.gameObject.SetActive(false);
                         timelimit2.parent.gameObject.SetActive(false);
                     }
+                }
+                else
+                {
+                    numtext2.GetComponent<UILabel>().text = string.Empty;
+                    timelimit2.GetComponent<UILabel>().text = string.Empty;
+                    numtext2.parent.gameObject.SetActive(false);
+                    timelimit2.parent.gameObject.SetActive(false);
                 }
             }
             else
