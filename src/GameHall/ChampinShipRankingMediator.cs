@@ -39,7 +39,10 @@ namespace GameHall
         public override void OnRemove()
         {
             // Unsubscribe so a later load-finish event no longer reaches this removed mediator.
-            ViewComponent.loadFinish -= LoadFinish;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+            }
 
             base.OnRemove();
         }
