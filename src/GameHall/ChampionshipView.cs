@@ -98,7 +98,7 @@ namespace GameHall
                 ChampMatchObj matchObj = room.GetMatchObj(_proxy.MatchID);
                 Transform gridTrans = _message.Find("Panel_award/Panel/Grid");
                 Transform itemTrans = _message.Find("Panel_award/item");
-                for (int i = 0; i < matchObj.awarditemList.Count; i++)
+                for (int i = 0; matchObj != null && i < matchObj.awarditemList.Count; i++)
                 {
                     GameObject item = NGUITools.AddChild(gridTrans.gameObject, itemTrans.gameObject);
                     // Background sprite on even rows only, so the list rows alternate.
