@@ -39,8 +39,8 @@ namespace GameHall{
 		protected override void InitView()
 		{
 			base.InitView();
-			// _pwd holds [code, new password] in that order. ShowUI clears it; FinishClick only
-			// appends.
+			// _pwd holds [code, new password] in that order. ShowUI clears it; FinishClick clears
+			// it before appending.
 			_pwd = new List<string>(2);
 			this._panel = _view.transform;
 			
@@ -226,8 +226,9 @@ namespace GameHall{
 
 			if (!codeEroor && !pwdEroor && changePwd != null)
 			{
-				// Appends to _pwd without clearing, so a second submit without ShowUI sends a list
-				// of four items.
+				// Clears _pwd before appending, so each submit sends exactly the current code and
+				// password.
+				_pwd.Clear();
 				_pwd.Add(_inputCode.value);
 				_pwd.Add(_input.value);
 				
