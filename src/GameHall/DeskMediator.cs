@@ -50,8 +50,11 @@ namespace GameHall
         public override void OnRemove()
         {
             // Detaches the handler so a destroyed view cannot call back into this removed
-            // mediator. This assumes the view is still set; after DESTROY it is null.
-            ViewComponent.loadFinish -= LoadFinish;
+            // mediator. After DESTROY the view is already null and there is nothing to detach.
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+            }
             base.OnRemove();
         }
 
