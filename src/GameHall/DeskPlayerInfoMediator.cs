@@ -60,8 +60,11 @@ namespace GameHall
 		
 		public override void OnRemove()
 		{
-			ViewComponent.loadFinish -= LoadFinish;
-			ViewComponent._anifinish -= AnimationFinish;
+			if (ViewComponent != null)
+			{
+				ViewComponent.loadFinish -= LoadFinish;
+				ViewComponent._anifinish -= AnimationFinish;
+			}
 			base.OnRemove();
 		}
 		
@@ -206,8 +209,8 @@ namespace GameHall
 		}
 		
 		/// <summary>
-		/// Hides before destroying; afterwards ViewComponent is null, so OnRemove and any later
-		/// notification would fail on it.
+		/// Hides before destroying; afterwards ViewComponent is null, so any later notification
+		/// would fail on it.
 		/// </summary>
 		void Exit()
 		{
