@@ -170,7 +170,7 @@ namespace GameHall
             {
                 return _assetPool[GetUrl(sPath)] as Downloader<T>;
             }
-            Downloader<T> download = new Downloader<T>(pipe, sName, GetUrl(sPath), nVersion, priority, UserPostProcess);
+            Downloader<T> download = new Downloader<T>(pipe, sName, GetUrl(sPath), nVersion, priority, UserPostProcess, noCache);
             _downloadingItems[(int)pipe].Add(download);
             _assetPool.Add(GetUrl(sPath), download);
             if (curConcurrentDownload < maxConcurrentDownload && !this.block)
