@@ -131,10 +131,11 @@ namespace GameHall
    
             loading = (Texture2D)Resources.Load("load/loading");
             // ShowUI may run before the view is built; in that case it only sets _isShow, and the
-            // view is shown here once it exists.
+            // view is shown and the info panel filled here once it exists.
             if (_isShow)
             {
                 _view.SetActive(true);
+                InitMyInfoPanel();
             }
             // Subscribed on every InitView; DectroyUpdateEvent must be called to detach it, or
             // SetTime keeps running after the view is gone.
@@ -145,8 +146,8 @@ namespace GameHall
             Main.updateEvent -= SetTime;
         }
         /// <summary>
-        /// Safe to call before InitView, but InitMyInfoPanel still runs and needs MyIonfPage to
-        /// have been found already.
+        /// Safe to call before InitView; InitMyInfoPanel then runs once InitView has found
+        /// MyIonfPage.
         /// </summary>
         public void ShowUI()
         {
@@ -157,8 +158,8 @@ namespace GameHall
             else
             {
                 _view.SetActive(true);
+                InitMyInfoPanel();
             }
-            InitMyInfoPanel();
         }
 
         private void ScanningBtnEvent(GameObject go)
@@ -221,6 +222,8 @@ namespace GameHall
             // The quantity resets to 1 on every entry, which matches the disabled reduction button
             // below.
             F_Goods.Find("num").Find("text").GetComponent<UILabel>().text = "1";
+            F_num.GetComponent<UILabel>().text = "1";
+            FlickingProxy.supermarket.BuyPrizeNum = "1";
 
             // A remaining time above zero means the prize cannot be exchanged yet, so Submit, Add
             // and Reduction are greyed out and their colliders disabled.
@@ -295,8 +298,9 @@ namespace GameHall
         /// </summary>
         public void InitUIEndActivity()
         {
-            // Adds another click handler each time this is called, on top of the one added in
-            // InitView.
+            // Removes the handler before adding it, so with the one from InitView a single
+            // subscription remains.
+            UIEventListener.Get(E_BackOff.gameObject).onClick -= BackOfFlickingCode;
             UIEventListener.Get(E_BackOff.gameObject).onClick += BackOfFlickingCode;
             SetPanelShow("EndActivityPage");
             // Writes into the receive page's FR_Goods labels while the end page is shown. The
