@@ -42,9 +42,12 @@ namespace GameHall
         }
         public override void OnRemove()
         {
-            this.ViewComponent.loadFinish -= new Action(this.LoadFinish);
-            this.ViewComponent.playFinish -= new Action(this.PlayFinish);
-            this.ViewComponent.effectFinish -= new Action(this.EffectFinish);
+            if (this.ViewComponent != null)
+            {
+                this.ViewComponent.loadFinish -= new Action(this.LoadFinish);
+                this.ViewComponent.playFinish -= new Action(this.PlayFinish);
+                this.ViewComponent.effectFinish -= new Action(this.EffectFinish);
+            }
             base.OnRemove();
         }
         private void PlayFinish()
