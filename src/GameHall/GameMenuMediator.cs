@@ -73,16 +73,19 @@ namespace GameHall
         }
         public override void OnRemove()
         {
-            this.ViewComponent.loadFinish -= new Action(this.LoadFinish);
-            this.ViewComponent.clickButton -= new Action<string>(this.ButtonEvent);
-            this.ViewComponent.backToLobby -= new Action(this.BackToLobby);
-            this.ViewComponent.exitMatch -= new Action(this.ExitMatch);
-            this.ViewComponent.onPress -= new Action<bool>(this.OnPress);
-            this.ViewComponent.exitWait -= new Action(this.ExitWaiting);
-            this.ViewComponent.alert -= new Action(this.Alert);
-            this.ViewComponent.potEffectFinish -= new Action(this.PotEffectFinish);
-            this.ViewComponent.autoPlay -= new Action<bool>(this.AutoPlay);
-            this.ViewComponent.giveup -= new Action(this.ShowExitAlert);
+            if (this.ViewComponent != null)
+            {
+                this.ViewComponent.loadFinish -= new Action(this.LoadFinish);
+                this.ViewComponent.clickButton -= new Action<string>(this.ButtonEvent);
+                this.ViewComponent.backToLobby -= new Action(this.BackToLobby);
+                this.ViewComponent.exitMatch -= new Action(this.ExitMatch);
+                this.ViewComponent.onPress -= new Action<bool>(this.OnPress);
+                this.ViewComponent.exitWait -= new Action(this.ExitWaiting);
+                this.ViewComponent.alert -= new Action(this.Alert);
+                this.ViewComponent.potEffectFinish -= new Action(this.PotEffectFinish);
+                this.ViewComponent.autoPlay -= new Action<bool>(this.AutoPlay);
+                this.ViewComponent.giveup -= new Action(this.ShowExitAlert);
+            }
             base.OnRemove();
         }
         protected override void LoadFinish()
