@@ -67,7 +67,7 @@ namespace GameHall
             JsonData jd = JsonMapper.ToObject(msg);
             string errcode = jd[0].ToString();
 
-            if (errcode == "40001")
+            if (errcode == "40001" || !((IDictionary)jd).Contains("access_token"))
             {
                 SendNotification("AlertMediatorshow message", new AlertInfo(TextManager.Instance.GetByID("260008")
                     , "授权失败"
