@@ -699,8 +699,8 @@ namespace GameHall
             _discard.gameObject.SetActive(false);
             // Vertical seats, and the first two rows on any seat, step the live row one unit along
             // local z. On horizontal seats from the third row on, the live row stays put. The
-            // clones under key 1 are hidden and those under key 2 take their place, so only two
-            // rows show. This branch only ever touches keys 1 and 2.
+            // clones under the previous key are hidden and those under the current key take their
+            // place, so only two rows show.
             if ((_line < 2) || (MaxCount == Constant.VERTICAL))
             {
                 _discard.transform.localPosition += new Vector3(0.0f, 0.0f, 1.0f);
@@ -709,8 +709,8 @@ namespace GameHall
             {
                 for (int i = 0; i < MaxCount; i++)
                 {
-                    _discards[1][i].SetActive(false);
-                    _discards[2][i].transform.localPosition = _discards[1][i].transform.localPosition;
+                    _discards[_line - 1][i].SetActive(false);
+                    _discards[_line][i].transform.localPosition = _discards[_line - 1][i].transform.localPosition;
                 }
             }
         }
