@@ -2329,9 +2329,9 @@ namespace GameHall
 							if(parenTrans.childCount > 0)
 							{
 								// Always removes child 0, which takes the next item as the list
-								// shrinks; childCount is read each pass, so about half are removed
+								// shrinks; the count is read once, so every child is removed
 								// per call.
-								for (int j = 0; j < parenTrans.childCount; j++)
+								for (int j = parenTrans.childCount - 1; j >= 0; j--)
 								{
 									GameObject.DestroyImmediate(parenTrans.GetChild(0).gameObject);
 								}
