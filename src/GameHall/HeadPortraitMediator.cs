@@ -139,9 +139,10 @@ namespace GameHall {
         void Close() {
             playerproxy = this.Facade.RetrieveProxy("PlayerProxy") as PlayerProxy;
             Player playerinfo = playerproxy.MyInfo;
-            // A player still on HeadID "0" gets a fixed avatar id saved on close. This relies on
-            // proxy having been set by an earlier NextEvent or SubmitEvent; otherwise it is null.
+            // A player still on HeadID "0" gets a fixed avatar id saved on close. The proxy is
+            // retrieved here so it is available even without an earlier NextEvent or SubmitEvent.
             if (playerinfo.HeadID == "0") {
+                proxy = (HeadPortraitProxy)GameFacade.Instance.RetrieveProxy(HeadPortraitProxy.NAME);
                 proxy.Send_SaveHeadImageMessage("011001110");
             }
             SendNotification(HeadPortraitMediator.DESTROY);
