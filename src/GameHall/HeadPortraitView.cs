@@ -158,7 +158,7 @@ namespace GameHall
         /// <param name="list"></param>
         public void CreatMainList(List<string> list)
         {
-            // Rebuilds the list from scratch. Old items and their textures are destroyed first, so
+            // Rebuilds the list from scratch. Old items are destroyed first, so
             // items from an earlier call never build up.
             DestroyHeadItem();
             for (int i = 0; i < list.Count; i++)
@@ -218,9 +218,9 @@ namespace GameHall
         {
             for (int i = 0; i < head_portrai_tlist.Count; i++)
             {
-                // Each item's texture is destroyed along with the item. Textures come from
+                // Each item's texture is only detached, not destroyed. Textures come from
                 // FindHeadIconToID, so they may be the same objects the AlertMediator panel uses.
-                GameObject.Destroy(head_portrai_tlist[i].Find("HeadIcon").GetComponent<UITexture>().mainTexture);
+                head_portrai_tlist[i].Find("HeadIcon").GetComponent<UITexture>().mainTexture = null;
                 GameObject.Destroy(head_portrai_tlist[i].gameObject);
             }
             head_portrai_tlist.Clear();
@@ -245,7 +245,7 @@ namespace GameHall
                     go.transform.localPosition = Vector3.zero;
                     go.transform.localScale = Vector3.one;
                     go.transform.Find("HeadIcon").GetComponent<UITexture>().mainTexture = FindHeadIconToID(list[i].Trim());
-                    go.transform.Find("headid").GetComponent<UILabel>().text = list[i].Trim();
+                    go.transform.Find("headid").GetComponent<UILabel>().text = list[i].Trim().Length == 8 ? "0" + list[i].Trim() : list[i].Trim();
 
                     head_portrai_tlist.Add(go.transform);
                 }
@@ -256,7 +256,7 @@ namespace GameHall
                 {
                     head_portrai_tlist[i].gameObject.SetActive(true);
                     head_portrai_tlist[i].Find("HeadIcon").GetComponent<UITexture>().mainTexture = FindHeadIconToID(list[i].Trim());
-                    head_portrai_tlist[i].Find("headid").GetComponent<UILabel>().text = list[i].Trim();
+                    head_portrai_tlist[i].Find("headid").GetComponent<UILabel>().text = list[i].Trim().Length == 8 ? "0" + list[i].Trim() : list[i].Trim();
                 }
                 // Items beyond the list length are hidden rather than destroyed, so they stay in
                 // the list and are still checked by IsFind and the selection methods.
