@@ -124,9 +124,9 @@ namespace GameHall
         {
             if (!string.IsNullOrEmpty(msg))
             {
-                // The body is split on commas once here; arr[0] is the status, "0" for failure and
-                // "1" for success, and arr[1] is the next field.
-                string[] arr = msg.Split(new char[] { ',' });
+                // The body is split on the first comma only; arr[0] is the status, "0" for failure and
+                // "1" for success, and arr[1] is the rest of the body.
+                string[] arr = msg.Split(new char[] { ',' }, 2);
 
                 if (arr[0] == "0")
                 {
@@ -136,8 +136,7 @@ namespace GameHall
                 }
                 else if (arr[0] == "1")
                 {
-                    // arr[1] is already comma-free after the first split, so data has one element
-                    // and data[1] throws here.
+                    // arr[1] still holds the remaining comma-separated fields, split again here.
                     string[] data = arr[1].Split(new char[] { ',' });
 
                     PlayerProxy ins = (PlayerProxy)Facade.RetrieveProxy("PlayerProxy");
