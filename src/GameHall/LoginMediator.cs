@@ -195,8 +195,8 @@ namespace GameHall
 
         private void ShowMessage(string msg)
         {
-            // Tears the login view down before the alert; OkClick then calls ShowUI on
-            // ViewComponent, which has been set to null.
+            // Tears the login view down before the alert; OkClick sends SHOW, which rebuilds the
+            // view and calls ShowUI once it has loaded.
             ExitApp(true);
             SendNotification(AlertMediator.SHOW_MESSAGE_PUBLIC, new AlertInfo(TextManager.Instance.GetByID("260008"), msg, OkClick));
         }
@@ -205,6 +205,11 @@ namespace GameHall
         private void OkClick()
         {
             AccountProxy account = Facade.RetrieveProxy(AccountProxy.NAME) as AccountProxy;
+            if (ViewComponent == null)
+            {
+                SendNotification(SHOW);
+                return;
+            }
             ViewComponent.ShowUI(account.Accounts);
         }
 
