@@ -64,9 +64,12 @@ public class LuckBoxMediator : MediatorBase
     {
         // Each removal builds a new delegate, which still matches the one added in Init because it
         // has the same target and method.
-        this.ViewComponent.loadFinish -= new Action(this.LoadFinish);
-        this.ViewComponent.pressBtnBox -= new LuckBoxView.PressBtnBox(this.PressBtnBox);
-        this.ViewComponent.PlayBoxEffectFinish -= new Action(this.PlayBoxEffectFinish);
+        if (this.ViewComponent != null)
+        {
+            this.ViewComponent.loadFinish -= new Action(this.LoadFinish);
+            this.ViewComponent.pressBtnBox -= new LuckBoxView.PressBtnBox(this.PressBtnBox);
+            this.ViewComponent.PlayBoxEffectFinish -= new Action(this.PlayBoxEffectFinish);
+        }
         base.OnRemove();
     }
 
@@ -126,12 +129,12 @@ public class LuckBoxMediator : MediatorBase
                 break;
 
             case SHOW:
-                this.ViewComponent.Show();
 
                 // ShowUI only reactivates the button panel; the view hides it at the end of
                 // InitView.
                 if (this.ViewComponent != null)
                 {
+                    this.ViewComponent.Show();
                     this.ViewComponent.ShowUI();
                 };
                 break;
