@@ -51,8 +51,11 @@ namespace GameHall
 
         public override void OnRemove()
         {
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.closeView -= CloseView;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.closeView -= CloseView;
+            }
             base.OnRemove();
         }
 
@@ -95,12 +98,11 @@ namespace GameHall
                     Init();
                     break;
                 case SHOW:
-                    // Show is called before the null check below, so a SHOW arriving with no view
-                    // throws here.
-                    ViewComponent.Show(true);
-
+                    // Show is called only when a view exists.
                     if (ViewComponent != null)
                     {
+                        ViewComponent.Show(true);
+
                         // The body holds the picked card id as text and is parsed to int.
                         string showId = notification.Body.ToString();
                         List<LuckCardItem> luckCardItemList = LuckCard.GetLuckCardItemList();
