@@ -114,7 +114,7 @@ namespace GameHall {
 
 			_pProxy.DianPao = _gproxy.GameScene.Find ("dianpao_effect");
 			// The meld models and action data are set up once per GameScene. BackLoginUnLoad
-			// destroys the scene, but _models is not reset.
+			// destroys the scene and resets _models.
 			if (_models == null) {
 				_models = new Dictionary<string, GameObject>();
 				_models.Add("peng", _gproxy.GameScene.Find("peng").gameObject);
@@ -2261,6 +2261,7 @@ namespace GameHall {
 			playerProxy.ResetShowTaifei();
 
 			ModelManager.Instance.UnLoadModels();
+			_models = null;
 
 			if (GameManage.Instance.MaterialMJs != null) {
 				GameManage.Instance.MaterialMJs.Clear();
