@@ -380,8 +380,8 @@ namespace GameHall{
 
         /// <summary>
         /// Each argument is two digit characters: the ming count, then the an count. Example: "12"
-        /// gives ming 1 and an 2. Values are appended, not replaced, so calling this again makes
-        /// the lists grow past four entries.
+        /// gives ming 1 and an 2. Earlier values are cleared first, so the lists hold exactly
+        /// four entries.
         /// </summary>
         public void SetGangCount(string str0, string str1,string str2,string str3)
         {
@@ -395,6 +395,8 @@ namespace GameHall{
             {
                 _mGang = new List<int>();
             }
+            _aGang.Clear();
+            _mGang.Clear();
 
             for (int i = 0; i < 4; i++)
             {
