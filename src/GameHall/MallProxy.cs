@@ -89,9 +89,9 @@ namespace GameHall
         //购物列表请求数据
         public void Send_Goods_List_Message(string _category, string _sorting)
         {
-            // These parameters are taken from the category and sorting fields, not from _category
-            // and _sorting. A caller has to set the fields before calling, or the previous filter
-            // is sent again.
+            // The category and sorting fields are set from _category and _sorting, then sent.
+            category = _category;
+            sorting = _sorting;
             List<string> parameters = new List<string>();
             parameters.Add(category);
             parameters.Add(sorting);
