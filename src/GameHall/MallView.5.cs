@@ -108,6 +108,7 @@ namespace GameHall
                     cityres = item.ID;
                 }
             }
+            SetModifyAddress_AreaList(ModifyAddress_CityList.transform.Find("id").GetComponent<UILabel>().text);
         }
         //修改地址     所在地区 AreaList列表
         private void ModifyAddressAreaEvent()
