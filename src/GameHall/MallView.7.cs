@@ -648,6 +648,7 @@ namespace GameHall
                     ChoiceLatelyShopPanel.Find("Information/Shop" + (i + 1) + "/shopanme").GetComponent<UILabel>().text = shopinfo[1];
                     GameObject tel = ChoiceLatelyShopPanel.Find("Information/Shop" + (i + 1) + "/tel").gameObject;
                     GameObject icon = ChoiceLatelyShopPanel.Find("Information/Shop" + (i + 1) + "/icon").gameObject;
+                    UIEventListener.Get(tel).onClick -= CallPhone;
                     UIEventListener.Get(tel).onClick += CallPhone;
                     icon.GetComponent<UITexture>().mainTexture = loading;
 
@@ -681,7 +682,7 @@ namespace GameHall
                     }
                 }
             }
-            else if (shopgroup.Length < 1)
+            else if (shopgroup.Length < 1 || shopgroup[0] == string.Empty)
             {
                 ChoiceLatelyShopPanel.Find("Information/Shop1").gameObject.gameObject.SetActive(false);
                 ChoiceLatelyShopPanel.Find("Information/Shop2").gameObject.gameObject.SetActive(false);
@@ -700,6 +701,7 @@ namespace GameHall
                 ChoiceLatelyShopPanel.Find("Information/Shop1/shopanme").GetComponent<UILabel>().text = shopinfo[1];
                 GameObject tel = ChoiceLatelyShopPanel.Find("Information/Shop1/tel").gameObject;
                 GameObject icon = ChoiceLatelyShopPanel.Find("Information/Shop1/icon").gameObject;
+                UIEventListener.Get(tel).onClick -= CallPhone;
                 UIEventListener.Get(tel).onClick += CallPhone;
                 icon.GetComponent<UITexture>().mainTexture = loading;
 
