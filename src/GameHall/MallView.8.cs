@@ -689,6 +689,7 @@ namespace GameHall
 						Transform _litterItem = nearlist1[i];
 						_litterItem.Find("near").GetComponent<UILabel>().text = strs[1];
 						_litterItem.Find("id").GetComponent<UILabel>().text = strs[0];
+						_litterItem.gameObject.SetActive(true);
 					}
 					else
 					{
@@ -769,6 +770,7 @@ namespace GameHall
 						Transform _litterItem = nearlist2[i];
 						_litterItem.Find("near").GetComponent<UILabel>().text = strs[1];
 						_litterItem.Find("id").GetComponent<UILabel>().text = strs[0];
+						_litterItem.gameObject.SetActive(true);
 					}
 					else
 					{
@@ -846,6 +848,7 @@ namespace GameHall
 						Transform _litterItem = landmark1[i];
 						_litterItem.Find("name").GetComponent<UILabel>().text = strs[1];
 						_litterItem.Find("id").GetComponent<UILabel>().text = strs[0];
+						_litterItem.gameObject.SetActive(true);
 					}
 					else
 					{
