@@ -85,8 +85,9 @@ public partial class MallView : ViewBase
                     newTransform.Find("address").GetComponent<UILabel>().text = "地址：" + itemnames[3];
                     newTransform.Find("tel").GetComponent<UILabel>().text = "[u]电话：" + itemnames[2];
                     GameObject telbutton = newTransform.transform.Find("tel").gameObject;
-                    // Reused rows already had CallPhone added when first built, so each reuse adds
-                    // it again and one click calls it more than once.
+                    // Reused rows already had CallPhone added when first built, so it is removed
+                    // before being added and one click calls it once.
+                    UIEventListener.Get(telbutton).onClick -= CallPhone;
                     UIEventListener.Get(telbutton).onClick += CallPhone;
                     newTransform.Find("icon").gameObject.GetComponent<UITexture>().mainTexture = loading;
                     // The image field "-" means no photo, so the placeholder texture stays.
@@ -192,8 +193,9 @@ public partial class MallView : ViewBase
                     newTransform.Find("tel").GetComponent<UILabel>().text = "[u]电话：" + itemnames[2];
                     newTransform.Find("shopid").GetComponent<UILabel>().text = itemnames[0];
                     GameObject telbutton = newTransform.transform.Find("tel").gameObject;
-                    // CallPhone and SelectShop are added again on every refresh, so repeated
-                    // refreshes stack the same handler.
+                    // CallPhone and SelectShop are removed before being added on every refresh, so
+                    // repeated refreshes keep a single handler.
+                    UIEventListener.Get(telbutton).onClick -= CallPhone;
                     UIEventListener.Get(telbutton).onClick += CallPhone;
                     newTransform.Find("shopid").GetComponent<UILabel>().text = itemnames[0];
                     newTransform.Find("icon").gameObject.GetComponent<UITexture>().mainTexture = loading;
@@ -220,6 +222,7 @@ public partial class MallView : ViewBase
                     {
                         newTransform.Find("icon").gameObject.GetComponent<UITexture>().mainTexture = loading;
                     }
+                    UIEventListener.Get(newTransform.transform.Find("Next").gameObject).onClick -= SelectShop;
                     UIEventListener.Get(newTransform.transform.Find("Next").gameObject).onClick += SelectShop;
                     newTransform.gameObject.SetActive(true);
                 }
