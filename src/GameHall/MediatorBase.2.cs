@@ -5,7 +5,7 @@ using PureMVC.Patterns;
 using PureMVC.Interfaces;
 
 namespace GameHall {
-	public class MediatorBase : Mediator {
+	public partial class MediatorBase : Mediator {
 
 		/// <summary>
 		/// Notifications that arrive while the view is loading are stored here and sent again in
