@@ -32,7 +32,7 @@ namespace GameHall
 		{
 		}
 
-		public virtual void OnRemove()
+		public override void OnRemove()
 		{
 			base.OnRemove();
 		}
