@@ -43,8 +43,7 @@ namespace GameHall
         {
             Main.preGUIEvent += SetStyle;
             Main.preGUIEvent += SetTexture;
-            // Hide removes Refresh only from guiEvent, so a menu opened with ShowOnTop stays
-            // subscribed to postGUIEvent after Hide.
+            // Hide removes Refresh from both guiEvent and postGUIEvent.
             Main.postGUIEvent += Refresh;
             Main.keyUpEvent += KeyUpEvent;
             _isEnabled = true;
@@ -91,6 +90,7 @@ namespace GameHall
             _isEnabled = false;
             Main.keyUpEvent -= KeyUpEvent;
             Main.guiEvent -= Refresh;
+            Main.postGUIEvent -= Refresh;
         }
         protected virtual void KeyUpEvent()
         {
@@ -159,9 +159,9 @@ namespace GameHall
         protected void AutoSizeLabel(float offsetX, ref float offsetY, GUIContent content, GUIStyle style, float lineWidth)
         {
             Vector2 v = CalcSize(style, content);
-            // The width is split into whole lines by truncation. A width of 2.9 lines gives 2
+            // The width is split into lines by rounding up. A width of 2.9 lines gives 3
             // lines, and the rest goes into the last line.
-            int lineNum = (int)(v.x / lineWidth);
+            int lineNum = Mathf.CeilToInt(v.x / lineWidth);
             string[] str = new string[lineNum];
             if (lineNum > 1)
             {
