@@ -214,10 +214,10 @@ namespace GameHall
                 }
                 else
                 {
-                    _loadMark = false;
-                    mr.StartDownload(LoadMark, true);
+                    bool loaded = false;
+                    mr.StartDownload(n => { loaded = true; LoadMark(n); }, true);
                     _curDownloader = mr.DownLoader;
-                    while (!_loadMark)
+                    while (!loaded && mr.Object == null)
                     {
                         yield return new WaitForSeconds(0.1f);
                     }
