@@ -105,7 +105,7 @@ namespace GameHall {
             // queued and replayed after loading finishes.
             if (waiting == true) {
 
-                if (notification.Name.Equals(SHOW) == true) {
+                if (notification.Name.Equals(SHOW) == true && ViewComponent == null) {
 
                     Init();
 
