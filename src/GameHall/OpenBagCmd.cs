@@ -57,6 +57,10 @@ namespace GameHall
             string[] strArray = data.Split(new char[] { ';' });
             for (int i = 0; i < strArray.Length; i++)
             {
+                if (strArray[i].Length == 0)
+                {
+                    continue;
+                }
                 string[] strArray2 = strArray[i].Split(new char[] { ',' });
                 ItemInfo info = new ItemInfo {
                     id = strArray2[0],
