@@ -64,7 +64,7 @@ namespace GameHall
         {
        
             // On the image path, the lock and spinner stay up through progress callbacks. They are
-            // released only through SuccessAndjumpPage.
+            // released through SuccessAndjumpPage, or when the upload fails.
             UIMask.Instance.Lock(NAME, 30);
             UILoading.Instance.Show(NAME);
        
@@ -95,6 +95,8 @@ namespace GameHall
             switch (re_result)
             {
                 case '0':
+                    UIMask.Instance.UnLock(NAME);
+                    UILoading.Instance.Hide(NAME);
                     SendNotification("AlertMediatorshow_message_public", new AlertInfo(TextManager.Instance.GetByID("260008"),msg));
                     break;
                 case '1':
