@@ -274,8 +274,8 @@ namespace GameHall
             for (int i = 0; i < list.Count; i++)
             {
                 string[] temp = list[i].Split(',');
-                // An entry with fewer than two fields stops the loop. Rows built before it remain.
-                if (temp.Length < 2) {
+                // An entry with fewer than four fields stops the loop. Rows built before it remain.
+                if (temp.Length < 4) {
                     return;
                 }
                 GameObject readyitem = UnityEngine.Object.Instantiate(ItemPrefab) as GameObject;
