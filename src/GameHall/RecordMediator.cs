@@ -43,8 +43,11 @@ namespace GameHall
 
         public override void OnRemove()
         {
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.exit -= Exit;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.exit -= Exit;
+            }
             base.OnRemove();
         }
         protected override void LoadFinish()
