@@ -83,8 +83,8 @@ namespace GameHall {
         /// 读取游戏房间配置信息
         /// </summary>
         public void InitRoomConfig() {
-            // Each line needs at least nine fields. The key is gameid followed by csv_name, so two
-            // lines with the same pair throw on Add.
+            // Each line needs at least nine fields. The key is gameid followed by csv_name; when
+            // the same pair repeats, the first line wins.
             List<string> gamelist = ConfigManager.instance.Parse(ConfigManager.ConfigLib.roomtype_list);
             roomconfiglist.Clear();
             foreach (var item in gamelist)
@@ -101,7 +101,7 @@ namespace GameHall {
                 data.game_name = temp[6].Trim();
                 data.game_ticp = temp[7].Trim();
                 data.game_titel = temp[8].Trim();
-                if (!gameroomList.ContainsKey(data.gameid))
+                if (!roomconfiglist.ContainsKey(data.gameid + data.csv_name))
                 {
                     roomconfiglist.Add(data.gameid + data.csv_name, data);
                 }
