@@ -401,6 +401,10 @@ namespace GameHall
 			// When binding fails nothing happens; the safe box stays destroyed.
 			if(success)
 			{
+				if(ViewComponent == null)
+				{
+					SendNotification(SHOW);
+				}
 				SendNotification(SHOWSELECTPANEL);
 			}
 			else
