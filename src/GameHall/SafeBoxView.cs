@@ -173,6 +173,10 @@ namespace GameHall
         /// </summary>
         private bool flag;
         /// <summary>
+        /// Increases with each press, so only the loop of the latest press keeps running.
+        /// </summary>
+        private int pressId = 0;
+        /// <summary>
         /// Which step button is active, 1 to 4, read by SetAddCumulative.
         /// </summary>
         private int Takeadd = 0;
@@ -1556,10 +1560,11 @@ namespace GameHall
             {
                 float i = Time.deltaTime;
                 float k = 1;
+                int id = ++pressId;
                 money = 1;
                 SetAddCumulative(money);
                 yield return new WaitForSeconds(0.2f);
-                while (flag)
+                while (flag && id == pressId)
                 {
                     currtimer = Time.time;
                     // For the first 1.5 s of a hold, each tick moves one unit. After that, the
