@@ -42,8 +42,11 @@ namespace GameHall
 
         public override void OnRemove()
         {
-            // Detaches the handler attached in Init, so this expects Init to have run.
-            ViewComponent.loadFinish -= LoadFinish;
+            // Detaches the handler attached in Init, if Init has run.
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+            }
             base.OnRemove();
         }
 
