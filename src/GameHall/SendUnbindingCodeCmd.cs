@@ -61,6 +61,10 @@ namespace GameHall
                        WaitForSecond());
                    SendNotification("BindingNumMediatorshow unbinding vcode",num);                                
                 }
+                else
+                {
+                    SendNotification("BindingNumMediatorshow unbinding vcode",num);
+                }
             }
             else
             {
