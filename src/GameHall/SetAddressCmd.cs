@@ -41,8 +41,8 @@ namespace GameHall
 
                 datas.Add(aprox.CurProvince);
                 datas.Add(aprox.CurCity);
-                // The ID sent is the city's, not the district's.
-                datas.Add(ai.ID.Trim());
+                // The ID sent is the district's.
+                datas.Add(areaInfo.ID.Trim());
                 // 需要拼接
                 if (provinceInfo.SmallName != string.Empty && provinceInfo.SmallName.Equals(cityInfo.SmallName))
                 {
