@@ -48,9 +48,12 @@ namespace GameHall
 
         public override void OnRemove()
         {
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.exit -= Exit;
-            ViewComponent.eArea -= SelectFinish;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.exit -= Exit;
+                ViewComponent.eArea -= SelectFinish;
+            }
             base.OnRemove();
         }
 
@@ -105,11 +108,15 @@ namespace GameHall
                 case CLOSE:
                     break;
                 case HIDE:
-                    // HIDE destroys the view via Exit, so a later SHOW finds ViewComponent null.
+                    // HIDE destroys the view via Exit, so a later SHOW rebuilds it.
                     Exit(true);
                     break;
                 case DESTROY:
-                    // Unlike Exit, this path does not unlock the mask or raise finish.
+                    // Unlike Exit, this path does not raise finish.
+                    UIMask.Instance.UnLock(NAME);
+                    ViewComponent.loadFinish -= LoadFinish;
+                    ViewComponent.exit -= Exit;
+                    ViewComponent.eArea -= SelectFinish;
                     ViewComponent.Destroy();
                     ViewComponent = null;
                     break;
