@@ -329,6 +329,8 @@ namespace GameHall
                 }
                 else
                 {
+                    _sCity = string.Empty;
+                    _sArea = string.Empty;
                     _btnProvince.gameObject.SetActive(false);
                     _btnCity.gameObject.SetActive(false);
                     _btnArea.gameObject.SetActive(true);
@@ -414,10 +416,10 @@ namespace GameHall
             }
             else
             {
-                // With no district list built and no district chosen, the city ID stands in as the
+                // With no district list shown or built and no district chosen, the city ID stands in as the
                 // district. If the province step was skipped, the city is empty here, so the
                 // raised ID is empty.
-                if (_area.Find("Grid").childCount == 0)//没有区域数据
+                if (!_area.gameObject.activeSelf || _area.Find("Grid").childCount == 0)//没有区域数据
                 {
                     _sArea = _sCity;
                     if (eArea != null)
