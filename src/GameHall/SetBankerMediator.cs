@@ -65,9 +65,12 @@ namespace GameHall
         public override void OnRemove()
         {
             // Detaches the three handlers attached in Init.
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.dBanker -= SetBanker;
-            ViewComponent.alertFinish -= AlertFinish;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.dBanker -= SetBanker;
+                ViewComponent.alertFinish -= AlertFinish;
+            }
             base.OnRemove();
         }
 
