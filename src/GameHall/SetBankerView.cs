@@ -92,6 +92,7 @@ namespace GameHall {
 
 		public void ShowUI() {
 			if(_view == null) {
+				_isShow = true;
 				return;
 			}
 			var room = PeldaVio.Comm.GameClient.GetCurGameRoom();
@@ -305,7 +306,7 @@ namespace GameHall {
 			_waiting.gameObject.SetActive(true);
 			_wait.gameObject.SetActive(true);
 			foreach(var site in _proxy.SelectState) {
-				int seat = (int)site.Key;
+				int seat = GetSeat(((int)site.Key).ToString());
 				waits[seat].parent.gameObject.SetActive(false);
 				// Seats whose state is "8" or "9" show only the pos marker at full alpha with a
 				// fixed 127 background width. Seats with a BankerInfo show their stake dimmed to
@@ -333,10 +334,10 @@ namespace GameHall {
 
 				info = _proxy.BankerInfos[site.Key];
 				string msg = seat + ",";
-				// A non-empty La builds a sit/run message ("seat,0|1,Zuo,Pao,Ti") and an empty La
-				// builds a pull message ("seat,2,La"). The format must match what
+				// An empty or "0" La (no pull) builds a sit/run message ("seat,0|1,Zuo,Pao,Ti") and
+				// any other La builds a pull message ("seat,2,La"). The format must match what
 				// ShowZuoLaPaoTiInfo parses.
-				if(info.La != string.Empty) {
+				if(info.La == string.Empty || info.La == "0") {
 					if(siteInfo == site.Key) {
 						msg += "0,";
 					} else {
