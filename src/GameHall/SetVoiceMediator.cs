@@ -57,9 +57,12 @@ namespace GameHall
         // 移除Mediator，注销事件
         public override void OnRemove()
         {
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.exit -= Exit;
-            ViewComponent.confirm -= Confirm;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.exit -= Exit;
+                ViewComponent.confirm -= Confirm;
+            }
             base.OnRemove();
         }
 
@@ -115,6 +118,7 @@ namespace GameHall
                     Exit();
                     break;
                 case DESTROY:
+                    UIMask.Instance.UnLock(NAME);
                     ViewComponent.Destroy();
                     // Dropping the reference after Destroy means the next LOAD builds a fresh view
                     // through Init.
