@@ -326,16 +326,15 @@ namespace GameHall
                 int j = 0;
                 foreach (Item next in value)
                 {
-                    if (j < litem.Count)
+                    if (j >= litem.Count)
                     {
-                        updateItemList(value, target, poxy);
-                    }
-                    else
-                    {
-                        createItemList(value, target, poxy);
+                        GameObject add = UnityEngine.Object.Instantiate(ItemNet.gameObject) as GameObject;
+                        add.name = next.NetczId.ToString();
+                        litem.Add(add);
                     }
                     j++;
                 }
+                updateItemList(value, target, poxy);
 
             }
 
@@ -723,17 +722,17 @@ namespace GameHall
                 int j = 0;
                 foreach (ItemPayType next in poxy.dItemType.Values)
                 {
-                    if (j < litemPaytypeNet.Count)
+                    if (j >= litemPaytypeNet.Count)
                     {
-                        updatePaytypeNetItem(poxy);
-
-                    }
-                    else
-                    {
-                        createPayTypenetItem(poxy);
+                        GameObject add = UnityEngine.Object.Instantiate(Item_payBtn.gameObject) as GameObject;
+                        add.transform.parent = _view.transform.Find("cznetPanel/PayTypeview/table");
+                        add.transform.localPosition = Vector3.zero;
+                        add.transform.localScale = Vector3.one;
+                        litemPaytypeNet.Add(add);
                     }
                     j++;
                 }
+                updatePaytypeNetItem(poxy);
 
             }
         }
@@ -1077,7 +1076,7 @@ namespace GameHall
             }
             else
             {
-                return (var / 10000).ToString() + TextManager.Instance.GetByID("260004");
+                return (var / 100000000).ToString() + TextManager.Instance.GetByID("260004");
             }
         }
 
