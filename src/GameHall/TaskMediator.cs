@@ -68,7 +68,8 @@ namespace GameHall
 
         public override void OnRemove()
         {
-            ViewComponent.loadFinish -= LoadFinish;
+            if (ViewComponent != null)
+                ViewComponent.loadFinish -= LoadFinish;
             base.OnRemove();
         }
 
