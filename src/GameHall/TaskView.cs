@@ -91,6 +91,7 @@ namespace GameHall
         public void CreatTaskList(List<TaskItem> task_list)
         {
             DestroyItemList();
+            Nothing_BK.gameObject.SetActive(false);
             if (task_list.Count < 1)
             {
                 Nothing_BK.gameObject.SetActive(true);
@@ -414,7 +415,7 @@ namespace GameHall
 
         public void JumpToMall(GameObject go)
         {
-            string goods = go.name;
+            string goods = go.transform.parent.Find("goodsid").GetComponent<UILabel>().text;
             if (mallgoods != null)
             {
                 mallgoods(goods);
