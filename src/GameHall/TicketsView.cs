@@ -86,10 +86,11 @@ public class TicketsView : ViewBase
 
         public void InitTicketsList(List<MatchTicket> ticketList)
         {
-            // With no tickets, the old rows are not destroyed here and the empty-state backgrounds
+            // With no tickets, the old rows are destroyed and the empty-state backgrounds
             // are shown instead of the sort buttons.
             if (ticketList.Count == 0)
             {
+                DestroyItem();
                 SetNoTickets(false);
                 return;
             }
