@@ -457,8 +457,8 @@ namespace GameHall{
             InputMng.instance.Start();
             countdown = 0;
             Main.updateEvent -= UpdateTime;
-            // Errors while switching games are swallowed. The opaque lock above then stays in
-            // place.
+            // Errors while switching games are swallowed. The "login match" lock above is then
+            // released.
             try{
                 MatchRoom matchRoom = XDataMessage.m_GameClient.curMatchRoom;
                 ChampMatchObj matchObj = matchRoom.GetMatchObj(startMatchId);
@@ -479,6 +479,9 @@ namespace GameHall{
                 // updated, so the login never comes before loading.
                 SendNotification("startupdategameassets", new UpdateAssetsInfo(LoginMatch));
             }catch(Exception){
+                isJoinMatch = false;
+                UILoading.Instance.Hide("login match");
+                UIMask.Instance.UnLock("login match");
             }
         }
 
@@ -499,6 +502,7 @@ namespace GameHall{
                 matchRoom.ClickMatchGiveUp(startMatchId);
                 SendNotification("top price match giveup mask", true);
             }else{
+                Main.updateEvent -= UpdateTime;
                 GameFacade.Instance.SendNotification("AlertMediatorshow_message_middle", new AlertInfo(TextManager.Instance.GetByID("250067"), TextManager.Instance.GetByID("250068"), TextManager.Instance.GetByID("250069"), TextManager.Instance.GetByID("250070"), GiveupConfirm, GiveupCancle, BtnColor.red, BtnColor.green, false));        
             }
         }
@@ -524,6 +528,10 @@ namespace GameHall{
         private void GiveupCancle(){
             // This reopens the alert with the current countdown value; if the match is now inside
             // 10 seconds, the player gets the already-started tip instead.
+            if(countdown > 0){
+                Main.updateEvent -= UpdateTime;
+                Main.updateEvent += UpdateTime;
+            }
             MatchStartAlert(startMatchId);
         }
         public void StartMatch(int matchid){
