@@ -144,7 +144,7 @@ namespace GameHall
             tip.SetActive(false);
 
             List<ChampMatchObj> list = matchRoom.GetChampMatchList();
-            if (list == null && list.Count == 0)
+            if (list == null || list.Count == 0)
             {
                 tip.SetActive(true);
             }
@@ -155,7 +155,7 @@ namespace GameHall
 
             List<DefaultResource[]> data = new List<DefaultResource[]>();
 
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; list != null && i < list.Count; i++)
             {
                 ChampMatchObj m = list[i];
 
@@ -536,6 +536,7 @@ namespace GameHall
             else
             {
                 advertisement.SetActive(false);
+                InputMng.instance.Start();
             }
         }
 
