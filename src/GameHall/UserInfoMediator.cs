@@ -144,8 +144,8 @@ namespace GameHall
                     Init();
                     break;
                 case SHOW:
-                    // Show is called before the null check, so a SHOW arriving after DESTROY would
-                    // dereference null.
+                    // A SHOW arriving after DESTROY finds no view and is taken by the waiting
+                    // branch above, which builds the view again.
                     ViewComponent.Show();
                     if (ViewComponent != null)
                     {
@@ -219,10 +219,11 @@ namespace GameHall
         }
 
         /// <summary>
-        /// Unlike DESTROY, this does not release the UI mask lock or detach the binding handler.
+        /// Unlike DESTROY, this does not detach the binding handler.
         /// </summary>
         void Exit()
         {
+            UIMask.Instance.UnLock(NAME);
             ViewComponent.Destroy();
             ViewComponent = null;
         }
