@@ -376,6 +376,10 @@ namespace GameHall
             for (int i = 0; i < list.Length; i++)
             {
                 string[] str = list[i].Split('，');
+                if (str.Length < 2)
+                {
+                    continue;
+                }
 
                 DefaultResource[] resource = new DefaultResource[str.Length];
                 resource[0] = new LabelResource() { uiName = "Label_name", val = str[0], active = true };
