@@ -104,8 +104,8 @@ namespace GameHall
                    
                     break;
                 case DESTROY:
-                    // DESTROY does not check for null, so a second DESTROY after Close or DESTROY
-                    // would dereference a null view.
+                    // A second DESTROY after Close or DESTROY finds no view and is taken by the
+                    // waiting branch above, so it never reaches here.
                     ViewComponent.Destroy();
                     ViewComponent = null;
                    
