@@ -55,12 +55,15 @@ namespace GameHall
 
 		public override void OnRemove()
 		{
-			ViewComponent.loadFinish -= LoadFinish;
-			ViewComponent.share -= ButtonShare;
-			ViewComponent.next -= ButtonNext;
-			ViewComponent.exit -= ButtonExit;
-			ViewComponent.updateInfo -= UpdateInfo;
-			ViewComponent.effectFinish -= EffectFinish;
+			if ( null != ViewComponent )
+			{
+				ViewComponent.loadFinish -= LoadFinish;
+				ViewComponent.share -= ButtonShare;
+				ViewComponent.next -= ButtonNext;
+				ViewComponent.exit -= ButtonExit;
+				ViewComponent.updateInfo -= UpdateInfo;
+				ViewComponent.effectFinish -= EffectFinish;
+			}
 
 			base.OnRemove();
 		}
