@@ -23,7 +23,7 @@ namespace JinHuaBar
         /// <param name="aniName"></param>
         public static void Rewind(GameObject target, string aniName)
         {
-            target.GetComponent<Animation>()[aniName].time = 0f;
+            target.GetComponent<Animation>()[aniName].time = target.GetComponent<Animation>()[aniName].length;
             // A speed of -1 plays the clip backwards.
             target.GetComponent<Animation>()[aniName].speed = -1;
             target.GetComponent<Animation>().Play(aniName);
