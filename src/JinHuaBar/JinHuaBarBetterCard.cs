@@ -38,6 +38,7 @@ namespace JinHuaBar
             _loseSeats = loseSeats;
             // Resetting index restarts the chain, so a new call replaces any comparison still in
             // progress.
+            StopExecuteCoroutine();
             index = 0;
             currentSeat = _seat;
             seatCount = PeldaVio.GameHall.TableMessageEvent.m_gameTable.site_count;
