@@ -1106,11 +1106,14 @@ namespace JinHuaBar
         {
             JinHuaBarPlayerGameStateProxy pg = Facade.RetrieveProxy(JinHuaBarPlayerGameStateProxy.NAME) as JinHuaBarPlayerGameStateProxy;
             GameTable table = TableMessageEvent.m_gameTable;
-            // Every seat from 0 to site_count − 1 is restored from its player state.
+            // Every seat from 0 to site_count − 1 that has a player state is restored from it.
             for (int i = 0; i < table.site_count; i++)
             {
                 PlayerState ps = pg.GetPlayerState(i);
-                ViewComponent.RecoveryChip(i, ps.betChipCount);
+                if (ps != null)
+                {
+                    ViewComponent.RecoveryChip(i, ps.betChipCount);
+                }
             }
         }
     }
