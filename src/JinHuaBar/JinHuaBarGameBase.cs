@@ -681,7 +681,7 @@ namespace JinHuaBar
 			// fit.
 			if(openCardData.Length > 1){
 				oOpenCardData = new int[3];
-				for(int i = 0;i < openCardData.Length;i++){
+				for(int i = 0;i < openCardData.Length && i < oOpenCardData.Length;i++){
 					oOpenCardData[i] = Convert.ToInt32(openCardData[i]);
 				}
 			}
