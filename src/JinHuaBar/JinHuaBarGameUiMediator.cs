@@ -61,7 +61,10 @@ namespace JinHuaBar
         {
             // Unhooks the load callback so a view that outlives this mediator does not call back
             // into it after removal.
-            ViewComponent.loadFinish -= LoadFinish;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+            }
 
             base.OnRemove();
         }
