@@ -231,7 +231,7 @@ namespace JinHuaBar
 			// past the three-slot array and throws.
 			if (count > 10) 
 			{
-				int realCount = count - 10;
+				int realCount = count - 11;
 				this.currentWheelUis[realCount].SetActive(true);
 				for (int i = 0; i < this.currentWheelUis.Length; i++) 
 				{
