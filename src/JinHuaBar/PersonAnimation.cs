@@ -329,7 +329,7 @@ namespace JinHuaBar
         #region 恢复筹码
         /// <summary>
         /// Same spawn as ChipAnimation but places chips instantly, for restoring the table state.
-        /// Unlike ChipAnimation it does not check objectCache for null.
+        /// Like ChipAnimation it returns without any chips when objectCache is null.
         /// </summary>
         public void RecoveryChip(int seat, int chipCount)
         {
@@ -342,6 +342,10 @@ namespace JinHuaBar
             int numModel4 = count4[2];
             int numModel3 = count4[1];
             int numModel2 = count4[0];
+            if (personUi.objectCache == null)
+            {
+                return;
+            }
             ObjectCache objectCache = personUi.objectCache;
             int len = objectCache.GetLength;
             GameObject[] go = new GameObject[numModel4 + numModel3 + numModel2];
@@ -456,8 +460,9 @@ namespace JinHuaBar
             listAllSprite.Clear();
             foreach (var item in _personUi.Values)
             {
-                // Unlike HideAllChip, this does not null-check the entry or its cache.
-                item.objectCache.HideAll();
+                // Like HideAllChip, this skips a null entry or cache.
+                if (item != null && item.objectCache != null)
+                    item.objectCache.HideAll();
             }
             if (backChipComplete != null)
             {
@@ -542,12 +547,15 @@ namespace JinHuaBar
                 }
                 TweenPosition tweenPositionBack = TweenPosition.Begin(item.gameObject, 0.8f, pos, false);
                 tweenPositionBack.delay = 0.1f;
-                eDelegate = new EventDelegate();
-                eDelegate.methodName = "Complete";
-                eDelegate.target = this;
-                // The first finishing tween runs Complete, which hides and clears all chips,
-                // including shares not yet collected.
-                tweenPositionBack.onFinished.Add(eDelegate);
+                if (currentPingFenCount == pingFenSeatCount - 1)
+                {
+                    eDelegate = new EventDelegate();
+                    eDelegate.methodName = "Complete";
+                    eDelegate.target = this;
+                    // Only the last share runs Complete, which hides and clears all chips,
+                    // including the shares collected before it.
+                    tweenPositionBack.onFinished.Add(eDelegate);
+                }
                 tweenPositionBack.method = UITweener.Method.EaseIn;
             }
             currentPingFenCount++;
