@@ -69,8 +69,11 @@ namespace JzdBar
         override public void OnRemove()
         {
             // Unsubscribes from the view's events so the removed mediator is not called back.
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.function -= Function;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.function -= Function;
+            }
             base.OnRemove();
         }
 
