@@ -61,8 +61,11 @@ namespace JzdBar
         /// </summary>
         public override void OnRemove()
         {
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.refreshPokerNum -= RefreshPokerNum;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.refreshPokerNum -= RefreshPokerNum;
+            }
             base.OnRemove();
         }
 
