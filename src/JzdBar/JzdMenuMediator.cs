@@ -121,18 +121,21 @@ namespace JzdBar {
         }
 
         /// <summary>
-        /// Uses ViewComponent without a null check. This throws if the mediator is removed after
-        /// DESTROY has already cleared the view.
+        /// Unsubscribes from ViewComponent only when it still exists, since DESTROY may have
+        /// already cleared the view.
         /// </summary>
         public override void OnRemove()
         {
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.function -= Function;
-            ViewComponent.btnbacktolobby -= BtnBackToLobby;
-            ViewComponent.btnstartgame -= BtnStartGame;
-            ViewComponent.functionnomal -= Functionnomal;
-            ViewComponent.functionTuoguan -= FunctionTuoguan;
-            ViewComponent.onPressRanking -= OnPressRanking;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.function -= Function;
+                ViewComponent.btnbacktolobby -= BtnBackToLobby;
+                ViewComponent.btnstartgame -= BtnStartGame;
+                ViewComponent.functionnomal -= Functionnomal;
+                ViewComponent.functionTuoguan -= FunctionTuoguan;
+                ViewComponent.onPressRanking -= OnPressRanking;
+            }
             base.OnRemove();
         }
         
