@@ -70,11 +70,14 @@ namespace JzdBar
 
         public override void OnRemove()
         {
-            // Unsubscribes the handlers added in Init. This assumes Init has run: if no view was
-            // ever built, ViewComponent is null here and this line throws.
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.refreshPokerNum -= RefreshPokerNum;
-            ViewComponent.showDipaiFinish -= ShowDipaiFinish;
+            // Unsubscribes the handlers added in Init. If no view was ever built, or Exit has
+            // already cleared it, there is nothing to unsubscribe.
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.refreshPokerNum -= RefreshPokerNum;
+                ViewComponent.showDipaiFinish -= ShowDipaiFinish;
+            }
             base.OnRemove();
         }
 
