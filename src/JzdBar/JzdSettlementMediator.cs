@@ -50,8 +50,11 @@ namespace JzdBar
 
         public override void OnRemove()
         {
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.function -= Function;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.function -= Function;
+            }
             base.OnRemove();
         }
 
