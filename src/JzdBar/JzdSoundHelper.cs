@@ -68,9 +68,9 @@ namespace JzdBar
         /// </summary>
         public void PlayBgMusic()
         {
-            // Ids are built as digit strings and then parsed. "025" + "2" + "0" + "000" gives
-            // "025200000", which parses to 25200000 because the leading zero is dropped.
-            string soundid = (GAMETYPE + BACKGROUNDSOUND + BGSOUNDINDEX + "000");
+            // Ids are built as digit strings and then parsed. "025" + "0" + "2" + "0" + "000"
+            // gives "025020000", which parses to 25020000 because the leading zero is dropped.
+            string soundid = (GAMETYPE + "0" + BACKGROUNDSOUND + BGSOUNDINDEX + "000");
             bool isloop = GameHall.AudioClipManager.Instance.BkSoundIsPlay();
             // Starts the track only when nothing is already playing, so repeated calls never
             // restart the music.
