@@ -252,10 +252,10 @@ namespace PeldaVio.GameHall
                 GameFacade.Instance.SendNotification("SettlementMediatorupdate button state", true);
                 GameFacade.Instance.SendNotification("SettlementMediatorshow", false);
                 Common.Console.LogThread("On_Table_MoneyInput_Re:" + GlobalVar.GAME_ID);
-                Common.Console.LogThread("On_Table_MoneyInput_Re:" + room.room_id.ToString());
-                // room is dereferenced here before the null check below, so a null previous room
-                // throws and the whole message is swallowed by the dispatcher.
-                if (MyTableInfo.GetAlmsMoneyState(GlobalVar.GAME_ID, room.room_id))
+                Common.Console.LogThread("On_Table_MoneyInput_Re:" + room?.room_id);
+                // With no previous room the relief check and the out-of-money box are both
+                // skipped.
+                if (room != null && MyTableInfo.GetAlmsMoneyState(GlobalVar.GAME_ID, room.room_id))
                 {
                     Common.Console.LogThread("On_Table_MoneyInput_Re 2");
                     // When relief money is still claimable for this game and room, the claim
