@@ -65,27 +65,30 @@ namespace Showhand
         {
             // Each handler removed here matches one added in Init. Keep the two lists in step, or
             // a removed mediator stays subscribed to the view.
-            ViewComponent.loadFinish -= LoadFinish;
-            ViewComponent.StartNextPart -= StartNextPart;
-            ViewComponent.SendShowtalkTip -= SendShowTalkTip;
-            ViewComponent.SetFlodState -= SetFlodState;
-            ViewComponent.PlayEffectSound -= PlayEffectSound;
-            ViewComponent.HideAutoCall -= HideAutoCall;
-            ViewComponent.PlayInteresting -= PlayInterestingSound;
-            ViewComponent.ShowInterestingContent -= ShowInterestingText;
-            ViewComponent.FoldAfterOpeator -= FoldAfterOpeator;
-            ViewComponent.DealerEndToServer -= DealerEndToServer;
-            ViewComponent.CheckLuckBox -= FoldCheckLuckBox;
-            ViewComponent.SetHeadIcon -= SetHeadIcon;
-            ViewComponent.ShowPersonComplete -= ShowPersonCompleteCallBack;
-            ViewComponent.LookCardComplete -= LookCardComplete;
-            ViewComponent.DealCardFirstComplete -= DealCardFirstComplete;
-            ViewComponent.PlayCardShapeEffect -= PlayCardShapeEffect;
-            ViewComponent.PlayYouWinEffect -= PlayYouWinEffect;
-            ViewComponent.PlayJuBaoPenCallBack -= PlayJuBaoPenEffect;
-            ViewComponent.BackChipStart -= BackChipStart;
-            ViewComponent.SendLookCard -= ClickPokerLookCard;
-            ViewComponent.FirstLookCardComplete -= FirstLookCardComplete;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+                ViewComponent.StartNextPart -= StartNextPart;
+                ViewComponent.SendShowtalkTip -= SendShowTalkTip;
+                ViewComponent.SetFlodState -= SetFlodState;
+                ViewComponent.PlayEffectSound -= PlayEffectSound;
+                ViewComponent.HideAutoCall -= HideAutoCall;
+                ViewComponent.PlayInteresting -= PlayInterestingSound;
+                ViewComponent.ShowInterestingContent -= ShowInterestingText;
+                ViewComponent.FoldAfterOpeator -= FoldAfterOpeator;
+                ViewComponent.DealerEndToServer -= DealerEndToServer;
+                ViewComponent.CheckLuckBox -= FoldCheckLuckBox;
+                ViewComponent.SetHeadIcon -= SetHeadIcon;
+                ViewComponent.ShowPersonComplete -= ShowPersonCompleteCallBack;
+                ViewComponent.LookCardComplete -= LookCardComplete;
+                ViewComponent.DealCardFirstComplete -= DealCardFirstComplete;
+                ViewComponent.PlayCardShapeEffect -= PlayCardShapeEffect;
+                ViewComponent.PlayYouWinEffect -= PlayYouWinEffect;
+                ViewComponent.PlayJuBaoPenCallBack -= PlayJuBaoPenEffect;
+                ViewComponent.BackChipStart -= BackChipStart;
+                ViewComponent.SendLookCard -= ClickPokerLookCard;
+                ViewComponent.FirstLookCardComplete -= FirstLookCardComplete;
+            }
             base.OnRemove();
         }
 
