@@ -4682,9 +4682,9 @@ namespace Showhand
 
 
 
-                    // Only the card at index i of the row is reactivated on each pass, while the
-                    // rewind below applies to card j.
-                    gos[i].SetActive(true);
+                    // Each card j of the row is reactivated, and the rewind below applies to the
+                    // same card.
+                    gos[j].SetActive(true);
 
 
 
