@@ -99,7 +99,10 @@ namespace Showhand
         {
             // The handler is removed here so that a view which outlives the mediator cannot call
             // back into it.
-            ViewComponent.loadFinish -= LoadFinish;
+            if (ViewComponent != null)
+            {
+                ViewComponent.loadFinish -= LoadFinish;
+            }
             base.OnRemove();
         }
         public override void Init()
@@ -143,6 +146,7 @@ namespace Showhand
         {
             IList<string> notifications = new List<string>();
             notifications.Add(SHOW);
+            notifications.Add(HIDE);
             notifications.Add(LOAD);
             notifications.Add(START);
             notifications.Add(MODIFYALPHA);
