@@ -108,7 +108,7 @@ namespace GameHall
             string access_token = null;
             JsonData jd = JsonMapper.ToObject(msg);
             string errcode = jd[0].ToString();
-            if (errcode == "40030")
+            if (errcode == "40030" || !((IDictionary)jd).Contains("openid"))
             {
                 SendNotification("AlertMediatorshow message", new AlertInfo(TextManager.Instance.GetByID("260008")
                     , "授权失败"
@@ -182,7 +182,7 @@ namespace GameHall
             UILoading.Instance.Hide("wechatlogin");
             JsonData jd = JsonMapper.ToObject(msg);
             string errcode = jd[0].ToString();
-            if (errcode == "40003")
+            if (errcode == "40003" || !((IDictionary)jd).Contains("openid"))
             {
                 SendNotification("AlertMediatorshow message", new AlertInfo(TextManager.Instance.GetByID("260008")
                    , "授权失败"
