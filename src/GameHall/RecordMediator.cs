@@ -74,14 +74,14 @@ namespace GameHall
         }
 
         /// <summary>
-        /// While the base class reports waiting, notifications are queued; a SHOW also triggers
-        /// Init so the view starts loading, and the queued SHOW is handled after that.
+        /// While the base class reports waiting, notifications are queued; a SHOW with no view yet
+        /// also triggers Init so the view starts loading, and the queued SHOW is handled after that.
         /// </summary>
         public override void HandleNotification(INotification notification)
         {
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

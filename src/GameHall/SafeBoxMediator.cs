@@ -175,11 +175,11 @@ namespace GameHall
 
 		public override void HandleNotification(INotification notification)
 		{
-			// While waiting, notifications are queued instead of handled; SHOW also builds the
-			// view here so that it exists when the queued SHOW is replayed.
+			// While waiting, notifications are queued instead of handled; SHOW with no view yet
+			// also builds the view here so that it exists when the queued SHOW is replayed.
 			if(waiting)
 			{
-				if(notification.Name.Equals(SHOW))
+				if(notification.Name.Equals(SHOW) && ViewComponent == null)
 				{
 					Init();
 				}
