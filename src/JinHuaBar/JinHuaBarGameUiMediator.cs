@@ -86,14 +86,11 @@ namespace JinHuaBar
             set { m_viewComponent = value; }
         }
 
-        /// <summary>
-        /// HIDE is handled in HandleNotification but is not in this list, so it is never delivered
-        /// through the facade.
-        /// </summary>
         public override IList<string> ListNotificationInterests()
         {
             var list = new List<string>();
             list.Add(SHOW);
+            list.Add(HIDE);
             list.Add(LOAD);
             list.Add(START);
             list.Add(MODIFYALPHA);
