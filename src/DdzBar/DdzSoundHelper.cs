@@ -40,8 +40,8 @@ namespace DdzBar
 		/// </summary>
 		public void PlayBgMusic ()
 		{
-			// "023"+"2"+"0"+"000" parses to 23200000.
-			string str = GAMETYPE + BACKGROUNDSOUND + BGSOUNDINDEX + "000";
+			// "023"+"0"+"2"+"0"+"000" parses to 23020000.
+			string str = GAMETYPE + "0" + BACKGROUNDSOUND + BGSOUNDINDEX + "000";
 			bool b = GameHall.AudioClipManager.Instance.BkSoundIsPlay ();
 			// Skipped while music is already playing, so repeated calls do not restart it.
 			if (!b) {
