@@ -202,6 +202,7 @@ namespace JzdBar
         public override void BackLoginUnLoad()
         {
             base.BackLoginUnLoad();
+            Main.updateEvent -= UpdateChampinshiInfo;
             // Ranking is destroyed before the championship mediator, the reverse of load order.
             SendNotification(GameHall.ChampinShipRankingMediator.DESTROY);
             SendNotification(GameHall.ChampionshipMediator.DESTROY);
