@@ -144,12 +144,14 @@ namespace JzdBar
             // w*n/2 + w/2, so n = 3 and w = 10 gives -10, 0, 10.
             float offsetOfPoker = po.UpdateCellwidthByPokercount(data0.Length);  //每张牌间隔
 
-            // An empty desk leaves isSendPoker true and isSendOver false, so a later
-            // UpdateMypokers keeps waiting.
+            // An empty desk puts isSendPoker and isSendOver back to the finished state, so a later
+            // UpdateMypokers does not keep waiting.
             if (ddzproxy.IsEmptyDesk)
             {
                 ClearMyHandPoker();                          //解散不显示自己的手牌
                 JzdSoundHelper.instance.StopEffectSound("07");      //关闭音效
+                po.isSendOver = true;
+                po.isSendPoker = false;
                 yield break;
             }
 
@@ -177,21 +179,24 @@ namespace JzdBar
                     if (cardid > 0 && cardid < 55)
                     {
                         int exits = 0;
+                        GameObject card = null;
                         for (int k = 0; k < po.lMyPoker.Count; k++)
                         { //已有没有该牌
                             int nid = int.Parse(po.lMyPoker[k].name);
                             if (nid == cardid)
                             {
                                 exits = 1;
+                                card = po.lMyPoker[k];
                                 break;
                             }
                         }
                         if (exits == 0)
                         {
-                            po.lMyPoker.Insert(i, po.CreatePokerById(cardid, _pokerpar.transform, _pokernomal));
+                            card = po.CreatePokerById(cardid, _pokerpar.transform, _pokernomal);
+                            po.lMyPoker.Insert(Mathf.Min(i, po.lMyPoker.Count), card);
                         }
                         // Cards start hidden so the loop below can reveal them one at a time.
-                        po.lMyPoker[i].gameObject.SetActive(false);
+                        card.gameObject.SetActive(false);
                     }
 
                 }
@@ -234,6 +239,8 @@ namespace JzdBar
                 if (ddzproxy.IsEmptyDesk)
                 {
                     ClearMyHandPoker();   //解散不排序手牌
+                    po.isSendOver = true;
+                    po.isSendPoker = false;
                     yield break;
                 }
                 ReFreshMypoker(data1);
@@ -589,7 +596,7 @@ namespace JzdBar
                     if (exits == 0)
                     {
                         po.lAddPokers.Add(cardid.ToString());
-                        po.lMyPoker.Insert(i, po.CreatePokerById(cardid, _pokerpar.transform, _pokernomal));              //创建牌
+                        po.lMyPoker.Insert(Mathf.Min(i, po.lMyPoker.Count), po.CreatePokerById(cardid, _pokerpar.transform, _pokernomal));              //创建牌
                     }
 
 
