@@ -64,8 +64,11 @@ namespace GameHall
             string[] itemsstr = data.Split(';');
             for (int i = 0; i < itemsstr.Length; i++)
             {
-                // An empty record, such as one left by a trailing ';', has one field, so indexing
-                // itemdata[1] throws.
+                // An empty record, such as one left by a trailing ';', is skipped.
+                if (itemsstr[i].Length == 0)
+                {
+                    continue;
+                }
                 string[] itemdata = itemsstr[i].Split(',');
                 ItemInfo info = new ItemInfo();
                 info.id = itemdata[0];
