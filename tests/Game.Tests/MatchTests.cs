@@ -117,6 +117,38 @@ namespace Game.Tests
             GiveUp();
         }
 
+        /// Giving up at the start asks first; the join countdown waits for the answer, so the match
+        /// is not joined behind the question; confirming gives it up.
+        [Fact]
+        public void ChampionshipGiveUpAtTheStartIsNotJoinedWhileAsking()
+        {
+            const string ask = "Main/alert/middlealert/";
+            SitAndGo();
+            App.Assert(() => App.Find("Main/alert/base/btn_center") != null, "the sign-up is answered");
+            CloseAlert();
+            App.Click(Detail + "background_head/leftTop/Btnback");
+            App.Assert(() => App.Find(ask + "btn_left") != null, "the start asks to join");
+            App.Click(ask + "btn_left");
+            App.Assert(() => App.Label(ask + "Label_msg") == "[000000]250068", "giving up asks first");
+            for (int i = 0; i < 600; i++)
+            {
+                Env.Frames(1);
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.Null(App.Find(Wait));
+            Assert.Equal("[000000]250068", App.Label(ask + "Label_msg"));
+            App.Click(ask + "btn_left");
+            App.Assert(() => App.Find("Main/alert/base/btn_center") != null, "the match is given up");
+            CloseAlert();
+            App.Assert(() =>
+            {
+                if (App.Find("Main/toppricematchsignup") != null)
+                    App.Click(List + "background_head/leftTop/Btnback");
+                return App.Find("Main/toppricematchsignup") == null;
+            }, "the championships close");
+            GameList();
+        }
+
         /// In a championship, holding the game menu's ranking button shows the user's standing
         /// (rank, score, places that go on); letting it go closes it.
         [Fact]
