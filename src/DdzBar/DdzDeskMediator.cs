@@ -175,7 +175,7 @@ namespace DdzBar
 			// LOAD additionally triggers Init, which builds and starts showing the view, and is
 			// still queued so the LOAD case runs once the queue is replayed.
 			if(waiting){
-				if(notification.Name.Equals(LOAD)){
+				if(notification.Name.Equals(LOAD) && ViewComponent == null){
 					Init();
 				}
 

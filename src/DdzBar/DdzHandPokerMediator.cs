@@ -85,7 +85,7 @@ namespace DdzBar
 			// builds the view first so the queued messages have a target when replayed.
 			if (waiting)
 			{
-				if (notification.Name.Equals(LOAD))
+				if (notification.Name.Equals(LOAD) && ViewComponent == null)
 				{
 					Init();
 				}

@@ -444,7 +444,7 @@ namespace DdzBar
 			// with the rest.
 			if (waiting)
 			{
-				if (notification.Name.Equals(LOAD))
+				if (notification.Name.Equals(LOAD) && ViewComponent == null)
 				{
 					Init();
 				}

@@ -121,7 +121,7 @@ namespace DdzBar
         {
             if (this.waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     this.Init();
                 }

@@ -87,7 +87,7 @@ namespace DdzBar
             // queued until the mediator stops waiting.
             if (this.waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     this.Init();
                 }

@@ -72,7 +72,7 @@ public class AccountMediator : MediatorBase
 		// Init first.
 		if (waiting)
 		{
-            if (notification.Name.Equals(SHOW))
+            if (notification.Name.Equals(SHOW) && ViewComponent == null)
             {
                 Init();
             }

@@ -253,7 +253,7 @@ namespace GameHall
 			// prefab exists.
 			if (waiting || isLoading)
 			{
-				if (notification.Name.Equals(SHOW) || notification.Name.Equals(LOAD))
+				if ((notification.Name.Equals(SHOW) || notification.Name.Equals(LOAD)) && ViewComponent == null)
 				{
 					Init();
 				}

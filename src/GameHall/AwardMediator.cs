@@ -93,7 +93,7 @@ namespace GameHall
             // still builds the view at once, and is queued as well.
             if (waiting == true)
             {
-                if (notification.Name.Equals(AwardMediator.SHOW))
+                if (notification.Name.Equals(AwardMediator.SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

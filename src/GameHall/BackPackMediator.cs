@@ -141,7 +141,7 @@ namespace GameHall
             // starts Init, and every notification, SHOW included, is queued for later handling.
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -113,7 +113,7 @@ namespace GameHall
             // request also starts Init so the view gets created and the queue can drain.
             if (this.waiting)
             {
-                if (notification.Name.Equals(SHOW_BINDING) || notification.Name.Equals(SHOW_UNBINDING))
+                if ((notification.Name.Equals(SHOW_BINDING) || notification.Name.Equals(SHOW_UNBINDING)) && ViewComponent == null)
                 {
                     this.Init();
                 }

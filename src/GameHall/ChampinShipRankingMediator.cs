@@ -80,7 +80,7 @@ namespace GameHall
             // LOAD included; a LOAD also calls Init first so the view gets created.
             if (waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

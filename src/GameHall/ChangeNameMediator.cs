@@ -91,7 +91,7 @@ namespace GameHall
 			// so the queue can be drained later.
 			if (waiting)
 			{
-				if (notification.Name.Equals(SHOW))
+				if (notification.Name.Equals(SHOW) && ViewComponent == null)
 				{
 					Init();
 				}

@@ -121,7 +121,7 @@ namespace GameHall
             // including SHOW.
             if (this.waiting)
             {
-                if (notification.Name.Equals(ChangePasswordMediator.SHOW))
+                if (notification.Name.Equals(ChangePasswordMediator.SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -96,7 +96,7 @@ namespace GameHall
             // which builds the view.
             if (waiting || isLoading)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

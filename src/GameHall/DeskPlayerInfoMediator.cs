@@ -122,7 +122,7 @@ namespace GameHall
 			// arrive while waiting are queued, and LOAD builds the view first.
 			if (waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

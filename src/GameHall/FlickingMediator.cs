@@ -67,7 +67,7 @@ namespace GameHall
 			}
 			if (waiting)
 			{
-				if (notification.Name.Equals(LOAD) || notification.Name.Equals(SHOW))
+				if ((notification.Name.Equals(LOAD) || notification.Name.Equals(SHOW)) && ViewComponent == null)
 				{
 					Init();
 				}

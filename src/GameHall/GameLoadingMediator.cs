@@ -87,7 +87,7 @@ namespace GameHall
             // queued instead of handled, so LOAD is processed again after the view is ready.
             if (base.waiting)
             {
-                if (notification.Name.Equals("GameLoadingMediatorload"))
+                if (notification.Name.Equals("GameLoadingMediatorload") && ViewComponent == null)
                 {
                     this.Init();
                 }

@@ -143,7 +143,7 @@ namespace GameHall
             // only while waiting.
             if (base.waiting || base.isLoading)
             {
-                if (notification.Name.Equals("GameMenuMediatorload"))
+                if (notification.Name.Equals("GameMenuMediatorload") && ViewComponent == null)
                 {
                     this.Init();
                 }

@@ -98,7 +98,7 @@ namespace GameHall{
 			// While waiting, notifications are queued instead of handled; SHOW still calls Init
 			// right away so the view gets built before the queued SHOW is replayed.
 			if(waiting){
-				if(notification.Name.Equals(SHOW)){
+				if(notification.Name.Equals(SHOW) && ViewComponent == null){
 					this.Init();
 				}
 				Enqueue(notification);

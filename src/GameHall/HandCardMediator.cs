@@ -134,7 +134,7 @@ namespace GameHall
             // is handled again once waiting ends.
             if (waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -76,7 +76,7 @@ namespace GameHall {
             // While waiting, notifications are queued. SHOW also triggers Init so that the view
             // gets created.
             if (waiting) {
-                if (notification.Name.Equals(SHOW)) {
+                if (notification.Name.Equals(SHOW) && ViewComponent == null) {
                     Init();
                 }
                 this.Enqueue(notification);

@@ -86,7 +86,7 @@ namespace GameHall
 		{
 			if( waiting )
 			{
-				if( notification.Name.Equals(SHOW) )
+				if( notification.Name.Equals(SHOW) && ViewComponent == null )
 				{
 					this.Init();
 				}

@@ -89,7 +89,7 @@ namespace GameHall
             // instead of being handled now.
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {                   
                     Init();
                 }

@@ -91,7 +91,7 @@ namespace GameHall
             // triggers Init to start that loading.
             if (waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                     Init();
                 Enqueue(notification);
                 return;

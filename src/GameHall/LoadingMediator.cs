@@ -77,7 +77,7 @@ namespace GameHall
             // notification, SHOW included, is queued instead of handled here.
             if (waiting)//等待中
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -143,7 +143,7 @@ namespace GameHall
             // after loading.
             if (waiting)//等待中
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

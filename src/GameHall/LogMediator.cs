@@ -90,7 +90,7 @@ namespace GameHall
             // arriving now also starts Init so the view gets built before the queue drains.
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -115,7 +115,7 @@ public class LuckBoxMediator : MediatorBase
         // later handling.
         if (this.waiting == true)
         {
-            if (notification.Name.Equals(LOAD))
+            if (notification.Name.Equals(LOAD) && ViewComponent == null)
             {
                 this.Init();
             }

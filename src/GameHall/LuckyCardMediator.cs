@@ -85,7 +85,7 @@ namespace GameHall
             //处理当view还没加载进来的时候通知
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -242,7 +242,7 @@ namespace GameHall
             // once loading ends.
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

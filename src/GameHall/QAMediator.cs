@@ -161,7 +161,7 @@ namespace GameHall
             // the view gets created even though the SHOW itself is only queued.
             if (waiting)
             {
-                if (notification.Name.Equals(QAMediator.SHOW))
+                if (notification.Name.Equals(QAMediator.SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -80,7 +80,7 @@ namespace GameHall
             // handled here. A LOAD note also builds the view so that loading can begin.
             if (waiting)
             {
-                if (note.Name.Equals(RankMediator.LOAD))
+                if (note.Name.Equals(RankMediator.LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

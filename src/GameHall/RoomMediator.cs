@@ -106,7 +106,7 @@ namespace GameHall
             // that the view starts loading.
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -88,7 +88,7 @@ namespace GameHall
         {
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     // While waiting, SHOW builds the view and the notification is queued for
                     // replay.

@@ -129,7 +129,7 @@ namespace GameHall
             // handled here. A LOAD note also builds the view so that loading can begin.
             if (waiting)
             {
-                if (notification.Name.Equals(SetBankerMediator.LOAD))
+                if (notification.Name.Equals(SetBankerMediator.LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -97,7 +97,7 @@ namespace GameHall
             // also runs Init first so the view starts being built.
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

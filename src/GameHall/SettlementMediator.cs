@@ -110,7 +110,7 @@ namespace GameHall
             // be shown.
             if (waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                     Init();
                 Enqueue(notification);
                 return;

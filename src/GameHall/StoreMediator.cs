@@ -165,7 +165,7 @@ namespace GameHall
             // also starts Init so the view gets built, and the SHOW itself is still queued.
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -103,7 +103,7 @@ namespace GameHall
             // also starts Init so the view gets built.
             if (waiting)
             {
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

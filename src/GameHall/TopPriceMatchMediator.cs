@@ -150,7 +150,7 @@ namespace GameHall{
             // While the view is still loading, notifications are queued for replay. SHOW also
             // starts Init here, which builds the view.
             if(waiting){
-                if(notification.Name.Equals(SHOW)){
+                if(notification.Name.Equals(SHOW) && ViewComponent == null){
                     Init();
                 }
                 Enqueue(notification);

@@ -131,7 +131,7 @@ namespace GameHall
             if (waiting)
             {
                 //排队，将通知加入队列
-                if (notification.Name.Equals(SHOW))
+                if (notification.Name.Equals(SHOW) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -86,7 +86,7 @@ namespace GameHall
             // Init so the view actually gets created.
             if (waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -84,7 +84,7 @@ namespace GameHall
             {
                 // While loading, both SHOW and LOAD create the view, unlike the recall mediator
                 // where only LOAD does.
-                if (notification.Name.Equals(SHOW) || notification.Name.Equals(LOAD))
+                if ((notification.Name.Equals(SHOW) || notification.Name.Equals(LOAD)) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -106,7 +106,7 @@ namespace GameHall
 			if ( waiting )
 			{
 				
-				if( notification.Name.Equals( LOAD ) ) 
+				if( notification.Name.Equals( LOAD ) && ViewComponent == null ) 
 				{
 				 	Init();
 				}

@@ -110,7 +110,7 @@ namespace GameHall
             {
                 // Only LOAD starts Init while waiting, and the LOAD is queued as well, so once
                 // waiting ends it runs again and calls Show(false).
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -196,7 +196,7 @@ namespace JinHuaBar
             // so it later reaches the LOAD case below.
             if (this.waiting)//如果等待着
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

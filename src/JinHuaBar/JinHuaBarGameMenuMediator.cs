@@ -190,7 +190,7 @@ namespace JinHuaBar
             // runs Init first, so the view exists before the queue is replayed.
             if (waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

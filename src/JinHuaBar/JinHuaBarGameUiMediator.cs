@@ -113,7 +113,7 @@ namespace JinHuaBar
             // the view gets built and the queue can drain.
             if (waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

@@ -148,7 +148,7 @@ namespace JzdBar
             // Init and is queued too.
             if (waiting == true)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

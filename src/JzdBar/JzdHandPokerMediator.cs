@@ -94,7 +94,7 @@ namespace JzdBar
             // the view exists once the queue is replayed.
             if (waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

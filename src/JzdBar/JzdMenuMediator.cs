@@ -383,7 +383,7 @@ namespace JzdBar {
             if (waiting)
             {
                 //加载的优先级比较高
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

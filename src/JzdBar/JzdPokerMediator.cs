@@ -112,7 +112,7 @@ namespace JzdBar
             // are handled.
             if (waiting)
             {
-                if (notification.Name.Equals(JzdPokerMediator.LOAD))
+                if (notification.Name.Equals(JzdPokerMediator.LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

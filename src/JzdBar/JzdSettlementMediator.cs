@@ -99,7 +99,7 @@ namespace JzdBar
             // messages can be handled later.
             if (waiting)
             {
-                if (notification.Name.Equals(JzdSettlementMediator.LOAD))
+                if (notification.Name.Equals(JzdSettlementMediator.LOAD) && ViewComponent == null)
                 {
                     Init();
                 }

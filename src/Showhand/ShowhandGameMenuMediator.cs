@@ -184,7 +184,7 @@ namespace Showhand
             // being queued like the rest.
             if (waiting)
             {
-                if (notification.Name.Equals(LOAD))
+                if (notification.Name.Equals(LOAD) && ViewComponent == null)
                 {
                     Init();
                 }
