@@ -1371,7 +1371,7 @@ namespace GameHall
 		string TarnsFormNum(double var){
 			// Digit count of the number's string form picks the unit: under 5 digits it is shown
 			// as is (9999), 5 to 8 digits divide by 10000 with unit 260003 (123456 -> 12.3456 +
-			// unit), 9 or more digits also divide by 10000 but use unit 260004.
+			// unit), 9 or more digits divide by 100000000 with unit 260004.
 			int length = var.ToString().Length;
 			string g = string.Empty;
 			if(length < 5)
@@ -1380,9 +1380,9 @@ namespace GameHall
 			}else if(length >= 5 && length < 9){
 				g = var/10000 + TextManager.Instance.GetByID("260003");
 			}else{
-				// The larger unit still divides by 10000, so 123456789 yields 12345.6789 followed
+				// The larger unit divides by 100000000, so 123456789 yields 1.23456789 followed
 				// by text 260004.
-				g = var/10000 + TextManager.Instance.GetByID("260004");
+				g = var/100000000 + TextManager.Instance.GetByID("260004");
 			}
 			return g;
 			
