@@ -1,4 +1,4 @@
-// Project's own (missing from the first commit), written from its caller GameMobileCmd.2 (OpenWxLoginCmd):
+// Project's own (missing from the first commit), written from its caller GameMobileSdkCmd (OpenWxLoginCmd):
 // one HTTP request for HttpProxy.Call: the address, the form posted to it, and the callback that
 // gets the answer's text.
 using System;

@@ -1,4 +1,4 @@
-// Project's own (missing from the first commit), written from its callers GameFacade and GameMobileCmd.2:
+// Project's own (missing from the first commit), written from its callers GameFacade and GameMobileSdkCmd:
 // sends an HttpPacket with WWW (its form posted, or a GET without one) and hands the answer's text
 // to the packet's callback.
 using System.Collections;
