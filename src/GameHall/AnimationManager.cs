@@ -15,7 +15,6 @@ namespace GameHall
         private System.Action _animLoadAllFinish;
         private int _animLoadIndex;
         private System.Action<List<AnimationClip>> _callBack;
-        private bool _loadMark;
 
         public AnimationManager()
         {
@@ -174,9 +173,8 @@ namespace GameHall
                     list.Add(mr.animation);
                     continue;
                 }
-                _loadMark = false;
                 bool loaded = false;
-                mr.StartDownload(n => { LoadMark(n); loaded = true; }, true);
+                mr.StartDownload(n => loaded = true, true);
                 _curDownloader = mr.DownLoader;
                 // Polls every 0.1 seconds until this clip's download reports itself as finished,
                 // or until the clip is there when another request for it took over the callback.
@@ -190,11 +188,6 @@ namespace GameHall
             {
                 callBack(list);
             }
-        }
-
-        private void LoadMark(string name)
-        {
-            _loadMark = true;
         }
 
         public Dictionary<int, AnimationResource> Animations

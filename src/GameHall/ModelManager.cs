@@ -18,7 +18,6 @@ namespace GameHall
         private System.Action _modelLoadAllFinish;
         private List<ModelResource> _modelLoadList;
         private int _modelLoadIndex;
-        private bool _loadMark;
         private Dictionary<string, GameObject> _curModels;
         public ModelManager()
         {
@@ -215,7 +214,7 @@ namespace GameHall
                 else
                 {
                     bool loaded = false;
-                    mr.StartDownload(n => { loaded = true; LoadMark(n); }, true);
+                    mr.StartDownload(n => loaded = true, true);
                     _curDownloader = mr.DownLoader;
                     while (!loaded && mr.Object == null)
                     {
@@ -228,11 +227,6 @@ namespace GameHall
             {
                 callBack(list);
             }
-        }
-
-        private void LoadMark(string name)
-        {
-            _loadMark = true;
         }
 
         public Dictionary<int, ModelResource> Models
