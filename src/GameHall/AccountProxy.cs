@@ -148,7 +148,8 @@ namespace GameHall
                 count++;
                 localusername = WWW.EscapeURL(acc.UserName);
                 PlayerPrefs.SetString(Constant.PrefsCfg_Key[0] + count.ToString(), localusername);
-                PlayerPrefs.SetString(Constant.PrefsCfg_Key[1] + count.ToString(), acc.PSW);
+                // No plain password is kept on the device; a remembered login uses the MD5 key.
+                PlayerPrefs.SetString(Constant.PrefsCfg_Key[1] + count.ToString(), string.Empty);
                 PlayerPrefs.SetInt(Constant.PrefsCfg_Key[2] + count.ToString(), 1);
                 PlayerPrefs.SetString(Constant.PrefsCfg_Key[3] + count.ToString(), acc.MD5PWD);
             }

@@ -162,8 +162,9 @@ namespace GameHall
                     // under the new name, keeping the same password.
                     _accountProxy.Accounts.Remove(_lastLoginData.username);
 
-                    // The stored password is passed as both the second and the third argument.
-                    Account newaccount = new Account(str[1], _lastLoginData.userpsw, _lastLoginData.userpsw);
+                    // The stored password is passed as the second argument, and as the third in its
+                    // MD5 form.
+                    Account newaccount = new Account(str[1], _lastLoginData.userpsw, GameClient.CheckUserPswIsMd5(_lastLoginData.userpsw) ? _lastLoginData.userpsw : ZXBase.getMD5String(_lastLoginData.userpsw));
                     SendNotification("save player information", newaccount);
 
                     SendNotification("update role info");

@@ -36,8 +36,8 @@ namespace GameHall
                 AccountProxy proxy = GameFacade.Instance.RetrieveProxy("AccountProxy") as AccountProxy;
                 LoginData loginData = proxy.LoginData;
                 // this.list[3] is used as the password, so the body list must have at least four
-                // items.
-                Account account = new Account(strArray[2], this.list[3], str);
+                // items; its MD5 is the key that a remembered login sends.
+                Account account = new Account(strArray[2], this.list[3], ZXBase.getMD5String(this.list[3]));
                 GameFacade.Instance.SendNotification("save player information", account);
             }
             else

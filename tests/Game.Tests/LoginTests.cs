@@ -27,7 +27,7 @@ namespace Game.Tests
         }
 
         /// With remember ticked the login keeps the name in PlayerPrefs and the login view fills in
-        /// the password next time; unticking forgets it.
+        /// the stored MD5 key, not the password, which logs in; unticking forgets it.
         [Fact]
         public void RememberPasswordIsKeptInPlayerPrefs()
         {
@@ -38,7 +38,11 @@ namespace Game.Tests
             Assert.Contains(Session.Name, Remembered());
             Session.LoginScreen();
             Assert.Equal(Session.Name, Input(NameInput));
-            Assert.Equal(Session.Password, Input(PwdInput));
+            Assert.NotEqual(string.Empty, Input(PwdInput));
+            Assert.DoesNotContain(Session.Password, Enumerable.Range(1, PlayerPrefs.GetInt("playerscount")).Select(i => PlayerPrefs.GetString(Constant.PrefsCfg_Key[1] + i)));
+            App.Click("Main/login/Panel_win/btn_login");
+            InLobby(Session.Name);
+            Session.LoginScreen();
             Remember(false);
             Assert.DoesNotContain(Session.Name, Remembered());
             Session.LogIn(Session.Name, Session.Password);
@@ -169,7 +173,8 @@ namespace Game.Tests
         }
 
         /// Getting a password back from the login view: the code that the server sends to the
-        /// account's phone is confirmed, a new password is set, and logging in with it reaches the lobby.
+        /// account's phone is confirmed, a new password is set, and the remembered login that the
+        /// view fills in with it reaches the lobby.
         [Fact]
         public void GetPasswordBackThenLogInWithIt()
         {
@@ -178,6 +183,7 @@ namespace Game.Tests
             string name = "g" + ticks, phone = "137" + ticks;
             Session.LoginScreen();
             Session.Register(name, "first12345", phone);
+            Remember(true);
             Session.LogIn(name, "first12345");
             InLobby(name);
             Session.LoginScreen();
@@ -199,7 +205,7 @@ namespace Game.Tests
             App.Assert(() => App.Find("Main/alert/base/btn_center") != null, "the new password is confirmed");
             App.Click("Main/alert/base/btn_center");
             App.Assert(() => App.Find("Main/getpassworld") == null && App.Find(NameInput) != null, "the login view shows");
-            Session.LogIn(name, "second123");
+            App.Click("Main/login/Panel_win/btn_login");
             InLobby(name);
             Session.LoginScreen();
         }

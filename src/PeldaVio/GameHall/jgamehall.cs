@@ -408,7 +408,8 @@ namespace PeldaVio.GameHall
 			my_userid = myuserid.ToString();
 			my_username = username;
 			PlayerPrefs.SetString(PrefsCfg_Key[0], username);
-			PlayerPrefs.SetString(PrefsCfg_Key[1], pwd);
+			// No plain password is kept on the device; only the MD5 key is.
+			PlayerPrefs.SetString(PrefsCfg_Key[1], string.Empty);
 			PlayerPrefs.SetInt(PrefsCfg_Key[2], rm_pwd);
 			PlayerPrefs.SetString(PrefsCfg_Key[3], md5psw);
 			PlayerPrefs.Save();
