@@ -495,7 +495,7 @@ namespace GameHall
 			
 			ButtonEvent re = ButtonEvent.Get (btnright.gameObject);
 			re.SetPlayTweenFinishCallBackWithObj(RightConfirmMiddleAlert);
-			InputMng.instance.Add (_btnLeftT0, LeftConfirmMiddleAlert);
+			InputMng.instance.Add (btnleftt.gameObject, LeftConfirmMiddleAlert);
 			// A refresh source makes RefreshAlertContent rewrite the right button label every
 			// frame; without one the handler is removed so an old source cannot keep running.
 			if(msg.GetRefreshMsg != null)
@@ -833,9 +833,9 @@ namespace GameHall
 			
 			if (msg.CenterEvent == null && msg.LeftEvent == null && msg.RightEvent == null) {
 				_btnCenterT2.gameObject.SetActive (true);
-				// With no actions, the centre button of this picture dialog is shown while escape
-				// input is bound to the type0 centre button.
-				InputMng.instance.Add(_btnCenterT0,CenterConfirm);
+				// With no actions, the centre button of this picture dialog is shown and escape
+				// input is bound to it.
+				InputMng.instance.Add(_btnCenterT2,CenterConfirm);
 			}
 		}
 		
@@ -959,10 +959,9 @@ namespace GameHall
 				} else {
 					int removecount = litemVoteBtn.Count - itemsz.Length;
 
-					// RemoveAt inside a forward loop shifts later items down and the loop index
-					// skips them, so fewer than removecount items are removed when more than one
-					// is surplus.
-					for (int i = 0; i <litemVoteBtn.Count; i++) {
+					// The loop runs backwards, so RemoveAt shifts no item that is still to be
+					// visited and the first removecount items are all removed.
+					for (int i = litemVoteBtn.Count - 1; i >= 0; i--) {
 						if(i < removecount){
 							GameObject.Destroy(litemVoteBtn[i]);
 							litemVoteBtn.RemoveAt(i);

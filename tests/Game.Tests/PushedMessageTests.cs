@@ -80,7 +80,8 @@ namespace Game.Tests
             Close(Base, "After the licence");
         }
 
-        /// A vote is recorded; a second one on the same vote is refused.
+        /// A vote is recorded; a second one on the same vote is refused. A later vote with fewer
+        /// options than the one before shows its own options alone.
         [Fact]
         public void VoteIsTakenOnce()
         {
@@ -94,6 +95,14 @@ namespace Game.Tests
                 App.Click(Options + "1/toglebtn");
                 App.Click("Main/alert/Vote_Invite/btnSubmit");
                 Close(Type0, i == 0 ? "130058" : "You voted already: option 1.");
+            }
+            foreach (string vote in new[] { "8,0,A:B:C:D", "9,0,Yes" })
+            {
+                int count = vote.Split(':').Length;
+                Box(MessageBoxType.Vote_Invite, vote + ",Colour,0,0");
+                App.Assert(() => App.Find(Options + (count - 1) + "/bodyinfo") != null && App.Find(Options + count) == null, "the vote's own options show");
+                App.Click("Main/alert/Vote_Invite/btnSubmit");
+                Close(Type0, "130058");
             }
         }
 
