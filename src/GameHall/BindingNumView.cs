@@ -131,9 +131,6 @@ namespace GameHall
             EffectButtonEvent.Get(_buttonSendVCodeT.gameObject).SetPlayTweenFinishCallBackWithObj(Send);
 
             VerificationCode_ErrorInput = _panelVerificationCode.Find("Error");
-            // Send is wired both as the tween-finish callback and as a plain click, so one press
-            // can raise the send event twice.
-            UIEventListener.Get(_buttonSendVCodeT.gameObject).onClick += Send;
 
             _errorUnVCode = _panelUnbinding.FindChild("Error");
 
