@@ -107,12 +107,12 @@ namespace GameHall
             else
             {
             }
+            // The timeout check stops only with the overlay, so a key still outstanding keeps it.
             if (_loadingList.Count == 0)
             {
                 Reset();
+                Main.instance.StopTimeOutCheck();
             }
-
-            Main.instance.StopTimeOutCheck();
         }
 
         /// <summary>
