@@ -389,9 +389,7 @@ namespace DdzBar
 		
 		
 		/// <summary>
-		/// The icon for the landlord seat is turned on, but SetAllDizhuIconHide runs right after
-		/// and hides all three icons. The net effect of this method is always that every icon is
-		/// hidden.
+		/// All three icons are hidden first, then the icon for the landlord seat is turned on.
 		/// </summary>
 		public void SetDizhuIconActive(DeskInfo dinfo)
 		{
@@ -400,11 +398,11 @@ namespace DdzBar
 			{
 				return ;
 			}
+			SetAllDizhuIconHide();
 			if(dinfo.Nsite == gAmeProxy.NDizhuSite && dinfo.Acticve)
 			{
 				_dizhuIcon[dinfo.Nsite].SetActive(true);
 			}
-			SetAllDizhuIconHide();
 		}
 		
 		public void SetAllDizhuIconHide()

@@ -433,9 +433,10 @@ namespace JzdBar
         public void SetDizhuIconActive(DeskInfo dinfo)
         {
             var jzdproxy = GameFacade.Instance.RetrieveProxy("JzdDeskProxy") as JzdDeskProxy;
-            // The landlord icon is switched on when this seat matches NDizhuSite, but
-            // SetAllDizhuIconHide then runs every time and hides all three icons.
+            // All three icons are hidden first; then the landlord icon is switched on when this
+            // seat matches NDizhuSite.
             if (dinfo.Nsite < 0 || dinfo.Nsite > 2) return;
+            SetAllDizhuIconHide();
             if (dinfo.Nsite == jzdproxy.NDizhuSite)
             {
                 if (dinfo.Acticve)
@@ -443,7 +444,6 @@ namespace JzdBar
                     this._dizhuIcon[dinfo.Nsite].SetActive(true);
                 }
             }
-            SetAllDizhuIconHide();
 
         }
 
