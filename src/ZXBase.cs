@@ -25,9 +25,9 @@ public class ZXBase {
     public static string getMD5String(string inputString)
     {
         MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-        // ASCII encoding turns every non-ASCII character into '?', so such inputs can hash alike.
+        // UTF-8 gives every character its own bytes, and ASCII text the same bytes as before.
         // The result is 32 lowercase hex characters.
-        byte[] bytes = md5.ComputeHash(System.Text.Encoding.ASCII.GetBytes(inputString));
+        byte[] bytes = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(inputString));
         System.Text.StringBuilder buffer = new System.Text.StringBuilder(60);
 
         for (int i = 0; i < bytes.Length; ++i)

@@ -208,7 +208,7 @@ namespace GameServer
         public static string Md5(string text)
         {
             using (var md5 = System.Security.Cryptography.MD5.Create())
-                return string.Concat(md5.ComputeHash(Encoding.ASCII.GetBytes(text ?? string.Empty)).Select(b => b.ToString("x2")));
+                return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(text ?? string.Empty)).Select(b => b.ToString("x2")));
         }
 
         public static string Now()
