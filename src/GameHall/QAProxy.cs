@@ -70,9 +70,9 @@ namespace GameHall
        
             if (tt != null)
             {            
-                // The bytes are read straight after the WWW is constructed, with no wait for it to
-                // finish.
+                // The bytes are read once the WWW has finished loading the image.
                 WWW www = new WWW(tt);
+                while (!www.isDone) { }
                 byte[] bytes = www.bytes;
 
                 string tthus = SupportClient.SetUploadData("http://m.portal.example/feedback/feedback_save.asp", msg, imagetype, bytes);
