@@ -133,8 +133,11 @@ namespace GameHall
             {
                 headObj.transform.Find("photo").GetComponent<UITexture>().mainTexture = null;
             }
-            // An empty HeadID makes Substring throw here, because the start index becomes -1.
-            headObj.GetComponent<UISprite>().spriteName = info.HeadID.Substring(info.HeadID.Length - 1, 1);
+            // The frame sprite is the ID's last character; an empty HeadID leaves it as it is.
+            if (info.HeadID.Length != 0)
+            {
+                headObj.GetComponent<UISprite>().spriteName = info.HeadID.Substring(info.HeadID.Length - 1, 1);
+            }
         }
 
         public void BackCenter(GameObject go)
