@@ -186,6 +186,11 @@ namespace GameHall
             InputMng.instance.Add(F_BackOff.gameObject, BackOfFlickingCode);
 
             SetPanelShow("FlickingPage");
+            // RefreshSuccess hid the exchange controls after an earlier exchange; each entry
+            // shows them again.
+            F_Goods.Find("SuccessfulTip").gameObject.SetActive(false);
+            F_Goods.Find("Change").gameObject.SetActive(true);
+            F_Submit.gameObject.SetActive(true);
           
             string IconVer = string.Empty;
             int ver = 0;
