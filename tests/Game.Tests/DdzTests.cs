@@ -178,10 +178,11 @@ namespace Game.Tests
             App.Assert(() => !Shown(button), "the button's group closes");
         }
 
-        /// Passes the bid, then plays each turn: leading, the lowest card; following, first a card
-        /// or a selection that does not beat the last play (the table client keeps the play button
-        /// off), then the server's hint. A selection that cannot beat must come up once. The hand
-        /// ends with the settlement of the three scores: what one side wins, the other loses.
+        /// Passes the bid, then plays each turn, the landlord's icon alone showing: leading, the
+        /// lowest card; following, first a card or a selection that does not beat the last play
+        /// (the table client keeps the play button off), then the server's hint. A selection that
+        /// cannot beat must come up once. The hand ends with the settlement of the three scores:
+        /// what one side wins, the other loses.
         static void PlayHand()
         {
             App.Assert(() => Cards().Count == 17, "the deal reaches the hand");
@@ -196,6 +197,7 @@ namespace Game.Tests
                     Press(Menu + "chupai/btnyaobuqi");
                 else if (Shown(Menu + "chupai/btnchupai"))
                 {
+                    Assert.Single(App.Find("Main").GetComponentsInChildren<Transform>().Where(t => t.name == "dizhu" && t.parent.name == "dizhupan"));
                     List<GameObject> cards = Cards();
                     GameObject lowest = cards.Last();
                     if (Shown(Menu + "chupai/btnbuchu"))
