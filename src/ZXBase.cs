@@ -25,7 +25,7 @@ public class ZXBase {
     public static string getMD5String(string inputString)
     {
         MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-        // UTF-8 gives every character its own bytes, and ASCII text the same bytes as before.
+        // UTF-8 gives every character its own bytes, so different texts do not hash alike.
         // The result is 32 lowercase hex characters.
         byte[] bytes = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(inputString));
         System.Text.StringBuilder buffer = new System.Text.StringBuilder(60);

@@ -162,9 +162,9 @@ namespace GameHall
                     // under the new name, keeping the same password.
                     _accountProxy.Accounts.Remove(_lastLoginData.username);
 
-                    // The stored password is passed as the second argument, and as the third in its
-                    // MD5 form.
-                    Account newaccount = new Account(str[1], _lastLoginData.userpsw, GameClient.CheckUserPswIsMd5(_lastLoginData.userpsw) ? _lastLoginData.userpsw : ZXBase.getMD5String(_lastLoginData.userpsw));
+                    // The stored password is passed as the second argument, and the logged-in
+                    // user's MD5 password as the third.
+                    Account newaccount = new Account(str[1], _lastLoginData.userpsw, PeldaVio.GameHall.XDataMessage.m_GameClient.GetMyMd5UserPsw());
                     SendNotification("save player information", newaccount);
 
                     SendNotification("update role info");
