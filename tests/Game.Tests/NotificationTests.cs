@@ -16,7 +16,8 @@ namespace Game.Tests
             int remember = 0;
             AccountProxy proxy = (AccountProxy)GameFacade.Instance.RetrieveProxy(AccountProxy.NAME);
             Assert.True(proxy.GetPlayerInfo(ref name, ref pwd, ref md5, ref remember));
-            Assert.Equal(new[] { "alice", "secret", "md5" }, new[] { name, pwd, md5 });
+            // The plain password is not kept; the MD5 key is what a remembered login sends.
+            Assert.Equal(new[] { "alice", string.Empty, "md5" }, new[] { name, pwd, md5 });
         }
     }
 }
