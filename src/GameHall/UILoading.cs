@@ -107,11 +107,11 @@ namespace GameHall
             else
             {
             }
-            // The timeout check stops only with the overlay, so a key still outstanding keeps it.
+            // The timeout check stops only with the overlay, in Reset, so a key still outstanding
+            // keeps it.
             if (_loadingList.Count == 0)
             {
                 Reset();
-                Main.instance.StopTimeOutCheck();
             }
         }
 
