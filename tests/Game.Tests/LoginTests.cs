@@ -39,7 +39,7 @@ namespace Game.Tests
             Session.LoginScreen();
             Assert.Equal(Session.Name, Input(NameInput));
             Assert.NotEqual(string.Empty, Input(PwdInput));
-            Assert.DoesNotContain(Session.Password, Enumerable.Range(1, PlayerPrefs.GetInt("playerscount")).Select(i => PlayerPrefs.GetString(Constant.PrefsCfg_Key[1] + i)));
+            Assert.DoesNotContain(Session.Password, Session.SavedPasswordKeys());
             App.Click("Main/login/Panel_win/btn_login");
             InLobby(Session.Name);
             Session.LoginScreen();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
 using GameHall;
@@ -54,6 +55,13 @@ namespace Game.Tests
             LoginScreen();
             LogIn(Name, Password);
             App.Assert(() => App.Find("Main/login") == null && App.Find("Main/lobby/bottomleft/Label_name") != null, "the lobby shows");
+        }
+
+        /// What the preferences keep of each saved account's password: its password and MD5 keys.
+        public static IEnumerable<string> SavedPasswordKeys()
+        {
+            return Enumerable.Range(1, UnityEngine.PlayerPrefs.GetInt("playerscount")).SelectMany(i => new[] {
+                UnityEngine.PlayerPrefs.GetString(Constant.PrefsCfg_Key[1] + i), UnityEngine.PlayerPrefs.GetString(Constant.PrefsCfg_Key[3] + i) });
         }
 
         public static void LogIn(string name, string password)

@@ -167,7 +167,7 @@ namespace Game.Tests
                 Click("Main/changename/btn_ok");
                 CloseAlert("200100");
                 App.Assert(() => App.Find("Main/changename") == null && App.Label(Info + "Label_name") == "[272323]" + name, "the new name shows");
-                Assert.DoesNotContain(Session.Password, Enumerable.Range(1, PlayerPrefs.GetInt("playerscount")).SelectMany(i => new[] { PlayerPrefs.GetString(Constant.PrefsCfg_Key[1] + i), PlayerPrefs.GetString(Constant.PrefsCfg_Key[3] + i) }));
+                Assert.DoesNotContain(Session.Password, Session.SavedPasswordKeys());
                 Assert.Null(App.Find(Info + "btn_changename"));
                 own = name;
                 CloseUserInfo();
